@@ -1,0 +1,52 @@
+namespace Renmevik.Component.MiriRia.Impl {
+    using System;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.ExceptionServices;
+    using System.Runtime.InteropServices;
+    
+    
+    internal class ImageConverter : Renmevik.Common.DisposableObject, Renmevik.Component.Media.IImageConverter {
+        
+        private unsafe ImageConverterImpl* pimpl;
+        
+        public unsafe ImageConverter() {
+            bool flag = false;
+            try {
+                ImageConverterImpl* ptr = ((ImageConverterImpl*)(Module1.@new(1UL)));
+                this.pimpl = ptr;
+                GC.KeepAlive(this);
+                flag = true;
+            }
+            finally {
+                if (!flag) {
+                    this.Dispose();
+                }
+            }
+        }
+        
+        private unsafe void ReleaseImpl() {
+            Module1.delete(((void*)(this.pimpl)), 1UL);
+            GC.KeepAlive(this);
+        }
+        
+        protected override void DisposeDerived() {
+        }
+        
+        [HandleProcessCorruptedStateExceptions()]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
+            if (A_0) {
+                try {
+                    this.ReleaseImpl();
+                }
+                finally {
+                    base.Dispose();
+                }
+            }
+        }
+        
+        public sealed override void Dispose() {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

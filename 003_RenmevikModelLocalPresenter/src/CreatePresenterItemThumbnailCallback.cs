@@ -1,0 +1,6 @@
+using Renmevik.Model.Presenter;
+
+namespace Renmevik.Model.LocalPresenter
+{
+    public delegate bool CreatePresenterItemThumbnailCallback(IPresenterItemScene scene);
+}

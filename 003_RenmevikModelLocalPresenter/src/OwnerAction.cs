@@ -1,0 +1,8 @@
+namespace Renmevik.Model.LocalPresenter
+{
+    public enum OwnerAction
+    {
+        Add,
+        Remove
+    }
+}

@@ -1,0 +1,7 @@
+namespace Renmevik.Library.Publishing
+{
+    public interface IPublishingJobProgressAdvanced
+    {
+        JobProgress JobProgress { get; }
+    }
+}

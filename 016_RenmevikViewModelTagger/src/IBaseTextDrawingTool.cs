@@ -1,0 +1,9 @@
+using Renmevik.Model.Drawing;
+
+namespace Renmevik.ViewModel.Tagger
+{
+    public interface IBaseTextDrawingTool
+    {
+        TextAttribute TextAttribute { get; set; }
+    }
+}

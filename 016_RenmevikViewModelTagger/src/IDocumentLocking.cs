@@ -1,0 +1,9 @@
+namespace Renmevik.ViewModel.Tagger
+{
+	public interface IDocumentLocking
+	{
+		bool TryAcquireLock();
+
+		bool ReleaseLock();
+	}
+}

@@ -1,0 +1,9 @@
+using Renmevik.ViewModel.Session;
+
+namespace Renmevik.ViewModel.Tagger
+{
+    public interface IExpandableSearchViewModel : ISearchFilterMaskViewModel
+    {
+        bool IsSearchExpanded { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Renmevik.Model.Data;
+
+namespace Renmevik.ViewModel.Tagger
+{
+    public interface ITimeProvider
+    {
+        DataTime GetTime();
+    }
+}
