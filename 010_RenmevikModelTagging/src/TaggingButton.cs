@@ -29,6 +29,7 @@ namespace Renmevik.Model.Tagging
                 Width = Width,
                 Height = Height,
                 IsApplyColorToEvent = IsApplyColorToEvent,
+                IsExclusiveKeyword = IsExclusiveKeyword,
                 LexiconEntry = (LexiconEntry != null) ? LexiconEntry.Clone() : null,
                 DynamicLexiconEntry = (DynamicLexiconEntry != null) ? DynamicLexiconEntry.Clone() : null,
                 DynamicLexiconEntryIndex = DynamicLexiconEntryIndex

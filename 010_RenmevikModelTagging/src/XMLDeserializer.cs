@@ -235,6 +235,7 @@ namespace Renmevik.Model.Tagging
 							break;
 						}
 					}
+					m_reader.ReadEndElement(); // End of TaggingPanel
 				}
 			}
 			catch (Exception e)
@@ -405,6 +406,12 @@ namespace Renmevik.Model.Tagging
 		{
 			try
 			{
+				if (m_reader.IsEmptyElement)
+				{
+					m_reader.Skip();
+					return new SchemaColumnType(SchemaRef.KeywordSchema);
+				}
+
 				m_reader.ReadStartElement();
 				SchemaRef schemaRef = SchemaRef.KeywordSchema;
 
@@ -538,6 +545,10 @@ namespace Renmevik.Model.Tagging
 					if (m_reader.IsStartElement(XMLClassNames.SchemaRef))
 					{
 						field.SchemaRef = ReadSchemaRef();
+					}
+					else if (m_reader.IsStartElement(XMLClassNames.LexiconEntry))
+					{
+						field.LexiconEntry = ReadLexiconEntry();
 					}
 					else if (m_reader.IsStartElement(XMLClassNames.FieldConstraints))
 					{
@@ -737,7 +748,12 @@ namespace Renmevik.Model.Tagging
 				m_reader.ReadStartElement();
 				while (true)
 				{
-					if (m_reader.IsStartElement(XMLClassNames.Constraint_Value))
+					if (m_reader.IsStartElement(XMLClassNames.Constraint_Value) && m_reader.IsEmptyElement)
+					{
+						m_reader.Skip();
+						lexiconEntry = new LexiconEntry();
+					}
+					else if (m_reader.IsStartElement(XMLClassNames.Constraint_Value))
 					{
 						m_reader.ReadStartElement();
 						lexiconEntry = ReadLexiconEntry();
@@ -868,6 +884,8 @@ namespace Renmevik.Model.Tagging
 			try
 			{
 				LexiconEntry lexiconEntry = new LexiconEntry();
+				if (!m_reader.IsStartElement(XMLClassNames.LexiconEntry))
+					return lexiconEntry;
 
 				m_reader.ReadStartElement();
 
@@ -960,8 +978,8 @@ namespace Renmevik.Model.Tagging
 			ButtonTemplateBehavior behavior = ButtonTemplateBehavior.CreateEvent;
 			long duration = 0;
 			long preroll = 0;
-			int left = 0;
-			int top = 0;
+			double left = 0;
+			double top = 0;
 			int width = 1;
 			int height = 1;
 			string colorTag = "Color1";
@@ -972,9 +990,9 @@ namespace Renmevik.Model.Tagging
 				while (m_reader.MoveToNextAttribute())
 				{
 					if (m_reader.Name == XMLAttributeNames.Left)
-						int.TryParse(m_reader.Value, out left);
+						double.TryParse(m_reader.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out left);
 					else if (m_reader.Name == XMLAttributeNames.Top)
-						int.TryParse(m_reader.Value, out top);
+						double.TryParse(m_reader.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out top);
 					else if (m_reader.Name == XMLAttributeNames.Width)
 						int.TryParse(m_reader.Value, out width);
 					else if (m_reader.Name == XMLAttributeNames.Height)

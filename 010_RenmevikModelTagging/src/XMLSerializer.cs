@@ -212,7 +212,7 @@ namespace Renmevik.Model.Tagging
         {
             m_writer.WriteStartElement("ButtonTemplate");
             m_writer.WriteAttributeString("Behavior", buttonTemplate.Behavior.ToString());
-            m_writer.WriteAttributeString("Category", buttonTemplate.Category.ToString(g_formatProvider));
+            m_writer.WriteAttributeString("Category", buttonTemplate.Category);
             m_writer.WriteAttributeString("Preroll", buttonTemplate.PrerollInTicks.ToString());
             m_writer.WriteAttributeString("Duration", buttonTemplate.DurationInTicks.ToString());
             m_writer.WriteAttributeString("Color", buttonTemplate.ColorTag);
