@@ -39,7 +39,7 @@ namespace Renmevik.ViewModel.Tagger
         #region private fields
 
         [NonSerialized]
-        private ITextInputHandlerFactory m_textInputHandlerFactory;
+        private ITextInputHandlerFactory m_textInputHandlerFactory = new TextInputHandlerFactory();
         private double m_angleMaxArcRadius = 8.0;
         private Vector2 m_relativeTimeCodeTextBoxSize = new Vector2(4.5, 1.2);
 

@@ -18,7 +18,7 @@ namespace Renmevik.ViewModel.Tagger {
 	/// 
 	/// Call RaiseMouseDown(), RaiseMouseMove() or RaiseMouseUp() for any mouse event on the view.
 	/// </summary>
-	public class DrawingViewModel : DisposableViewModelBase, IDrawingViewModel, ITimeProvider {
+	public class DrawingViewModel : DisposableViewModelBase, IDrawingViewModel, IDrawingEventSource {
 
 		#region Construction methods and Dispose + Destruct
 		public DrawingViewModel(IViewBoxManager viewBoxManager, IDrawingSettings drawingSettings, IVideoPlayerViewModel videoPlayerViewModel, ICaptureComponentFactory captureComponentFactory) {

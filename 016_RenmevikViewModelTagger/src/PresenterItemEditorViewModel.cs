@@ -738,7 +738,7 @@ namespace Renmevik.ViewModel.Tagger
                 int minIndex = -1;
                 foreach (var obj in stableNames)
                 {
-                    minIndex = Math.Max(minIndex, fromOldestButNot.IndexOf(obj));
+                    minIndex = System.Math.Max(minIndex, fromOldestButNot.IndexOf(obj));
                 }
                 if (minIndex == -1)
                 {

@@ -1581,7 +1581,7 @@ namespace Renmevik.ViewModel.Tagger
 					else if (deltaTime >= 0)
 						result = "+ " + DataFormatter.FormatReferenceTime(deltaTime, 2, false);
 					else if (deltaTime < 0)
-						result = "- " + DataFormatter.FormatReferenceTime(Math.Abs(deltaTime), 2, false);
+						result = "- " + DataFormatter.FormatReferenceTime(System.Math.Abs(deltaTime), 2, false);
 					return result;
 				}
 				return result;
@@ -3138,7 +3138,7 @@ namespace Renmevik.ViewModel.Tagger
 				copyDuration = true;
 
 			long seekDelta = eventDescription.CueIn - segment.CueIn;
-			if (Math.Abs(seekDelta) >= oneSec)
+			if (System.Math.Abs(seekDelta) >= oneSec)
 			{
 				copyCueInAndCueOut = true;
 				copyDuration = false;

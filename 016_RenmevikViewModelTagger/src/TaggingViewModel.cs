@@ -387,7 +387,7 @@ namespace Renmevik.ViewModel.Tagger
 			IPresenterItemScene currentScene = VideoPlayerViewModel.CurrentSection as IPresenterItemScene;
 			if( currentScene != null )
 			{
-				long start = Math.Max( 0, videoPosition - preroll );
+				long start = System.Math.Max( 0, videoPosition - preroll );
 				long end = start + duration;
 				IPresenterItemSegment newSegment = currentScene.ParentMatch.PresenterContext.GlobalCacheManager.PresenterItemFactory.CreateSegment( currentScene, start, end, label );
 				newSegment.Color = color;

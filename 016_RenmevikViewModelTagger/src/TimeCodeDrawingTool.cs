@@ -228,7 +228,7 @@ namespace Renmevik.ViewModel.Tagger
             DoubleExpressionData colorG = new DoubleExpressionData(strokeGreenStr);
             DoubleExpressionData colorB = new DoubleExpressionData("1.0");
 
-            Color strokeColor = new Color (colorR, colorA, colorG, colorB);
+            Color strokeColor = new Color (colorR, colorG, colorB, colorA);
 			textNode.TextAttribute.Stroke = new SolidColorBrush(strokeColor);
 		}
     }

@@ -1,0 +1,10 @@
+namespace Renmevik.Model.Data
+{
+    /// <summary>
+    /// Unit of the lengths shown by measures.
+    /// </summary>
+    public enum LengthUnit
+    {
+        Meters
+    }
+}

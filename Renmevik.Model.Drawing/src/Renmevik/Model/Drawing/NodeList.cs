@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Renmevik.Model.Drawing
+{
+    public class NodeList : List<INode>
+    {
+    }
+}
