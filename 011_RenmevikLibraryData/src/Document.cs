@@ -53,7 +53,7 @@ namespace Renmevik.Library.Data
         #endregion
 
         #region Serialization
-        public void WriteXml(XmlWriter writer)
+        public override void WriteXml(XmlWriter writer)
         {
             // Element (not embedded)
             writer.WriteStartElement(TOP_ELEMENT_NAME);
@@ -76,7 +76,7 @@ namespace Renmevik.Library.Data
             writer.WriteEndElement();
         }
 
-        public void ReadXml(XmlReader xmlReader)
+        public override void ReadXml(XmlReader xmlReader)
         {
             bool hasHeaderTag = !xmlReader.IsStartElement(TOP_ELEMENT_NAME);
 
@@ -133,7 +133,7 @@ namespace Renmevik.Library.Data
             {
                 CloseInput = true
             };
-            using (var stream = new FileStream(filePath, FileMode.Open))
+            using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             using (var xr = XmlReader.Create(stream, settings))
             {
                 ReadFullDocumentFromReader(xr);

@@ -40,7 +40,7 @@ namespace Renmevik.Library.Data
         #endregion
 
         #region Serialization
-        public void WriteXml(XmlWriter writer)
+        public override void WriteXml(XmlWriter writer)
         {
             // Element (not embedded)
             writer.WriteStartElement(TOP_ELEMENT_NAME);
@@ -57,7 +57,7 @@ namespace Renmevik.Library.Data
             writer.WriteEndElement();
         }
 
-        public void ReadXml(XmlReader xmlReader)
+        public override void ReadXml(XmlReader xmlReader)
         {
             bool hasHeaderTag = !xmlReader.IsStartElement(TOP_ELEMENT_NAME);
 

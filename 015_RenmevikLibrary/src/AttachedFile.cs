@@ -4,11 +4,17 @@
  * then to PropertyChanged listeners, so an extension sees each change before any binding does.
  */
 using Renmevik.Library.Data;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {
 	internal class AttachedFile : Data.AttachedFile, IAttachedFile
     {
+		public AttachedFile()
+			: base(DocumentFactory.Instance)
+		{
+		}
+
 		public string DownloadURL
 		{
 			get { return base.DownloadURL; }

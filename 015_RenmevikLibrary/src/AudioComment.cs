@@ -5,11 +5,17 @@
  */
 using Renmevik.Library.Data;
 using System;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {
 	internal class AudioComment : Data.AudioComment, IAudioComment
 	{
+		public AudioComment()
+			: base(DocumentFactory.Instance)
+		{
+		}
+
 		#region IAudioComment Members
 
 		public string NameOrDescription

@@ -9,6 +9,7 @@ using System.ComponentModel;
 
 using Renmevik.Library.Base;
 using Renmevik.Library.Data;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {

@@ -1,7 +1,6 @@
 namespace Renmevik.Library
 {
 	using System;
-	using Data = Renmevik.Library.Data;
 
 	/// <summary>Exception object representing Library Core allowed error messages.</summary>
 	public class LibraryCoreException : Exception

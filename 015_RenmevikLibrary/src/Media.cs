@@ -13,6 +13,7 @@ using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.ComponentModel;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {

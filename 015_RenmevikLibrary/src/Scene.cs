@@ -13,6 +13,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Xml;
 using System.ComponentModel;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {

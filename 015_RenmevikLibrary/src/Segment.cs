@@ -14,6 +14,7 @@ using System.Linq;
 using System.Xml;
 using System.ComponentModel;
 using Renmevik.Library.Data;
+using Renmevik.Common;
 
 namespace Renmevik.Library
 {

@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+
+namespace Renmevik.Library.Base
+{
+    /// <summary>
+    /// A keyword: an ordered list of terms, from the category to the value ("Team.Red").
+    /// </summary>
+    public class Keyword
+    {
+        private readonly List<string> m_terms = new List<string>();
+
+        public Keyword()
+        {
+        }
+
+        public IList<string> RawList
+        {
+            get { return m_terms; }
+        }
+
+        public int Count
+        {
+            get { return m_terms.Count; }
+        }
+
+        public string this[int index]
+        {
+            get { return m_terms[index]; }
+        }
+
+        /// <summary>
+        /// The first term (the category), or null.
+        /// </summary>
+        public string First
+        {
+            get { return m_terms.Count > 0 ? m_terms[0] : null; }
+        }
+
+        /// <summary>
+        /// The second term (the value), or null.
+        /// </summary>
+        public string Second
+        {
+            get { return m_terms.Count > 1 ? m_terms[1] : null; }
+        }
+
+        public void CreateFromStringList(IEnumerable<string> stringList)
+        {
+            m_terms.Clear();
+            m_terms.AddRange(stringList);
+        }
+
+        public void DeepCopyTo(Keyword target)
+        {
+            target.CreateFromStringList(m_terms);
+        }
+
+        /// <summary>
+        /// Compares two terms ignoring case and accents.
+        /// </summary>
+        public static int Compare_CI_AI(string x, string y)
+        {
+            return CultureInfo.InvariantCulture.CompareInfo.Compare(x, y,
+                CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace);
+        }
+
+        internal void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement("k");
+            foreach (string term in m_terms)
+            {
+                writer.WriteElementString("t", term);
+            }
+            writer.WriteEndElement();
+        }
+
+        internal void ReadXml(XmlReader reader)
+        {
+            m_terms.Clear();
+            if (reader.IsEmptyElement)
+            {
+                reader.Skip();
+                return;
+            }
+            reader.ReadStartElement("k");
+            while (reader.IsStartElement("t"))
+            {
+                m_terms.Add(reader.ReadElementContentAsString());
+            }
+            reader.ReadEndElement();
+        }
+    }
+
+    /// <summary>
+    /// The keywords of a media, a scene or a segment.
+    /// </summary>
+    public class KeywordList : ElementList<Keyword>
+    {
+        public KeywordList(IElementFactory factory) : base(factory)
+        {
+        }
+
+        /// <summary>
+        /// Sorts the keywords term by term, ignoring case and accents; a shorter keyword comes
+        /// before the longer ones it starts.
+        /// </summary>
+        public void Sort()
+        {
+            var sorted = this.OrderBy(k => k, Comparer<Keyword>.Create(CompareKeywords)).ToList();
+            Clear();
+            foreach (Keyword keyword in sorted)
+            {
+                Add(keyword);
+            }
+        }
+
+        private static int CompareKeywords(Keyword x, Keyword y)
+        {
+            for (int i = 0; i < x.Count && i < y.Count; i++)
+            {
+                int result = Keyword.Compare_CI_AI(x[i], y[i]);
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+            return x.Count.CompareTo(y.Count);
+        }
+
+        internal void CopyTo(KeywordList target)
+        {
+            DeepCopyTo(target, k =>
+            {
+                Keyword copy = Factory.CreateKeyword();
+                k.DeepCopyTo(copy);
+                return copy;
+            });
+        }
+
+        internal override void WriteItem(XmlWriter writer, Keyword item)
+        {
+            item.WriteXml(writer);
+        }
+
+        internal override Keyword CreateItem(XmlReader reader)
+        {
+            return Factory.CreateKeyword();
+        }
+
+        internal override void ReadItem(XmlReader reader, Keyword item)
+        {
+            item.ReadXml(reader);
+        }
+    }
+}
