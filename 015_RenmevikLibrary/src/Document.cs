@@ -179,6 +179,14 @@ namespace Renmevik.Library
 
 		#region Methods
 
+		/// <summary>
+		/// Gives the document the id that the local database assigned it.
+		/// </summary>
+		internal void SetDatabaseId(long id)
+		{
+			SetId(id);
+		}
+
 		public DCPReference GetDCPReference()
 		{
 			return new ReferenceBuilder().CreateDCPReference(this);

@@ -65,6 +65,14 @@ namespace Renmevik.Library
 			get { return (IKeywordListList)Keywords; }
 		}
 
+		/// <summary>
+		/// Gives the template the id that the local database assigned it.
+		/// </summary>
+		internal void SetDatabaseId(long id)
+		{
+			SetId(id);
+		}
+
 		public ITaggingTemplate Clone()
 		{
 			var clone = new TaggingTemplate(Kind);

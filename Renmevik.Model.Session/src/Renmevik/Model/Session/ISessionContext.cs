@@ -1,0 +1,53 @@
+namespace Renmevik.Model.Session
+{
+    /// <summary>
+    /// The services of one library session (local or cloud).
+    /// </summary>
+    public interface ISessionContext
+    {
+        ILibrarySession LibrarySession { get; }
+        ISessionManager SessionManager { get; }
+        IMediaManager MediaManager { get; }
+        ILocationManager SessionLocationManager { get; }
+        IEditionContextFactory SessionEditionContextFactory { get; }
+    }
+
+    /// <summary>
+    /// Where in the library the user is (pool and collection).
+    /// </summary>
+    public interface ILocationManager
+    {
+        LocationContext LocationContext { get; }
+    }
+
+    public interface IEditionContextFactory
+    {
+    }
+
+    /// <summary>
+    /// A place in the library: a pool and, when set, one of its collections (0: none).
+    /// </summary>
+    public class LocationContext
+    {
+        public LocationContext(long poolId)
+        {
+            PoolId = poolId;
+        }
+
+        public LocationContext(long poolId, long collectionId)
+            : this(poolId)
+        {
+            CollectionId = collectionId;
+        }
+
+        public long PoolId { get; private set; }
+        public long CollectionId { get; set; }
+    }
+
+    /// <summary>
+    /// Identifies one query, so that its answer can be matched to it.
+    /// </summary>
+    public class QueryToken
+    {
+    }
+}
