@@ -29,6 +29,14 @@ namespace Renmevik.Model.Drawing
             return text.ToString();
         }
 
+        /// <summary>
+        /// Writes the drawing as one element into the writer (the form XMLReader reads back).
+        /// </summary>
+        public static void Write(XmlWriter xmlWriter, INode node)
+        {
+            Dump(new Writer(xmlWriter, false), node);
+        }
+
         private static void Dump(Writer writer, INode node)
         {
             if ((node.TempFlags & (TempNodeFlags.IgnoreInAccept | TempNodeFlags.NeverSet)) != 0)

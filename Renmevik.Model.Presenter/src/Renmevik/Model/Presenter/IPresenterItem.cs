@@ -264,7 +264,6 @@ namespace Renmevik.Model.Presenter
         string ExternalSerialization { get; set; }
         string TaggingPanelSerialized { get; }
         Renmevik.Model.Tagging.ITaggingPanel TaggingPanel { get; set; }
-        bool HasDefaultName { get; }
         void SetThumbnail(Uri imageMedia);
         void ResetThumbnail();
         void DeleteTaggingTemplate();

@@ -1,0 +1,68 @@
+using System.Xml;
+using Renmevik.Library;
+using Renmevik.Library.Base;
+using Renmevik.Model.Drawing;
+
+namespace Renmevik.Model.LibraryExtension
+{
+    /// <summary>
+    /// Holds the drawing (Model.Drawing document) of a match, a scene or a segment inside the
+    /// library document, and writes it with the library's XML.
+    /// </summary>
+    public class DrawingDocumentWrapper : Library.Base.IDrawingDocument
+    {
+        private const string ELEMENT_NAME = "drawing";
+
+        public Drawing.IDocument DrawingDocument { get; set; }
+
+        public IParentHood Parent { get; private set; }
+
+        public void DeepCopyTo(Library.Base.IDrawingDocument target)
+        {
+            var wrapper = target as DrawingDocumentWrapper;
+            if (wrapper != null)
+            {
+                wrapper.DrawingDocument = DrawingDocument == null ? null : (Drawing.IDocument)DrawingDocument.Clone();
+            }
+        }
+
+        public void SetParent(IParentHood parent, IDereferencer dereferencer)
+        {
+            Parent = parent;
+        }
+
+        public void WriteXml(XmlWriter writer)
+        {
+            writer.WriteStartElement(ELEMENT_NAME);
+            if (DrawingDocument != null)
+            {
+                XMLDumper.Write(writer, DrawingDocument);
+            }
+            writer.WriteEndElement();
+        }
+
+        public void ReadXml(XmlReader reader)
+        {
+            if (reader.IsEmptyElement)
+            {
+                reader.Skip();
+                DrawingDocument = null;
+                return;
+            }
+            reader.ReadStartElement(ELEMENT_NAME);
+            DrawingDocument = reader.IsStartElement() ? XMLReader.Read(reader) as Drawing.IDocument : null;
+            reader.ReadEndElement();
+        }
+    }
+
+    /// <summary>
+    /// The drawing document factory that the library's element factory uses.
+    /// </summary>
+    public class DrawingDocumentWrapperFactory : IDrawingDocumentFactory
+    {
+        public Library.Base.IDrawingDocument CreateDrawingDocument()
+        {
+            return new DrawingDocumentWrapper();
+        }
+    }
+}
