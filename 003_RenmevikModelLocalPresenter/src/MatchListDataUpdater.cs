@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Renmevik.Library.Base;
-using Renmevik.Library.Web;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;

@@ -1,7 +1,6 @@
 using Renmevik.Common;
 using Renmevik.Library;
 using Renmevik.Library.Base;
-using Renmevik.Model.Diagram;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using System;

@@ -1,6 +1,5 @@
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Base;
-using Renmevik.Library.Base.Persistence;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;

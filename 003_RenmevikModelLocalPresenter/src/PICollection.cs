@@ -9,16 +9,10 @@ namespace Renmevik.Model.LocalPresenter {
     using Renmevik.Component.ReporterLib;
     using Renmevik.DCPSecurity.Base;
     using Renmevik.Library;
-    using Renmevik.DataAccess.Tagging;
-    using Renmevik.Drawing.Data;
-    using Renmevik.Drawing.Base;
     using Renmevik.Library.Base;
-    using Renmevik.Model.Document;
     using Renmevik.Model.Presenter;
     using Renmevik.Model.PresenterCommon;
     using Renmevik.Model.Session;
-    using Renmevik.Library.Session;
-    using Renmevik.Mathlib;
 
     public class PICollection : PresenterCommon.PICollection, IPresenterItemSynchronization {
         #region Public/Protected - Ctor
@@ -99,13 +93,13 @@ namespace Renmevik.Model.LocalPresenter {
                 //  - have to move PIMatch from "local" PICollection to real PICollection
                 //  - The same PIMatch maybe in several "local" collection
                 foreach (PIMatchUpdateOwnerAction action in visitor.Result) {
-                    if (action.OwnerAction == OwnerAction.Create) {
+                    if (action.OwnerAction == OwnerAction.Add) {
                         // find possible delete action ..
                         Predicate<PIMatchUpdateOwnerAction> findRemoved = delegate(PIMatchUpdateOwnerAction obj) {
                             return obj.OwnerAction == OwnerAction.Remove && object.ReferenceEquals(obj.PIMatch, action.PIMatch);
                         };
                         Predicate<PIMatchUpdateOwnerAction> findAdded = delegate(PIMatchUpdateOwnerAction obj) {
-                            return obj.OwnerAction == OwnerAction.Create && object.ReferenceEquals(obj.PIMatch, action.PIMatch) && !object.ReferenceEquals(obj, action);
+                            return obj.OwnerAction == OwnerAction.Add && object.ReferenceEquals(obj.PIMatch, action.PIMatch) && !object.ReferenceEquals(obj, action);
                         };
 
                         List<PIMatchUpdateOwnerAction> removedActionList = visitor.Result.FindAll(findRemoved);
@@ -121,7 +115,7 @@ namespace Renmevik.Model.LocalPresenter {
                     } else {
                         // find possible create action ..
                         Predicate<PIMatchUpdateOwnerAction> findAdded = delegate(PIMatchUpdateOwnerAction obj) {
-                            return obj.OwnerAction == OwnerAction.Create && object.ReferenceEquals(obj.PIMatch, action.PIMatch);
+                            return obj.OwnerAction == OwnerAction.Add && object.ReferenceEquals(obj.PIMatch, action.PIMatch);
                         };
                         Predicate<PIMatchUpdateOwnerAction> findRemoved = delegate(PIMatchUpdateOwnerAction obj) {
                             return obj.OwnerAction == OwnerAction.Remove && object.ReferenceEquals(obj.PIMatch, action.PIMatch) && !object.ReferenceEquals(obj, action);

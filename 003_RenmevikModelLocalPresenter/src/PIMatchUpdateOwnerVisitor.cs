@@ -3,17 +3,9 @@ using System.Collections.Generic;
 
 using Renmevik.Common;
 using Renmevik.DCPSecurity;
-using Renmevik.Drawing;
 using Renmevik.Library;
-using Renmevik.Library.Internal.Web;
-using Renmevik.LocalSessionRepository;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
-using Renmevik.Tagging;
-using Renmevik.Upload;
-using Renmevik.UserManager;
-using Renmevik.UserPermissions;
-using Renmevik.Web;
 
 namespace Renmevik.Model.LocalPresenter
 {

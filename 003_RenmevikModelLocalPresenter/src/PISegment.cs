@@ -1,14 +1,12 @@
 using Renmevik.Common;
 using Renmevik.Library;
 using Renmevik.Library.Base;
-using Renmevik.Library.Source;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.LibraryExtension;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
-using Renmevik.Source.Base;
 using System;
 using System.Collections.Generic;
 using System.IO;

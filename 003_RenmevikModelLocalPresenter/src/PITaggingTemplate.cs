@@ -417,7 +417,7 @@ namespace Renmevik.Model.LocalPresenter
                 throw new NotImplementedException();
             }
         }
-        public override ITaggingPanel TaggingPanel
+        public override Tagging.ITaggingPanel TaggingPanel
         {
             get 
             {

@@ -1,12 +1,9 @@
 using Renmevik.Library.Base;
-using Renmevik.Library.Base.Persistence;
-using Renmevik.Library.Common;
-using Renmevik.Model.Exports;
+using Renmevik.Common;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
 using Renmevik.Model.LocalSession;
-using Renmevik.Model.SessionCommon;
 using System;
 using System.Globalization;
 using System.Linq;

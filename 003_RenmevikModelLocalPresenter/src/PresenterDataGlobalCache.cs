@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Renmevik.Library.Base;
 using Renmevik.Library;
 using Renmevik.Model.Presenter;
-using Renmevik.Base.Common;
 using Renmevik.Model.Session;
 using Renmevik.Model.PresenterCommon;
 

@@ -3,8 +3,6 @@ using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using System.Windows;
-using Renmevik.Model.Diagram;
-using Renmevik.Common.Xml;
 using Renmevik.Library.Base;
 
 namespace Renmevik.Model.LocalPresenter

@@ -8,9 +8,6 @@ using Renmevik.Model.Session;
 using Renmevik.Library;
 using Renmevik.Model.Presenter;
 using Renmevik.Library.Base;
-using Renmevik.Drawing.DrawingLib;
-using Renmevik.DataAccess.TaggingLib.Diagram;
-using Renmevik.Library.Diagram;
 using Renmevik.Model.PresenterCommon;
 
 namespace Renmevik.Model.LocalPresenter

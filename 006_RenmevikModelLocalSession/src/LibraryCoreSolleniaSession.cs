@@ -7,6 +7,7 @@ using Renmevik.Library;
 using Renmevik.Library.Base;
 using Renmevik.Library.Data;
 using Renmevik.Model.Session;
+using Document = Renmevik.Library.Data.Document;
 
 
 namespace Renmevik.Model.LocalSession

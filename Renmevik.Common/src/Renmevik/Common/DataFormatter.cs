@@ -16,5 +16,13 @@ namespace Renmevik.Common
         {
             return dateTime.ToString("yyyy-MM-dd HH.mm.ss", CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// A name for an item made at that date, in the user's culture ("17/05/2024 14:03").
+        /// </summary>
+        public static string FormatNameBasedOnDateTime(DateTime dateTime)
+        {
+            return dateTime.ToString("g", CultureInfo.CurrentCulture);
+        }
     }
 }

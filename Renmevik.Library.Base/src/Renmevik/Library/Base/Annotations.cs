@@ -69,6 +69,13 @@ namespace Renmevik.Library.Base
         {
         }
 
+        /// <summary>
+        /// A list that gathers comments of several elements (they keep their own parents).
+        /// </summary>
+        public AudioCommentList() : base(null)
+        {
+        }
+
         internal void CopyTo(AudioCommentList target)
         {
             DeepCopyTo(target, c =>

@@ -34,9 +34,13 @@ namespace Renmevik.Library.Base
             Kind = KindEnum.Pool;
         }
 
+        /// <summary>
+        /// A collection of a pool; it names no match (MatchId -1) until one is set.
+        /// </summary>
         public DCPReference(long poolId, long collectionId) : this(poolId)
         {
             CollectionId = collectionId;
+            MatchId = -1;
             Kind = KindEnum.PoolCollection;
         }
 
@@ -124,13 +128,71 @@ namespace Renmevik.Library.Base
             return new DCPReference { Kind = KindEnum.TaggingTemplate, TaggingTemplateId = taggingTemplateId };
         }
 
+        private long m_matchId;
+        private long m_sceneId;
+        private long m_segmentId;
+        private Guid m_matchUuid;
+
+        /// <summary>
+        /// Setting the id of a deeper item (a match id or uuid, a scene id, a segment id) makes the
+        /// reference name that item.
+        /// </summary>
         public KindEnum Kind { get; private set; }
         public long PoolId { get; set; }
         public long CollectionId { get; set; }
-        public long MatchId { get; set; }
-        public long SceneId { get; set; }
-        public long SegmentId { get; set; }
-        public Guid MatchUuid { get; set; }
+
+        public long MatchId
+        {
+            get { return m_matchId; }
+            set
+            {
+                m_matchId = value;
+                if (value > 0 && Kind < KindEnum.Match)
+                {
+                    Kind = KindEnum.Match;
+                }
+            }
+        }
+
+        public long SceneId
+        {
+            get { return m_sceneId; }
+            set
+            {
+                m_sceneId = value;
+                if (value != 0 && Kind < KindEnum.Scene)
+                {
+                    Kind = KindEnum.Scene;
+                }
+            }
+        }
+
+        public long SegmentId
+        {
+            get { return m_segmentId; }
+            set
+            {
+                m_segmentId = value;
+                if (value != 0 && Kind < KindEnum.Segment)
+                {
+                    Kind = KindEnum.Segment;
+                }
+            }
+        }
+
+        public Guid MatchUuid
+        {
+            get { return m_matchUuid; }
+            set
+            {
+                m_matchUuid = value;
+                if (value != Guid.Empty && Kind < KindEnum.Match)
+                {
+                    Kind = KindEnum.Match;
+                }
+            }
+        }
+
         public long TaggingTemplateId { get; set; }
         public Guid TaggingTemplateUuid { get; set; }
 

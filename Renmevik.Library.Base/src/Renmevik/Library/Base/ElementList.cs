@@ -44,7 +44,8 @@ namespace Renmevik.Library.Base
         private void Adopt(T item)
         {
             var element = item as Element;
-            if (element != null)
+            // A list made without a factory only gathers elements that belong elsewhere.
+            if (element != null && m_factory != null)
             {
                 element.Parent = this;
                 element.AssignReferenceId();

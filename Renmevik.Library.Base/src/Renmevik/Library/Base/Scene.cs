@@ -184,6 +184,7 @@ namespace Renmevik.Library.Base
         {
             Keywords = factory.CreateKeywordList();
             AudioComments = factory.CreateAudioCommentList();
+            TextComments = factory.CreateTextualAnnotationList();
             SecundaryTracksProperties = factory.CreateDeviceTrackProperties();
         }
 
@@ -202,6 +203,7 @@ namespace Renmevik.Library.Base
         public Scene Scene { get; set; }
         public KeywordList Keywords { get; set; }
         public AudioCommentList AudioComments { get; set; }
+        public TextualAnnotationList TextComments { get; private set; }
         public Drawing Drawing { get; set; }
 
         public DeviceTrackProperties SecundaryTracksProperties
@@ -237,6 +239,7 @@ namespace Renmevik.Library.Base
             target.m_sceneReferenceId = Scene != null ? Scene.ReferenceId : m_sceneReferenceId;
             Keywords.CopyTo(target.Keywords);
             AudioComments.CopyTo(target.AudioComments);
+            TextComments.DeepCopyTo(target.TextComments, t => t.Copy());
             target.Drawing = Drawing?.Copy();
             SecundaryTracksProperties.CopyTo(target.SecundaryTracksProperties);
             DerivedDeepCopyTo(target);
@@ -283,6 +286,7 @@ namespace Renmevik.Library.Base
             Signature?.WriteXml(writer);
             Keywords.WriteXml(writer, "kl");
             AudioComments.WriteXml(writer, "acl");
+            TextComments.WriteXml(writer, "tcl");
             Drawing?.WriteXml(writer);
             SecundaryTracksProperties.WriteXml(writer, "tps");
             DerivedWriteXmlAsEmbedded(writer);
@@ -306,6 +310,7 @@ namespace Renmevik.Library.Base
                     case "sg": Signature = AuthorSignature.ReadXml(r, Factory); return true;
                     case "kl": Keywords.ReadXml(r); return true;
                     case "acl": AudioComments.ReadXml(r); return true;
+                    case "tcl": TextComments.ReadXml(r); return true;
                     case Drawing.ELEMENT_NAME: Drawing = Drawing.Read(r, Factory, this); return true;
                     case "tps": SecundaryTracksProperties.ReadXml(r); return true;
                     default: return DerivedReadXmlAsEmbedded(r);

@@ -114,10 +114,9 @@ namespace Renmevik.Model.Presenter
     }
 
     /// <summary>
-    /// How the presenter was started.
+    /// How the presenter was started (null: the default mode).
     /// </summary>
-    public enum ApplicationMode
+    public class ApplicationMode
     {
-        Standard
     }
 }

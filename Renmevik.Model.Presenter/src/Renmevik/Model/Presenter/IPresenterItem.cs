@@ -181,7 +181,11 @@ namespace Renmevik.Model.Presenter
         bool HasDefaultName { get; }
         void AddSegment(IPresenterItemSegment segment);
         void RemoveSegment(IPresenterItemSegment segment);
+        Model.Data.IDataSourceManager DataSourceManager { get; }
         void AddDeviceTrack(Uri videoMedia, MediaProperties videoMediaProperties);
+        void AddDeviceTrack(Session.IMediaInfo mediaInfo, MediaProperties videoMediaProperties);
+        void ConnectDataSourceManager(Drawing.IDocument drawingDocument);
+        void ConnectImageResourceManager(Drawing.IDocument drawingDocument);
         void RemoveDeviceTrack(Uri videoMedia);
         void SetThumbnail(Uri imageMedia);
         void ResetThumbnail();

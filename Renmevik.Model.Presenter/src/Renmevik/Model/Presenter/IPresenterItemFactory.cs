@@ -8,12 +8,10 @@ namespace Renmevik.Model.Presenter
     /// Creates the presenter's items: new (temporary) ones with their library objects, segments
     /// of a scene, storyboards; copies, saves and opens matches; names new items.
     /// </summary>
-    public interface IPresenterItemFactory
+    public interface IPresenterItemFactory : IPresenterItemTaggingTemplateFactory
     {
         Func<IPresenterItemMatch, string> DefaultNameSetterForPIMatch { get; set; }
         Func<IPresenterItemMatch, bool> DefaultNameCheckerForPIMatch { get; set; }
-        Func<IPresenterItemTaggingTemplate, string> DefaultNameSetterForPITaggingTemplate { get; set; }
-        Func<IPresenterItemTaggingTemplate, bool> DefaultNameCheckerForPITaggingTemplate { get; set; }
         Func<IPresenterItemScene, string> DefaultNameSetterForPIScene { get; set; }
         Func<IPresenterItemScene, bool> DefaultNameCheckerForPIScene { get; set; }
         Func<IPresenterItemSegment, string> DefaultNameSetterForPISegment { get; set; }
@@ -27,7 +25,6 @@ namespace Renmevik.Model.Presenter
         IPresenterItemScene CreateTempScene(bool bCreateExtension);
         IPresenterItemSegment CreateTempSegment(bool bCreateExtension);
         IPresenterItemCollection CreateTempCollection(bool bCreateExtension, string collectionName);
-        IPresenterItemTaggingTemplate CreateTempTaggingTemplate(bool bCreateExtension);
         IStoryboard CreateStoryboard(IPresenterItemMatch container, bool bCreateExtension);
         IDirectStoryboard CreateDirectStoryboard(bool bCreateExtension);
         IPresenterItemMatch CloneMatch_NoGlobalCache(IPresenterItemMatch document);
@@ -37,6 +34,16 @@ namespace Renmevik.Model.Presenter
         IPresenterItemMatch CreateSingleSceneDocument();
         IPresenterItemMatch CreateSingleSceneDocument(long collectionId);
         IPresenterItemMatch CreateSingleSceneDocument(DateTimeOffset createdDate, long collectionId);
+    }
+
+    /// <summary>
+    /// Creates tagging templates and names them.
+    /// </summary>
+    public interface IPresenterItemTaggingTemplateFactory
+    {
+        Func<IPresenterItemTaggingTemplate, string> DefaultNameSetterForPITaggingTemplate { get; set; }
+        Func<IPresenterItemTaggingTemplate, bool> DefaultNameCheckerForPITaggingTemplate { get; set; }
+        IPresenterItemTaggingTemplate CreateTempTaggingTemplate(bool bCreateExtension);
     }
 
     /// <summary>
