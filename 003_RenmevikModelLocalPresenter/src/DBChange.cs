@@ -50,6 +50,8 @@ namespace Renmevik.Model.LocalPresenter
         RemoveSegmentAudioComment,
         UpdateSegmentColor,
         UpdateDeviceTrackDuration,
+        ThumbnailCreationStatus,
+        _35DYNAMICAdd,
 
         CreateTaggingTemplate,
         AddTaggingTemplate,

@@ -24,6 +24,7 @@ namespace Renmevik.Model.LocalPresenter
 			Renmevik.Library.Base.SearchContext searchContext, Int64 startIndex, Int64 endIndex,
 			QueryToken queryToken, Library.Base.Document.KindEnum? documentKind)
 		{
+			RetrievePresenterItemMatchTotalCountAndList(sessionManager, locationManager, searchContext, startIndex, endIndex, queryToken, documentKind);
 		}
 
 		public event PresenterItemMatchListRetrievedHandler PresenterItemMatchListRetrieved;
@@ -36,7 +37,7 @@ namespace Renmevik.Model.LocalPresenter
 			Renmevik.Library.Base.SearchContext searchContext,
 			QueryToken queryToken)
 		{
-            this.PresenterItemMatchListDataRetrieverError(null);
+            this.RetrievePresenterItemMatchTotalCountAndList(sessionManager, locationManager, searchContext, 0, -1, queryToken, null);
 		}
 
 		public event PresenterItemMatchTotalCountRetrievedHandler PresenterItemMatchTotalCountRetrieved;

@@ -15,43 +15,42 @@ namespace Renmevik.Model.LocalPresenter
 
         public void AddKeywordForMatches(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, Keyword newKeyword, QueryToken queryToken)
 		{
-		    this.PresenterItemMatchListKeywordAdded(0, queryToken);
+		    this.PresenterItemMatchListKeywordAdded?.Invoke(0, queryToken);
 		}
 
         public event PresenterItemMatchListKeywordUpdatedHandler PresenterItemMatchListKeywordAdded;
 
 		public void UnassignKeywordForMatches(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, Keyword keywordToDelete, QueryToken queryToken)
 		{
-		    this.PresenterItemMatchListKeywordUnassigned(0, queryToken);
+		    this.PresenterItemMatchListKeywordUnassigned?.Invoke(0, queryToken);
 		}
 
         public event PresenterItemMatchListKeywordUpdatedHandler PresenterItemMatchListKeywordUnassigned;
 
 		public void DeleteMatchesFromPool(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, QueryToken queryToken)
 		{
-		    this.PresenterItemMatchListDeletedFromPool(null, null, queryToken);
+		    this.PresenterItemMatchListDeletedFromPool?.Invoke(null, null, queryToken);
 		}
 
         public event PresenterItemMatchListDeletedHandler PresenterItemMatchListDeletedFromPool;
 
 		public void RemoveMatchesFromCollection(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, QueryToken queryToken)
 		{
-		    this.PresenterItemMatchListRemovedFromCollection(null, null, queryToken);
+		    this.PresenterItemMatchListRemovedFromCollection?.Invoke(null, null, queryToken);
 		}
 
         public event PresenterItemMatchListRemovedHandler PresenterItemMatchListRemovedFromCollection;
 
 		public void MoveMatchesToCollection(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, Int64 targetCollectionId, Boolean moveDontCopy, QueryToken queryToken)
 		{
-		    this.PresenterItemMatchListMovedToCollection(null, false, queryToken);
+		    this.PresenterItemMatchListMovedToCollection?.Invoke(null, false, queryToken);
 		}
 
         public event PresenterItemMatchListMovedHandler PresenterItemMatchListMovedToCollection;
 
         public void PromoteMatchesInCollection(EditionContext editionContext, IEnumerable<IPresenterItemMatch> matchList, Boolean promote, QueryToken queryToken)
         {
-            this.PresenterItemMatchListPromotedInCollection(null, false, queryToken);
-            this.PresenterItemMatchListDataUpdaterError(null);
+            this.PresenterItemMatchListPromotedInCollection?.Invoke(null, false, queryToken);
         }
 
         public event PresenterItemMatchListPromotedHandler PresenterItemMatchListPromotedInCollection;

@@ -541,7 +541,7 @@ namespace Renmevik.Model.LocalPresenter {
         #endregion
 
         #region Public/Protected - fields
-        static public string DefaultLocalCollectionNameStatic;
+        static public string DefaultLocalCollectionNameStatic = "Local";
         #endregion
 
         #region Private/Internal - fields

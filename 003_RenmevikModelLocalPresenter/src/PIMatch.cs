@@ -2181,6 +2181,11 @@ namespace Renmevik.Model.LocalPresenter
 						}
 						RaiseExtendedSetOfPropertyChanged();
 					}
+					else
+					{
+						LogHelper.LogException(TxManager.Instance.ComponentLogger, "PIMatch.GetMatchAsync", e.Error);
+						RaiseExtendedSetOfPropertyChanged();
+					}
 				}
 			};
 			bw.RunWorkerAsync();

@@ -19,7 +19,7 @@ namespace Renmevik.Model.LocalPresenter
 
 		public void RetrievePresenterItemSegmentList(Renmevik.Model.Session.ISessionManager sessionManager, Renmevik.Model.Presenter.ILocationManager locationManager, Renmevik.Library.Base.SearchContext searchContext, Int64 startIndex, Int64 endIndex, QueryToken queryToken)
 		{
-		    this.PresenterItemSegmentListRetrieved(null, queryToken);
+		    this.PresenterItemSegmentListRetrieved?.Invoke(null, queryToken);
 		}
 
 		public event PresenterItemSegmentListRetrievedHandler PresenterItemSegmentListRetrieved;
@@ -32,7 +32,7 @@ namespace Renmevik.Model.LocalPresenter
 
 		public void RetrievePresenterItemSegmentTotalCount(Renmevik.Model.Session.ISessionManager sessionManager, Renmevik.Model.Presenter.ILocationManager locationManager, Renmevik.Library.Base.SearchContext searchContext, QueryToken queryToken)
 		{
-		    this.PresenterItemSegmentTotalCountRetrieved(0, queryToken);
+		    this.PresenterItemSegmentTotalCountRetrieved?.Invoke(0, queryToken);
 		}
 
 		public event PresenterItemSegmentTotalCountRetrievedHandler PresenterItemSegmentTotalCountRetrieved;
@@ -45,7 +45,7 @@ namespace Renmevik.Model.LocalPresenter
 
 		public void RetrievePresenterItemSegmentTotalCountAndList(Renmevik.Model.Session.ISessionManager sessionManager, Renmevik.Model.Presenter.ILocationManager locationManager, Renmevik.Library.Base.SearchContext searchContext, Int64 startIndex, Int64 endIndex, QueryToken queryToken)
 		{
-		    this.PresenterItemSegmentListDataRetrieverError((Exception)null);
+		    this.PresenterItemSegmentListDataRetrieverError?.Invoke(new NotSupportedException("Segment lists are not supported by the local library"));
 		}
 
         public event DataAccessorErrorHandler PresenterItemSegmentListDataRetrieverError;
@@ -56,7 +56,7 @@ namespace Renmevik.Model.LocalPresenter
 
 		public void RetrieveSegmentsKeywordList(Renmevik.Model.Session.ISessionManager sessionManager, Int64[] segmentIdList)
 		{
-		    this.SegmentsKeywordListRetrieved(this, null);
+		    this.SegmentsKeywordListRetrieved?.Invoke(this, null);
 		}
 
 		public event SegmentsKeywordListRetrievedHandler SegmentsKeywordListRetrieved;

@@ -353,6 +353,7 @@ namespace Renmevik.Model.LocalPresenter
                     this.m_librarySession.StartSession();
 
                     this.m_librarySession.InitializeFactoryForDrawingDocument(new DrawingDocumentWrapperFactory());
+                    Renmevik.Library.Factory.Document.InitializeFactoryForDataOverlay(new DrawingDocumentWrapperFactory());
                     this.m_librarySession.InitializeFactoryForDeviceTrackExtension(new DeviceTrackExtensionFactory(this.MediaManager));
                     this.m_librarySession.InitializeFactoryForTaggingElements(new TaggingPanelWrapperFactory());
                     this.m_libraryLoggerAdapter = new LibraryLoggerAdapter() { ComponentLogger = this.ComponentLogger };

@@ -198,6 +198,11 @@ namespace Renmevik.Model.LocalSession
             {
                 fetchedDocument = m_repository.GetDocument((int)matchId, false);
             }
+            else if (!string.IsNullOrEmpty(serializationFile) && Path.IsPathRooted(serializationFile))
+            {
+                fetchedDocument = Renmevik.Library.Factory.Document.CreateDocument();
+                ((Library.Data.Document)fetchedDocument).ReadFromFile(serializationFile);
+            }
 
             return fetchedDocument;
         }

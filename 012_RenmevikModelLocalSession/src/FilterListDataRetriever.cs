@@ -11,10 +11,6 @@ namespace Renmevik.Model.LocalSession
         public void RetrieveFilterList(ISessionManager sessionManager, LocationContext locationContext,
                                        NavigationPath navigationPath, bool documentIsTarget)
         {
-            FilterListRetrieved.Invoke(default(IEnumerator<FilteringKeywordTyped>));
-
-            FilterListRetrieveError.Invoke(default(Exception));
-
             throw new NotSupportedException("RetrieveFilterList not supported for Local session");
         }
 

@@ -43,8 +43,6 @@ namespace Renmevik.Model.LocalSession
         /// </remarks>
         public void LoadPlaylistContext()
         {
-            PlaylistContextLoaded.Invoke();
-
             throw new NotSupportedException("LoadPlaylistContext not supported for Local session");
         }
 

@@ -200,16 +200,6 @@ namespace Renmevik.Model.LocalSession
             // this observer list does not make sense in the context of
             // a synchronous session
             // - it could make sene with a background thread 
-            LoggedIn(this, new CreateSecurityTokenResult());
-
-            LoggedOut(this);
-
-            LoginFailed(this, new CreateSecurityTokenResult(), new System.Exception());
-
-            LogoutFailed(this, new CreateSecurityTokenResult(), new System.Exception());
-
-            UserInfoRetrieveError(this, new System.Exception());
-
             throw new NotSupportedException("RefreshToken not supported for Local session manager");
         }
 

@@ -220,7 +220,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 			{	
 				LogHelper.LogInfo(Logger, "LocalDocumentToUpdateSyncJob - committing document");
 
-                m_localPresenterContext.LibrarySession.Commit(m_documentBodyUpdater.UpdatedDocument);
+                m_localPresenterContext.LibrarySession.Commit(m_documentBodyUpdater.UpdatedDocument, null);
 
 				//Force the CommittedDocument and its associated local media to be re-retrieved. No risk of loosing info, because 
 				//if anything local was changed since retrieval, the committed document wouldn't have applied the changes

@@ -6,10 +6,10 @@ using Renmevik.Model.Drawing;
 namespace Renmevik.Model.LibraryExtension
 {
     /// <summary>
-    /// Holds the drawing (Model.Drawing document) of a match, a scene or a segment inside the
-    /// library document, and writes it with the library's XML.
+    /// Holds the drawing (Model.Drawing document) of a match, a scene, a segment or a data overlay
+    /// inside the library document, and writes it with the library's XML.
     /// </summary>
-    public class DrawingDocumentWrapper : Library.Base.IDrawingDocument
+    public class DrawingDocumentWrapper : Library.Base.IDrawingDocumentExtended
     {
         private const string ELEMENT_NAME = "drawing";
 
@@ -56,11 +56,22 @@ namespace Renmevik.Model.LibraryExtension
     }
 
     /// <summary>
-    /// The drawing document factory that the library's element factory uses.
+    /// The factory of the drawing documents (and of the data overlays' drawings) that the
+    /// library's element factory uses.
     /// </summary>
-    public class DrawingDocumentWrapperFactory : IDrawingDocumentFactory
+    public class DrawingDocumentWrapperFactory : IDrawingDocumentFactory, IGraphicDataOverlayFactory
     {
         public Library.Base.IDrawingDocument CreateDrawingDocument()
+        {
+            return new DrawingDocumentWrapper();
+        }
+
+        public DDEMediaManager CreateGDOMediaSourceManager()
+        {
+            return new DDEMediaManager();
+        }
+
+        public Library.Base.IDrawingDocumentExtended CreateDrawingDocumentExtended(DDEMediaManager mediaManager)
         {
             return new DrawingDocumentWrapper();
         }
