@@ -52,5 +52,116 @@ namespace Renmevik.Tests.LocalLibrary
             Assert.Same(stored.Scenes[0], storedSegment.Scene);
             Assert.Equal("Red", storedSegment.Keywords.Single()[1]);
         }
+
+        [Fact]
+        public void L3_ListSearchAndLoadMatches()
+        {
+            IPresenterItemMatch first = m_library.CreateVideoMatch("L3 first");
+            IPresenterItemMatch last = m_library.CreateVideoMatch("L3 last");
+            IPresenterItemMatchListDataRetriever retriever = m_library.Context.PresenterItemRetrieverFactory.CreatePresenterItemMatchListDataRetriever();
+
+            IEnumerable<IPresenterItemMatch> listed = LocalLibraryFixture.Wait<IEnumerable<IPresenterItemMatch>>(answer =>
+            {
+                retriever.PresenterItemMatchListRetrieved += (list, token) => answer(list);
+                retriever.RetrievePresenterItemMatchTotalCountAndList(m_library.Context.SessionManager, m_library.Context.LocationManager,
+                    new SearchContext(new SortingContextFactory().CreateSortingContext(SortingContext.SortOrderEnum.ByName)), 0, -1, null, null);
+            });
+            Assert.Contains(first, listed);
+            Assert.Contains(last, listed);
+
+            IPresenterItemMatch mostRecent = LocalLibraryFixture.Wait<IPresenterItemMatch>(answer =>
+            {
+                retriever.PresenterItemMatchRetrieved += (match, token) => answer(match);
+                retriever.RetrieveMostRecentPresenterItemMatch(m_library.Context.SessionManager, m_library.Context.LocationManager, null);
+            });
+            Assert.Same(last, mostRecent);
+
+            var loader = new MatchDataRetriever(m_library.Context, last.ContentReference, null);
+            IPresenterItemMatch loaded = LocalLibraryFixture.Wait<IPresenterItemMatch>(answer =>
+            {
+                loader.Finished += (match, state) => answer(match);
+                loader.Error += (match, state, error) => answer(null);
+                loader.RetrieveData();
+            });
+            Assert.Same(last, loaded);
+            Assert.Equal(1, loaded.SceneList.Count);
+        }
+
+        [Fact]
+        public void L4_Collections()
+        {
+            IPresenterDataGlobalCache cache = m_library.Context.GlobalCacheManager.PresenterDataGlobalCache;
+            IPresenterItemCollection teamA = m_library.Factory.CreateTempCollection(true, "Team A");
+            cache.AddPresenterItem(teamA, false);
+            IPresenterItemCollection teamB = m_library.Factory.CreateTempCollection(true, "Team B");
+            cache.AddPresenterItem(teamB, false);
+
+            teamA.Name = "Team A1";
+            IPresenterItemMatch match = m_library.CreateVideoMatch("L4 match", teamA.Id);
+            Assert.Same(teamA, match.ParentCollection);
+            Assert.Contains(match, teamA.MatchList);
+
+            match.MoveToCollection(teamA.Id, teamB.Id, false);
+            Assert.Same(teamB, match.ParentCollection);
+            Assert.DoesNotContain(match, teamA.MatchList);
+            Assert.Equal(new long[] { teamB.Id }, TxManager.Instance.GetCollectionIdMappingForDocument(match.Id).Keys);
+
+            List<Library.CollectionInfo> collections = TxManager.Instance.GetAllCollection();
+            Assert.Contains(collections, c => c.Id == teamA.Id && c.Name == "Team A1");
+
+            teamB.DeleteCollection();
+            Assert.DoesNotContain(TxManager.Instance.GetAllCollection(), c => c.Id == teamB.Id);
+            Assert.Null(TxManager.Instance.GetMatch(match.Id));
+            Assert.Equal(PresenterItemStateEnum.Deleted, match.State);
+        }
+
+        [Fact]
+        public void L5_TaggingTemplates()
+        {
+            IPresenterItemTaggingTemplate template = m_library.Factory.CreateTempTaggingTemplate(true);
+            template.Name = "L5 panel";
+            template.TaggingPanel.AddButtonTemplate(new Model.Tagging.ButtonTemplate(Model.Tagging.SchemaRef.PlayerSchema) { Category = "Players" });
+            m_library.Context.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(template, false);
+            template.UpdateDB(PresenterItemPropertyEnum.TaggingPanel);
+            Assert.True(template.Id > 0);
+
+            IPresenterItemTaggingTemplateListDataRetriever retriever = m_library.Context.PresenterItemRetrieverFactory.CreatePresenterItemTaggingTemplateListDataRetriever();
+            IEnumerable<IPresenterItemTaggingTemplate> listed = LocalLibraryFixture.Wait<IEnumerable<IPresenterItemTaggingTemplate>>(answer =>
+            {
+                retriever.PresenterItemTaggingTemplateListRetrieved += (list, token) => answer(list);
+                retriever.RetrievePresenterItemTaggingTemplateTotalCountAndList(m_library.Context.SessionManager, -1,
+                    new SearchContext(new SortingContextFactory().DefaultMatchSorting), 0, -1, TaggingTemplateKindEnum.XMLKind, null);
+            });
+            Assert.Contains(template, listed);
+
+            Library.ITaggingTemplate stored = TxManager.Instance.LibrarySession.GetTaggingTemplate(template.ContentReference, null);
+            Assert.Equal("L5 panel", stored.Name);
+            var panel = (TaggingPanelWrapper)stored.TaggingPanel;
+            Assert.Equal("Players", panel.TaggingPanel.ButtonTemplates.Single().Category);
+        }
+
+        [Fact]
+        public void L6_ExportAndOpenMatchFile()
+        {
+            IPresenterItemMatch match = m_library.CreateVideoMatch("L6 match");
+            m_library.Factory.CreateSegment(match.SceneList[0], 0, 20000000, "Kick-off");
+            string file = Path.Combine(m_library.Folder, "L6 export.dfp");
+            m_library.Factory.SaveMatch(match, file);
+
+            IPresenterItemMatch opened = m_library.Factory.LoadMatch(file, false);
+            Assert.NotSame(match, opened);
+            Assert.Equal("L6 match", opened.Name);
+            Assert.Equal("Kick-off", opened.SceneList[0].SegmentList.Single().Name);
+            Assert.Same(opened, m_library.Factory.LoadMatch(file, false));
+
+            // The file-only session reads and writes the same files.
+            var sollenia = new Model.LocalSession.LibraryCoreSolleniaSession { DocumentBasePath = m_library.Folder, MediaBasePath = m_library.Folder };
+            Library.IDocument document = sollenia.GetMatch(0, file);
+            Assert.Equal("Kick-off", document.Segments.Single().Name);
+            document.Name = "L6 renamed";
+            string copy = Path.Combine(m_library.Folder, "L6 copy.dfp");
+            sollenia.Commit(document, copy);
+            Assert.Equal("L6 renamed", sollenia.GetMatch(0, copy).Name);
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace Renmevik.Model.PresenterCommon
             set { }
         }
 
-        #region Children: the collections, then the tagging templates
+        #region Children: the collections (and matches opened alone), then the tagging templates
 
         public override int GetChildCount()
         {
@@ -114,7 +114,11 @@ namespace Renmevik.Model.PresenterCommon
             {
                 m_collections.Insert(System.Math.Min(index, m_collections.Count), item);
             }
-            item.Parent = this;
+            // A match opened alone (out of any collection) is held by the pool, which does not own it.
+            if (!(item is IPresenterItemMatch))
+            {
+                item.Parent = this;
+            }
             NotifyPresenterItemAdded(item);
         }
 
@@ -124,7 +128,10 @@ namespace Renmevik.Model.PresenterCommon
             bool removed = index >= 0 ? m_collections.Remove(item) : RemoveTemplate(item, out index);
             if (removed)
             {
-                item.Parent = null;
+                if (!(item is IPresenterItemMatch))
+                {
+                    item.Parent = null;
+                }
                 NotifyPresenterItemRemoved(item, index);
             }
             return removed;
