@@ -163,5 +163,41 @@ namespace Renmevik.Tests.LocalLibrary
             sollenia.Commit(document, copy);
             Assert.Equal("L6 renamed", sollenia.GetMatch(0, copy).Name);
         }
+
+        private class SpeedSource : Model.Data.IDataSource
+        {
+            public Model.Data.DataSourceInfo DataSourceInfo { get; } = new Model.Data.DataSourceInfo { Tag = "Speed" };
+
+            public void WriteData(Common.CsvWriter writer)
+            {
+                writer.WriteRow("time", "speed");
+                writer.WriteRow("0", "12.5");
+            }
+        }
+
+        [Fact]
+        public void L7_SceneAttachments()
+        {
+            IPresenterItemMatch match = m_library.CreateVideoMatch("L7 match");
+            var scene = (PIScene)match.SceneList[0];
+            string image = Path.Combine(match.MediaRootDir, "logo.png");
+            File.WriteAllBytes(image, new byte[] { 137, 80, 78, 71 });
+            scene.ImageResourceManager.AddImageResource(new Model.LibraryExtension.ImageResource("logo", image));
+            scene.SceneDataSourceManager.AddDataSource(new SpeedSource());
+            match.UpdateDB(PresenterItemPropertyEnum.All);
+            match.Description = "written twice";
+            match.UpdateDB(PresenterItemPropertyEnum.All);
+
+            string csv = Path.Combine(match.MediaRootDir, "Speed_scene" + scene.ReferenceId + ".csv");
+            Assert.Equal(new[] { "time,speed", "0,12.5" }, File.ReadAllLines(csv));
+            Assert.Single(match.AttachedFileList, file => file.OriginalFilename == Path.GetFileName(csv));
+
+            Library.IDocument stored = TxManager.Instance.GetMatch(match.Id);
+            List<Library.IDeviceTrack> tracks = stored.Scenes[0].DeviceTracks.ToList();
+            var imageTrack = (Model.LibraryExtension.ImageResourceWrapper)tracks.Single(t => t.Extension is Model.LibraryExtension.ImageResourceWrapper).Extension;
+            Assert.Equal("logo", imageTrack.ImageResource.Id);
+            Assert.Equal(image, imageTrack.ImageResource.ImagePath);
+            Assert.Equal("Speed", ((Model.LibraryExtension.DataSourceWrapper)tracks.Single(t => t.Extension is Model.LibraryExtension.DataSourceWrapper).Extension).Tag);
+        }
     }
 }

@@ -94,28 +94,64 @@ namespace Renmevik.Model.LibraryExtension
             writer.WriteEndElement();
         }
 
+        /// <summary>
+        /// Reads the whole element that holds the extension (the device track's "x").
+        /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            string id = reader.GetAttribute("id");
-            string path = reader.GetAttribute("path");
-            ImageResource = id == null ? null : new ImageResource(id, Path.IsPathRooted(path) ? path : m_mediaManager.GetFullPath(path));
-            reader.Skip();
+            ReadExtensionElement(reader, ELEMENT_NAME, r =>
+            {
+                string id = r.GetAttribute("id");
+                string path = r.GetAttribute("path");
+                ImageResource = id == null ? null : new ImageResource(id, Path.IsPathRooted(path) ? path : m_mediaManager.GetFullPath(path));
+            });
+        }
+
+        /// <summary>
+        /// Reads the holder element, and the extension's own element inside it with read.
+        /// </summary>
+        internal static void ReadExtensionElement(XmlReader reader, string elementName, Action<XmlReader> read)
+        {
+            if (reader.IsEmptyElement)
+            {
+                reader.Skip();
+                return;
+            }
+            reader.ReadStartElement();
+            if (reader.IsStartElement(elementName))
+            {
+                read(reader);
+                reader.Skip();
+            }
+            reader.ReadEndElement();
         }
     }
 
     /// <summary>
-    /// The extension of a device track that holds a data source of the scene. Writing it with its
-    /// document tells DataWritten, so that the scene writes the data beside it.
+    /// The extension of a device track that holds a data source of the scene. The first writing
+    /// of a data source with its document tells DataWritten, so that the scene writes the data
+    /// beside it.
     /// </summary>
     public class DataSourceWrapper : IDeviceTrackExtension
     {
         public static readonly Guid sKind = new Guid("c7e2a4f0-1d3b-4e8a-b6f5-92d1e0a3b7c4");
         private const string ELEMENT_NAME = "ds";
+        private IDataSource m_dataSource;
+        private bool m_isDataWritten;
 
         public event Action<DataSourceWrapper, string> DataWritten;
 
         public string MediaRootDir { get; set; }
-        public IDataSource DataSource { get; set; }
+
+        public IDataSource DataSource
+        {
+            get { return m_dataSource; }
+            set
+            {
+                m_dataSource = value;
+                m_isDataWritten = false;
+            }
+        }
 
         /// <summary>
         /// The tag of the data source, kept when the document is read back.
@@ -142,13 +178,19 @@ namespace Renmevik.Model.LibraryExtension
                 writer.WriteAttributeString("tag", Tag);
             }
             writer.WriteEndElement();
-            DataWritten?.Invoke(this, MediaRootDir);
+            if (DataSource != null && !m_isDataWritten)
+            {
+                m_isDataWritten = true;
+                DataWritten?.Invoke(this, MediaRootDir);
+            }
         }
 
+        /// <summary>
+        /// Reads the whole element that holds the extension (the device track's "x").
+        /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Tag = reader.GetAttribute("tag");
-            reader.Skip();
+            ImageResourceWrapper.ReadExtensionElement(reader, ELEMENT_NAME, r => Tag = r.GetAttribute("tag"));
         }
     }
 }

@@ -41,16 +41,31 @@ namespace Renmevik.Model.LibraryExtension
             writer.WriteEndElement();
         }
 
+        /// <summary>
+        /// Reads the whole element that holds the drawing (the library's "dd").
+        /// </summary>
         public void ReadXml(XmlReader reader)
         {
+            DrawingDocument = null;
             if (reader.IsEmptyElement)
             {
                 reader.Skip();
-                DrawingDocument = null;
                 return;
             }
-            reader.ReadStartElement(ELEMENT_NAME);
-            DrawingDocument = reader.IsStartElement() ? XMLReader.Read(reader) as Drawing.IDocument : null;
+            reader.ReadStartElement();
+            if (reader.IsStartElement(ELEMENT_NAME))
+            {
+                if (reader.IsEmptyElement)
+                {
+                    reader.Skip();
+                }
+                else
+                {
+                    reader.ReadStartElement();
+                    DrawingDocument = reader.IsStartElement() ? XMLReader.Read(reader) as Drawing.IDocument : null;
+                    reader.ReadEndElement();
+                }
+            }
             reader.ReadEndElement();
         }
     }
