@@ -51,7 +51,8 @@ namespace Renmevik.Model.LocalSession
                 return false;
             }
 
-            return path.StartsWith(MediaRootDirBasePath);
+            return path.StartsWith(MediaRootDirBasePath) && (path.Length == MediaRootDirBasePath.Length
+                || Path.IsPathRooted(path.Substring(MediaRootDirBasePath.Length)) || Path.IsPathRooted(MediaRootDirBasePath.Substring(MediaRootDirBasePath.Length - 1)));
         }
 
         public bool IsRelativeToMediaRootDirBasePath(System.Uri uri)

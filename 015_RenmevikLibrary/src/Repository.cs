@@ -631,6 +631,22 @@ namespace Renmevik.Library
 			return document;
 		}
 
+		/// <summary>
+		/// The document of a listed row; null when its XML cannot be read (the listing still shows
+		/// the row, LibraryCleaner finds it when it loads it).
+		/// </summary>
+		private static IDocument ReadListedDocument(string body)
+		{
+			try
+			{
+				return ReadDocument(body);
+			}
+			catch (XmlException)
+			{
+				return null;
+			}
+		}
+
 		private void WriteTaggingTemplate(ITaggingTemplate taggingTemplate)
 		{
 			var data = (Base.TaggingTemplate)taggingTemplate;
@@ -655,7 +671,7 @@ namespace Renmevik.Library
 			{
 				while (reader.Read())
 				{
-					IDocument body = reader.IsDBNull(13) ? null : ReadDocument(reader.GetString(13));
+					IDocument body = reader.IsDBNull(13) ? null : ReadListedDocument(reader.GetString(13));
 					matches.Add(new RGMatchExtended
 					{
 						Id = reader.GetInt64(0),

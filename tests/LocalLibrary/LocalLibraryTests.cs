@@ -199,5 +199,59 @@ namespace Renmevik.Tests.LocalLibrary
             Assert.Equal(image, imageTrack.ImageResource.ImagePath);
             Assert.Equal("Speed", ((Model.LibraryExtension.DataSourceWrapper)tracks.Single(t => t.Extension is Model.LibraryExtension.DataSourceWrapper).Extension).Tag);
         }
+
+        [Fact]
+        public void L8_RepairLibrary()
+        {
+            IPresenterItemMatch corrupt = m_library.CreateVideoMatch("L8 corrupt");
+            using (var connection = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(m_library.Session.DocumentBasePath, "Library.db")))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = "UPDATE Documents SET Body = '<dd><n>broken' WHERE Id = @id";
+                command.Parameters.AddWithValue("@id", corrupt.Id);
+                command.ExecuteNonQuery();
+            }
+            string orphan = Path.Combine(m_library.Session.MediaBasePath, Guid.NewGuid().ToString());
+            Directory.CreateDirectory(orphan);
+            File.WriteAllBytes(Path.Combine(orphan, "lost.mp4"), new byte[] { 0, 0, 0, 24 });
+            var thumbnails = new List<IPresenterItemScene>();
+
+            new LibraryCleaner(m_library.Context.GlobalCacheManager,
+                path => new MediaProperties { Width = 320, Height = 240, Duration = 50000000 },
+                scene => { thumbnails.Add(scene); return true; }).RecoverCorruptMatches();
+
+            Assert.DoesNotContain(TxManager.Instance.GetAllDocumentsForAllAccounts(), m => m.Id == corrupt.Id);
+            Assert.False(Directory.Exists(orphan));
+            // The corrupt match's video is recovered too, as a match of its own.
+            Assert.Equal(2, thumbnails.Count);
+            IPresenterItemMatch recovered = thumbnails.Select(scene => scene.ParentMatch).Single(m => File.Exists(Path.Combine(m.MediaRootDir, "lost.mp4")));
+            Assert.True(recovered.Id > 0);
+            Library.IDocument stored = TxManager.Instance.GetMatch(recovered.Id);
+            Assert.True(stored.MediaAreLocal);
+            Assert.Equal(5, (int)stored.Scenes.Single().CueOut.TotalSeconds);
+        }
+
+        [Fact]
+        public void L9_MediaPathsAndLocalSignIn()
+        {
+            Model.Session.IMediaManager media = m_library.Context.MediaManager;
+            string root = m_library.Session.MediaBasePath;
+            string clip = Path.Combine(root, "folder", "clip.mp4");
+            Assert.Equal(Path.Combine("folder", "clip.mp4"), media.GetRelativePath(clip));
+            Assert.Equal(clip, media.GetFullPath(Path.Combine("folder", "clip.mp4")));
+            Assert.Equal(root + "2/clip.mp4", media.GetRelativePath(root + "2/clip.mp4"));
+            Assert.Equal("http://host/clip.mp4", media.GetFullPath("http://host/clip.mp4"));
+            Assert.Null(media.GetFullPath(clip));
+            Assert.Equal(new Uri(clip), media.GetAbsoluteUri(media.GetRelativeUri(new Uri(clip))));
+            Assert.Equal(Path.Combine(m_library.Session.DocumentBasePath, "a.dfp"), media.GetFullDocumentPath("a.dfp"));
+            Assert.Equal("a_b_c.mp4", media.GetSafeFileName("a/b#c.mp4"));
+
+            Model.Session.ISessionManager session = m_library.Context.SessionManager;
+            session.Login("user", "password");
+            Assert.True(session.IsUserLoggedIn);
+            Assert.Throws<NotSupportedException>(() => session.RefreshToken());
+            Assert.True(session.IsUserLoggedIn);
+        }
     }
 }
