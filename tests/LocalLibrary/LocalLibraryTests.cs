@@ -224,7 +224,7 @@ namespace Renmevik.Tests.LocalLibrary
             Assert.DoesNotContain(TxManager.Instance.GetAllDocumentsForAllAccounts(), m => m.Id == corrupt.Id);
             Assert.False(Directory.Exists(orphan));
             // The corrupt match's video is recovered too, as a match of its own.
-            Assert.Equal(2, thumbnails.Count);
+            Assert.Contains(thumbnails, scene => File.Exists(Path.Combine(scene.ParentMatch.MediaRootDir, "L8 corrupt.mp4")));
             IPresenterItemMatch recovered = thumbnails.Select(scene => scene.ParentMatch).Single(m => File.Exists(Path.Combine(m.MediaRootDir, "lost.mp4")));
             Assert.True(recovered.Id > 0);
             Library.IDocument stored = TxManager.Instance.GetMatch(recovered.Id);

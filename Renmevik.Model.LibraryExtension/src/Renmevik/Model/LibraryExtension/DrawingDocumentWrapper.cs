@@ -31,14 +31,17 @@ namespace Renmevik.Model.LibraryExtension
             Parent = parent;
         }
 
+        /// <summary>
+        /// Writes the drawing (nothing when there is none).
+        /// </summary>
         public void WriteXml(XmlWriter writer)
         {
-            writer.WriteStartElement(ELEMENT_NAME);
             if (DrawingDocument != null)
             {
+                writer.WriteStartElement(ELEMENT_NAME);
                 XMLDumper.Write(writer, DrawingDocument);
+                writer.WriteEndElement();
             }
-            writer.WriteEndElement();
         }
 
         /// <summary>
@@ -53,17 +56,17 @@ namespace Renmevik.Model.LibraryExtension
                 return;
             }
             reader.ReadStartElement();
-            if (reader.IsStartElement(ELEMENT_NAME))
+            while (reader.IsStartElement())
             {
-                if (reader.IsEmptyElement)
-                {
-                    reader.Skip();
-                }
-                else
+                if (reader.IsStartElement(ELEMENT_NAME) && !reader.IsEmptyElement)
                 {
                     reader.ReadStartElement();
                     DrawingDocument = reader.IsStartElement() ? XMLReader.Read(reader) as Drawing.IDocument : null;
                     reader.ReadEndElement();
+                }
+                else
+                {
+                    reader.Skip();
                 }
             }
             reader.ReadEndElement();
