@@ -813,7 +813,7 @@ internal partial class Module1
 
     internal unsafe static ATL.SmartPointerTarget* GetAddInInstallerTarget(ATL.AddInInstallerHolder* A_0)
     {
-        return A_0->field_0;
+        return (ATL.SmartPointerTarget*)A_0->field_0;
     }
 
     internal unsafe static OnAir.PlugIn.IAddInInstaller** CastToAddInInstaller(ATL.AddInInstallerHolder* A_0)
@@ -844,7 +844,7 @@ internal partial class Module1
 
     internal unsafe static ATL.LabelExtractorTarget* GetLabelExtractorTarget(ATL.LabelExtractorHolder* A_0)
     {
-        return A_0->field_0;
+        return (ATL.LabelExtractorTarget*)A_0->field_0;
     }
 
     internal unsafe static OnAir.PlugIn.ILabelExtractor** CastToLabelExtractor(ATL.LabelExtractorHolder* A_0)
@@ -919,19 +919,19 @@ internal partial class Module1
     internal unsafe static ATL.AddInInstallerHolder* ResetAddInInstaller(ATL.AddInInstallerHolder* result)
     {
         // Zeroes the interface pointer without releasing it, which only suits fresh storage.
-        result->field_0 = 0L;
+        result->field_0 = null;
         return result;
     }
 
     internal unsafe static ATL.LabelExtractorHolder* ResetLabelExtractor(ATL.LabelExtractorHolder* result)
     {
-        result->field_0 = 0L;
+        result->field_0 = null;
         return result;
     }
 
     internal unsafe static ATL.ClassFactoryOwner* ResetClassFactoryOwner(ATL.ClassFactoryOwner* result)
     {
-        result->field_0 = 0L;
+        result->field_0 = null;
         return result;
     }
 

@@ -410,9 +410,23 @@ namespace RemoteLibrary {
             }
         }
 
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.renmevik.com/2007/12/LibrayCoreWebServices/ICBSAccessor/IsTokenStillValid", RequestNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", ResponseNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void IsTokenStillValid(SessionSecurityToken token, out bool IsTokenStillValidResult, [System.Xml.Serialization.XmlIgnoreAttribute()] out bool IsTokenStillValidResultSpecified) {
+            object[] results = this.Invoke("IsTokenStillValid", new object[] {
+                        token});
+            IsTokenStillValidResult = ((bool)(results[0]));
+            IsTokenStillValidResultSpecified = ((bool)(results[1]));
+        }
+        
         public System.IAsyncResult BeginIsTokenStillValid(SessionSecurityToken token, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("IsTokenStillValid", new object[] {
                         token}, callback, asyncState);
+        }
+        
+        public void EndIsTokenStillValid(System.IAsyncResult asyncResult, out bool IsTokenStillValidResult, out bool IsTokenStillValidResultSpecified) {
+            object[] results = this.EndInvoke(asyncResult);
+            IsTokenStillValidResult = ((bool)(results[0]));
+            IsTokenStillValidResultSpecified = ((bool)(results[1]));
         }
         
         public void IsTokenStillValidAsync(SessionSecurityToken token, object userState) {
@@ -568,11 +582,27 @@ namespace RemoteLibrary {
             }
         }
 
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.renmevik.com/2007/12/LibrayCoreWebServices/ICBSAccessor/IsMediaSizeQuotaExceeded", RequestNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", ResponseNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void IsMediaSizeQuotaExceeded(long poolId, [System.Xml.Serialization.XmlIgnoreAttribute()] bool poolIdSpecified, SessionSecurityToken token, out bool IsMediaSizeQuotaExceededResult, [System.Xml.Serialization.XmlIgnoreAttribute()] out bool IsMediaSizeQuotaExceededResultSpecified) {
+            object[] results = this.Invoke("IsMediaSizeQuotaExceeded", new object[] {
+                        poolId,
+                        poolIdSpecified,
+                        token});
+            IsMediaSizeQuotaExceededResult = ((bool)(results[0]));
+            IsMediaSizeQuotaExceededResultSpecified = ((bool)(results[1]));
+        }
+        
         public System.IAsyncResult BeginIsMediaSizeQuotaExceeded(long poolId, bool poolIdSpecified, SessionSecurityToken token, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("IsMediaSizeQuotaExceeded", new object[] {
                         poolId,
                         poolIdSpecified,
                         token}, callback, asyncState);
+        }
+        
+        public void EndIsMediaSizeQuotaExceeded(System.IAsyncResult asyncResult, out bool IsMediaSizeQuotaExceededResult, out bool IsMediaSizeQuotaExceededResultSpecified) {
+            object[] results = this.EndInvoke(asyncResult);
+            IsMediaSizeQuotaExceededResult = ((bool)(results[0]));
+            IsMediaSizeQuotaExceededResultSpecified = ((bool)(results[1]));
         }
         
         public void IsMediaSizeQuotaExceededAsync(long poolId, bool poolIdSpecified, SessionSecurityToken token, object userState) {
@@ -596,9 +626,23 @@ namespace RemoteLibrary {
             }
         }
         
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.renmevik.com/2007/12/LibrayCoreWebServices/ICBSAccessor/CountUploadableContentPoolInfo", RequestNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", ResponseNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void CountUploadableContentPoolInfo(SessionSecurityToken token, out int CountUploadableContentPoolInfoResult, [System.Xml.Serialization.XmlIgnoreAttribute()] out bool CountUploadableContentPoolInfoResultSpecified) {
+            object[] results = this.Invoke("CountUploadableContentPoolInfo", new object[] {
+                        token});
+            CountUploadableContentPoolInfoResult = ((int)(results[0]));
+            CountUploadableContentPoolInfoResultSpecified = ((bool)(results[1]));
+        }
+        
         public System.IAsyncResult BeginCountUploadableContentPoolInfo(SessionSecurityToken token, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("CountUploadableContentPoolInfo", new object[] {
                         token}, callback, asyncState);
+        }
+        
+        public void EndCountUploadableContentPoolInfo(System.IAsyncResult asyncResult, out int CountUploadableContentPoolInfoResult, out bool CountUploadableContentPoolInfoResultSpecified) {
+            object[] results = this.EndInvoke(asyncResult);
+            CountUploadableContentPoolInfoResult = ((int)(results[0]));
+            CountUploadableContentPoolInfoResultSpecified = ((bool)(results[1]));
         }
         
         public void CountUploadableContentPoolInfoAsync(SessionSecurityToken token, object userState) {
@@ -715,10 +759,25 @@ namespace RemoteLibrary {
             }
         }
         
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://www.renmevik.com/2007/12/LibrayCoreWebServices/ICBSAccessor/CountPoolCollectionUploadInfo", RequestNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", ResponseNamespace="http://www.renmevik.com/2007/12/LibrayCoreWebServices", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        public void CountPoolCollectionUploadInfo([System.Xml.Serialization.XmlArrayAttribute(IsNullable=true)] [System.Xml.Serialization.XmlArrayItemAttribute("long", Namespace="http://schemas.microsoft.com/2003/10/Serialization/Arrays", IsNullable=false)] long[] poolIdList, SessionSecurityToken token, out int CountPoolCollectionUploadInfoResult, [System.Xml.Serialization.XmlIgnoreAttribute()] out bool CountPoolCollectionUploadInfoResultSpecified) {
+            object[] results = this.Invoke("CountPoolCollectionUploadInfo", new object[] {
+                        poolIdList,
+                        token});
+            CountPoolCollectionUploadInfoResult = ((int)(results[0]));
+            CountPoolCollectionUploadInfoResultSpecified = ((bool)(results[1]));
+        }
+        
         public System.IAsyncResult BeginCountPoolCollectionUploadInfo(long[] poolIdList, SessionSecurityToken token, System.AsyncCallback callback, object asyncState) {
             return this.BeginInvoke("CountPoolCollectionUploadInfo", new object[] {
                         poolIdList,
                         token}, callback, asyncState);
+        }
+        
+        public void EndCountPoolCollectionUploadInfo(System.IAsyncResult asyncResult, out int CountPoolCollectionUploadInfoResult, out bool CountPoolCollectionUploadInfoResultSpecified) {
+            object[] results = this.EndInvoke(asyncResult);
+            CountPoolCollectionUploadInfoResult = ((int)(results[0]));
+            CountPoolCollectionUploadInfoResultSpecified = ((bool)(results[1]));
         }
         
         public void CountPoolCollectionUploadInfoAsync(long[] poolIdList, SessionSecurityToken token, object userState) {

@@ -1,0 +1,7 @@
+// Opaque types of the ZipLib zip and unzip library named by the decompiled native parts; declared, not run.
+
+namespace ZipLib
+{
+    struct HZIP__ { }
+    struct ZIPENTRY { }
+}
