@@ -3,57 +3,57 @@
 
 namespace ATL
 {
-    struct ATLSTRINGRESOURCEIMAGE { }
-    struct CAtlBaseModule { }
-    struct CAtlComModule { }
-    struct CAtlException { }
-    struct CAtlFile { }
-    struct CAtlModule { }
-    struct CAtlStringMgr { }
-    struct CAtlWinModule { }
-    struct CComBSTR { }
-    struct CComCriticalSection { }
-    struct CComModule { }
-    struct CComVariant { public ushort vt; }
-    struct CDynamicStdCallThunk2 { }
-    struct CHandle { }
-    struct CMessageMap { }
-    struct CNilStringData { }
-    unsafe struct CRegKey { public HKEY__* field_0; }
-    struct CRegParser { }
-    struct CStringData { }
-    struct CWindow { }
-    struct IAtlStringMgr { }
-    struct _ATL_REGMAP_ENTRY { }
-    struct _ATL_WIN_MODULE70 { }
-    struct _AtlCreateWndData { }
-    struct _U_MENUorID { }
-    struct _U_RECT { }
-    struct _U_STRINGorID { }
+    public struct ATLSTRINGRESOURCEIMAGE { }
+    public struct CAtlBaseModule { }
+    public struct CAtlComModule { }
+    public struct CAtlException { }
+    public struct CAtlFile { }
+    public struct CAtlModule { }
+    public struct CAtlStringMgr { }
+    public struct CAtlWinModule { }
+    public struct CComBSTR { }
+    public struct CComCriticalSection { }
+    public struct CComModule { }
+    public struct CComVariant { public ushort vt; }
+    public struct CDynamicStdCallThunk2 { }
+    public struct CHandle { }
+    public struct CMessageMap { }
+    public struct CNilStringData { }
+    public unsafe struct CRegKey { public HKEY__* field_0; }
+    public struct CRegParser { }
+    public struct CStringData { }
+    public struct CWindow { }
+    public struct IAtlStringMgr { }
+    public struct _ATL_REGMAP_ENTRY { }
+    public struct _ATL_WIN_MODULE70 { }
+    public struct _AtlCreateWndData { }
+    public struct _U_MENUorID { }
+    public struct _U_RECT { }
+    public struct _U_STRINGorID { }
 }
-struct AtlThunkData_t { }
-struct CComDATE { public double m_dt; }
-struct CComSpan { }
-struct CPropertySheetWindow { }
-struct CRect { }
-struct CTabViewTabItem { }
-struct CUpdateUIBase
+public struct AtlThunkData_t { }
+public struct CComDATE { public double m_dt; }
+public struct CComSpan { }
+public struct CPropertySheetWindow { }
+public struct CRect { }
+public struct CTabViewTabItem { }
+public struct CUpdateUIBase
 {
     internal struct _AtlUpdateUIData { }
 }
-struct CWindow { }
+public struct CWindow { }
 namespace WTL
 {
-    struct CAeroWizardFrameWindow { }
-    struct CAeroWizardPageWindow { }
+    public struct CAeroWizardFrameWindow { }
+    public struct CAeroWizardPageWindow { }
     namespace CCommandBarCtrlBase
     {
-        struct _MsgHookData { }
+        public struct _MsgHookData { }
     }
-    struct CIdleHandler { }
-    struct CMessageFilter { }
-    struct CPropertyPageWindow { }
-    struct CPropertySheetWindow { }
-    struct CToolInfo { }
-    struct CWindowPlacement { }
+    public struct CIdleHandler { }
+    public struct CMessageFilter { }
+    public struct CPropertyPageWindow { }
+    public struct CPropertySheetWindow { }
+    public struct CToolInfo { }
+    public struct CWindowPlacement { }
 }

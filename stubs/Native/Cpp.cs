@@ -1,32 +1,32 @@
 // Opaque types of the C++ runtime and standard library (std) named by the decompiled native parts; declared,
 // not run.
 
-struct _Container_base0 { }
-struct _Container_proxy { }
-struct _Zero_then_variadic_args_t { }
-struct __std_exception_data { }
-struct _s__ThrowInfo { }
-struct forward_iterator_tag { }
+public struct _Container_base0 { }
+public struct _Container_proxy { }
+public struct _Zero_then_variadic_args_t { }
+public struct __std_exception_data { }
+public struct _s__ThrowInfo { }
+public struct forward_iterator_tag { }
 namespace std
 {
-    struct _Container_base0 { }
-    struct _Container_base12 { }
-    struct _Container_proxy { }
-    struct _Equal_allocators { }
-    struct _Exact_args_t { }
-    struct _Facet_base { }
-    struct _Fake_allocator { }
-    struct _Lockit { }
-    struct _One_then_variadic_args_t { }
-    struct _Ref_count_base { }
-    struct _Value_init_tag { }
-    struct _Zero_then_variadic_args_t { }
-    struct ios_base { }
-    struct locale
+    public struct _Container_base0 { }
+    public struct _Container_base12 { }
+    public struct _Container_proxy { }
+    public struct _Equal_allocators { }
+    public struct _Exact_args_t { }
+    public struct _Facet_base { }
+    public struct _Fake_allocator { }
+    public struct _Lockit { }
+    public struct _One_then_variadic_args_t { }
+    public struct _Ref_count_base { }
+    public struct _Value_init_tag { }
+    public struct _Zero_then_variadic_args_t { }
+    public struct ios_base { }
+    public struct locale
     {
         internal struct _Locimp { }
         internal struct facet { }
         internal struct id { }
     }
 }
-struct type_info { }
+public struct type_info { }

@@ -1,86 +1,86 @@
 // Opaque native types of the OnAir uploader program itself (OnAir, Standard, MVVM), shared by 018_part and
 // 019_RemoteLibrary; declared, not run. Fields only where the code reads one.
 
-struct ILibraryItemFactory { }
-struct NetworkInformationHandler { }
+public struct ILibraryItemFactory { }
+public struct NetworkInformationHandler { }
 namespace OnAir
 {
-    struct AddInLabelExtractor { }
-    struct CMainFrame { }
-    struct COptionsPagePublishing { }
-    struct CStatusView
+    public struct AddInLabelExtractor { }
+    public struct CMainFrame { }
+    public struct COptionsPagePublishing { }
+    public struct CStatusView
     {
         internal struct CMyBitmapButton { }
     }
-    struct CUploaderView { }
-    struct ConfigPage { }
-    struct ItemPane { }
-    struct LoginPage { }
+    public struct CUploaderView { }
+    public struct ConfigPage { }
+    public struct ItemPane { }
+    public struct LoginPage { }
     namespace Model
     {
-        enum ItemState { }
-        struct Match { }
-        struct Media
+        public enum ItemState { }
+        public struct Match { }
+        public struct Media
         {
             internal struct Keyword { }
         }
-        struct MediaGroup { }
+        public struct MediaGroup { }
     }
-    struct Pipeline { }
-    struct PipelineLoader { }
-    struct PipelineLoaderState { }
+    public struct Pipeline { }
+    public struct PipelineLoader { }
+    public struct PipelineLoaderState { }
     namespace PlugIn
     {
-        struct AddIn { }
-        struct IAddInInstaller { }
-        struct ILabelExtractor { }
+        public struct AddIn { }
+        public struct IAddInInstaller { }
+        public struct ILabelExtractor { }
         namespace LabelExtractorFactory
         {
-            struct FactoryEntry { }
-            struct Options { }
+            public struct FactoryEntry { }
+            public struct Options { }
         }
-        struct Version { }
+        public struct Version { }
     }
-    struct Scanner { }
+    public struct Scanner { }
     namespace StringBlockOwner
     {
         namespace __l14
         {
-            struct StringBlock { }
+            public struct StringBlock { }
         }
     }
-    struct UIHandler { }
-    struct UploaderViewModel { }
-    struct WorkerController
+    public struct UIHandler { }
+    public struct UploaderViewModel { }
+    public struct WorkerController
     {
         internal struct Listener { }
     }
 }
-struct ShellString { }
+public struct ShellString { }
 namespace Standard
 {
-    struct BufferHolder { }
-    struct CComObjectRootBase { }
-    struct CharRange { }
-    struct CriticalSection { }
-    struct Dispatcher { }
-    struct DispatcherBase { }
-    struct DispatcherWindow { }
-    struct Event { }
-    struct IAsyncCallback { }
-    struct IAsyncResult { }
-    struct IUIHandler { }
+    public struct BufferHolder { }
+    public struct CComObjectRootBase { }
+    public struct CharRange { }
+    public struct CriticalSection { }
+    public struct Dispatcher { }
+    public struct DispatcherBase { }
+    public struct DispatcherWindow { }
+    public struct Event { }
+    public struct IAsyncCallback { }
+    public struct IAsyncResult { }
+    public struct IUIHandler { }
     namespace LayoutHelpersBase
     {
-        struct DataItem { }
+        public struct DataItem { }
     }
-    struct PipeBuffer { }
-    struct SecondDispatcherWindow { }
-    struct StringKey { }
-    struct Thread { }
-    struct TimeToStringFormat { }
-    struct TypeInfoStub { }
-    struct UnsupportedReporter { }
-    struct WorkQueue { }
+    public struct PipeBuffer { }
+    public struct SecondDispatcherWindow { }
+    public struct StringKey { }
+    public struct Thread { }
+    public struct TimeToStringFormat { }
+    public struct TypeInfoStub { }
+    public struct UnsupportedReporter { }
+    public struct WorkQueue { }
 }
-struct check_failed { }
+public struct check_failed { }

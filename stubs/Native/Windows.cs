@@ -1,83 +1,83 @@
 // Opaque Windows SDK types (handles, structs, COM interfaces of user32, gdi32, comctl32, shell, ole, XmlLite,
-// Direct2D and DirectWrite) named by the decompiled native parts; declared, not run. Fields only where the code
-// reads one.
+// Direct2D and DirectWrite) named by the decompiled native parts; declared, not run. Public in the shared files,
+// as 002's handle classes hand such pointers out. Fields only where the code reads one.
 
-struct D2D1_FACTORY_TYPE { }
-struct D2D_POINT_2F { }
-struct GETIMAGEINFO { }
+public struct D2D1_FACTORY_TYPE { }
+public struct D2D_POINT_2F { }
+public struct GETIMAGEINFO { }
 namespace Gdiplus
 {
-    struct Color { }
-    struct GpGraphics { }
-    struct Graphics { }
+    public struct Color { }
+    public struct GpGraphics { }
+    public struct Graphics { }
 }
-struct HBITMAP__ { }
-struct HBRUSH__ { }
-struct HDC__ { }
-struct HDWP__ { }
-struct HFONT__ { }
-struct HICON__ { }
-struct HINSTANCE__ { }
-struct HKEY__ { }
-struct HMENU__ { }
-struct HPEN__ { }
-struct HRGN__ { }
-struct HRSRC__ { }
-struct HWND__ { }
-struct IBindCtx { }
-struct IClassFactory { }
-struct ID2D1Factory { }
-struct ID2D1GeometrySink { }
-struct ID2D1HwndRenderTarget { }
-struct ID2D1PathGeometry { }
-struct ID2D1SolidColorBrush { }
-struct IDWriteFactory { }
-struct IEnumShellItems { }
-struct IErrorInfo { }
-struct IImageList { }
-struct IMalloc { }
-struct ISequentialStream { }
-struct IServiceProvider { }
-struct IShellItem { }
-struct IShellItemImageFactory { }
-struct IStream { }
-struct ITaskbarList3 { }
-struct IUnknown { }
-struct IXmlReader { }
-struct QITAB { }
-struct TBBUTTONINFOW { }
-struct _BY_HANDLE_FILE_INFORMATION { }
-struct _EXCEPTION_POINTERS { }
-struct _FILETIME { }
-struct _GUID { }
-struct _IMAGEINFO { }
-struct _IMAGELIST { }
-struct _OVERLAPPED { }
-struct _PROCESS_INFORMATION { }
-struct _PROPSHEETPAGEW { }
-struct _PSP { }
-struct _RTL_CRITICAL_SECTION { }
-struct _SECURITY_ATTRIBUTES { }
-struct _STARTUPINFOW { }
-struct _SYSTEMTIME { }
-struct _TBBUTTON { }
-struct _ULARGE_INTEGER { }
-struct _WIN32_FIND_DATAW { }
-struct tagBITMAP { }
-struct tagLOGFONTW { }
-struct tagLVCOLUMNW { }
-struct tagLVHITTESTINFO { }
-struct tagLVITEMW { }
-struct tagMENUITEMINFOW { }
-struct tagMSG { }
-struct tagNMCTCCUSTOMDRAW { }
-struct tagNMCUSTOMDRAWINFO { }
-struct tagNMHDR { }
-struct tagNMOBJECTNOTIFY { }
-struct tagPOINT { }
-struct tagRECT { }
-struct tagSCROLLINFO { }
-struct tagSIZE { }
-struct tagTPMPARAMS { }
-struct tagVARIANT { public ushort vt; }
-struct tagWINDOWPLACEMENT { }
+public struct HBITMAP__ { }
+public struct HBRUSH__ { }
+public struct HDC__ { }
+public struct HDWP__ { }
+public struct HFONT__ { }
+public struct HICON__ { }
+public struct HINSTANCE__ { }
+public struct HKEY__ { }
+public struct HMENU__ { }
+public struct HPEN__ { }
+public struct HRGN__ { }
+public struct HRSRC__ { }
+public struct HWND__ { }
+public struct IBindCtx { }
+public struct IClassFactory { }
+public struct ID2D1Factory { }
+public struct ID2D1GeometrySink { }
+public struct ID2D1HwndRenderTarget { }
+public struct ID2D1PathGeometry { }
+public struct ID2D1SolidColorBrush { }
+public struct IDWriteFactory { }
+public struct IEnumShellItems { }
+public struct IErrorInfo { }
+public struct IImageList { }
+public struct IMalloc { }
+public struct ISequentialStream { }
+public struct IServiceProvider { }
+public struct IShellItem { }
+public struct IShellItemImageFactory { }
+public struct IStream { }
+public struct ITaskbarList3 { }
+public struct IUnknown { }
+public struct IXmlReader { }
+public struct QITAB { }
+public struct TBBUTTONINFOW { }
+public struct _BY_HANDLE_FILE_INFORMATION { }
+public struct _EXCEPTION_POINTERS { }
+public struct _FILETIME { }
+public struct _GUID { }
+public struct _IMAGEINFO { }
+public struct _IMAGELIST { }
+public struct _OVERLAPPED { }
+public struct _PROCESS_INFORMATION { }
+public struct _PROPSHEETPAGEW { }
+public struct _PSP { }
+public struct _RTL_CRITICAL_SECTION { }
+public struct _SECURITY_ATTRIBUTES { }
+public struct _STARTUPINFOW { }
+public struct _SYSTEMTIME { }
+public struct _TBBUTTON { }
+public struct _ULARGE_INTEGER { }
+public struct _WIN32_FIND_DATAW { }
+public struct tagBITMAP { }
+public struct tagLOGFONTW { }
+public struct tagLVCOLUMNW { }
+public struct tagLVHITTESTINFO { }
+public struct tagLVITEMW { }
+public struct tagMENUITEMINFOW { }
+public struct tagMSG { }
+public struct tagNMCTCCUSTOMDRAW { }
+public struct tagNMCUSTOMDRAWINFO { }
+public struct tagNMHDR { }
+public struct tagNMOBJECTNOTIFY { }
+public struct tagPOINT { }
+public struct tagRECT { }
+public struct tagSCROLLINFO { }
+public struct tagSIZE { }
+public struct tagTPMPARAMS { }
+public struct tagVARIANT { public ushort vt; }
+public struct tagWINDOWPLACEMENT { }

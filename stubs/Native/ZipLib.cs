@@ -2,6 +2,6 @@
 
 namespace ZipLib
 {
-    struct HZIP__ { }
-    struct ZIPENTRY { }
+    public struct HZIP__ { }
+    public struct ZIPENTRY { }
 }
