@@ -6,7 +6,6 @@ using Renmevik.ViewModel.Session;
 using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Model.Session;
-using Renmevik.ViewModel.Common;
 using Renmevik.Component.ReporterLib;
 using System.Windows;
 using System.Windows.Input;

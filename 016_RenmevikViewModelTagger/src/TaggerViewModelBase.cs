@@ -24,7 +24,6 @@ using Renmevik.Model.Drawing;
 using Renmevik.Logging;
 using Renmevik.Session.ViewSettings;
 using Renmevik.ViewModel.Drawing;
-using Renmevik.ViewModel.Common;
 
 namespace Renmevik.ViewModel.Tagger
 {
