@@ -3,11 +3,11 @@ using System;
 namespace Renmevik.Common
 {
     /// <summary>
-    /// Argument checks that throw on a bad value and otherwise hand the value back.
+    /// Checks of arguments: each throws the matching argument exception, or gives the value back.
     /// </summary>
     public static class Guard
     {
-        public static T ArgumentNull<T>(string argumentName, T value)
+        public static T ArgumentNull<T>(string argumentName, T value) where T : class
         {
             if (value == null)
             {
@@ -18,13 +18,9 @@ namespace Renmevik.Common
 
         public static string ArgumentNullOrEmpty(string argumentName, string value)
         {
-            if (value == null)
+            if (string.IsNullOrEmpty(value))
             {
-                throw new ArgumentNullException(argumentName);
-            }
-            if (value.Length == 0)
-            {
-                throw new ArgumentException("The value is empty", argumentName);
+                throw new ArgumentException("Value cannot be null or empty.", argumentName);
             }
             return value;
         }
@@ -35,32 +31,12 @@ namespace Renmevik.Common
         public static T ArgumentNullOrWrongType<T>(string argumentName, object value) where T : class
         {
             ArgumentNull(argumentName, value);
-            var typedValue = value as T;
-            if (typedValue == null)
+            T result = value as T;
+            if (result == null)
             {
-                throw new ArgumentException(string.Format("The value is a {0}, not a {1}", value.GetType().FullName, typeof(T).FullName), argumentName);
+                throw new ArgumentException($"Value is a {value.GetType()}, not a {typeof(T)}.", argumentName);
             }
-            return typedValue;
-        }
-
-        /// <summary>
-        /// The value; throws when it equals the value that stands for "not set".
-        /// </summary>
-        public static T ArgumentInvalid<T>(string argumentName, T value, T invalidValue)
-        {
-            if (Equals(value, invalidValue))
-            {
-                throw new ArgumentException(string.Format("The value {0} is not valid", value), argumentName);
-            }
-            return value;
-        }
-
-        public static void ThrowExceptionIf<TException>(bool condition, string message) where TException : Exception
-        {
-            if (condition)
-            {
-                throw (TException)Activator.CreateInstance(typeof(TException), message);
-            }
+            return result;
         }
     }
 }

@@ -1,3 +1,6 @@
+using System.Globalization;
+using System.Text;
+
 namespace Renmevik.Common
 {
     /// <summary>
@@ -6,12 +9,20 @@ namespace Renmevik.Common
     public static class StringNormalizer
     {
         /// <summary>
-        /// The text without its diacritics, in lower case when ignoreCase is set; null gives an
-        /// empty text.
+        /// The text without its diacritics (é becomes e), in lower case when ignoreCase is set;
+        /// null gives an empty text.
         /// </summary>
         public static string Normalize(string value, bool ignoreCase)
         {
-            string normalized = DataFormatter.RemoveDiacritics(value ?? string.Empty);
+            var result = new StringBuilder();
+            foreach (char c in (value ?? string.Empty).Normalize(NormalizationForm.FormD))
+            {
+                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                {
+                    result.Append(c);
+                }
+            }
+            string normalized = result.ToString().Normalize(NormalizationForm.FormC);
             return ignoreCase ? normalized.ToLowerInvariant() : normalized;
         }
     }
