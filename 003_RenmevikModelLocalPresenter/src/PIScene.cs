@@ -158,7 +158,7 @@ namespace Renmevik.Model.LocalPresenter
             get { return false; }
         }
 
-        public DateTime CreatedDate
+        public override DateTime CreatedDate
         {
             get { return m_scene != null ? m_scene.CreationDate.UtcDateTime : ModifiedDate; }
         }
@@ -276,6 +276,41 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         /// <summary>
+        /// The full path of the scene's video; null when it has none.
+        /// </summary>
+        public string MediaPath
+        {
+            get { return FullMediaPath(VideoMedia == null ? null : VideoMedia.LocalURL); }
+            set
+            {
+                Media media = VideoMedia;
+                if (media != null)
+                {
+                    media.LocalURL = m_presenterContext.MediaManager.GetRelativePath(value);
+                    UpdateModifiedDate(DBChange.AddDeviceTrack);
+                    RaisePropertyChanged("MediaPath");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The full path of the progressive download preview of the scene's video; null when none.
+        /// </summary>
+        public string PDPreviewPath
+        {
+            get { return FullMediaPath(VideoMedia == null ? null : VideoMedia.PreviewPDURL); }
+        }
+
+        private string FullMediaPath(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return null;
+            }
+            return Path.IsPathRooted(url) ? url : m_presenterContext.MediaManager.GetFullPath(url);
+        }
+
+        /// <summary>
         /// True when no device track of the scene holds a media file.
         /// </summary>
         public bool IsMedialess
@@ -385,6 +420,16 @@ namespace Renmevik.Model.LocalPresenter
         public void UpdateAnnotation(TextualAnnotation annotation, bool updateDB)
         {
             throw new NotSupportedException("A scene holds no text annotation");
+        }
+
+        public void AddAudioComment(AudioComment audioComment, bool updateDB)
+        {
+            throw new NotSupportedException("Audio comments are recorded on segments");
+        }
+
+        public void RemoveAudioComment(AudioComment audioComment, bool updateDB)
+        {
+            throw new NotSupportedException("Audio comments are recorded on segments");
         }
 
         #endregion
@@ -664,6 +709,41 @@ namespace Renmevik.Model.LocalPresenter
             m_sectors.Move(currentIndex, newIndex);
             NotifyPresenterItemMoved(item, currentIndex, newIndex);
             return true;
+        }
+
+        /// <summary>
+        /// Where a segment starting at position goes to keep the segments in the order of their start.
+        /// </summary>
+        public int GetSectorInsertionIndexFromPosition(long position)
+        {
+            int index = 0;
+            while (index < m_segments.Count && m_segments[index].CueIn <= position)
+            {
+                index++;
+            }
+            return index;
+        }
+
+        /// <summary>
+        /// Moves a segment whose start changed to its place in the order of the starts.
+        /// </summary>
+        public void RepositionSector(IPresenterItemSector sector)
+        {
+            var segment = sector as IPresenterItemSegment;
+            int currentIndex = m_segments.IndexOf(segment);
+            if (currentIndex < 0)
+            {
+                return;
+            }
+            m_segments.RemoveAt(currentIndex);
+            m_sectors.RemoveAt(currentIndex);
+            int newIndex = GetSectorInsertionIndexFromPosition(segment.CueIn);
+            m_segments.Insert(newIndex, segment);
+            m_sectors.Insert(newIndex, segment);
+            if (newIndex != currentIndex)
+            {
+                NotifyPresenterItemMoved(segment, currentIndex, newIndex);
+            }
         }
 
         public void AddSegment(IPresenterItemSegment segment)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 
@@ -85,7 +86,7 @@ namespace Renmevik.Model.LocalPresenter
             Document.UpdateDB(presenterItemPropertyEnumCombination);
         }
 
-        public virtual DateTime CreatedDate
+        public override DateTime CreatedDate
         {
             get { return Document.CreatedDate; }
         }
@@ -107,7 +108,7 @@ namespace Renmevik.Model.LocalPresenter
             get { return Document.HasDrawingDocument; }
         }
 
-        public bool IsEditable
+        public override bool IsEditable
         {
             get { return Document != null && Document.IsEditable; }
         }
@@ -171,6 +172,21 @@ namespace Renmevik.Model.LocalPresenter
         public void UpdateAnnotation(TextualAnnotation annotation, bool updateDB)
         {
             Document.UpdateAnnotation(annotation, updateDB);
+        }
+
+        public void AddAudioComment(AudioComment audioComment, bool updateDB)
+        {
+            Document.AddAudioComment(audioComment, updateDB);
+        }
+
+        public void RemoveAudioComment(AudioComment audioComment, bool updateDB)
+        {
+            Document.RemoveAudioComment(audioComment, updateDB);
+        }
+
+        public bool IsMedialess
+        {
+            get { return SectionList.All(section => !(section is IPresenterItemScene) || ((IPresenterItemScene)section).IsMedialess); }
         }
     }
 

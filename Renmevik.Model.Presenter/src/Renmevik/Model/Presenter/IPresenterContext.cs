@@ -19,7 +19,6 @@ namespace Renmevik.Model.Presenter
         bool DocumentIsTarget { get; }
         IFilter.FilterSourceFlags DocumentFilterSourceFlag { get; }
         IEditionContextFactory EditionContextFactory { get; }
-        IAccountManager AccountManager { get; }
         IUserSubscriptions UserSubscriptions { get; }
         IGlobalCacheManager GlobalCacheManager { get; }
         IPlaylistManager PlaylistManager { get; }
@@ -27,7 +26,6 @@ namespace Renmevik.Model.Presenter
         INavigationManager NavigationManager { get; }
         IFilterManager FilterManager { get; }
         IKeywordManagerHolder KeywordManagerHolder { get; }
-        ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
         IPresenterItemRetrieverFactory PresenterItemRetrieverFactory { get; }
         IDataUpdaterFactory DataUpdaterFactory { get; }
         IFreezeManager FreezeManager { get; }
@@ -67,10 +65,6 @@ namespace Renmevik.Model.Presenter
     {
     }
 
-    public interface IAccountManager
-    {
-    }
-
     public interface IUserSubscriptions
     {
     }
@@ -79,8 +73,12 @@ namespace Renmevik.Model.Presenter
     {
     }
 
+    /// <summary>
+    /// Reads the properties of a video file.
+    /// </summary>
     public interface IMediaPropertiesRetriever
     {
+        MediaProperties GetMediaProperties(string mediaPath);
     }
 
     public interface IWebUrlBuilder

@@ -21,7 +21,10 @@ namespace Renmevik.Model.Presenter
         string Name { get; set; }
         string Description { get; set; }
         string Thumbnail { get; set; }
-        string WebUrl { get; }
+        string WebUrl { get; set; }
+        DateTime CreatedDate { get; }
+        bool IsEditable { get; }
+        bool IsTemporary { get; }
         PresenterItemStateEnum State { get; }
         bool IsUpdatingData { get; }
         bool IsRetrieved { get; }
@@ -57,7 +60,7 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// An item with audio comments and text annotations.
     /// </summary>
-    public interface IAnnotatableItem
+    public interface IAnnotatableItem : IPresenterItem
     {
         AudioCommentList AudioCommentList { get; }
         int AnnotationCount { get; set; }
@@ -65,6 +68,46 @@ namespace Renmevik.Model.Presenter
         void AddAnnotation(TextualAnnotation annotation, bool updateDB);
         void RemoveAnnotation(TextualAnnotation annotation, bool updateDB);
         void UpdateAnnotation(TextualAnnotation annotation, bool updateDB);
+        void AddAudioComment(AudioComment audioComment, bool updateDB);
+        void RemoveAudioComment(AudioComment audioComment, bool updateDB);
+    }
+
+    public enum PresenterItemJobType
+    {
+        NONE,
+        Unknown,
+        UPLOAD,
+        DOWNLOAD,
+        LocalDocumentToCreate,
+        LocalDocumentToUpdate,
+        LocalDocumentToDelete,
+        RemoteDocumentToCreate,
+        RemoteDocumentToUpdate,
+        RemoteDocumentToDelete,
+        MediaToDownload,
+        MediaToDelete
+    }
+
+    public enum PresenterItemJobState
+    {
+        NONE,
+        PENDING,
+        UPLOADING,
+        SUSPENDED,
+        CANCELLED,
+        COMPLETED,
+        ERROR
+    }
+
+    /// <summary>
+    /// The job (publishing, synchronisation) that works on an item, as the item shows it.
+    /// </summary>
+    public interface IPresenterItemJobStatus : INotifyPropertyChanged
+    {
+        double Progress { get; }
+        Exception Error { get; }
+        PresenterItemJobType JobType { get; }
+        PresenterItemJobState State { get; }
     }
 
     /// <summary>
@@ -94,13 +137,12 @@ namespace Renmevik.Model.Presenter
     public interface IPresenterItemDocument : IPresenterItem, IPresenterItemKeyword, IAnnotatableItem
     {
         ReadOnlyObservableCollection<IPresenterItemSection> SectionList { get; }
-        DateTime CreatedDate { get; }
         DateTime ModifiedDate { get; set; }
         Drawing.IDocument DrawingDocument { get; set; }
         bool HasDrawingDocument { get; }
-        bool IsEditable { get; }
         AuthorSignature Signature { get; }
         long OverallVideoDuration { get; }
+        bool IsMedialess { get; }
     }
 
     /// <summary>
@@ -119,8 +161,9 @@ namespace Renmevik.Model.Presenter
         string ExternalSerialization { get; set; }
         string Trailer { get; }
         bool IsTrailer { get; }
-        bool IsMedialess { get; }
         bool IsContainerForStoryboard { get; set; }
+        bool AreAllSegmentKeywordsRetrieved { get; }
+        IPresenterItemJobStatus JobStatus { get; set; }
         bool MediaAreLocal { get; set; }
         bool HasDefaultName { get; }
         long OverallMediaSizeInBytes { get; }
@@ -148,24 +191,24 @@ namespace Renmevik.Model.Presenter
         void MoveToCollection(long fromCollectionId, long toCollectionId, bool duplicate);
         void ResetMatch(bool notify);
         void Rollback(bool notify);
+        void IncrementTotalViewCount(bool updateDB);
     }
 
     /// <summary>
     /// A section of a document: a time range of medias, made of sectors.
     /// </summary>
-    public interface IPresenterItemSection : IPresenterItem, IPresenterItemKeyword, IAnnotatableItem
+    public interface IPresenterItemSection : IPresenterItem, IPresenterItemKeyword, IAnnotatableItem, Drawing.IDrawingDocumentOwner
     {
         ReadOnlyObservableCollection<IPresenterItemSector> SectorList { get; }
         IPresenterItemDocument ParentDocument { get; }
-        DateTime CreatedDate { get; }
         DateTime ModifiedDate { get; set; }
         long CueIn { get; set; }
         long CueOut { get; set; }
         long Duration { get; }
         MediaProperties MediaProperties { get; }
-        Drawing.IDocument DrawingDocument { get; set; }
-        bool HasDrawingDocument { get; }
         int ReferenceId { get; }
+        int GetSectorInsertionIndexFromPosition(long position);
+        void RepositionSector(IPresenterItemSector sector);
     }
 
     /// <summary>
@@ -177,6 +220,8 @@ namespace Renmevik.Model.Presenter
         IPresenterItemMatch ParentMatch { get; }
         DeviceTrackList DeviceTrackList { get; }
         string MediaRootDir { get; }
+        string MediaPath { get; set; }
+        string PDPreviewPath { get; }
         bool IsMedialess { get; }
         bool HasDefaultName { get; }
         void AddSegment(IPresenterItemSegment segment);
@@ -194,17 +239,15 @@ namespace Renmevik.Model.Presenter
     /// <summary>
     /// A sector of a section: a time range with its drawing.
     /// </summary>
-    public interface IPresenterItemSector : IPresenterItem, IPresenterItemKeyword, IAnnotatableItem
+    public interface IPresenterItemSector : IPresenterItem, IPresenterItemKeyword, IAnnotatableItem, Drawing.IDrawingDocumentOwner
     {
         IPresenterItemSection ParentSection { get; }
-        DateTime CreatedDate { get; }
         DateTime ModifiedDate { get; set; }
         long CueIn { get; set; }
         long CueOut { get; set; }
         long Duration { get; }
+        bool IsDurationNotZero { get; }
         long PresentationDuration { get; set; }
-        Drawing.IDocument DrawingDocument { get; set; }
-        bool HasDrawingDocument { get; }
         DrawingDocumentMap DrawingDocumentMap { get; }
         SectorViewMap SectorViewMap { get; }
         int ReferenceId { get; }
@@ -223,8 +266,6 @@ namespace Renmevik.Model.Presenter
         DeviceTrackProperties DeviceTrackProperties { get; }
         bool HasDefaultName { get; }
         void ResetColor();
-        void AddAudioComment(AudioComment audioComment, bool updateDB);
-        void RemoveAudioComment(AudioComment audioComment, bool updateDB);
         void SetThumbnail(Uri imageMedia);
         void SetThumbnail(int trackIndex, Uri imageMedia);
         void ResetThumbnail();
@@ -261,7 +302,6 @@ namespace Renmevik.Model.Presenter
     public interface IPresenterItemTaggingTemplate : IPresenterItem, IPresenterItemKeyword
     {
         TaggingTemplateKindEnum Kind { get; set; }
-        DateTime CreatedDate { get; }
         DateTime ModifiedDate { get; set; }
         string Language { get; set; }
         string MediaRootDir { get; }

@@ -14,6 +14,12 @@ namespace Renmevik.Model.PresenterCommon
         IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension);
         IPresenterItem CreatePresenterItem(DCPReference contentReference, bool bCreateExtension, object itemContext);
         IPresenterItem CreatePresenterItem(ContentBase contentBase, bool bCreateExtension);
+        IPresenterItemChannel CreateChannel(bool bCreateExtension);
+        IPresenterItemCollection CreateCollection(bool bCreateExtension);
+        IPresenterItemMatch CreateMatch(bool bCreateExtension);
+        IPresenterItemScene CreateScene(bool bCreateExtension);
+        IPresenterItemSegment CreateSegment(bool bCreateExtension);
+        IPresenterItemTaggingTemplate CreateTaggingTemplate(bool bCreateExtension);
     }
 
     /// <summary>

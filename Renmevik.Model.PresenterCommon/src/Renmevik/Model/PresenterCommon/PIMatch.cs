@@ -60,6 +60,30 @@ namespace Renmevik.Model.PresenterCommon
             return index >= 0 && index < m_scenes.Count ? m_scenes[index] : null;
         }
 
+        public IPresenterItemJobStatus JobStatus
+        {
+            get { return m_jobStatus; }
+            set
+            {
+                m_jobStatus = value;
+                RaisePropertyChanged("JobStatus");
+            }
+        }
+        private IPresenterItemJobStatus m_jobStatus;
+
+        /// <summary>
+        /// Audio comments are recorded on the segments of a match.
+        /// </summary>
+        public virtual void AddAudioComment(Base.AudioComment audioComment, bool updateDB)
+        {
+            throw new NotSupportedException("Audio comments are recorded on segments");
+        }
+
+        public virtual void RemoveAudioComment(Base.AudioComment audioComment, bool updateDB)
+        {
+            throw new NotSupportedException("Audio comments are recorded on segments");
+        }
+
         public virtual int AnnotationCount
         {
             get { return 0; }
@@ -80,13 +104,13 @@ namespace Renmevik.Model.PresenterCommon
         public abstract bool IsInvalidateRequired(Library.Base.MatchBasic matchBasic);
         public abstract void Invalidate(Library.Base.MatchBasic matchBasic);
         public abstract string PrintUrl { get; }
-        public abstract DateTime CreatedDate { get; }
+        public abstract override DateTime CreatedDate { get; }
         public abstract DateTime ModifiedDate { get; set; }
         public abstract Base.KeywordList KeywordList { get; }
         public abstract bool IsKeywordListNull { get; }
         public abstract IDocument DrawingDocument { get; set; }
         public abstract bool HasDrawingDocument { get; }
-        public abstract bool IsEditable { get; }
+        public abstract override bool IsEditable { get; }
         public abstract Base.AudioCommentList AudioCommentList { get; }
         public abstract Base.TextualAnnotationList AnnotationList { get; }
         public abstract void AddAnnotation(Base.TextualAnnotation annotation, bool updateDB);

@@ -29,7 +29,7 @@ namespace Renmevik.Model.PresenterCommon
             get { return CueOut - CueIn; }
         }
 
-        protected bool IsDurationNotZero
+        public bool IsDurationNotZero
         {
             get { return Duration != 0; }
         }
@@ -48,7 +48,7 @@ namespace Renmevik.Model.PresenterCommon
 
         public abstract bool IsInvalidateRequired(SegmentBasic segmentBasic);
         public abstract void Invalidate(SegmentBasic segmentBasic);
-        public abstract DateTime CreatedDate { get; }
+        public abstract override DateTime CreatedDate { get; }
         public abstract DateTime ModifiedDate { get; set; }
         public abstract KeywordList KeywordList { get; set; }
         public abstract bool IsKeywordListNull { get; }
@@ -58,7 +58,7 @@ namespace Renmevik.Model.PresenterCommon
         public abstract bool HasColor { get; }
         public abstract void ResetColor();
         public abstract ColorTag Color { get; set; }
-        public abstract bool IsEditable { get; }
+        public abstract override bool IsEditable { get; }
         public abstract AudioCommentList AudioCommentList { get; set; }
         public abstract void AddAudioComment(AudioComment audioComment, bool updateDB);
         public abstract void RemoveAudioComment(AudioComment audioComment, bool updateDB);

@@ -16,7 +16,7 @@ namespace Renmevik.Model.PresenterCommon
         public abstract bool IsInvalidateRequired(TaggingTemplateBasic taggingTemplateBasic);
         public abstract void Invalidate(TaggingTemplateBasic taggingTemplateBasic);
         public abstract TaggingTemplateKindEnum Kind { get; set; }
-        public abstract DateTime CreatedDate { get; }
+        public abstract override DateTime CreatedDate { get; }
         public abstract DateTime ModifiedDate { get; set; }
         public abstract KeywordList KeywordList { get; set; }
         public abstract bool IsKeywordListNull { get; }

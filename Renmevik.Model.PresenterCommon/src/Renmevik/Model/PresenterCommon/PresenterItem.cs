@@ -86,6 +86,24 @@ namespace Renmevik.Model.PresenterCommon
         public abstract PresenterItemStateEnum State { get; }
         public abstract bool IsUpdatingData { get; }
 
+        public virtual DateTime CreatedDate
+        {
+            get { return DateTime.MinValue; }
+        }
+
+        public virtual bool IsEditable
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// An item the user is still making, not yet in the library.
+        /// </summary>
+        public virtual bool IsTemporary
+        {
+            get { return false; }
+        }
+
         public virtual bool IsRetrieved
         {
             get { return true; }

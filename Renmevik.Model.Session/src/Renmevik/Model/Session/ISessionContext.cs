@@ -10,6 +10,15 @@ namespace Renmevik.Model.Session
         IMediaManager MediaManager { get; }
         ILocationManager SessionLocationManager { get; }
         IEditionContextFactory SessionEditionContextFactory { get; }
+        IAccountManager AccountManager { get; }
+        ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
+    }
+
+    /// <summary>
+    /// The user's account of a cloud session (none in a local session).
+    /// </summary>
+    public interface IAccountManager
+    {
     }
 
     /// <summary>
