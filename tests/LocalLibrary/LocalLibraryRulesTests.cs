@@ -128,5 +128,20 @@ namespace Renmevik.Tests.LocalLibrary
             Assert.True(local.UserCollectionBond.CanEditMatch);
             Assert.False(local.UserCollectionBond.CanRemoveMatch || local.UserCollectionBond.CanDownload);
         }
+
+        [Fact]
+        public void SegmentDrawingIsStoredWithItsMatch()
+        {
+            IPresenterItemMatch match = m_library.CreateVideoMatch("Drawn");
+            IPresenterItemSegment segment = m_library.Factory.CreateSegment(match.SceneList[0], 0, 10000000, "Drawn segment");
+            var drawing = new Model.Drawing.Document { ViewBox = new Math.Rect2(0, 0, 640, 360) };
+            drawing.AddChild(new Model.Drawing.Line(new Math.Vector2(1, 2), new Math.Vector2(30, 40.5)) { LineAttribute = new Model.Drawing.LineAttribute { StrokeThickness = 2 } });
+            segment.DrawingDocument = drawing;
+            match.UpdateDB(PresenterItemPropertyEnum.DrawingDocument);
+
+            Library.IDocument stored = TxManager.Instance.GetMatch(match.Id);
+            var wrapper = (Model.LibraryExtension.DrawingDocumentWrapper)stored.Segments.Single().Drawing.DrawingDocument.Document;
+            Assert.Equal(Model.Drawing.XMLDumper.DumpToString(drawing, false, false), Model.Drawing.XMLDumper.DumpToString(wrapper.DrawingDocument, false, false));
+        }
     }
 }

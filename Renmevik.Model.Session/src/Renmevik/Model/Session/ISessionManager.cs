@@ -5,6 +5,9 @@ namespace Renmevik.Model.Session
 {
     public delegate void LogoutSuccessHandler(object sender);
     public delegate void UserInfoRetrieveErrorHandler(object sender, Exception exception);
+    public delegate void UpgradeSecurityTokenErrorHandler(object sender, Exception exception);
+    public delegate void UpgradeSecurityTokenSuccessHandler(object sender);
+    public delegate void CreateActivationErrorHandler(object sender, Exception exception);
 
     /// <summary>
     /// The user's session with a library: sign-in state, security token and activations.
