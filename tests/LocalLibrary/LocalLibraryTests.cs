@@ -39,7 +39,7 @@ namespace Renmevik.Tests.LocalLibrary
             IPresenterItemScene scene = match.SceneList[0];
             IPresenterItemSegment segment = m_library.Factory.CreateSegment(scene, 10000000, 50000000, "Goal");
             segment.AddKeyword(LocalLibraryFixture.Keyword("Team", "Red"));
-            match.UpdateDB(PresenterItemPropertyEnum.All);
+            segment.UpdateDB(PresenterItemPropertyEnum.SegmentList, new LocalDocumentFastUpdateHintFactory().CreateSegmentAddedHint(segment));
 
             Assert.True(match.Id > 0);
             Library.IDocument stored = TxManager.Instance.GetMatch(match.Id);
