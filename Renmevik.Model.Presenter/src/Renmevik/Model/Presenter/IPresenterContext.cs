@@ -30,9 +30,6 @@ namespace Renmevik.Model.Presenter
         IDataUpdaterFactory DataUpdaterFactory { get; }
         IFreezeManager FreezeManager { get; }
         IPIHelperInternal PIHelperInternal { get; }
-        void ResetDocumentIsTarget(bool documentIsTarget);
-        bool Init();
-        void SetUICulture(string uiCulture);
     }
 
     /// <summary>
