@@ -11,7 +11,7 @@ namespace Renmevik.Model.Presenter
     /// An item of the presenter's tree (pool, collection, match, scene, segment, tagging template),
     /// named by its content reference.
     /// </summary>
-    public interface IPresenterItem : INotifyPropertyChanged
+    public interface IPresenterItem : IPresenterItemPersist, INotifyPropertyChanged
     {
         DCPReference ContentReference { get; set; }
         IPresenterContext PresenterContext { get; }
@@ -36,9 +36,16 @@ namespace Renmevik.Model.Presenter
         bool RemoveChild(IPresenterItem item);
         bool MoveChild(IPresenterItem item, int newIndex);
         void InvalidateData(PresenterItemInvalidateEnum invalidateFlags);
+        void Accept(IPresenterItemVisitor visitor);
+    }
+
+    /// <summary>
+    /// An item that writes its changes to its library.
+    /// </summary>
+    public interface IPresenterItemPersist
+    {
         void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination);
         void UpdateDB(PresenterItemPropertyEnum presenterItemPropertyEnumCombination, IDocumentFastUpdateHint hint);
-        void Accept(IPresenterItemVisitor visitor);
     }
 
     public interface IPresenterItemVisitor
