@@ -9,6 +9,7 @@ using Amazon.S3.Model;
 using Amazon.Runtime;
 using System.IO;
 using System.Threading.Tasks;
+using Renmevik.Common;
 
 namespace Renmevik.Publishing.BackgroundTransferService
 {

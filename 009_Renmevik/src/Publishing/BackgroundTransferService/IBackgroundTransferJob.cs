@@ -46,5 +46,10 @@ namespace Renmevik.Publishing.BackgroundTransferService
         /// in case of network operation failure (produces a WebExceptionStatus.RequestCancelled)
         /// </summary>
         int MaxAttemptsOnNetworkFault { get; set; }
+
+        /// <summary>
+        /// Milliseconds to wait before a new attempt after a network fault.
+        /// </summary>
+        int WaitRetryTimeOut { get; set; }
     }
 }

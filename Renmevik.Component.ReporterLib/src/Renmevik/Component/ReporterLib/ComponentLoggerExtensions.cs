@@ -1,0 +1,15 @@
+using System;
+
+namespace Renmevik.Component.ReporterLib
+{
+    /// <summary>
+    /// Logs an exception on a logger that may be null.
+    /// </summary>
+    public static class ComponentLoggerExtensions
+    {
+        public static void LogError(this IComponentLogger logger, Exception exception)
+        {
+            logger?.LogException(exception?.Message, exception);
+        }
+    }
+}
