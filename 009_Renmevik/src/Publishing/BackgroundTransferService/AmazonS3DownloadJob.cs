@@ -90,7 +90,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
             AmazonS3TransferCredentials awscredentials = (AmazonS3TransferCredentials)Credentials;
 
-            CloudFileKey = awscredentials.GenerateCloudKeyForFile(target);
+            CloudFileKey = awscredentials.ValidatedRootFolder + "/" + target;
             m_target = CloudFileKey.Substring(awscredentials.ValidatedRootFolder.Length + 1);
 
             State = BackgroundWorkerState.Assigned;

@@ -27,6 +27,8 @@ namespace Renmevik.Publishing.BackgroundTransferService
         private TransferUtility m_transferUtility = null;
         private TransferUtilityUploadRequest m_uploadRequest = null;
         private CancellationTokenSource m_cancellationTokenSource = null;
+        private CancellationTokenSource m_suspendTokenSource = null; // stops the running upload on Suspend
+        private Task m_uploadTask = null; // the running upload, with its conclusion
         private IComponentLogger m_logger;
         private AmazonS3JobProgress m_jobProgress;
         private string m_displayName;
@@ -305,12 +307,6 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 return;
             }
 
-            if (State == BackgroundWorkerState.Paused)
-            {
-                State = BackgroundWorkerState.InProgress;
-                return;
-            }
-
             if (string.IsNullOrEmpty(Source))
             {
                 Exception exception = new BackgroundTransferException(BackgroundTransferExceptionCode.EmptySourceFile, State.ToString(), "AmazonS3UploadJob.Resume");
@@ -375,12 +371,23 @@ namespace Renmevik.Publishing.BackgroundTransferService
             try
             {
                 LogHelper.LogInfo(m_logger, $"AmazonS3UploadJob: Starting upload of {m_uploadRequest.FilePath} at time {m_startTime}");
-                Task task = m_transferUtility.UploadAsync(m_uploadRequest, m_cancellationTokenSource.Token);
-                task.ContinueWith(e =>
+                m_suspendTokenSource = new CancellationTokenSource();
+                var uploadTokenSource = CancellationTokenSource.CreateLinkedTokenSource(m_cancellationTokenSource.Token, m_suspendTokenSource.Token);
+                Task task = m_transferUtility.UploadAsync(m_uploadRequest, uploadTokenSource.Token);
+                m_uploadTask = task.ContinueWith(e =>
                 {
 
                     TimeSpan duration = DateTime.Now - m_startTime;
-                    if (task.Exception != null)
+                    if (task.Status != TaskStatus.RanToCompletion && m_cancellationTokenSource.IsCancellationRequested)
+                    {
+                        LogHelper.LogWarning(m_logger, $"AmazonS3UploadJob: Upload task has been canceled");
+                        EndCanceled();
+                    }
+                    else if (task.Status != TaskStatus.RanToCompletion && m_suspendTokenSource.IsCancellationRequested)
+                    {
+                        LogHelper.LogInfo(m_logger, $"AmazonS3UploadJob: Upload task has been suspended");
+                    }
+                    else if (task.Exception != null)
                     {
                         LogHelper.LogException(m_logger, $"AmazonS3UploadJob: an error occured during upload", task.Exception);
                         Error = task.Exception;
@@ -390,7 +397,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                     else if (task.IsCanceled)
                     {
                         LogHelper.LogWarning(m_logger, $"AmazonS3UploadJob: Upload task has been canceled");
-                        State = BackgroundWorkerState.Canceled;
+                        EndCanceled();
                     }
                     else if (task.IsCompleted)
                     {
@@ -399,6 +406,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                         NotifyTransferJobCompleted();
                     }
                     CleanUpResource();
+                    uploadTokenSource.Dispose();
                 });
                 State = BackgroundWorkerState.InProgress;
             }
@@ -413,7 +421,14 @@ namespace Renmevik.Publishing.BackgroundTransferService
         public void Suspend()
         {
             LogHelper.LogInfo(m_logger, "AmazonS3UploadJob.Suspend");
+            if (State != BackgroundWorkerState.InProgress)
+            {
+                return;
+            }
+            // Stop the running upload; Resume starts it again.
             State = BackgroundWorkerState.Paused;
+            m_suspendTokenSource.Cancel();
+            try { m_uploadTask.Wait(); } catch (AggregateException) { }
         }
 
         #endregion
@@ -432,8 +447,23 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 throw exception;
             }
 
+            bool isUploading = State == BackgroundWorkerState.InProgress;
             State = BackgroundWorkerState.Canceling;
             m_cancellationTokenSource.Cancel();
+            if (!isUploading)
+            {
+                EndCanceled();
+            }
+        }
+
+        /// <summary>
+        /// A cancelled upload ends as a failure whose error is the user's request.
+        /// </summary>
+        private void EndCanceled()
+        {
+            Error = new BackgroundTransferException(BackgroundTransferExceptionCode.UserCancelRequest);
+            State = BackgroundWorkerState.Canceled;
+            NotifyTransferJobFailed();
         }
         #endregion
 

@@ -1,6 +1,8 @@
 using System.ServiceModel;
+using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Web;
+using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Model.WebSession
 {
@@ -19,6 +21,14 @@ namespace Renmevik.Model.WebSession
 
         [OperationContract]
         void DeleteSecurityToken(string securityToken);
+
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        PoolCollectionInfo[] GetPoolCollectionInfo(ContentPoolInfoServiceKind serviceKind, long[] rootNodeIds, int first, int count, string securityToken);
+
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        CreateCollectionResult CreateCollection(CreateCollectionRequest request, string securityToken);
 
         [OperationContract]
         [FaultContract(typeof(RenmevikLibraryServiceFault))]

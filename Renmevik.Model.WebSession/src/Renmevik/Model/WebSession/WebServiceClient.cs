@@ -19,12 +19,8 @@ namespace Renmevik.Model.WebSession
         public const string ServicePath = "LibraryService";
 
         private static string s_serverBaseUrl;
-        private readonly ChannelFactory<ICloudLibraryService> m_factory;
-
-        private WebServiceClient(ChannelFactory<ICloudLibraryService> factory)
-        {
-            m_factory = factory;
-        }
+        private static ChannelFactory<ICloudLibraryService> s_factory;
+        private static string s_factoryUrl;
 
         /// <summary>
         /// Base address of the cloud library, e.g. http://host:port/.
@@ -36,6 +32,24 @@ namespace Renmevik.Model.WebSession
         }
 
         public static WebServiceClient Create()
+        {
+            return new WebServiceClient();
+        }
+
+        internal static ICloudLibraryService CreateChannel()
+        {
+            lock (typeof(WebServiceClient))
+            {
+                if (s_factory == null || s_factoryUrl != ServerBaseUrl)
+                {
+                    s_factory = CreateFactory();
+                    s_factoryUrl = ServerBaseUrl;
+                }
+                return s_factory.CreateChannel();
+            }
+        }
+
+        private static ChannelFactory<ICloudLibraryService> CreateFactory()
         {
             if (string.IsNullOrEmpty(ServerBaseUrl))
             {
@@ -51,7 +65,7 @@ namespace Renmevik.Model.WebSession
             binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             EndpointAddress address = new EndpointAddress(new Uri(new Uri(ServerBaseUrl), ServicePath));
-            return new WebServiceClient(new ChannelFactory<ICloudLibraryService>(binding, address));
+            return new ChannelFactory<ICloudLibraryService>(binding, address);
         }
 
         #region Sign-in
@@ -112,16 +126,17 @@ namespace Renmevik.Model.WebSession
 
         private Exception Call(Action<ICloudLibraryService> call)
         {
-            ICloudLibraryService channel = m_factory.CreateChannel();
+            ICloudLibraryService channel = null;
             try
             {
+                channel = CreateChannel();
                 call(channel);
                 ((IClientChannel)channel).Close();
                 return null;
             }
             catch (Exception ex)
             {
-                ((IClientChannel)channel).Abort();
+                (channel as IClientChannel)?.Abort();
                 return ex;
             }
         }

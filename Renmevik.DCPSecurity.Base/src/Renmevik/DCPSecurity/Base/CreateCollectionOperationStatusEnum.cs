@@ -1,0 +1,10 @@
+namespace Renmevik.DCPSecurity.Base
+{
+    public enum CreateCollectionOperationStatusEnum
+    {
+        Successful,
+        CollectionAlreadyExists,
+        CollectionNameSyntaxInvalid,
+        FailureUnknown
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using Renmevik.Model.WebSession;
+
+namespace Renmevik.Stubs.CloudLibraryServer
+{
+    /// <summary>
+    /// Hosts the stand-in services on http://127.0.0.1:port/: the cloud library at
+    /// WebServiceClient.ServicePath and the media server under DFUploadService/.
+    /// </summary>
+    public class CloudLibraryHost : IDisposable
+    {
+        private ServiceHost m_host;
+
+        public CloudLibraryHost(int port, string storageFolder)
+        {
+            BaseAddress = new Uri("http://127.0.0.1:" + port + "/");
+            Directory.CreateDirectory(storageFolder);
+            Service = new CloudLibraryService(this, storageFolder);
+        }
+
+        public Uri BaseAddress { get; private set; }
+
+        /// <summary>The service and the records it holds.</summary>
+        public CloudLibraryService Service { get; private set; }
+
+        public string S3Bucket { get; set; }
+        public string S3Region { get; set; }
+        public string S3AccessKeyId { get; set; }
+        public string S3SecretAccessKey { get; set; }
+
+        public void Start()
+        {
+            m_host = new ServiceHost(Service, BaseAddress);
+            m_host.AddServiceEndpoint(typeof(ICloudLibraryService), CreateBinding(WSMessageEncoding.Text), WebServiceClient.ServicePath);
+            m_host.AddServiceEndpoint(typeof(IUploadContextService), CreateBinding(WSMessageEncoding.Text), "DFUploadService/UploadContextService");
+            m_host.AddServiceEndpoint(typeof(IUploadFileService), CreateBinding(WSMessageEncoding.Mtom), "DFUploadService/UploadFileServiceBin");
+            m_host.Open();
+        }
+
+        private static BasicHttpBinding CreateBinding(WSMessageEncoding encoding)
+        {
+            BasicHttpBinding binding = new BasicHttpBinding { MessageEncoding = encoding, MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue };
+            binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
+            binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
+            return binding;
+        }
+
+        public void Dispose()
+        {
+            if (m_host != null)
+            {
+                try { m_host.Close(); } catch (Exception) { m_host.Abort(); }
+                m_host = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,224 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using Renmevik.Common;
+using Renmevik.DCPSecurity.Base;
+using Renmevik.Library.Web;
+using Renmevik.LibraryCore.WebServices;
+using Renmevik.Model.WebSession;
+
+namespace Renmevik.Stubs.CloudLibraryServer
+{
+    /// <summary>
+    /// The stand-in's answers, worked out from the request and its records.
+    /// </summary>
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    public partial class CloudLibraryService : ICloudLibraryService, IUploadContextService, IUploadFileService
+    {
+        private readonly CloudLibraryHost m_host;
+        private readonly string m_storageFolder;
+
+        public CloudLibraryService(CloudLibraryHost host, string storageFolder)
+        {
+            m_host = host;
+            m_storageFolder = storageFolder;
+            Records = new Records();
+        }
+
+        public Records Records { get; private set; }
+
+        #region Sign-in
+        /// <summary>Accepts any user name; the first sign-in of a name opens its account and personal channel.</summary>
+        public CreateSecurityTokenResult CreateSecurityToken(string userName, string password, ClientAppInfo clientAppInfo)
+        {
+            if (string.IsNullOrWhiteSpace(userName))
+            {
+                return new CreateSecurityTokenResult { OperationStatus = (int)CreateSecurityTokenOperationStatusEnum.InvalidCredentials };
+            }
+            lock (Records.Lock)
+            {
+                UserRecord user;
+                if (!Records.Users.TryGetValue(userName, out user))
+                {
+                    user = new UserRecord { AccountId = (int)Records.NewId(), UserName = userName, AutomaticLoginId = Guid.NewGuid().ToString("N") };
+                    ChannelRecord channel = new ChannelRecord { Id = Records.NewId(), Name = userName, OwnerAccountId = user.AccountId };
+                    Records.Channels.Add(channel.Id, channel);
+                    user.PersonalChannelId = channel.Id;
+                    Records.Users.Add(userName, user);
+                }
+                return NewToken(user);
+            }
+        }
+
+        /// <summary>Accepts only an automatic login id that the stand-in gave to a user.</summary>
+        public CreateSecurityTokenResult CreateAutomaticSecurityToken(AutomaticLoginInfo automaticLoginInfo)
+        {
+            lock (Records.Lock)
+            {
+                UserRecord user = Records.Users.Values.FirstOrDefault(u => automaticLoginInfo != null && u.AutomaticLoginId == automaticLoginInfo.AutomaticLoginId);
+                if (user == null)
+                {
+                    return new CreateSecurityTokenResult { OperationStatus = (int)CreateSecurityTokenOperationStatusEnum.InvalidAutomaticLoginId };
+                }
+                return NewToken(user);
+            }
+        }
+
+        public void DeleteSecurityToken(string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                UserOf(securityToken);
+                Records.Tokens.Remove(new Guid(securityToken));
+            }
+        }
+
+        private CreateSecurityTokenResult NewToken(UserRecord user)
+        {
+            Guid token = Guid.NewGuid();
+            Records.Tokens.Add(token, user);
+            return new CreateSecurityTokenResult
+            {
+                OperationStatus = (int)CreateSecurityTokenOperationStatusEnum.Successful,
+                SecurityToken = token,
+                UserInfo = new UserInfo { AccountId = user.AccountId, PersonalChannelId = user.PersonalChannelId, UserName = user.UserName, AutomaticLoginId = user.AutomaticLoginId }
+            };
+        }
+
+        /// <summary>The user of a token; a fault TokenInvalid if there is none.</summary>
+        private UserRecord UserOf(string securityToken)
+        {
+            Guid token;
+            UserRecord user;
+            if (!Guid.TryParse(securityToken, out token) || !Records.Tokens.TryGetValue(token, out user))
+            {
+                throw Fault(RenmevikErrorCode.TokenInvalid);
+            }
+            return user;
+        }
+
+        internal static FaultException Fault(RenmevikErrorCode code)
+        {
+            return new FaultException<RenmevikLibraryServiceFault>(new RenmevikLibraryServiceFault { ErrorCode = (int)code }, new FaultReason(((int)code).ToString()));
+        }
+        #endregion
+
+        #region Channels and collections
+        private ChannelRecord OwnChannel(UserRecord user, long channelId)
+        {
+            ChannelRecord channel;
+            if (!Records.Channels.TryGetValue(channelId, out channel) || channel.OwnerAccountId != user.AccountId)
+            {
+                throw Fault(RenmevikErrorCode.DCPInvalidToken);
+            }
+            return channel;
+        }
+
+        public PoolCollectionInfo[] GetPoolCollectionInfo(ContentPoolInfoServiceKind serviceKind, long[] rootNodeIds, int first, int count, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                UserRecord user = UserOf(securityToken);
+                return Records.Collections.Values
+                    .Where(c => rootNodeIds.Contains(c.ChannelId) && Records.Channels[c.ChannelId].OwnerAccountId == user.AccountId)
+                    .OrderBy(c => c.Id).Skip(first).Take(count)
+                    .Select(c => new PoolCollectionInfo { CollectionId = c.Id, CollectionName = c.Name, PoolId = c.ChannelId })
+                    .ToArray();
+            }
+        }
+
+        public CreateCollectionResult CreateCollection(CreateCollectionRequest request, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                ChannelRecord channel = OwnChannel(UserOf(securityToken), request.ChannelId);
+                if (string.IsNullOrWhiteSpace(request.CollectionName))
+                {
+                    return new CreateCollectionResult { OperationStatus = CreateCollectionOperationStatusEnum.CollectionNameSyntaxInvalid, CollectionId = -1 };
+                }
+                if (Records.Collections.Values.Any(c => c.ChannelId == channel.Id && string.Equals(c.Name, request.CollectionName, StringComparison.OrdinalIgnoreCase)))
+                {
+                    return new CreateCollectionResult { OperationStatus = CreateCollectionOperationStatusEnum.CollectionAlreadyExists, CollectionId = -1 };
+                }
+                CollectionRecord collection = new CollectionRecord { Id = Records.NewId(), ChannelId = channel.Id, Name = request.CollectionName, Description = request.CollectionDescription, AccessType = request.CollectionAccessType };
+                Records.Collections.Add(collection.Id, collection);
+                return new CreateCollectionResult { OperationStatus = CreateCollectionOperationStatusEnum.Successful, CollectionId = collection.Id };
+            }
+        }
+        #endregion
+
+        #region Upload contexts
+        public CBSUploadContextAck CreateMediaUploadSessionContext(long collectionId, CBSUploadContextRequest request, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                UserRecord user = UserOf(securityToken);
+                CollectionRecord collection;
+                if (!Records.Collections.TryGetValue(collectionId, out collection))
+                {
+                    throw Fault(RenmevikErrorCode.DCPInvalidToken);
+                }
+                OwnChannel(user, collection.ChannelId);
+                return NewUploadContext(request);
+            }
+        }
+
+        public CBSUploadContextAck CreateMediaUploadSessionContextForContentPool(long channelId, CBSUploadContextRequest request, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                OwnChannel(UserOf(securityToken), channelId);
+                return NewUploadContext(request);
+            }
+        }
+
+        /// <summary>
+        /// A direct upload gets the storage's bucket, region and keys; otherwise the media server
+        /// (this host) with a session token and the key of the messages.
+        /// </summary>
+        private CBSUploadContextAck NewUploadContext(CBSUploadContextRequest request)
+        {
+            UploadContextRecord context = NewUploadContextRecord(request.DocumentGuid, request.RootFolder);
+            if (request.DirectUpload)
+            {
+                return new CBSUploadContextAck
+                {
+                    ValidatedRootFolder = context.RootFolder,
+                    AWSBucket = m_host.S3Bucket,
+                    MediaServerAddress = m_host.S3Region,
+                    AWSCredentials = new CBSAWSCredentials { AWSAccessKeyId = m_host.S3AccessKeyId, AWSSecretAccessKey = m_host.S3SecretAccessKey, AWSSessionToken = context.Token.ToString("N") }
+                };
+            }
+            return new CBSUploadContextAck
+            {
+                ValidatedRootFolder = context.RootFolder,
+                MediaServerAddress = m_host.BaseAddress.Authority,
+                SessionSecurityToken = context.Token,
+                SymetricEncryptionKey = context.Key
+            };
+        }
+
+        private UploadContextRecord NewUploadContextRecord(Guid documentGuid, string rootFolder)
+        {
+            UploadContextRecord context = new UploadContextRecord { Token = Guid.NewGuid(), Key = NewKey(), DocumentGuid = documentGuid, RootFolder = ValidateFolderName(rootFolder, documentGuid) };
+            Records.UploadContexts.Add(context.Token, context);
+            return context;
+        }
+
+        private static byte[] NewKey()
+        {
+            using (System.Security.Cryptography.Aes aes = System.Security.Cryptography.Aes.Create())
+            {
+                return aes.Key;
+            }
+        }
+
+        /// <summary>Keeps letters, digits, '-' and '_'; an empty name becomes the document's id and the time.</summary>
+        private static string ValidateFolderName(string name, Guid documentGuid)
+        {
+            string valid = new string((name ?? string.Empty).Where(c => char.IsLetterOrDigit(c) || c == '-' || c == '_').ToArray());
+            return valid.Length != 0 ? valid : documentGuid.ToString("N") + "_" + DateTime.UtcNow.ToString("yyMMddHHmmssfff");
+        }
+        #endregion
+    }
+}

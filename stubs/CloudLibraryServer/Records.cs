@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Renmevik.DCPSecurity.Base;
+
+namespace Renmevik.Stubs.CloudLibraryServer
+{
+    public class UserRecord
+    {
+        public int AccountId;
+        public string UserName;
+        public string AutomaticLoginId;
+        public long PersonalChannelId;
+    }
+
+    public class ChannelRecord
+    {
+        public long Id;
+        public string Name;
+        public int OwnerAccountId;
+        /// <summary>Never set by the stand-in itself: only test code makes a channel paid.</summary>
+        public bool Paid;
+    }
+
+    public class CollectionRecord
+    {
+        public long Id;
+        public long ChannelId;
+        public string Name;
+        public string Description;
+        public CollectionAccessTypeEnum AccessType;
+    }
+
+    /// <summary>An upload context: for the storage (S3) or for the media server.</summary>
+    public class UploadContextRecord
+    {
+        public Guid Token;
+        public byte[] Key;
+        public string RootFolder;
+        public Guid DocumentGuid;
+        public bool Ended;
+    }
+
+    /// <summary>A file being sent to the media server, packet by packet.</summary>
+    public class FileUploadRecord
+    {
+        public Guid DescId;
+        public UploadContextRecord Context;
+        public string FileName;
+        public MemoryStream Data = new MemoryStream();
+        public int NextPacket;
+    }
+
+    /// <summary>
+    /// What the stand-in holds. Every access is under Lock.
+    /// </summary>
+    public class Records
+    {
+        public readonly object Lock = new object();
+        public readonly Dictionary<string, UserRecord> Users = new Dictionary<string, UserRecord>(StringComparer.OrdinalIgnoreCase);
+        public readonly Dictionary<Guid, UserRecord> Tokens = new Dictionary<Guid, UserRecord>();
+        public readonly Dictionary<long, ChannelRecord> Channels = new Dictionary<long, ChannelRecord>();
+        public readonly Dictionary<long, CollectionRecord> Collections = new Dictionary<long, CollectionRecord>();
+        public readonly Dictionary<Guid, UploadContextRecord> UploadContexts = new Dictionary<Guid, UploadContextRecord>();
+        public readonly Dictionary<Guid, FileUploadRecord> FileUploads = new Dictionary<Guid, FileUploadRecord>();
+        private long m_lastId;
+
+        public long NewId()
+        {
+            return ++m_lastId;
+        }
+    }
+}
