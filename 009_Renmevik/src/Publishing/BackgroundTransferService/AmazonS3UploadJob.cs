@@ -96,6 +96,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             }
 
             m_source = source;
+            m_target = target;
             if (Credentials != null)
             {
                 AmazonS3TransferCredentials credentials = (AmazonS3TransferCredentials)Credentials;
