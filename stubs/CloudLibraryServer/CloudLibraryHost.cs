@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.ServiceModel;
-using System.ServiceModel.Description;
+using System.ServiceModel.Channels;
 using Renmevik.Model.WebSession;
 
 namespace Renmevik.Stubs.CloudLibraryServer
@@ -34,15 +34,15 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public void Start()
         {
             m_host = new ServiceHost(Service, BaseAddress);
-            m_host.AddServiceEndpoint(typeof(ICloudLibraryService), CreateBinding(WSMessageEncoding.Text), WebServiceClient.ServicePath);
-            m_host.AddServiceEndpoint(typeof(IUploadContextService), CreateBinding(WSMessageEncoding.Text), "DFUploadService/UploadContextService");
-            m_host.AddServiceEndpoint(typeof(IUploadFileService), CreateBinding(WSMessageEncoding.Mtom), "DFUploadService/UploadFileServiceBin");
+            m_host.AddServiceEndpoint(typeof(ICloudLibraryService), CreateBinding(), WebServiceClient.ServicePath);
+            m_host.AddServiceEndpoint(typeof(IUploadContextService), CreateBinding(), "DFUploadService/UploadContextService");
+            m_host.AddServiceEndpoint(typeof(IUploadFileService), new CustomBinding(new MtomEncodingBindingElement(), new HttpTransportBindingElement { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue }), "DFUploadService/UploadFileServiceBin");
             m_host.Open();
         }
 
-        private static BasicHttpBinding CreateBinding(WSMessageEncoding encoding)
+        private static BasicHttpBinding CreateBinding()
         {
-            BasicHttpBinding binding = new BasicHttpBinding { MessageEncoding = encoding, MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue };
+            BasicHttpBinding binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue };
             binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
             binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             return binding;
