@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
+using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.WebSession;
 
 namespace Renmevik.Stubs.CloudLibraryServer
@@ -30,6 +31,20 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public string S3Region { get; set; }
         public string S3AccessKeyId { get; set; }
         public string S3SecretAccessKey { get; set; }
+
+        /// <summary>Encoding profiles and thumbnail sizes given to the uploader (the bucket is S3Bucket).</summary>
+        public UploaderSettings UploaderSettings { get; } = new UploaderSettings
+        {
+            EncodingProfiles = new EncodingProfiles(),
+            ThumbnailSettings = new ThumbnailSettings
+            {
+                ThumbnailMatchSizeWidth = 480, ThumbnailMatchSizeHeight = 270, ThumbnailMatchQuality = 80,
+                ThumbnailSceneSizeWidth = 480, ThumbnailSceneSizeHeight = 270, ThumbnailSceneQuality = 80,
+                ThumbnailSegmentSizeWidth = 480, ThumbnailSegmentSizeHeight = 270, ThumbnailSegmentQuality = 80,
+                ThumbnailMediaSizeWidth = 480, ThumbnailMediaSizeHeight = 270, ThumbnailMediaQuality = 80,
+                ThumbnailPrintWidth = 1280, ThumbnailPrintHeight = 720, ThumbnailPrintQuality = 90
+            }
+        };
 
         public void Start()
         {

@@ -147,18 +147,103 @@ namespace Renmevik.Stubs.CloudLibraryServer
         }
         #endregion
 
+        #region Settings and documents
+        public UploaderSettings GetUploaderSettings(long channelId, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                OwnChannel(UserOf(securityToken), channelId);
+                UploaderSettings settings = m_host.UploaderSettings;
+                EncodingProfiles profiles = new EncodingProfiles();
+                foreach (var profile in settings.EncodingProfiles)
+                {
+                    profiles.Add(profile.Key, profile.Value);
+                }
+                return new UploaderSettings { AWSBucketName = m_host.S3Bucket, EncodingProfiles = profiles, ThumbnailSettings = settings.ThumbnailSettings };
+            }
+        }
+
+        public string AddDocumentToCollection(long collectionId, string serializedDocument, string securityToken, bool useAmazonS3)
+        {
+            lock (Records.Lock)
+            {
+                CollectionRecord collection = Collection(collectionId);
+                OwnChannel(UserOf(securityToken), collection.ChannelId);
+                DocumentRecord document = AddDocument(collection.ChannelId, collectionId, serializedDocument);
+                return WebUrl(collection.ChannelId + "/" + collectionId + "/" + document.Id);
+            }
+        }
+
+        /// <summary>The body of a document of an own collection, or of a collection that is not private.</summary>
+        public string GetDocumentFromCollection(long collectionId, long matchId, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                UserRecord user = UserOf(securityToken);
+                CollectionRecord collection = Collection(collectionId);
+                DocumentRecord document;
+                if (!Records.Documents.TryGetValue(matchId, out document) || document.CollectionId != collectionId)
+                {
+                    throw Fault(RenmevikErrorCode.DCPInvalidToken);
+                }
+                if (collection.AccessType == CollectionAccessTypeEnum.PrivateAccess)
+                {
+                    OwnChannel(user, collection.ChannelId);
+                }
+                return document.Body;
+            }
+        }
+
+        public string AddTaggingTemplateToChannel(long channelId, string serializedTemplate, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                OwnChannel(UserOf(securityToken), channelId);
+                DocumentRecord template = AddDocument(channelId, -1, serializedTemplate);
+                return WebUrl(channelId + "/" + template.Id);
+            }
+        }
+
+        private CollectionRecord Collection(long collectionId)
+        {
+            CollectionRecord collection;
+            if (!Records.Collections.TryGetValue(collectionId, out collection))
+            {
+                throw Fault(RenmevikErrorCode.DCPInvalidToken);
+            }
+            return collection;
+        }
+
+        /// <summary>Keeps a body that is well-formed XML.</summary>
+        private DocumentRecord AddDocument(long channelId, long collectionId, string body)
+        {
+            try
+            {
+                System.Xml.Linq.XDocument.Parse(body);
+            }
+            catch (System.Xml.XmlException)
+            {
+                throw Fault(RenmevikErrorCode.Unknown);
+            }
+            DocumentRecord document = new DocumentRecord { Id = Records.NewId(), ChannelId = channelId, CollectionId = collectionId, Body = body };
+            Records.Documents.Add(document.Id, document);
+            return document;
+        }
+
+        /// <summary>Web address of an item, its content reference in the parameter CR.</summary>
+        private string WebUrl(string contentReference)
+        {
+            return new Uri(m_host.BaseAddress, "presenter/?CR=" + Uri.EscapeDataString(contentReference)).ToString();
+        }
+        #endregion
+
         #region Upload contexts
         public CBSUploadContextAck CreateMediaUploadSessionContext(long collectionId, CBSUploadContextRequest request, string securityToken)
         {
             lock (Records.Lock)
             {
                 UserRecord user = UserOf(securityToken);
-                CollectionRecord collection;
-                if (!Records.Collections.TryGetValue(collectionId, out collection))
-                {
-                    throw Fault(RenmevikErrorCode.DCPInvalidToken);
-                }
-                OwnChannel(user, collection.ChannelId);
+                OwnChannel(user, Collection(collectionId).ChannelId);
                 return NewUploadContext(request);
             }
         }

@@ -31,6 +31,15 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public CollectionAccessTypeEnum AccessType;
     }
 
+    /// <summary>A published document, or a tagging template of a channel (CollectionId -1).</summary>
+    public class DocumentRecord
+    {
+        public long Id;
+        public long ChannelId;
+        public long CollectionId;
+        public string Body;
+    }
+
     /// <summary>An upload context: for the storage (S3) or for the media server.</summary>
     public class UploadContextRecord
     {
@@ -61,6 +70,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public readonly Dictionary<Guid, UserRecord> Tokens = new Dictionary<Guid, UserRecord>();
         public readonly Dictionary<long, ChannelRecord> Channels = new Dictionary<long, ChannelRecord>();
         public readonly Dictionary<long, CollectionRecord> Collections = new Dictionary<long, CollectionRecord>();
+        public readonly Dictionary<long, DocumentRecord> Documents = new Dictionary<long, DocumentRecord>();
         public readonly Dictionary<Guid, UploadContextRecord> UploadContexts = new Dictionary<Guid, UploadContextRecord>();
         public readonly Dictionary<Guid, FileUploadRecord> FileUploads = new Dictionary<Guid, FileUploadRecord>();
         private long m_lastId;

@@ -32,6 +32,24 @@ namespace Renmevik.Model.WebSession
 
         [OperationContract]
         [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        UploaderSettings GetUploaderSettings(long channelId, string securityToken);
+
+        /// <summary>Adds a published document to a collection and answers its web address.</summary>
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        string AddDocumentToCollection(long collectionId, string serializedDocument, string securityToken, bool useAmazonS3);
+
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        string GetDocumentFromCollection(long collectionId, long matchId, string securityToken);
+
+        /// <summary>Adds a tagging template to a channel and answers its web address.</summary>
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        string AddTaggingTemplateToChannel(long channelId, string serializedTemplate, string securityToken);
+
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
         CBSUploadContextAck CreateMediaUploadSessionContext(long collectionId, CBSUploadContextRequest request, string securityToken);
 
         [OperationContract]

@@ -5,6 +5,7 @@ using System.ServiceModel;
 using System.Threading;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Web;
+using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Model.WebSession
 {
@@ -86,6 +87,35 @@ namespace Renmevik.Model.WebSession
         public void DeleteSecurityTokenAsync(string securityToken, object userState = null)
         {
             Invoke(s => s.DeleteSecurityToken(securityToken), () => DeleteSecurityTokenCompleted, userState);
+        }
+        #endregion
+
+        #region Channels and documents
+        public event EventHandler<AsyncCompletedEventArgs<UploaderSettings>> GetUploaderSettingsCompleted;
+        public event EventHandler<AsyncCompletedEventArgs<string>> AddDocumentToCollectionCompleted;
+        /// <summary>Subscribed by the document uploader beside AddDocumentToCollectionCompleted; no call of this client raises it.</summary>
+        public event EventHandler<AsyncCompletedEventArgs<string>> AddNonPublicDocumentToCollectionCompleted;
+        public event EventHandler<AsyncCompletedEventArgs<string>> GetDocumentFromCollectionCompleted;
+        public event EventHandler<AsyncCompletedEventArgs<string>> AddTaggingTemplateToChannelCompleted;
+
+        public void GetUploaderSettingsAsync(long channelId, string securityToken, object userState = null)
+        {
+            Invoke(s => s.GetUploaderSettings(channelId, securityToken), () => GetUploaderSettingsCompleted, userState);
+        }
+
+        public void AddDocumentToCollectionAsync(long collectionId, string serializedDocument, string securityToken, bool useAmazonS3, object userState = null)
+        {
+            Invoke(s => s.AddDocumentToCollection(collectionId, serializedDocument, securityToken, useAmazonS3), () => AddDocumentToCollectionCompleted, userState);
+        }
+
+        public void GetDocumentFromCollectionAsync(long collectionId, long matchId, string securityToken, object userState = null)
+        {
+            Invoke(s => s.GetDocumentFromCollection(collectionId, matchId, securityToken), () => GetDocumentFromCollectionCompleted, userState);
+        }
+
+        public void AddTaggingTemplateToChannelAsync(long channelId, string serializedTemplate, string securityToken, object userState = null)
+        {
+            Invoke(s => s.AddTaggingTemplateToChannel(channelId, serializedTemplate, securityToken), () => AddTaggingTemplateToChannelCompleted, userState);
         }
         #endregion
 
