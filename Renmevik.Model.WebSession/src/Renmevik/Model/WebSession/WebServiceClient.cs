@@ -20,8 +20,6 @@ namespace Renmevik.Model.WebSession
         public const string ServicePath = "LibraryService";
 
         private static string s_serverBaseUrl;
-        private static ChannelFactory<ICloudLibraryService> s_factory;
-        private static string s_factoryUrl;
 
         /// <summary>
         /// Base address of the cloud library, e.g. http://host:port/.
@@ -37,17 +35,17 @@ namespace Renmevik.Model.WebSession
             return new WebServiceClient();
         }
 
+        /// <summary>
+        /// A channel of its own factory (Mono's WCF closes the factory of an aborted channel);
+        /// closing or aborting the channel ends the factory too.
+        /// </summary>
         internal static ICloudLibraryService CreateChannel()
         {
-            lock (typeof(WebServiceClient))
-            {
-                if (s_factory == null || s_factoryUrl != ServerBaseUrl)
-                {
-                    s_factory = CreateFactory();
-                    s_factoryUrl = ServerBaseUrl;
-                }
-                return s_factory.CreateChannel();
-            }
+            ChannelFactory<ICloudLibraryService> factory = CreateFactory();
+            ICloudLibraryService channel = factory.CreateChannel();
+            ((IClientChannel)channel).Closed += (sender, e) => factory.Abort();
+            ((IClientChannel)channel).Faulted += (sender, e) => factory.Abort();
+            return channel;
         }
 
         private static ChannelFactory<ICloudLibraryService> CreateFactory()
