@@ -136,6 +136,11 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 string folder = Path.Combine(m_storageFolder, file.Context.RootFolder);
                 Directory.CreateDirectory(folder);
                 File.WriteAllBytes(Path.Combine(folder, file.FileName), data);
+                ChannelRecord channel;
+                if (Records.Channels.TryGetValue(file.Context.ChannelId, out channel))
+                {
+                    channel.StoredBytes += data.Length;
+                }
                 Records.FileUploads.Remove(fileUploadDescId);
                 return encoding.Encode(new FileUploadEndOrAbortAck().GetSerializedStringForm());
             }

@@ -114,6 +114,63 @@ namespace Renmevik.Stubs.CloudLibraryServer
             return channel;
         }
 
+        /// <summary>
+        /// A channel without a paid subscription has expired and may not synchronise; a paid one is
+        /// valid for a year from its creation, unless its storage is over quota.
+        /// </summary>
+        public ChannelStatus GetChannelStatus(long channelId, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                UserRecord user = UserOf(securityToken);
+                ChannelRecord channel = OwnChannel(user, channelId);
+                long currentQuotaInMB = (channel.StoredBytes + 1024 * 1024 - 1) / (1024 * 1024);
+                ChannelStatusStateEnum state = !channel.Paid ? ChannelStatusStateEnum.Expired
+                    : currentQuotaInMB > channel.MaximalQuotaInMB ? ChannelStatusStateEnum.Overflow : ChannelStatusStateEnum.OK;
+                return new ChannelStatus
+                {
+                    State = state,
+                    ChannelType = channel.Paid ? ChannelTypeEnum.PremiumChannel : ChannelTypeEnum.StandardChannel,
+                    ExpirationDate = channel.Paid ? channel.CreatedUTC.AddYears(1) : channel.CreatedUTC,
+                    MaximalQuotaInMB = channel.MaximalQuotaInMB,
+                    CurrentQuotaInMB = currentQuotaInMB,
+                    CanSynchronize = channel.Paid,
+                    CanCreateCollection = true,
+                    CanCreatePersonalAccess = channel.Paid,
+                    CanUseTaggingService = channel.Paid,
+                    CanExpandQuota = true,
+                    CanExtendValidity = true,
+                    CanExtendFeatures = true,
+                    AllowedCollectionAccessTypes = new[] { CollectionAccessTypeEnum.PrivateAccess, CollectionAccessTypeEnum.LimitedAccess, CollectionAccessTypeEnum.PublicAccess },
+                    ChannelOwnerDisplayName = user.UserName,
+                    ManageChannelUrl = new Uri(m_host.BaseAddress, "channel/" + channelId + "/manage").ToString(),
+                    UpgradeChannelUrl = new Uri(m_host.BaseAddress, "channel/" + channelId + "/upgrade").ToString()
+                };
+            }
+        }
+
+        public bool IsSynchroRequired(long channelId, DateTime lastSynchronizationUTC, string securityToken)
+        {
+            lock (Records.Lock)
+            {
+                ChannelRecord channel = SynchronizedChannel(UserOf(securityToken), channelId);
+                DateTime since = lastSynchronizationUTC.ToUniversalTime();
+                return Records.Collections.Values.Any(c => c.ChannelId == channel.Id && c.ModifiedUTC > since)
+                    || Records.Documents.Values.Any(d => d.ChannelId == channel.Id && d.ModifiedUTC > since);
+            }
+        }
+
+        /// <summary>An own channel that may synchronise; a fault PaymentRequired for an unpaid one.</summary>
+        private ChannelRecord SynchronizedChannel(UserRecord user, long channelId)
+        {
+            ChannelRecord channel = OwnChannel(user, channelId);
+            if (!channel.Paid)
+            {
+                throw Fault(RenmevikErrorCode.PaymentRequired);
+            }
+            return channel;
+        }
+
         public PoolCollectionInfo[] GetPoolCollectionInfo(ContentPoolInfoServiceKind serviceKind, long[] rootNodeIds, int first, int count, string securityToken)
         {
             lock (Records.Lock)
@@ -227,6 +284,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
             }
             DocumentRecord document = new DocumentRecord { Id = Records.NewId(), ChannelId = channelId, CollectionId = collectionId, Body = body };
             Records.Documents.Add(document.Id, document);
+            Records.Channels[channelId].StoredBytes += body.Length;
             return document;
         }
 
@@ -243,8 +301,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
             lock (Records.Lock)
             {
                 UserRecord user = UserOf(securityToken);
-                OwnChannel(user, Collection(collectionId).ChannelId);
-                return NewUploadContext(request);
+                return NewUploadContext(OwnChannel(user, Collection(collectionId).ChannelId).Id, request);
             }
         }
 
@@ -252,8 +309,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         {
             lock (Records.Lock)
             {
-                OwnChannel(UserOf(securityToken), channelId);
-                return NewUploadContext(request);
+                return NewUploadContext(OwnChannel(UserOf(securityToken), channelId).Id, request);
             }
         }
 
@@ -261,9 +317,10 @@ namespace Renmevik.Stubs.CloudLibraryServer
         /// A direct upload gets the storage's bucket, region and keys; otherwise the media server
         /// (this host) with a session token and the key of the messages.
         /// </summary>
-        private CBSUploadContextAck NewUploadContext(CBSUploadContextRequest request)
+        private CBSUploadContextAck NewUploadContext(long channelId, CBSUploadContextRequest request)
         {
             UploadContextRecord context = NewUploadContextRecord(request.DocumentGuid, request.RootFolder);
+            context.ChannelId = channelId;
             if (request.DirectUpload)
             {
                 return new CBSUploadContextAck

@@ -20,6 +20,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public int OwnerAccountId;
         /// <summary>Never set by the stand-in itself: only test code makes a channel paid.</summary>
         public bool Paid;
+        public DateTime CreatedUTC = DateTime.UtcNow;
+        public long MaximalQuotaInMB = 2048;
+        public long StoredBytes;
     }
 
     public class CollectionRecord
@@ -29,6 +32,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public string Name;
         public string Description;
         public CollectionAccessTypeEnum AccessType;
+        public DateTime ModifiedUTC = DateTime.UtcNow;
     }
 
     /// <summary>A published document, or a tagging template of a channel (CollectionId -1).</summary>
@@ -38,6 +42,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public long ChannelId;
         public long CollectionId;
         public string Body;
+        public DateTime ModifiedUTC = DateTime.UtcNow;
     }
 
     /// <summary>An upload context: for the storage (S3) or for the media server.</summary>
@@ -47,6 +52,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public byte[] Key;
         public string RootFolder;
         public Guid DocumentGuid;
+        public long ChannelId = -1;
         public bool Ended;
     }
 

@@ -8,6 +8,8 @@ namespace Renmevik.DCPSecurity.Base
         Unknown = 0,
         TokenInvalid = 1,
         DCPInvalidToken = 2,
-        MediaStreamingInvalidToken = 3
+        MediaStreamingInvalidToken = 3,
+        /// <summary>The channel has no valid subscription for the request.</summary>
+        PaymentRequired = 31
     }
 }

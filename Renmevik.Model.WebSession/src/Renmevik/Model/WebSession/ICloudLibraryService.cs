@@ -1,3 +1,4 @@
+using System;
 using System.ServiceModel;
 using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
@@ -29,6 +30,15 @@ namespace Renmevik.Model.WebSession
         [OperationContract]
         [FaultContract(typeof(RenmevikLibraryServiceFault))]
         CreateCollectionResult CreateCollection(CreateCollectionRequest request, string securityToken);
+
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        ChannelStatus GetChannelStatus(long channelId, string securityToken);
+
+        /// <summary>True when the channel's collections or documents changed after the given time.</summary>
+        [OperationContract]
+        [FaultContract(typeof(RenmevikLibraryServiceFault))]
+        bool IsSynchroRequired(long channelId, DateTime lastSynchronizationUTC, string securityToken);
 
         [OperationContract]
         [FaultContract(typeof(RenmevikLibraryServiceFault))]

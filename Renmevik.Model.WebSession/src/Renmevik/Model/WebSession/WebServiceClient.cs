@@ -89,6 +89,19 @@ namespace Renmevik.Model.WebSession
         #endregion
 
         #region Channels and documents
+        public event EventHandler<AsyncCompletedEventArgs<ChannelStatus>> GetChannelStatusCompleted;
+        public event EventHandler<AsyncCompletedEventArgs<bool>> IsSynchroRequiredCompleted;
+
+        public void GetChannelStatusAsync(long channelId, string securityToken, object userState = null)
+        {
+            Invoke(s => s.GetChannelStatus(channelId, securityToken), () => GetChannelStatusCompleted, userState);
+        }
+
+        public void IsSynchroRequiredAsync(long channelId, DateTime lastSynchronizationUTC, string securityToken, object userState = null)
+        {
+            Invoke(s => s.IsSynchroRequired(channelId, lastSynchronizationUTC, securityToken), () => IsSynchroRequiredCompleted, userState);
+        }
+
         public event EventHandler<AsyncCompletedEventArgs<UploaderSettings>> GetUploaderSettingsCompleted;
         public event EventHandler<AsyncCompletedEventArgs<string>> AddDocumentToCollectionCompleted;
         /// <summary>Subscribed by the document uploader beside AddDocumentToCollectionCompleted; no call of this client raises it.</summary>
