@@ -43,16 +43,7 @@ namespace Renmevik.Tests.Cloud
             WebServiceClient.ServerBaseUrl = Host.BaseAddress.ToString();
 
             int motoPort = FreePort();
-            m_moto = Process.Start(new ProcessStartInfo("python3", "-m moto.server -H 127.0.0.1 -p " + motoPort)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            });
-            m_moto.OutputDataReceived += (s, e) => { };
-            m_moto.ErrorDataReceived += (s, e) => { };
-            m_moto.BeginOutputReadLine();
-            m_moto.BeginErrorReadLine();
+            m_moto = Process.Start(new ProcessStartInfo("sh", "-c \"exec python3 -m moto.server -H 127.0.0.1 -p " + motoPort + " > /dev/null 2>&1\"") { UseShellExecute = false });
             Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL_S3", "http://127.0.0.1:" + motoPort);
             WaitFor(() => CanConnect(motoPort), 30);
 
@@ -151,7 +142,8 @@ namespace Renmevik.Tests.Cloud
             {
                 m_moto.Kill();
             }
-            m_moto.WaitForExit(5000);
+            m_moto.WaitForExit();
+            m_moto.Dispose();
             Host.Dispose();
             try { Directory.Delete(Storage, true); } catch (IOException) { }
         }
