@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Renmevik.Common;
+using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using Renmevik.Library;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Renmevik.Common;
+using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using Renmevik.Model;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.IO;
 
 using Renmevik.Common;
+using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Tagging;

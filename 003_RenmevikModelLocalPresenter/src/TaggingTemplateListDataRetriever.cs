@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Renmevik.Common;
+using BackgroundWorker = System.ComponentModel.BackgroundWorker;
 using Renmevik.Library.Base;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;

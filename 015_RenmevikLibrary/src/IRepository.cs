@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Renmevik.Library.Base;
+using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Library
 {
 	/// <summary>
 	/// The database of the local library: documents with int ids, the collections of each account
 	/// (the local collection, -1, holds the documents linked to none), tagging templates and
-	/// document locks.
+	/// document locks, and the bookkeeping of their synchronisation with the cloud library.
 	/// </summary>
 	public interface IRepository
 	{
@@ -50,5 +51,13 @@ namespace Renmevik.Library
 		void ModifyDocumentLinksToCollections(int documentId, List<int> collectionIdList);
 		Dictionary<int, long> GetCollectionIdMappingForDocument(int documentId);
 		void UpdateLocalLinksWithSynchData(int accountId, CollDocLinkSynchInfoSet updateSynchData);
+
+		int AddNewSynchronizedCollection(int accountId, CollectionFullSynchData collectionFullSynchData);
+		void UpdateSynchronizedCollection(int collectionId, CollectionFullSynchData collectionFullSynchData);
+		void UpdateCollectionWithUploadSynchData(int collectionId, DateTimeOffset remoteSyncTC, CollUploadUpdateSynchData uploadSynchData);
+		void UpdateDocumentWithUploadSynchData(IDocument document, DocUploadUpdateSynchData uploadSynchData);
+		List<ItemLocalSynchInfo> EvalLocalFullSynchStatus(int accountId, SynchSnapshot snapshot);
+		void MarkSynchronizationTimestamp(int accountId, SynchSnapshot snapshot);
+		CollDocLinkSynchInfoSet EvalLocalCollDocLinksSynchStatus(int accountId, SynchSnapshot snapshot);
 	}
 }

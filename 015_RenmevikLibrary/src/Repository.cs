@@ -4,6 +4,11 @@
  * columns that listings and searches read. A document belongs to the collections it is linked to;
  * a document linked to none is in the local collection (-1). Every statement takes its values as
  * parameters. One connection serves the session; calls are serialized on it.
+ * Synchronisation: an item (document or collection of an account) is in step with its cloud copy
+ * (same RemoteId) unless one side changed after the account's last synchronisation of that item
+ * type (SynchState, the server's time of the snapshot of the last pass without error; each sync job
+ * stamps what it writes with that time). A synchronised item deleted here is remembered
+ * (DeletedItems) until the cloud no longer holds it.
  */
 using System;
 using System.Collections.Generic;
@@ -13,6 +18,7 @@ using System.Linq;
 using System.Xml;
 using Mono.Data.Sqlite;
 using Renmevik.Library.Base;
+using Renmevik.LibraryCore.WebServices;
 
 namespace Renmevik.Library
 {
@@ -30,7 +36,10 @@ namespace Renmevik.Library
 			"CREATE TABLE IF NOT EXISTS DocumentLinks (DocumentId INTEGER NOT NULL, CollectionId INTEGER NOT NULL, " +
 			"PRIMARY KEY (DocumentId, CollectionId));" +
 			"CREATE TABLE IF NOT EXISTS TaggingTemplates (Id INTEGER PRIMARY KEY AUTOINCREMENT, Uuid TEXT NOT NULL, Name TEXT, " +
-			"Description TEXT, Thumbnail TEXT, Kind INTEGER, CreationDate INTEGER, ModifiedDate INTEGER, Body TEXT);";
+			"Description TEXT, Thumbnail TEXT, Kind INTEGER, CreationDate INTEGER, ModifiedDate INTEGER, Body TEXT);" +
+			"CREATE TABLE IF NOT EXISTS SynchState (AccountId INTEGER NOT NULL, ItemType INTEGER NOT NULL, SynchTS INTEGER NOT NULL, " +
+			"PRIMARY KEY (AccountId, ItemType));" +
+			"CREATE TABLE IF NOT EXISTS DeletedItems (ItemType INTEGER NOT NULL, RemoteId INTEGER NOT NULL, PRIMARY KEY (ItemType, RemoteId));";
 
 		private const string DOCUMENT_COLUMNS =
 			"Id, Name, Description, Thumbnail, ThumbnailRemote, Trailer, Date, ModifiedDate, AnnotationCount, SceneCount, " +
@@ -174,7 +183,9 @@ namespace Renmevik.Library
 		{
 			lock (m_lock)
 			{
-				Execute("DELETE FROM DocumentLinks WHERE DocumentId = @id; DELETE FROM Documents WHERE Id = @id", "@id", documentId);
+				Execute("INSERT OR IGNORE INTO DeletedItems (ItemType, RemoteId) SELECT @type, RemoteId FROM Documents WHERE Id = @id AND RemoteId > 0; " +
+					"DELETE FROM DocumentLinks WHERE DocumentId = @id; DELETE FROM Documents WHERE Id = @id",
+					"@type", SynchSnapshot.DocumentItemType, "@id", documentId);
 			}
 		}
 
@@ -420,7 +431,9 @@ namespace Renmevik.Library
 		{
 			lock (m_lock)
 			{
-				Execute("DELETE FROM DocumentLinks WHERE CollectionId = @id; DELETE FROM Collections WHERE Id = @id", "@id", collectionId);
+				Execute("INSERT OR IGNORE INTO DeletedItems (ItemType, RemoteId) SELECT @type, RemoteId FROM Collections WHERE Id = @id AND RemoteId > 0; " +
+					"DELETE FROM DocumentLinks WHERE CollectionId = @id; DELETE FROM Collections WHERE Id = @id",
+					"@type", SynchSnapshot.CollectionItemType, "@id", collectionId);
 			}
 		}
 
@@ -535,6 +548,311 @@ namespace Renmevik.Library
 					}
 				}
 			}
+		}
+
+		#endregion
+
+		#region Synchronisation
+
+		/// <summary>
+		/// A collection of the account made from its cloud copy; answers its local id.
+		/// </summary>
+		public int AddNewSynchronizedCollection(int accountId, CollectionFullSynchData collectionFullSynchData)
+		{
+			lock (m_lock)
+			{
+				return (int)Scalar("INSERT INTO Collections (AccountId, Name, ModifiedDate, RemoteId) VALUES (@account, @name, @date, @remote); " +
+					"SELECT last_insert_rowid();", "@account", accountId, "@name", collectionFullSynchData.Name,
+					"@date", UtcTicks(collectionFullSynchData.ModifiedDate), "@remote", collectionFullSynchData.RemoteDBId);
+			}
+		}
+
+		/// <summary>
+		/// The collection takes the name and modified date of its cloud copy.
+		/// </summary>
+		public void UpdateSynchronizedCollection(int collectionId, CollectionFullSynchData collectionFullSynchData)
+		{
+			lock (m_lock)
+			{
+				Execute("UPDATE Collections SET Name = @name, ModifiedDate = @date, RemoteId = @remote WHERE Id = @id",
+					"@name", collectionFullSynchData.Name, "@date", UtcTicks(collectionFullSynchData.ModifiedDate),
+					"@remote", collectionFullSynchData.RemoteDBId, "@id", collectionId);
+			}
+		}
+
+		/// <summary>
+		/// The collection was sent to the cloud at remoteSyncTC: it takes that time as modified date,
+		/// and the id of its new cloud copy when there is one (uploadSynchData, null for an update).
+		/// </summary>
+		public void UpdateCollectionWithUploadSynchData(int collectionId, DateTimeOffset remoteSyncTC, CollUploadUpdateSynchData uploadSynchData)
+		{
+			lock (m_lock)
+			{
+				Execute("UPDATE Collections SET ModifiedDate = @date, RemoteId = COALESCE(@remote, RemoteId) WHERE Id = @id",
+					"@date", remoteSyncTC.UtcTicks, "@remote", uploadSynchData != null ? (object)uploadSynchData.RemoteDBId : null, "@id", collectionId);
+			}
+		}
+
+		/// <summary>
+		/// The document was sent to the cloud: it takes the id and the modified date of its copy there.
+		/// </summary>
+		public void UpdateDocumentWithUploadSynchData(IDocument document, DocUploadUpdateSynchData uploadSynchData)
+		{
+			var stored = (Document)document;
+			stored.ForeignCBSId = uploadSynchData.RemoteDBId;
+			stored.ModifiedDate = uploadSynchData.ModifiedDate;
+			lock (m_lock)
+			{
+				WriteDocument(document);
+			}
+		}
+
+		/// <summary>
+		/// What each side must do with the items of the snapshot's type: an item held on one side only
+		/// is to be created on the other, or deleted where it is left when the other side deleted it (a
+		/// deletion here gives way to a cloud edit made after the last synchronisation); an item held on
+		/// both sides and changed on one or both after the last synchronisation is to be updated.
+		/// The account's items are its collections and the documents they hold.
+		/// </summary>
+		public List<ItemLocalSynchInfo> EvalLocalFullSynchStatus(int accountId, SynchSnapshot snapshot)
+		{
+			var result = new List<ItemLocalSynchInfo>();
+			lock (m_lock)
+			{
+				long lastSynch = LastSynchronizationTicks(accountId, snapshot.ItemType);
+				List<LocalSynchItem> localItems = ReadLocalSynchItems(accountId, snapshot.ItemType);
+				var deleted = new HashSet<long>(ReadColumn<long>("SELECT RemoteId FROM DeletedItems WHERE ItemType = @type", "@type", snapshot.ItemType));
+				SynchItemInfo[] remoteItems = snapshot.Items ?? new SynchItemInfo[0];
+				foreach (SynchItemInfo remote in remoteItems)
+				{
+					LocalSynchItem local = localItems.FirstOrDefault(i => i.RemoteId == remote.RemoteDBId);
+					bool remoteChanged = UtcTicks(remote.ModifiedDate) > lastSynch;
+					ItemLocalSynchInfo.SynchStatusEnum status;
+					if (local == null)
+					{
+						status = deleted.Contains(remote.RemoteDBId) && !remoteChanged
+							? ItemLocalSynchInfo.SynchStatusEnum.RemoteMustBeDeleted
+							: ItemLocalSynchInfo.SynchStatusEnum.NotLocal;
+					}
+					else if (remoteChanged)
+					{
+						status = local.ModifiedTicks > lastSynch
+							? ItemLocalSynchInfo.SynchStatusEnum.LocalAndRemoteBothEdited
+							: ItemLocalSynchInfo.SynchStatusEnum.LocalMustBeUpdated;
+					}
+					else if (local.ModifiedTicks > lastSynch)
+					{
+						status = ItemLocalSynchInfo.SynchStatusEnum.RemoteMustBeUpdated;
+					}
+					else
+					{
+						continue;
+					}
+					result.Add(NewSynchInfo(local == null ? 0 : local.Id, remote.RemoteDBId, status,
+						local == null ? remote.CollectionIds : local.RemoteCollectionIds));
+				}
+				var remoteIds = new HashSet<long>(remoteItems.Select(i => i.RemoteDBId));
+				foreach (LocalSynchItem local in localItems.Where(i => i.IsOfAccount && !remoteIds.Contains(i.RemoteId)))
+				{
+					result.Add(local.RemoteId > 0
+						? NewSynchInfo(local.Id, local.RemoteId, ItemLocalSynchInfo.SynchStatusEnum.LocalMustBeDeleted, local.RemoteCollectionIds)
+						: NewSynchInfo(local.Id, 0, ItemLocalSynchInfo.SynchStatusEnum.NotRemote, local.RemoteCollectionIds));
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The pass of the snapshot ended without error: its time becomes the account's last
+		/// synchronisation of that item type, and deleted items that the cloud no longer holds are
+		/// forgotten.
+		/// </summary>
+		public void MarkSynchronizationTimestamp(int accountId, SynchSnapshot snapshot)
+		{
+			lock (m_lock)
+			{
+				using (var transaction = Connection.BeginTransaction())
+				{
+					Execute("INSERT OR REPLACE INTO SynchState (AccountId, ItemType, SynchTS) VALUES (@account, @type, @ts)",
+						"@account", accountId, "@type", snapshot.ItemType, "@ts", snapshot.SynchUTCTSRemote.UtcTicks);
+					var remoteIds = new HashSet<long>((snapshot.Items ?? new SynchItemInfo[0]).Select(i => i.RemoteDBId));
+					foreach (long remoteId in ReadColumn<long>("SELECT RemoteId FROM DeletedItems WHERE ItemType = @type", "@type", snapshot.ItemType))
+					{
+						if (!remoteIds.Contains(remoteId))
+						{
+							Execute("DELETE FROM DeletedItems WHERE ItemType = @type AND RemoteId = @remote", "@type", snapshot.ItemType, "@remote", remoteId);
+						}
+					}
+					transaction.Commit();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Where the links between the documents held on both sides and the account's synchronised
+		/// collections differ, the cloud's links win when its copy of the document changed after the
+		/// last synchronisation, else the local links do.
+		/// </summary>
+		public CollDocLinkSynchInfoSet EvalLocalCollDocLinksSynchStatus(int accountId, SynchSnapshot snapshot)
+		{
+			var set = new CollDocLinkSynchInfoSet { SynchUTCTSRemote = snapshot.SynchUTCTSRemote };
+			lock (m_lock)
+			{
+				long lastSynch = LastSynchronizationTicks(accountId, SynchSnapshot.DocumentItemType);
+				List<LocalSynchItem> localItems = ReadLocalSynchItems(accountId, SynchSnapshot.DocumentItemType);
+				Dictionary<long, int> localCollectionIds = ReadCollectionIdsByRemoteId(accountId);
+				foreach (SynchItemInfo remote in snapshot.Items ?? new SynchItemInfo[0])
+				{
+					LocalSynchItem local = localItems.FirstOrDefault(i => i.RemoteId == remote.RemoteDBId);
+					if (local == null)
+					{
+						continue;
+					}
+					bool remoteWins = UtcTicks(remote.ModifiedDate) > lastSynch;
+					long[] remoteLinks = remote.CollectionIds ?? new long[0];
+					List<long> localLinks = local.RemoteCollectionIds.Where(id => id > 0).ToList();
+					foreach (long collectionId in remoteLinks.Except(localLinks))
+					{
+						if (remoteWins)
+						{
+							AddLink(set.LocalToCreate, local.Id, collectionId, () => new List<long>());
+						}
+						else
+						{
+							AddLink(set.RemoteToDelete, remote.RemoteDBId, collectionId, () => new List<long>());
+						}
+					}
+					foreach (long collectionId in localLinks.Except(remoteLinks))
+					{
+						if (remoteWins)
+						{
+							AddLink(set.LocalToDelete, local.Id, localCollectionIds[collectionId], () => new List<int>());
+						}
+						else
+						{
+							AddLink(set.RemoteToCreate, remote.RemoteDBId, collectionId, () => new List<long>());
+						}
+					}
+				}
+			}
+			return set;
+		}
+
+		/// <summary>
+		/// A document or collection as the synchronisation compares it: whether it belongs to the
+		/// account (a collection of it, or a document that one holds) and the cloud ids of the
+		/// account's collections that hold it.
+		/// </summary>
+		private class LocalSynchItem
+		{
+			public int Id;
+			public long RemoteId;
+			public long ModifiedTicks;
+			public bool IsOfAccount;
+			public List<long> RemoteCollectionIds = new List<long>();
+		}
+
+		private List<LocalSynchItem> ReadLocalSynchItems(int accountId, int itemType)
+		{
+			var items = new Dictionary<int, LocalSynchItem>();
+			string sql = itemType == SynchSnapshot.CollectionItemType
+				? "SELECT Id, RemoteId, ModifiedDate, AccountId = @account FROM Collections"
+				: "SELECT Id, RemoteId, ModifiedDate, EXISTS (SELECT 1 FROM DocumentLinks JOIN Collections ON Collections.Id = DocumentLinks.CollectionId " +
+					"WHERE DocumentLinks.DocumentId = Documents.Id AND Collections.AccountId = @account) FROM Documents";
+			using (var command = Command(sql, "@account", accountId))
+			using (var reader = command.ExecuteReader())
+			{
+				while (reader.Read())
+				{
+					var item = new LocalSynchItem
+					{
+						Id = reader.GetInt32(0),
+						RemoteId = reader.IsDBNull(1) ? 0 : reader.GetInt64(1),
+						ModifiedTicks = reader.IsDBNull(2) ? 0 : reader.GetInt64(2),
+						IsOfAccount = reader.GetInt32(3) != 0
+					};
+					items[item.Id] = item;
+				}
+			}
+			if (itemType == SynchSnapshot.DocumentItemType)
+			{
+				using (var command = Command("SELECT DocumentLinks.DocumentId, Collections.RemoteId FROM DocumentLinks JOIN Collections " +
+					"ON Collections.Id = DocumentLinks.CollectionId WHERE Collections.AccountId = @account", "@account", accountId))
+				using (var reader = command.ExecuteReader())
+				{
+					while (reader.Read())
+					{
+						items[reader.GetInt32(0)].RemoteCollectionIds.Add(reader.GetInt64(1));
+					}
+				}
+			}
+			return items.Values.ToList();
+		}
+
+		private Dictionary<long, int> ReadCollectionIdsByRemoteId(int accountId)
+		{
+			var ids = new Dictionary<long, int>();
+			using (var command = Command("SELECT RemoteId, Id FROM Collections WHERE AccountId = @account AND RemoteId > 0", "@account", accountId))
+			using (var reader = command.ExecuteReader())
+			{
+				while (reader.Read())
+				{
+					ids[reader.GetInt64(0)] = reader.GetInt32(1);
+				}
+			}
+			return ids;
+		}
+
+		/// <summary>
+		/// The server's time (UTC ticks) of the account's last synchronisation of that item type; 0 if none.
+		/// </summary>
+		private long LastSynchronizationTicks(int accountId, int itemType)
+		{
+			object ticks = ScalarObject("SELECT SynchTS FROM SynchState WHERE AccountId = @account AND ItemType = @type",
+				"@account", accountId, "@type", itemType);
+			return ticks == null ? 0 : Convert.ToInt64(ticks);
+		}
+
+		private List<T> ReadColumn<T>(string sql, params object[] parameters)
+		{
+			var values = new List<T>();
+			using (var command = Command(sql, parameters))
+			using (var reader = command.ExecuteReader())
+			{
+				while (reader.Read())
+				{
+					values.Add((T)Convert.ChangeType(reader.GetValue(0), typeof(T)));
+				}
+			}
+			return values;
+		}
+
+		private static ItemLocalSynchInfo NewSynchInfo(int localId, long remoteId, ItemLocalSynchInfo.SynchStatusEnum status, IEnumerable<long> remoteCollectionIds)
+		{
+			return new ItemLocalSynchInfo
+			{
+				LocalDBId = localId,
+				RemoteDBId = remoteId,
+				SynchStatus = status,
+				CollectionLinks = (remoteCollectionIds ?? new long[0]).Select(id => new ItemLocalSynchInfo.CollectionLink { RemoteCollectionId = id }).ToList()
+			};
+		}
+
+		private static void AddLink<TKey, TValue, TList>(IDictionary<TKey, TList> links, TKey documentId, TValue collectionId, Func<TList> create)
+			where TList : ICollection<TValue>
+		{
+			TList list;
+			if (!links.TryGetValue(documentId, out list))
+			{
+				list = create();
+				links.Add(documentId, list);
+			}
+			list.Add(collectionId);
+		}
+
+		private static long UtcTicks(DateTime date)
+		{
+			return date.Kind == DateTimeKind.Local ? date.ToUniversalTime().Ticks : date.Ticks;
 		}
 
 		#endregion

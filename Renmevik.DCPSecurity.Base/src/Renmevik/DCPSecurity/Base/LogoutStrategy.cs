@@ -1,0 +1,10 @@
+namespace Renmevik.DCPSecurity.Base
+{
+    /// <summary>
+    /// How a sign-out ends the session: the security token is deleted on the server.
+    /// </summary>
+    public enum LogoutStrategy
+    {
+        DeleteSecurityToken
+    }
+}
