@@ -3,6 +3,7 @@ using System.Linq;
 using System.ServiceModel;
 using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
+using Renmevik.Library.Base;
 using Renmevik.Library.Web;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.WebSession;
@@ -227,7 +228,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 CollectionRecord collection = Collection(collectionId);
                 OwnChannel(UserOf(securityToken), collection.ChannelId);
                 DocumentRecord document = AddDocument(collection.ChannelId, collectionId, serializedDocument);
-                return WebUrl(collection.ChannelId + "/" + collectionId + "/" + document.Id);
+                return WebUrl(new DCPReference(collection.ChannelId, collectionId, document.Id));
             }
         }
 
@@ -257,7 +258,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
             {
                 OwnChannel(UserOf(securityToken), channelId);
                 DocumentRecord template = AddDocument(channelId, -1, serializedTemplate);
-                return WebUrl(channelId + "/" + template.Id);
+                DCPReference reference = DCPReference.CreateTaggingTemplateReferenceForLocalId((int)template.Id);
+                reference.PoolId = channelId;
+                return WebUrl(reference);
             }
         }
 
@@ -289,9 +292,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
         }
 
         /// <summary>Web address of an item, its content reference in the parameter CR.</summary>
-        private string WebUrl(string contentReference)
+        private string WebUrl(DCPReference contentReference)
         {
-            return new Uri(m_host.BaseAddress, "presenter/?CR=" + Uri.EscapeDataString(contentReference)).ToString();
+            return new WebLinkBuilder(m_host.BaseAddress.ToString()).BuildPresenterUrl(contentReference);
         }
         #endregion
 

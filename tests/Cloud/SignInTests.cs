@@ -1,5 +1,6 @@
 using System;
 using Renmevik.DCPSecurity.Base;
+using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 using Xunit;
 
@@ -16,7 +17,7 @@ namespace Renmevik.Tests.Cloud
         }
 
         [Fact]
-        public void SignsInWithPasswordAndWithTheAutomaticLoginIdThenRefusesAnUnknownIdAndSignsOut()
+        public void SignsInThroughTheSessionManagerWithPasswordAndWithTheAutomaticLoginIdThenRefusesAnUnknownIdAndSignsOut()
         {
             WebSessionManager session = m_cloud.SignIn("alice");
             Assert.False(string.IsNullOrEmpty(session.SecurityToken));
@@ -24,7 +25,7 @@ namespace Renmevik.Tests.Cloud
             string automaticLoginId = session.AutomaticLoginId;
             Assert.False(string.IsNullOrEmpty(automaticLoginId));
 
-            WebSessionManager automatic = new WebSessionManager();
+            ISessionManager automatic = new WebSessionManager();
             CreateSecurityTokenResult loggedIn = null;
             automatic.LoggedIn += (sender, result) => loggedIn = result;
             automatic.Login(new AutomaticLoginInfo { AutomaticLoginId = automaticLoginId, ClientAppInfo = new ClientAppInfo() });
@@ -33,12 +34,13 @@ namespace Renmevik.Tests.Cloud
             Assert.Equal(session.UserInfo.AccountId, automatic.UserInfo.AccountId);
             Assert.NotEqual(session.SecurityToken, automatic.SecurityToken);
 
-            WebSessionManager refused = new WebSessionManager();
+            ISessionManager refused = new WebSessionManager();
             Exception failure = null;
             CreateSecurityTokenResult refusal = null;
-            refused.LoginFailed += (sender, result, error) => { refusal = result; failure = error; };
-            refused.Login(new AutomaticLoginInfo { AutomaticLoginId = Guid.NewGuid().ToString("N") });
-            CloudFixture.WaitFor(() => failure != null);
+            refused.LoginFailed += (sender, result, error) => failure = error;
+            refused.SignInResponse += (sender, response) => refusal = response;
+            refused.SignIn(new AutomaticLoginInfo { AutomaticLoginId = Guid.NewGuid().ToString("N") });
+            CloudFixture.WaitFor(() => failure != null && refusal != null);
             Assert.Equal(CreateSecurityTokenOperationStatusEnum.InvalidAutomaticLoginId, refusal.OperationStatusFromInt);
             Assert.False(refused.IsUserLoggedIn);
             Assert.Null(refused.SecurityToken);

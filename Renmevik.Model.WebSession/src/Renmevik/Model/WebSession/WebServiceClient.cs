@@ -102,6 +102,13 @@ namespace Renmevik.Model.WebSession
             Invoke(s => s.IsSynchroRequired(channelId, lastSynchronizationUTC, securityToken), () => IsSynchroRequiredCompleted, userState);
         }
 
+        public event EventHandler<AsyncCompletedEventArgs<CreateCollectionResult>> CreateCollectionCompleted;
+
+        public void CreateCollectionAsync(CreateCollectionRequest request, string securityToken, object userState = null)
+        {
+            Invoke(s => s.CreateCollection(request, securityToken), () => CreateCollectionCompleted, userState);
+        }
+
         public event EventHandler<AsyncCompletedEventArgs<UploaderSettings>> GetUploaderSettingsCompleted;
         public event EventHandler<AsyncCompletedEventArgs<string>> AddDocumentToCollectionCompleted;
         /// <summary>Subscribed by the document uploader beside AddDocumentToCollectionCompleted; no call of this client raises it.</summary>
