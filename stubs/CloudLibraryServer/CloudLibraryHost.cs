@@ -52,6 +52,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
             m_host.AddServiceEndpoint(typeof(ICloudLibraryService), CreateBinding(), WebServiceClient.ServicePath);
             m_host.AddServiceEndpoint(typeof(IUploadContextService), CreateBinding(), "DFUploadService/UploadContextService");
             m_host.AddServiceEndpoint(typeof(IUploadFileService), new CustomBinding(new MtomEncodingBindingElement(), new HttpTransportBindingElement { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue }), "DFUploadService/UploadFileServiceBin");
+            m_host.AddServiceEndpoint(typeof(RemoteServices.ILogin), CreateBinding(), CloudLibraryService.LoginPath);
+            m_host.AddServiceEndpoint(typeof(RemoteServices.IUploadNotifier), CreateBinding(), CloudLibraryService.UploadNotifierPath);
+            m_host.AddServiceEndpoint(typeof(RemoteServices.ICBSAccessor), CreateBinding(), CloudLibraryService.AccessorPath);
             m_host.Open();
         }
 
