@@ -154,7 +154,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 {
                     throw Fault(RenmevikErrorCode.DCPInvalidToken);
                 }
-                return WebUrl(collection.ChannelId + "/" + collectionId + "/" + matchId);
+                return WebUrl(new Renmevik.Library.Base.DCPReference(collection.ChannelId, collectionId, matchId));
             }
         }
 
