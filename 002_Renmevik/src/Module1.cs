@@ -52,11 +52,6 @@ internal partial class Module1
         return long.MaxValue;
     }
 
-    internal static unsafe void* AllocateBytes(ulong _Bytes)
-    {
-        return @new(_Bytes);
-    }
-
     internal static ulong PassThroughLength(ulong _Len)
     {
         return _Len;

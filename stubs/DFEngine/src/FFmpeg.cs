@@ -122,8 +122,9 @@ namespace DFEngine
                     string[] parts = (rate ?? "0/1").Split('/');
                     info.FrameRateNumerator = (int)ToDouble(parts[0]);
                     info.FrameRateDenominator = parts.Length > 1 ? (int)ToDouble(parts[1]) : 1;
-                    string rotation = Get(values, prefix + "tags.rotate") ?? Get(values, prefix + "side_data_list.side_data.0.rotation");
-                    info.Rotation = ((int)ToDouble(rotation) % 360 + 360) % 360;
+                    string rotate = Get(values, prefix + "tags.rotate");
+                    int rotation = rotate != null ? (int)ToDouble(rotate) : -(int)ToDouble(Get(values, prefix + "side_data_list.side_data.0.rotation"));
+                    info.Rotation = (rotation % 360 + 360) % 360;
                     if (info.Duration == 0)
                     {
                         info.Duration = ToReferenceTime(Get(values, prefix + "duration"));

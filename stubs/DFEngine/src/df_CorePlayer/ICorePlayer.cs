@@ -1,12 +1,13 @@
 /*
  * Stand-in for the native DF media engine (see README): the player. It plays its timeline as
  * simulated time: while playing, the position advances with the clock at the playback rate and
- * stops at the end of the timeline. Nothing is shown on screen; GetImage renders the image of a
- * timeline at a position. The transport state is -99 until Init, then 0 (stopped) or 1 (playing).
+ * stops at the end of the timeline, and a frame is "presented" every 40 ms (onFramePresented, on
+ * a worker thread). Nothing is shown on screen; GetImage renders the image of a timeline at a
+ * position. The transport state is -99 until Init, then 0 (stopped) or 1 (playing).
  */
 using System;
 using System.Diagnostics;
-using System.IO;
+using System.Threading;
 using df_MixerSourcePlugIn;
 using DFEngine;
 
@@ -25,10 +26,10 @@ namespace df_CorePlayer
             get { return NativeObject.From<CorePlayerObject>(m_object); }
         }
 
-        public static ICorePlayer* Create(ISourceCache* sourceCache)
+        public static ICorePlayer* Create(ISourceCache* sourceCache, Action onFramePresented)
         {
             sourceCache->AddRef();
-            CorePlayerObject player = new CorePlayerObject { SourceCache = sourceCache, MediaManager = IMediaManager.Create() };
+            CorePlayerObject player = new CorePlayerObject { SourceCache = sourceCache, MediaManager = IMediaManager.Create(), FramePresented = onFramePresented };
             return NativeObject.Wrap<ICorePlayer>(player);
         }
 
@@ -127,8 +128,10 @@ namespace df_CorePlayer
             internal IMediaManager* MediaManager;
             internal bool IsInitialized;
             internal double Volume = 1.0;
+            internal Action FramePresented;
 
             private readonly Stopwatch m_clock = new Stopwatch();
+            private Timer m_timer;
             private long m_position;
             private double m_rate = 1.0;
 
@@ -168,10 +171,15 @@ namespace df_CorePlayer
                     if (play && m_position < MediaManager->GetDuration())
                     {
                         m_clock.Restart();
+                        if (m_timer == null && FramePresented != null)
+                        {
+                            m_timer = new Timer(PresentFrame, null, 40, 40);
+                        }
                     }
                     else
                     {
                         m_clock.Reset();
+                        StopTimer();
                     }
                     return 0;
                 }
@@ -205,6 +213,30 @@ namespace df_CorePlayer
                 }
             }
 
+            private void PresentFrame(object state)
+            {
+                bool isPlaying;
+                lock (m_clock)
+                {
+                    Update();
+                    isPlaying = m_clock.IsRunning;
+                    if (!isPlaying)
+                    {
+                        StopTimer();
+                    }
+                }
+                FramePresented();
+            }
+
+            private void StopTimer()
+            {
+                if (m_timer != null)
+                {
+                    m_timer.Dispose();
+                    m_timer = null;
+                }
+            }
+
             /// <summary>
             /// Moves the position by the time played since the last update; stops at the end.
             /// </summary>
@@ -231,6 +263,11 @@ namespace df_CorePlayer
 
             protected override void FinalRelease()
             {
+                lock (m_clock)
+                {
+                    m_clock.Reset();
+                    StopTimer();
+                }
                 MediaManager->Release();
                 SourceCache->Release();
             }

@@ -1,6 +1,7 @@
 /*
  * Stand-in for the native DF media engine (see README): what the engine reads from a media file.
- * Times are reference times (10,000,000 per second).
+ * Times are reference times (10,000,000 per second); Rotation is how far the picture is turned
+ * clockwise for display, in degrees.
  */
 namespace df_CorePlayer
 {

@@ -1,6 +1,7 @@
 /*
  * Stand-in for the native DF media engine (see README): the timeline that a player plays or a file
- * renderer writes, made of video and image objects in drawing order.
+ * renderer writes, made of video and image objects in drawing order. An object stays in the
+ * timeline until its last reference is released.
  */
 using System;
 using System.Collections.Generic;
@@ -34,7 +35,7 @@ namespace df_MixerSourcePlugIn
 
         /// <summary>
         /// Adds a video shown from start to end, playing its media from mediaStart on. The new
-        /// object holds one reference for the caller.
+        /// object holds one reference, the caller's.
         /// </summary>
         public ITimelineObject* CreateVideoTimelineObject(string path, long start, long end, long mediaStart)
         {
@@ -42,16 +43,11 @@ namespace df_MixerSourcePlugIn
         }
 
         /// <summary>
-        /// Adds an image shown from start to end. The new object holds one reference for the caller.
+        /// Adds an image shown from start to end. The new object holds one reference, the caller's.
         /// </summary>
         public ITimelineObject* CreateImageTimelineObject(string path, long start, long end)
         {
             return Object.Add(new TimelineObjectData { Path = path, Start = start, End = end });
-        }
-
-        public void RemoveTimelineObject(ITimelineObject* timelineObject)
-        {
-            Object.Remove(timelineObject->Object);
         }
 
         /// <summary>
@@ -90,33 +86,19 @@ namespace DFEngine
 
         internal unsafe ITimelineObject* Add(TimelineObjectData data)
         {
-            ITimelineObject* timelineObject = ITimelineObject.Create(data);
-            data.AddRef();
+            data.MediaManager = this;
             lock (m_objects)
             {
                 m_objects.Add(data);
             }
-            return timelineObject;
+            return ITimelineObject.Create(data);
         }
 
         internal void Remove(TimelineObjectData data)
         {
-            bool removed;
             lock (m_objects)
             {
-                removed = m_objects.Remove(data);
-            }
-            if (removed)
-            {
-                data.Release();
-            }
-        }
-
-        protected override void FinalRelease()
-        {
-            foreach (TimelineObjectData data in Objects)
-            {
-                Remove(data);
+                m_objects.Remove(data);
             }
         }
     }

@@ -53,6 +53,15 @@ namespace df_MixerSourcePlugIn
         }
 
         /// <summary>
+        /// Moves the object to be shown from start to end.
+        /// </summary>
+        public void SetRange(long start, long end)
+        {
+            Object.Start = start;
+            Object.End = end;
+        }
+
+        /// <summary>
         /// Sets where the object is drawn; without one it fills the whole image.
         /// </summary>
         public void SetDestRect(double x0, double y0, double x1, double y1)
@@ -72,6 +81,12 @@ namespace DFEngine
         internal long End;
         internal long MediaStart;
         internal double[] DestRect;
+        internal MediaManagerObject MediaManager;
+
+        protected override void FinalRelease()
+        {
+            MediaManager.Remove(this);
+        }
 
         internal bool IsActiveAt(long position)
         {

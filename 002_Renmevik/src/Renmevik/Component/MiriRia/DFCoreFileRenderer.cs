@@ -35,7 +35,7 @@ namespace Renmevik.Component.MiriRia
         /// bitmap to the core file renderer. If one of those Dispose calls throws, the ones after
         /// it are skipped.
         /// </summary>
-        protected class DFCoreFileRendererInterop : IDisposable
+        protected partial class DFCoreFileRendererInterop : IDisposable
         {
             public readonly CoreFileRendererWrapper m_coreFileRenderer;
             public readonly OwnedMediaManagerHandle m_mediaManager;

@@ -129,7 +129,7 @@ namespace Renmevik.Component.MiriRia
 					// built yet, and a drawing document is waiting. Several reads before the UI
 					// thread runs can each schedule a call, and CreateTimelineObjectsOnUIThread
 					// ignores all but the first.
-					if( ( ( MediaManagerHandle )m_iop.m_mediaManager ).mediaManager != null && this.m_timelineObjects == null && this.m_drawingDocumentForTimelineObjectsCreation != null )
+					if( ( ( MediaManagerHandle )m_iop.m_mediaManager ).op_Implicit() != null && this.m_timelineObjects == null && this.m_drawingDocumentForTimelineObjectsCreation != null )
 					{
 						ExtendedDispatcher.Dispatcher.BeginInvoke( new VoidDelegate( this.CreateTimelineObjectsOnUIThread ), null );
 					}
@@ -292,6 +292,7 @@ namespace Renmevik.Component.MiriRia
 			}
 			set
 			{
+				this.SetVideoPosition( value, Media.VideoPositionRoundingMode.GotoFrameFloor, false, false );
 				this.NotifyVideoPositionChangedIfRequired();
 			}
 		}
@@ -583,7 +584,7 @@ namespace Renmevik.Component.MiriRia
 			}
 			set
 			{
-				this.m_volume=1.0;
+				this.m_volume=value;
 				UpdateVolume();
 				if( IsUIThread() )
 				{
@@ -1375,7 +1376,7 @@ namespace Renmevik.Component.MiriRia
 		/// </summary>
 		private unsafe void DoTimelineObjectAllocationError( NativeVideoTimelineObjectWrapper nativeVideoTimelineObjectWrapper )
 		{
-			Renmevik.Component.MediaCore.ITimelineObject timelineObject = FindTimelineObject( nativeVideoTimelineObjectWrapper.m_nativeTimelineObject.Pointer );
+			Renmevik.Component.MediaCore.ITimelineObject timelineObject = FindTimelineObject( nativeVideoTimelineObjectWrapper.m_nativeTimelineObject.op_Implicit() );
 			if( timelineObject != null )
 			{
 				VideoTimelineObject videoTimelineObject = timelineObject as VideoTimelineObject;
@@ -1576,7 +1577,7 @@ namespace Renmevik.Component.MiriRia
 		/// Owns the native handles used by the player. They are disposed in the reverse of the
 		/// order they are declared in, so the core player goes last.
 		/// </summary>
-		protected class DFCorePlayerInterop : IDisposable
+		protected partial class DFCorePlayerInterop : IDisposable
 		{
 			public readonly CorePlayerNative m_corePlayer;
 			public readonly OwnedMediaManagerHandle m_mediaManager;

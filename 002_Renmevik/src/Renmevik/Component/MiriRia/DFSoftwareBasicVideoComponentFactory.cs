@@ -17,7 +17,7 @@ namespace Renmevik.Component.MiriRia
 	/// <summary>
 	/// Class DFSoftwareBasicVideoComponentFactory.
 	/// </summary>
-	public class DFSoftwareBasicVideoComponentFactory : DisposableObject, IBasicVideoComponentFactory
+	public partial class DFSoftwareBasicVideoComponentFactory : DisposableObject, IBasicVideoComponentFactory
 	{
 		protected DFCorePlayer							m_corePlayer;
 		protected bool									m_enableDebugInfoMode						= false;

@@ -19,7 +19,7 @@ namespace Renmevik.Component.MiriRia
 
         protected unsafe override void DisposeDerived()
         {
-            this.m_iop.m_sourceCache.op_Assign(0L);
+            this.m_iop.m_sourceCache.op_Assign(null);
             DFSourceCacheInterop iface = this.m_iop as DFSourceCacheInterop;
             if (iface != null)
             {

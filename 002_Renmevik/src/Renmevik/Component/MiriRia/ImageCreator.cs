@@ -1,5 +1,5 @@
 namespace Renmevik.Component.MiriRia {
-    public class ImageCreator : Renmevik.Common.DisposableObject, Renmevik.Component.Media.IImageCreator {
+    public partial class ImageCreator : Renmevik.Common.DisposableObject, Renmevik.Component.Media.IImageCreator {
         
         public ImageCreator() {
         }

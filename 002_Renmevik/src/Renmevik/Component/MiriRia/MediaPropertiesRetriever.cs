@@ -7,7 +7,7 @@ namespace Renmevik.Component.MiriRia {
     using System.Runtime.InteropServices;
     
     
-    public class MediaPropertiesRetriever : Renmevik.Common.RefCountedDisposableObject, Renmevik.Component.Media.IMediaPropertiesRetriever {
+    public partial class MediaPropertiesRetriever : Renmevik.Common.RefCountedDisposableObject, Renmevik.Component.Media.IMediaPropertiesRetriever {
         
         private MediaPropertiesRetriever.MediaPropertiesRetrieverInterop m_iop;
         

@@ -25,7 +25,7 @@ namespace Renmevik.Component.MiriRia
 	/// Class TimelineObjectCloneVisitor.
 	/// Visitor to clone modified timeline objects
 	/// </summary>
-	public class TimelineObjectCloneVisitor : IVisitor< IGroup >, IVisitor< IProxyNode >, IVisitor< IVideoNode >, IVisitor< IImageNode >
+	public partial class TimelineObjectCloneVisitor : IVisitor< IGroup >, IVisitor< IProxyNode >, IVisitor< IVideoNode >, IVisitor< IImageNode >
 	{
 		//--------------------------------------------	TimelineObjectCloneVisitor::public
 
@@ -143,7 +143,7 @@ namespace Renmevik.Component.MiriRia
 	/// Visitor that updates on the fly the timeline objects of a drawing document
 	/// if necessary, accounting for proxy properties
 	/// </summary>
-	public class TimelineObjectUpdateVisitor : TimeStackVisitorBase, IVisitor< IGroup >, IVisitor< IProxyNode >, IVisitor< IVideoNode >, IVisitor< IImageNode >, IDisposable
+	public partial class TimelineObjectUpdateVisitor : TimeStackVisitorBase, IVisitor< IGroup >, IVisitor< IProxyNode >, IVisitor< IVideoNode >, IVisitor< IImageNode >, IDisposable
 	{
 		//--------------------------------------------	TimelineObjectUpdateVisitor::public
 

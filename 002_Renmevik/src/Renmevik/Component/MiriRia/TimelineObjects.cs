@@ -15,7 +15,7 @@ namespace Renmevik.Component.MiriRia
 	/// Class VideoTimelineObject.
 	/// Video timeline object holding its native counterpart
 	/// </summary>
-	public class VideoTimelineObject : TimelineObjectBase, IVideoTimelineObject, ITimelineObjectInternal
+	public partial class VideoTimelineObject : TimelineObjectBase, IVideoTimelineObject, ITimelineObjectInternal
 	{
 		//--------------------------------------------	VideoTimelineObject::public
 
@@ -114,7 +114,7 @@ namespace Renmevik.Component.MiriRia
 	/// Class ImageTimelineObject.
 	/// Image timeline object holding its native counterpart
 	/// </summary>
-	public class ImageTimelineObject : TimelineObjectBase, IImageTimelineObject, ITimelineObjectInternal
+	public partial class ImageTimelineObject : TimelineObjectBase, IImageTimelineObject, ITimelineObjectInternal
 	{
 		//--------------------------------------------	ImageTimelineObject::public
 

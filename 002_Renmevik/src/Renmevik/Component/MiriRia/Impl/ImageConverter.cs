@@ -5,7 +5,7 @@ namespace Renmevik.Component.MiriRia.Impl {
     using System.Runtime.InteropServices;
     
     
-    internal class ImageConverter : Renmevik.Common.DisposableObject, Renmevik.Component.Media.IImageConverter {
+    internal partial class ImageConverter : Renmevik.Common.DisposableObject, Renmevik.Component.Media.IImageConverter {
         
         private unsafe ImageConverterImpl* pimpl;
         

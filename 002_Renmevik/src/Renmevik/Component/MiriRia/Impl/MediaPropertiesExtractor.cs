@@ -11,7 +11,7 @@ namespace Renmevik.Component.MiriRia.Impl
 	/// <summary>
 	/// Class MediaPropertiesExtractor.
 	/// </summary>
-	public class MediaPropertiesExtractor : RefCountedDisposableObject, IMediaPropertiesRetriever
+	public partial class MediaPropertiesExtractor : RefCountedDisposableObject, IMediaPropertiesRetriever
 	{
 		#region public
 

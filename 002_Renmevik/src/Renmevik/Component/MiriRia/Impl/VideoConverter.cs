@@ -34,7 +34,7 @@ namespace Renmevik.Component.MiriRia.Impl
             {
                 // Allocates an 8-byte native block, and the next lines clear it, so pimpl ends up
                 // holding either a zeroed block or null.
-                VideoConverterImpl* video_converter_impl_ptr = (VideoConverterImpl*)(Module1.AllocateBlock(8uL));
+                VideoConverterImpl* video_converter_impl_ptr = (VideoConverterImpl*)(Module1.AllocateBytes(8uL));
                 bool flag2 = false;
                 VideoConverterImpl* result;
                 try

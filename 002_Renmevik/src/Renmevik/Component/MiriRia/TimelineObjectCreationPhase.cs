@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MiriRia
+{
+    /// <summary>
+    /// Why timeline objects are made.
+    /// </summary>
+    public enum TimelineObjectCreationPhase
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Renmevik.Component.MiriRia
+{
+    public delegate void VoidDelegate();
+}

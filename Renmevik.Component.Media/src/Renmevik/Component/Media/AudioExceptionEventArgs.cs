@@ -1,0 +1,11 @@
+using System;
+
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// Arguments of an audio player failure.
+    /// </summary>
+    public class AudioExceptionEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Renmevik.Component.Media
+{
+    public delegate void CaptureDeviceListChangedHandler();
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// Records audio annotations.
+    /// </summary>
+    public interface IAudioAnnotationRecorder
+    {
+    }
+}

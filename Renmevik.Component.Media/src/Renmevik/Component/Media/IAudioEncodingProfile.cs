@@ -1,0 +1,10 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// How sound is encoded.
+    /// </summary>
+    public interface IAudioEncodingProfile : IEncodingProfile
+    {
+        AudioFormatType AudioFormatType { get; set; }
+    }
+}

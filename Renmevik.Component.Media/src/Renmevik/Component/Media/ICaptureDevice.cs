@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// A capture device.
+    /// </summary>
+    public interface ICaptureDevice
+    {
+    }
+}

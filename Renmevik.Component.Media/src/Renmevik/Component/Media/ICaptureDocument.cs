@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// What a recorder captures.
+    /// </summary>
+    public interface ICaptureDocument
+    {
+    }
+}

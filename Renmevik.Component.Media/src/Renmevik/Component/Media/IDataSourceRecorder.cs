@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// Records a data source.
+    /// </summary>
+    public interface IDataSourceRecorder
+    {
+    }
+}

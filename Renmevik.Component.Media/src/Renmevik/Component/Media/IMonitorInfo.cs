@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// A display monitor.
+    /// </summary>
+    public interface IMonitorInfo
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// The notifications of a video player.
+    /// </summary>
+    public interface IVideoPlayerEvents
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Renmevik.Component.Media
+{
+    /// <summary>
+    /// How a position is given.
+    /// </summary>
+    public enum PositioningMode
+    {
+        Relative
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// A player of drawing documents with their videos.
+    /// </summary>
+    public interface ICorePlayer
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// Draws visual objects.
+    /// </summary>
+    public interface IDrawingDevice
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// Draws a shape.
+    /// </summary>
+    public interface IShapeVisualObject : IVisualObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// Draws a text.
+    /// </summary>
+    public interface ITextVisualObject : IVisualObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// The engine's side of a timeline object.
+    /// </summary>
+    public interface ITimelineObjectInternal
+    {
+    }
+}

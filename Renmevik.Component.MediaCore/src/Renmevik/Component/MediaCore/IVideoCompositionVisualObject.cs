@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// Draws a composition of videos.
+    /// </summary>
+    public interface IVideoCompositionVisualObject : IVisualObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// Draws a video.
+    /// </summary>
+    public interface IVideoVisualObject : IVisualObject
+    {
+    }
+}

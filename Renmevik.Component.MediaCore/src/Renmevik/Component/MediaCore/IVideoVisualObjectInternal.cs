@@ -1,0 +1,9 @@
+namespace Renmevik.Component.MediaCore
+{
+    /// <summary>
+    /// The engine's side of a video visual object.
+    /// </summary>
+    public interface IVideoVisualObjectInternal
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Renmevik.Publishing.MediaConversionService
+{
+    public delegate void ConversionJobFailedHandler(IMediaConversionJob job);
+}
