@@ -74,6 +74,10 @@ namespace Renmevik.Publishing.MediaGenerationService
         /// <summary>
         /// drawing image generation job
         /// </summary>
-        DrawingImage
+        DrawingImage,
+        /// <summary>
+        /// image job: a thumbnail job
+        /// </summary>
+        Image = Thumbnail
     }
 }

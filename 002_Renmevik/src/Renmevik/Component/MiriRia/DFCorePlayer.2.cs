@@ -62,7 +62,7 @@ namespace Renmevik.Component.MiriRia
 			m_steppingRangeStart = long.MinValue;
 			m_steppingRangeEnd = long.MaxValue;
 			m_pendingVideoPosition = -1L;
-			m_lastNotifiedComposerPosition = -1L;
+			m_lastNotifiedComposerPosition = 0L;
 			m_lastNotifiedTransportState = ( Media.TransportState )ICorePlayer.NotReady;
 			m_lastPlayPauseState = Media.TransportState.Stopped;
 			m_playbackRate = 1.0;

@@ -1,7 +1,8 @@
 /*
  * The other half of TimelineObjectCreationVisitor: its constructor, and the visits that put the
- * document's videos and images in the media manager's timeline. A video or image whose node
- * comes back with the same media and range keeps its timeline object; any other gets a new one.
+ * document's videos and images in the media manager's timeline. A timeline object's id is the
+ * path of its media. A video or image that comes back with the same media and range keeps its
+ * timeline object; any other gets a new one.
  */
 using System.Collections.Generic;
 using df_ChannelIO;
@@ -48,8 +49,23 @@ namespace Renmevik.Component.MiriRia
             return viewBox.IsValid && viewBox.Width > 0.0 && viewBox.Height > 0.0 ? viewBox : new Rect2(0.0, 0.0, 1.0, 1.0);
         }
 
+        /// <summary>
+        /// The file of a video node's media; null for a node without media.
+        /// </summary>
+        public static string GetMediaPath(IVideoNode videoNode)
+        {
+            VideoNode node = videoNode as VideoNode;
+            MediaPathList paths = node != null && node.MediaDescriptor != null ? node.MediaDescriptor.GetMediaPath(PreviewSource.Original) : null;
+            return paths != null && paths.MediaCount > 0 ? paths.GetPath(0) : null;
+        }
+
         public virtual unsafe void Visit(IVideoNode videoNode)
         {
+            string path = GetMediaPath(videoNode);
+            if (path == null)
+            {
+                return;
+            }
             long start = 0L;
             long end = 0L;
             GetTimelineObjectRange(videoNode, CurrentTime, ref start, ref end);
@@ -57,7 +73,7 @@ namespace Renmevik.Component.MiriRia
             foreach (ITimelineObject oldTimelineObject in m_oldVideoTimelineObjects)
             {
                 VideoTimelineObject old = oldTimelineObject as VideoTimelineObject;
-                if (old != null && old.Id == videoNode.Id && IsSame(old.NativeTimelineObject, videoNode.Path, start, end))
+                if (old != null && IsSame(old.NativeTimelineObject, path, start, end))
                 {
                     videoTimelineObject = old;
                     break;
@@ -65,9 +81,9 @@ namespace Renmevik.Component.MiriRia
             }
             if (videoTimelineObject == null)
             {
-                df_MixerSourcePlugIn.ITimelineObject* native = m_mediaManager.op_MemberSelection()->CreateVideoTimelineObject(videoNode.Path, start, end, 0L);
+                df_MixerSourcePlugIn.ITimelineObject* native = m_mediaManager.op_MemberSelection()->CreateVideoTimelineObject(path, start, end, 0L);
                 SetDestRect(native, videoNode.DestRect);
-                videoTimelineObject = new VideoTimelineObject(videoNode.Id, new MediaDescriptor(videoNode.Path, VideoOrientationEnum.Unknown));
+                videoTimelineObject = new VideoTimelineObject(path, ((VideoNode)videoNode).MediaDescriptor);
                 videoTimelineObject.SetNativeTimelineObject(native);
                 native->Release();
             }
@@ -80,7 +96,7 @@ namespace Renmevik.Component.MiriRia
             long end = 0L;
             GetTimelineObjectRange(imageNode, CurrentTime, ref start, ref end);
             ITimelineObject oldTimelineObject;
-            if (m_imageTimelineObjectMap.TryGetValue(imageNode.Id, out oldTimelineObject))
+            if (m_imageTimelineObjectMap.TryGetValue(imageNode.Path, out oldTimelineObject))
             {
                 if (IsSame(((ImageTimelineObject)oldTimelineObject).NativeTimelineObject, imageNode.Path, start, end))
                 {
@@ -90,10 +106,10 @@ namespace Renmevik.Component.MiriRia
             }
             df_MixerSourcePlugIn.ITimelineObject* native = m_mediaManager.op_MemberSelection()->CreateImageTimelineObject(imageNode.Path, start, end);
             SetDestRect(native, imageNode.DestRect);
-            ImageTimelineObject imageTimelineObject = new ImageTimelineObject(imageNode.Id, imageNode.Path);
+            ImageTimelineObject imageTimelineObject = new ImageTimelineObject(imageNode.Path, imageNode.Path);
             imageTimelineObject.SetNativeTimelineObject(native);
             native->Release();
-            m_imageTimelineObjectMap[imageNode.Id] = imageTimelineObject;
+            m_imageTimelineObjectMap[imageNode.Path] = imageTimelineObject;
         }
 
         private static unsafe bool IsSame(df_MixerSourcePlugIn.ITimelineObject* native, string path, long start, long end)

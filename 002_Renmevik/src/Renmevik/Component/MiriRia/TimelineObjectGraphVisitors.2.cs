@@ -30,7 +30,7 @@ namespace Renmevik.Component.MiriRia
 
 	public partial class TimelineObjectUpdateVisitor
 	{
-		public TimelineObjectUpdateVisitor( List< ITimelineObject > originalTimelineObjects, bool doUpdate )
+		public unsafe TimelineObjectUpdateVisitor( List< ITimelineObject > originalTimelineObjects, bool doUpdate )
 			: base( 0 )
 		{
 			m_mediaManager = new OwnedMediaManagerHandle( null );
@@ -43,12 +43,12 @@ namespace Renmevik.Component.MiriRia
 		public virtual unsafe void Visit( IVideoNode videoNode )
 		{
 			VideoTimelineObject videoTimelineObject = GetOriginalVideoTimelineObject( m_videoIndex++ );
-			Update( videoTimelineObject != null ? videoTimelineObject.NativeTimelineObject : null, videoNode, videoNode.Path );
+			Update( videoTimelineObject != null ? videoTimelineObject.NativeTimelineObject : null, videoNode, TimelineObjectCreationVisitor.GetMediaPath( videoNode ) );
 		}
 
 		public virtual unsafe void Visit( IImageNode imageNode )
 		{
-			ImageTimelineObject imageTimelineObject = GetOriginalImageTimelineObject( imageNode.Id );
+			ImageTimelineObject imageTimelineObject = GetOriginalImageTimelineObject( imageNode.Path );
 			Update( imageTimelineObject != null ? imageTimelineObject.NativeTimelineObject : null, imageNode, imageNode.Path );
 		}
 
