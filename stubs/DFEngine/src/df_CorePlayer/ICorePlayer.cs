@@ -215,12 +215,14 @@ namespace df_CorePlayer
 
             private void PresentFrame(object state)
             {
-                bool isPlaying;
                 lock (m_clock)
                 {
+                    if (m_timer == null)
+                    {
+                        return;
+                    }
                     Update();
-                    isPlaying = m_clock.IsRunning;
-                    if (!isPlaying)
+                    if (!m_clock.IsRunning)
                     {
                         StopTimer();
                     }

@@ -3,14 +3,37 @@ using Renmevik.Math;
 namespace Renmevik.Component.Media
 {
     /// <summary>
-    /// Which part of a composition (ViewBox, in document coordinates) is shown in which part of
-    /// the view (ViewPort).
+    /// Which part of a composition (ViewBox, in model coordinates) is shown in which part of the
+    /// view (ViewPort, in view coordinates), and the zoom and shift that change it.
+    /// OriginalViewBox is the whole composition, ViewBox0 the view box at zoom 1.
     /// </summary>
     public interface IViewBoxManager
     {
         Rect2 ViewBox { get; }
 
         Rect2 ViewPort { get; }
+
+        Rect2 OriginalViewBox { get; set; }
+
+        Rect2 ViewBox0 { get; }
+
+        Vector2 ViewBoxCenter { get; }
+
+        double ZoomFactor { get; set; }
+
+        Vector2 TransformViewToModel(Vector2 viewPoint);
+
+        Vector2 TransformModelToView(Vector2 modelPoint);
+
+        Vector2 ScaleViewToModel(Vector2 viewVector);
+
+        void Shift(Vector2 modelVector, bool notify);
+
+        void SetZoom(Vector2 modelCenter, double zoomFactor, bool notify);
+
+        void MaximizeWidth();
+
+        void MaximizeHeight();
 
         event ViewBoxChangedHandler ViewBoxChanged;
     }
