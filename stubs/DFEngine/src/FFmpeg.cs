@@ -86,7 +86,7 @@ namespace DFEngine
         {
             byte[] output;
             string error;
-            string arguments = "-v error -show_entries format=duration,size,bit_rate:stream=codec_type,codec_name,width,height,avg_frame_rate,r_frame_rate,sample_rate,channels,duration:stream_tags=rotate:stream_side_data=rotation -of flat " + Quote(path);
+            string arguments = "-v error -show_entries format=duration,size,bit_rate:stream=codec_type,codec_name,width,height,field_order,avg_frame_rate,r_frame_rate,sample_rate,channels,duration:stream_tags=rotate:stream_side_data=rotation -of flat " + Quote(path);
             if (!File.Exists(path) || Run("ffprobe", arguments, null, out output, out error) != 0)
             {
                 return null;
@@ -114,6 +114,8 @@ namespace DFEngine
                     info.VideoCodec = Get(values, prefix + "codec_name");
                     info.Width = (int)ToDouble(Get(values, prefix + "width"));
                     info.Height = (int)ToDouble(Get(values, prefix + "height"));
+                    string fieldOrder = Get(values, prefix + "field_order");
+                    info.IsInterlaced = fieldOrder != null && fieldOrder != "progressive" && fieldOrder != "unknown";
                     string rate = Get(values, prefix + "avg_frame_rate");
                     if (rate == null || rate.StartsWith("0"))
                     {

@@ -15,6 +15,7 @@ namespace df_CorePlayer
         public string VideoCodec;
         public int Width;
         public int Height;
+        public bool IsInterlaced;
         public int FrameRateNumerator;
         public int FrameRateDenominator;
         public int Rotation;

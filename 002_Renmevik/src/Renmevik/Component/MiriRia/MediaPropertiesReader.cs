@@ -42,6 +42,7 @@ namespace Renmevik.Component.MiriRia
                     break;
             }
             properties.Duration = info.Duration;
+            properties.FrameType = info.IsInterlaced ? MediaProperties.FrameTypeKind.Interlaced : MediaProperties.FrameTypeKind.Progressive;
             return properties;
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using Renmevik.Model.Presenter;
 
 namespace Renmevik.Component.Media
 {
@@ -8,6 +7,5 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IPresenterItemThumbnailCreator : IDisposable
     {
-        void CreateThumbnail(IPresenterItemScene scene, ThumbnailDescriptor thumbnailDescriptor);
     }
 }
