@@ -1,12 +1,9 @@
 /*
- * Native types that the MiriRia classes and their handles name. They are opaque here: only
- * pointers to them are held, and the COM objects among them are released through their IUnknown.
+ * Native types that the MiriRia classes and their handles name, besides the shared Windows types
+ * (stubs/Native/Windows.cs). They are opaque here: only pointers to them are held, and the COM
+ * objects among them are released through their IUnknown.
  */
 using System.Runtime.InteropServices;
-
-public struct IUnknown
-{
-}
 
 public struct WindowHandle
 {
