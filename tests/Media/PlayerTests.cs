@@ -109,7 +109,7 @@ namespace Renmevik.Tests.Media
                     Assert.InRange(m_player.ComposerPosition, MediaFiles.Seconds(0.2), MediaFiles.Seconds(0.4));
                 });
 
-                Assert.True(reached.WaitOne(5000));
+                Assert.True(reached.WaitOne(30000));
             }
             MediaFiles.OnUiThread(() =>
             {

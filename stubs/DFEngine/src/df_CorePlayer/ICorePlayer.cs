@@ -1,7 +1,7 @@
 /*
  * Stand-in for the native DF media engine (see README): the player. It plays its timeline as
  * simulated time: while playing, the position advances with the clock at the playback rate and
- * stops at the end of the timeline, and a frame is "presented" every 40 ms (onFramePresented, on
+ * stops at the end of the timeline or at the stop position, and a frame is "presented" every 40 ms (onFramePresented, on
  * a worker thread). Nothing is shown on screen; GetImage renders the image of a timeline at a
  * position. The transport state is -99 until Init, then 0 (stopped) or 1 (playing).
  */
@@ -92,6 +92,14 @@ namespace df_CorePlayer
             return Object.MediaManager->GetDuration();
         }
 
+        /// <summary>
+        /// Where playback stops before the end of the timeline; long.MaxValue for none.
+        /// </summary>
+        public int SetStopPosition(long position)
+        {
+            return Object.SetStopPosition(position);
+        }
+
         public int SetPlaybackRate(double rate)
         {
             return Object.SetRate(rate);
@@ -133,6 +141,7 @@ namespace df_CorePlayer
             private readonly Stopwatch m_clock = new Stopwatch();
             private Timer m_timer;
             private long m_position;
+            private long m_stopPosition = long.MaxValue;
             private double m_rate = 1.0;
 
             internal int TransportState
@@ -199,6 +208,16 @@ namespace df_CorePlayer
                 }
             }
 
+            internal int SetStopPosition(long position)
+            {
+                lock (m_clock)
+                {
+                    Update();
+                    m_stopPosition = position;
+                    return 0;
+                }
+            }
+
             internal int SetRate(double rate)
             {
                 lock (m_clock)
@@ -240,7 +259,8 @@ namespace df_CorePlayer
             }
 
             /// <summary>
-            /// Moves the position by the time played since the last update; stops at the end.
+            /// Moves the position by the time played since the last update; stops at the end, or at
+            /// the stop position when playback started before it.
             /// </summary>
             private void Update()
             {
@@ -248,12 +268,16 @@ namespace df_CorePlayer
                 {
                     return;
                 }
-                long duration = MediaManager->GetDuration();
+                long end = MediaManager->GetDuration();
+                if (m_stopPosition > m_position)
+                {
+                    end = System.Math.Min(end, m_stopPosition);
+                }
                 m_position += (long)(m_clock.Elapsed.Ticks * m_rate);
                 m_clock.Restart();
-                if (m_position >= duration)
+                if (m_position >= end)
                 {
-                    m_position = duration;
+                    m_position = end;
                     m_clock.Reset();
                 }
                 else if (m_position < 0)

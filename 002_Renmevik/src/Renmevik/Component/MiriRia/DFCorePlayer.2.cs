@@ -2,8 +2,9 @@
  * The other half of DFCorePlayer: construction over the engine's player, the transport (play,
  * pause, stop, stepping, positions, play range), the drawing document whose videos and images make
  * the player's timeline, and the images of a document at a position (the image composer). The
- * engine presents a frame every 40 ms while it plays; each frame is handled on the UI thread,
- * where it reports the new position and stops playback at the end of the play range.
+ * engine presents a frame every 40 ms while it plays and stops by itself at the end of the play
+ * range; each frame is handled on the UI thread, where it reports the new position and, when
+ * playback has stopped at the play range's end, PlayToVideoPositionReached.
  */
 using System;
 using System.Collections.Generic;
@@ -95,6 +96,8 @@ namespace Renmevik.Component.MiriRia
 					SetVideoPosition( m_playRangeStart, Media.VideoPositionRoundingMode.GotoFrameFloor, false, true );
 				}
 			}
+			m_pendingPlayToPosition = IsPlayRangeValid ? m_playRangeEnd : long.MaxValue;
+			m_iop.m_corePlayer.op_MemberSelection()->SetStopPosition( m_pendingPlayToPosition );
 			m_iop.m_corePlayer.op_MemberSelection()->Play();
 			m_lastPlayPauseState = Media.TransportState.Playing;
 			NotifyTransportStateChangedIfRequired();
@@ -225,18 +228,17 @@ namespace Renmevik.Component.MiriRia
 			{
 				return;
 			}
-			if( IsPlayRangeValid && TransportState == Media.TransportState.Playing && GetVideoPosition() >= m_playRangeEnd )
+			bool hasStopped = m_lastPlayPauseState == Media.TransportState.Playing && TransportState == Media.TransportState.Stopped;
+			if( hasStopped )
 			{
-				m_iop.m_corePlayer.op_MemberSelection()->Pause();
-				m_iop.m_corePlayer.op_MemberSelection()->SetPosition( m_playRangeEnd );
 				m_lastPlayPauseState = Media.TransportState.Stopped;
-				NotifyVideoPositionChangedIfRequired();
-				NotifyTransportStateChangedIfRequired();
-				this.raise_PlayToVideoPositionReached( this, new VideoEventArgs() );
-				return;
 			}
 			NotifyVideoPositionChangedIfRequired();
 			NotifyTransportStateChangedIfRequired();
+			if( hasStopped && GetVideoPosition() == m_pendingPlayToPosition )
+			{
+				this.raise_PlayToVideoPositionReached( this, new VideoEventArgs() );
+			}
 		}
 
 		#endregion
