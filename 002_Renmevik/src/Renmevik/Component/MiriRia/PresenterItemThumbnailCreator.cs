@@ -1,10 +1,14 @@
+using System;
 using Renmevik.Common;
 using Renmevik.Component.Media;
+using Renmevik.Library.Base;
+using Renmevik.Model.Presenter;
 
 namespace Renmevik.Component.MiriRia
 {
 	/// <summary>
-	/// Makes the thumbnail of a scene from the frame of its video, through its image creator.
+	/// Makes the thumbnail of a scene from the frame of its video at the descriptor's position,
+	/// and gives it to the scene. Throws MediaComponentException when no image could be made.
 	/// </summary>
 	public class PresenterItemThumbnailCreator : DisposableObject, IPresenterItemThumbnailCreator
 	{
@@ -13,6 +17,17 @@ namespace Renmevik.Component.MiriRia
 		public PresenterItemThumbnailCreator( IImageCreator imageCreator )
 		{
 			m_imageCreator = imageCreator;
+		}
+
+		public void CreateThumbnail( IPresenterItemScene scene, ThumbnailDescriptor thumbnailDescriptor )
+		{
+			MediaProperties mediaProperties = scene.MediaProperties;
+			VideoOrientationEnum orientation = VideoOrientation.GetVideoOrientationFromTransformedSize( mediaProperties.Width, mediaProperties.Height );
+			if ( !m_imageCreator.CreateFileImage( new Uri( scene.MediaPath ), new FrameRate( mediaProperties ), orientation, thumbnailDescriptor ) )
+			{
+				throw new MediaComponentException( "PresenterItemThumbnailCreator::CreateThumbnail: no image of " + scene.MediaPath );
+			}
+			scene.SetThumbnail( thumbnailDescriptor.DestPath );
 		}
 
 		protected override void DisposeDerived()

@@ -1,4 +1,5 @@
 using System;
+using Renmevik.Model.Presenter;
 
 namespace Renmevik.Component.Media
 {
@@ -7,5 +8,6 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IPresenterItemThumbnailCreator : IDisposable
     {
+        void CreateThumbnail(IPresenterItemScene scene, ThumbnailDescriptor thumbnailDescriptor);
     }
 }
