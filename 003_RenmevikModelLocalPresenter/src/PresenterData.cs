@@ -237,7 +237,7 @@ namespace Renmevik.Model.LocalPresenter
             get { throw new NotImplementedException("ServiceHost not implemented"); }
         }
 
-        public IMediaPropertiesRetriever MediaPropertiesRetriever
+        public Renmevik.Component.Media.IMediaPropertiesRetriever MediaPropertiesRetriever
         {
             get { throw new NotSupportedException("MediaPropertiesRetriever moved to MediaComponent"); }
             set { throw new NotSupportedException("MediaPropertiesRetriever moved to MediaComponent"); }
