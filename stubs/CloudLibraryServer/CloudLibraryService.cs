@@ -156,7 +156,8 @@ namespace Renmevik.Stubs.CloudLibraryServer
             {
                 ChannelRecord channel = SynchronizedChannel(UserOf(securityToken), channelId);
                 DateTime since = lastSynchronizationUTC.ToUniversalTime();
-                return Records.Collections.Values.Any(c => c.ChannelId == channel.Id && c.ModifiedUTC > since)
+                return channel.DeletedUTC > since
+                    || Records.Collections.Values.Any(c => c.ChannelId == channel.Id && c.ModifiedUTC > since)
                     || Records.Documents.Values.Any(d => d.ChannelId == channel.Id && d.ModifiedUTC > since);
             }
         }

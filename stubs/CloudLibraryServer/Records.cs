@@ -23,6 +23,8 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public DateTime CreatedUTC = DateTime.UtcNow;
         public long MaximalQuotaInMB = 2048;
         public long StoredBytes;
+        /// <summary>When the channel last lost a synchronised collection or document.</summary>
+        public DateTime DeletedUTC;
     }
 
     public class CollectionRecord
@@ -32,6 +34,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public string Name;
         public string Description;
         public CollectionAccessTypeEnum AccessType;
+        public DateTime CreatedUTC = DateTime.UtcNow;
         public DateTime ModifiedUTC = DateTime.UtcNow;
     }
 
@@ -40,9 +43,24 @@ namespace Renmevik.Stubs.CloudLibraryServer
     {
         public long Id;
         public long ChannelId;
-        public long CollectionId;
+        /// <summary>The collections that hold the document (a synchronised one may be in several); none for a template.</summary>
+        public readonly List<long> CollectionIds = new List<long>();
         public string Body;
         public DateTime ModifiedUTC = DateTime.UtcNow;
+
+        /// <summary>The first collection that holds the document, -1 for none; setting it moves the document there.</summary>
+        public long CollectionId
+        {
+            get { return CollectionIds.Count != 0 ? CollectionIds[0] : -1; }
+            set
+            {
+                CollectionIds.Clear();
+                if (value != -1)
+                {
+                    CollectionIds.Add(value);
+                }
+            }
+        }
     }
 
     /// <summary>An upload context: for the storage (S3) or for the media server.</summary>

@@ -1,0 +1,12 @@
+namespace Renmevik.Common.Statistics
+{
+    /// <summary>
+    /// Action of an event of the usage statistics.
+    /// </summary>
+    public enum StatisticsTrackingEventAction
+    {
+        LoadedSuccesfully,
+        OffLineFromCollection,
+        OnLineFromCollection
+    }
+}
