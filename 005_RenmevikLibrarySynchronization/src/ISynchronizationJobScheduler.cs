@@ -1,5 +1,4 @@
 using Renmevik.Library.Base;
-using Renmevik.Library.LibraryManagement.Validation;
 using Renmevik.LibraryCore.WebServices;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Renmevik.Common;
-using Renmevik.Library.Configuration;
 using Renmevik.Library.Base;
 using System;
 

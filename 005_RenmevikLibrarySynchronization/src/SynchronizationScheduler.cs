@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.DCPSecurity.Base;
-using Renmevik.LibraryCore.Base;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;

@@ -7,7 +7,6 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
-using RenmevikLibrary;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.Presenter;
 using PICollection = Renmevik.Model.LocalPresenter.PICollection;

@@ -2,7 +2,6 @@ using System;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Common;
-using Renmevik.Library.Synchronization.Services;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Model.WebSession;
 

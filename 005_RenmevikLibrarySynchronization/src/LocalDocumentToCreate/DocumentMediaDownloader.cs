@@ -1,6 +1,5 @@
 using System;
 using Renmevik.Library.Publishing;
-using Renmevik.Library.Synchronization.Services;
 using Renmevik.Model.Session;
 using Renmevik.Component.ReporterLib;
 

@@ -4,7 +4,6 @@ using System.Threading;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Common;
 using Renmevik.Library.Base;
-using Renmevik.Library.Document;
 using Renmevik.Library.Publishing;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
@@ -175,7 +174,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToCreate
                     Exception reason = new Exception("LocalDocumentToCreateSyncJob - Invalid remote to local collection id mapping. Probably the collection has been erased");
                     LogError(reason);
 
-                    throw new RenmevikLibrary.SynchronizationException(reason, RenmevikLibrary.SynchronizationExceptionCode.LocalCollectionDoesNotExist);
+                    throw new SynchronizationException(reason, SynchronizationExceptionCode.LocalCollectionDoesNotExist);
                 }
 
                 int localCollectionId = collectionMap[m_remoteReference.CollectionId];

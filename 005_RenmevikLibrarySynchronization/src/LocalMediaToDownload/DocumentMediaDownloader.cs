@@ -1,11 +1,10 @@
-using Reporter = Renmevik.Common.Reporter.SpecializedLog;
 using rl = Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
 using Renmevik.Common;
 using Renmevik.Library.Publishing;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.Session;
-using Renmevik.Model.Session.WebSession;
+using Renmevik.Model.WebSession;
 using Renmevik.Model.PresenterCommon;
 
 namespace Renmevik.Library.Synchronization.LocalMediaToDownload {

@@ -1,25 +1,14 @@
 using System;
-using Reporter = Renmevik.Common.Reporter.SpecializedLog;
 using rl = Renmevik.Component.ReporterLib;
-using Renmevik.LibraryCore.Base;
 using Renmevik.Common;
-using Renmevik.Common.Reporter;
-using Renmevik.LibraryCore.Document;
-using Renmevik.PublishingCommon;
 using Renmevik.Publishing.BackgroundTransferService;
-using Renmevik.Publishing.LibraryPublishing;
-using Renmevik.SessionModel;
-using Renmevik.SessionModel.LibraryCore.Base;
-using Renmevik.SessionModel.WebSessionModel;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Library.Publishing;
 using Renmevik.Library.Base;
-using Renmevik.Library.Job;
 using Renmevik.LibraryCore.WebServices;
-using Renmevik.Model.Session.LibraryCore;
 using System.ComponentModel;
-using Renmevik.Model.Session.WebSession;
+using Renmevik.Model.WebSession;
 using Renmevik.Model.Session;
 
 namespace Renmevik.Library.Synchronization.RemoteCollectionToUpdate

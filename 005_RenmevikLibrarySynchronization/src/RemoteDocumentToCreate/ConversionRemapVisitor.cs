@@ -3,7 +3,6 @@ using Renmevik.Library.Base;
 using Renmevik.Common;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.MediaConversionService;
-using Renmevik.Lib.Managers;
 using Renmevik.Library.Publishing;
 
 using LogHelper = Renmevik.Component.ReporterLib.LogHelper;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml;
 using Renmevik.Common;
-using Renmevik.Lib.Managers;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Model.Session;

@@ -12,7 +12,6 @@ using Renmevik.Publishing.MediaConversionService;
 using Renmevik.Library.Publishing;
 
 
-using Reporter = Renmevik.Common.Reporter;
 
 using RenmevikModel = Renmevik.Model;
 using PairMetaData = System.Collections.Generic.KeyValuePair<string, string>;

@@ -7,7 +7,6 @@ using Renmevik.Library.Publishing;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;
 
-using Reporter = Renmevik.Common.Reporter;
 using RenmevikModel = Renmevik.Model;
 using PairMetaData = System.Collections.Generic.KeyValuePair<string, string>;
 using Renmevik.Library.Base;

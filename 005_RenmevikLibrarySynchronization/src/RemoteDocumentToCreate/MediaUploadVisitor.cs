@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Renmevik.Common;
 using Renmevik.Model.Session;
 
-using Reporter = Renmevik.Common.Reporter;
 using Renmevik.Library.Base;
 
 using RenmevikModel = Renmevik.Model;

@@ -12,7 +12,6 @@ using Renmevik.Model.Presenter;
 using Renmevik.Library.Base;
 using System.ComponentModel;
 using System.IO;
-using Reporter = Renmevik.Common.Reporter;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Model.WebSession;

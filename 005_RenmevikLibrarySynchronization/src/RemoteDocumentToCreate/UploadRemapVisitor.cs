@@ -1,16 +1,8 @@
 using System;
-using Reporter = Renmevik.Common.Reporter.SpecializedLog;
 using rl = Renmevik.Component.ReporterLib;
-using Renmevik.LibraryCore.Base;
 using Renmevik.Library.Base;
-using Renmevik.Global;
-using Renmevik.LibraryCore.Document;
 using Renmevik.Model.Session;
-using Renmevik.Model.Video;
-using Renmevik.NativeVideo.VideoListener;
 using Renmevik.Publishing.BackgroundTransferService;
-using Renmevik.SessionModel;
-using Renmevik.SessionModel.LibraryCore.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Common;
 

@@ -1,6 +1,5 @@
 using System;
 using Renmevik.Common;
-using Renmevik.Lib.Managers;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
 using Renmevik.Model.Session;

@@ -12,6 +12,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.ComponentModel;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 
 namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
 {
