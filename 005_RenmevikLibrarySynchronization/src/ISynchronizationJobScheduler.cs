@@ -14,7 +14,8 @@ namespace Renmevik.Library.Synchronization
         Pausing = 3,
         Cancelled = 4,
         Cancelling = 5,
-        Idle = 6
+        Idle = 6,
+        Starting = 7
     }
 
     public enum SynchronizationJobInitiator

@@ -22,6 +22,10 @@ namespace Renmevik.Library.Synchronization
             Code = code;
         }
 
+        internal SynchronizationException(SynchronizationExceptionCode code, Exception innerException = null)
+            : this(innerException, code)
+        { }
+
         internal SynchronizationException(string message)
             : base(message)
         {

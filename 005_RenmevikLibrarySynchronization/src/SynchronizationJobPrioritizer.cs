@@ -12,10 +12,10 @@ namespace Renmevik.Library.Synchronization
         public int Compare(JobItem x, JobItem y)
         {
             // local actions first...
-            if ((x.Initiator == SynchronizationJobInitiator.LocalAction) && (y.Initiator == SynchronizationJobInitiator.LocalSynchronization))
+            if ((x.Initiator == SynchronizationJobInitiator.LocalAction) && (y.Initiator == SynchronizationJobInitiator.Reconciliation))
                 return -1; //x happens first
 
-            if ((x.Initiator == SynchronizationJobInitiator.LocalSynchronization) && (y.Initiator == SynchronizationJobInitiator.LocalAction))
+            if ((x.Initiator == SynchronizationJobInitiator.Reconciliation) && (y.Initiator == SynchronizationJobInitiator.LocalAction))
                 return 1; //y happens first
 
             // creation first

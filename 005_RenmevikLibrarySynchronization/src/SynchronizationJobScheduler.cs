@@ -314,7 +314,7 @@ namespace Renmevik.Library.Synchronization
 
             try
             {
-                ISynchronizationJob job = m_synchronizationJobFactory.CreateDocumentSynchronizationJob(DocumentReconciliationTypeToJobType(reconciliationType), localReference, remoteReference);
+                ISynchronizationJob job = m_synchronizationJobFactory.CreateDocumentSynchronizationJob(DocumentReconciliationTypeToJobType(reconciliationType), localReference, remoteReference, true);
 
                 if (job == null)
                     throw new Exception(
@@ -341,7 +341,7 @@ namespace Renmevik.Library.Synchronization
 
             try
             {
-                ISynchronizationJob job = m_synchronizationJobFactory.CreateCollectionSynchronizationJob(CollectionReconciliationTypeToJobType(reconciliationType), localReference, remoteReference);
+                ISynchronizationJob job = m_synchronizationJobFactory.CreateCollectionSynchronizationJob(CollectionReconciliationTypeToJobType(reconciliationType), localReference, remoteReference, true);
 
                 if (job == null)
                     throw new Exception(
@@ -368,7 +368,7 @@ namespace Renmevik.Library.Synchronization
 
             try
             {
-                ISynchronizationJob job = m_synchronizationJobFactory.CreateOwnershipSynchronizationJob(snapshot);
+                ISynchronizationJob job = m_synchronizationJobFactory.CreateOwnershipSynchronizationJob(snapshot, true);
 
                 if (job == null)
                     throw new Exception("SynchronizationJobScheduler: cannot create document ownership update synchronization job");
@@ -524,7 +524,7 @@ namespace Renmevik.Library.Synchronization
             {
                 Component.ReporterLib.LogHelper.LogInfo(m_logger, string.Format("SynchronizationJobScheduler: request to submit job of type {0}, initiated by {1} [session {2}]", jobType, initiator, sessionId));
 
-                ISynchronizationJob job = m_synchronizationJobFactory.CreateSynchronizationJob(jobType, localReference, remoteReference);
+                ISynchronizationJob job = m_synchronizationJobFactory.CreateSynchronizationJob(jobType, localReference, remoteReference, true);
 
                 if (job == null)
                     throw new Exception(string.Format("SynchronizationJobScheduler: request rejected, job type not supported ({0})", jobType));
@@ -846,7 +846,7 @@ namespace Renmevik.Library.Synchronization
             Component.ReporterLib.LogHelper.LogWarning(m_logger, string.Format("Resubmitting job {0}", jobItem));
 
             // clone job
-            ISynchronizationJob job = m_synchronizationJobFactory.CloneSynchronizationJob(jobItem.SynchronizationJob);
+            ISynchronizationJob job = m_synchronizationJobFactory.CloneSynchronizationJob(jobItem.SynchronizationJob, true);
 
             // requeue job
             QueueSynchronizationJob(job, jobItem.SessionId, jobItem.NbrOfFailures + 1);

@@ -357,8 +357,8 @@ namespace Renmevik.Library.Synchronization
                 }
             };
             SynchronizationJobType synchronizationJobType = available ?
-                SynchronizationJobType.DownloadOffLineStateSwitch :
-                SynchronizationJobType.UploadOffLineStateSwitch;
+                SynchronizationJobType.MediaToDownload :
+                SynchronizationJobType.MediaToDelete;
             m_synchronizationJobScheduler.SubmitLocalActionJob(synchronizationJobType, setAvailableOffLineSessionId, matchModified.ContentReference, new DCPReference(-1, -1, -1));
             //statistics
             StatisticsTrackingEventCategory.Document.ToString();

@@ -93,6 +93,7 @@ namespace Renmevik.Library.Synchronization
         private void OnSynchronizationManagerReconciliationFailed(Exception exception)
         {
             const int paymentRequiredErrorCode = 31;
+            m_applicationLifeCycle.PreventDeviceSleep = false;
 
             if (exception is FaultException)
             {
@@ -692,6 +693,11 @@ namespace Renmevik.Library.Synchronization
 
         private void OnSynchronizationManagerReconciliationCompleted(bool withErrors, DateTime reconciliationTime)
         {
+            if (withErrors)
+            {
+                m_applicationLifeCycle.PreventDeviceSleep = false;
+                return;
+            }
             LastReconciliationTime = reconciliationTime.AddSeconds(1);
 
             if (IsOutdated)

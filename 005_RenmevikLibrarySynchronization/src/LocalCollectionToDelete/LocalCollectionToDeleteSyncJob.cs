@@ -142,7 +142,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToDelete
                 m_collection.AquireLock();
                 m_ismyLock = true;
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is SynchronizationException))
             {
                 Exception newException = new Exception("LocalCollectionToDeleteSyncJob: unable to load collection", e);
 

@@ -169,7 +169,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToUpdate
                 m_collection.AquireLock();
                 m_ismyLock = true;
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is SynchronizationException))
             {
                 Exception newException = new Exception("LocalCollectionToUpdateSyncJob: unable to load collection", e);
 

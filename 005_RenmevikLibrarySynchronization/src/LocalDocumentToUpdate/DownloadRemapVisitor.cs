@@ -4,6 +4,7 @@ using Renmevik.Publishing.BackgroundTransferService;
 using Renmevik.Model.Session;
 using Renmevik.Library.Base;
 using Renmevik.Common;
+using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 {

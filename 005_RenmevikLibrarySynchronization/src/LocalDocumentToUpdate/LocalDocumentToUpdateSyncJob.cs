@@ -184,7 +184,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 				m_match.JobStatus = jobStatus;
 				
 			}
-			catch (Exception ex)
+			catch (Exception ex) when (!(ex is SynchronizationException))
 			{
 				Exception newEx = new Exception("LocalDocumentToUpdateSyncJob - unable to load match", ex) ;
 				LogHelper.LogException(Logger, newEx);

@@ -74,6 +74,7 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDownload
     protected override void BookSubContractors()
     {   
       ReleaseSubContractors();
+      m_documentRetrievedWaitHandle.WaitOne();
 
       // Create the DocumentMediaDownloader
       m_documentMediaDownloader = new DocumentMediaDownloader(m_document as Library.Base.Document, m_localPresenterContext.MediaManager);

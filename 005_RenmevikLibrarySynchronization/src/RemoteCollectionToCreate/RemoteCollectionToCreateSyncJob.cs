@@ -108,7 +108,7 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToCreate
 		{
 			((ISessionContext)m_localPresenterContext).LibrarySession.UpdateCollectionWithSynchData(
 				(int)m_localReference.CollectionId,
-				m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.DateTime,
+				m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.UtcDateTime,
 				updateSynchData);
 
 			PICollection.UpdateSynchronizedCollection(m_localPresenterContext, m_localReference.CollectionId);

@@ -153,7 +153,7 @@ namespace Renmevik.Library.Synchronization.RemoteCollectionToUpdate
 		{
 			((ISessionContext)m_localPresenterContext).LibrarySession.UpdateCollectionWithSynchData(
 				(int)m_collection.Id,
-				m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.DateTime,
+				m_localPresenterContext.LibrarySession.CollectionSnapshotTimestamp.UtcDateTime,
 				null);
 		}
 

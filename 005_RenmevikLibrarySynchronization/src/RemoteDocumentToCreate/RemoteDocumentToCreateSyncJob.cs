@@ -369,7 +369,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 				var jobStatus = new SynchronizationJobStatus() { Job = this };
 				this.m_match.JobStatus = jobStatus;
 			}
-			catch (Exception ex)
+			catch (Exception ex) when (!(ex is SynchronizationException))
 			{
 				var exception = new Exception("RemoteDocumentToCreateSyncJob - unable to load match", ex);
 				LogHelper.LogException(Logger, exception);

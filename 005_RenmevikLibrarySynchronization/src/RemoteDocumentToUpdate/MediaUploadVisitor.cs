@@ -6,7 +6,7 @@ using System;
 
 namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
 {
-    public class MediaUploadVisitor : RemoteToCreate.MediaUploadVisitorBase
+    public class MediaUploadVisitor : Synchronization.MediaUploadVisitorBase
     {
         #region Constructors
 

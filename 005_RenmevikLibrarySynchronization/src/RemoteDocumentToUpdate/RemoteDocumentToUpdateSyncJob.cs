@@ -126,7 +126,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
             AddSubContractor(m_documentMediaUploader);
 
 
-            m_documentBodyUpdater = new Synchronization.DocumentBodyUpdater(m_remoteDocument as Library.Base.Document, remoteCollectionIds, m_remoteSessionContext.SessionManager, true) { WorkLoad = 2 };
+            m_documentBodyUpdater = new DocumentBodyUpdater(m_remoteDocument as Library.Base.Document, remoteCollectionIds, m_remoteSessionContext.SessionManager, true) { WorkLoad = 2 };
             AddSubContractor(m_documentBodyUpdater);
 
 
@@ -283,7 +283,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 status.Job = this;
                 m_match.JobStatus = status;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is SynchronizationException))
             {
                 var newex = new Exception($"{nameof(RemoteDocumentToUpdateSyncJob)} - unable to load match", ex);
                 LogHelper.LogException(Logger, newex);
