@@ -370,7 +370,7 @@ namespace Renmevik.Library.Synchronization
             {
                 StatisticsTrackingEventAction.OnLineFromCollection.ToString();
             }
-            double DocumentSize = Math.Floor(matchModified.OverallMediaSizeInBytes / 1024f);
+            double DocumentSize = System.Math.Floor(matchModified.OverallMediaSizeInBytes / 1024f);
             return tcs.Task;
         }
         #endregion

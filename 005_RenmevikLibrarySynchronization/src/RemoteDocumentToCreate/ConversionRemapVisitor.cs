@@ -209,7 +209,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
                 }
 
                 MediaProperties props = null;
-                if (RemapPathAndProperties(local, ref remapped, ref props))
+                if (RemapPathAndProperties(local, out remapped, out props))
                 {
                     if (PathToMap == PathType.LocalPath)
                     {
@@ -246,7 +246,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
                 }
 
                 MediaProperties props = null;
-                if (RemapPathAndProperties(local, ref remapped, ref props))
+                if (RemapPathAndProperties(local, out remapped, out props))
                 {
                     if (PathToMap == PathType.LocalPath)
                     {

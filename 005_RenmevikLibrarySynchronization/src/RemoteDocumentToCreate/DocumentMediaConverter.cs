@@ -68,10 +68,10 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 		protected override void QueueConversionJobs()
 		{
 			Guard.ThrowExceptionIf<InvalidOperationException>(
-				m_ConvertThumbnails && m_thumbnailSettings == null,
+				ConvertThumbnails && m_thumbnailSettings == null,
 				"QueueTransferJobs: no thumbnail settings");
 			Guard.ThrowExceptionIf<InvalidOperationException>(
-				m_ConvertVideos && m_encodingProfiles == null,
+				ConvertVideos && m_encodingProfiles == null,
 				"QueueTransferJobs: no encoding profiles");
 
 			// Enqueue the uploads to the batch
@@ -80,8 +80,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 				Logger = Logger,
 				EncodingProfiles = m_encodingProfiles,
 				ThumbnailSettings = m_thumbnailSettings,
-				ConvertThumbnails = m_ConvertThumbnails,
-				ConvertVideos = m_ConvertVideos,
+				ConvertThumbnails = ConvertThumbnails,
+				ConvertVideos = ConvertVideos,
 				DestinationFolder = DestinationFolder
 			};
 			m_localDocument.Accept(conversionVisitor);

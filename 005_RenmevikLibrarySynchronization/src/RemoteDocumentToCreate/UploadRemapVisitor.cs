@@ -1,6 +1,7 @@
 using System;
 using rl = Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
+using MediaInfo = Renmevik.Library.Base.Media;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;
 using Renmevik.Library.Publishing;

@@ -164,7 +164,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
 			}
 			MediaProperties videoProperties = null;
 
-			if (RemapPathAndProperties(oldPath, ref newPath, ref videoProperties)) {
+			if (RemapPathAndProperties(oldPath, out newPath, out videoProperties)) {
 				if (PathToMap == PathType.LocalPath) {
 					Component.ReporterLib.LogHelper.LogInfo(Logger, String.Format("ConversionRemapVisitor: Mapping media local url local path --> '{0}'", newPath));
 					media.LocalURL = newPath;
@@ -193,7 +193,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
 			}
 			videoProperties = null;
 
-			if (RemapPathAndProperties(oldPath, ref newPath, ref videoProperties)) {
+			if (RemapPathAndProperties(oldPath, out newPath, out videoProperties)) {
 				if (PathToMap == PathType.LocalPath) {
 					Component.ReporterLib.LogHelper.LogInfo(Logger, String.Format("ConversionRemapVisitor: Mapping media previewpd  local path --> '{0}'", newPath));
 					media.PreviewPDURL = newPath;

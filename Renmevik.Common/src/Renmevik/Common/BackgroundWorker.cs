@@ -14,6 +14,8 @@ namespace Renmevik.Common
         private const int DEFAULT_WAIT_RETRY_TIMEOUT = 5000;
         // How long WaitAsyncCallResponse waits before it lets its caller look at user requests.
         private const int ASYNC_CALL_POLL_TIMEOUT = 1000;
+        // Attempts of a transfer step that fails on the network.
+        protected const int TransferRetryCount = 3;
 
         protected Thread m_workerThread;
         protected ManualResetEvent m_resumeEvent = new ManualResetEvent(true);

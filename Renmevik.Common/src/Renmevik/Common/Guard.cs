@@ -38,5 +38,16 @@ namespace Renmevik.Common
             }
             return result;
         }
+
+        /// <summary>
+        /// Throws a T with the message when the condition holds.
+        /// </summary>
+        public static void ThrowExceptionIf<T>(bool condition, string message) where T : Exception
+        {
+            if (condition)
+            {
+                throw (T)Activator.CreateInstance(typeof(T), message);
+            }
+        }
     }
 }
