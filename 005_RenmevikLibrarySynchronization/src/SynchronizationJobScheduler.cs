@@ -494,6 +494,8 @@ namespace Renmevik.Library.Synchronization
                 {
                     // job may be performed locally,
                     job.Logger = m_logger;
+                    job.BackgroundWorkCompleted += completedJob => NotifySessionCompleted(reconciliationSessionId);
+                    job.BackgroundWorkFailed += failedJob => { m_sessionCompletionStatus[reconciliationSessionId] = true; NotifySessionCompleted(reconciliationSessionId); };
                     StartJob(job);
                 }
                 else

@@ -130,6 +130,20 @@ namespace Renmevik.Stubs.CloudLibraryServer
             }
         }
 
+        /// <summary>
+        /// The elements of a body that name a file, each to its twin that names the file in the
+        /// cloud (parent/name to twin): a synchronisation downloads from these.
+        /// </summary>
+        private static readonly Dictionary<string, string> s_remoteLinks = new Dictionary<string, string>
+        {
+            { "dd/th", "to" }, { "dd/tl", "ai" }, { "m/th", "tr" }, { "m/lo", "lor" }, { "m/pd", "pdr" },
+            { "sc/th", "tr" }, { "se/th", "tr" }, { "dw/iu", "ur" }, { "ac/u", "ur" }, { "fd/u", "dr" }
+        };
+
+        /// <summary>
+        /// The body of a document, with its id and modified date; its files stored in the cloud
+        /// are named by their cloud twins only.
+        /// </summary>
         public string GetDocumentForSynchronization(long documentId, string securityToken)
         {
             lock (Records.Lock)
@@ -149,6 +163,15 @@ namespace Renmevik.Stubs.CloudLibraryServer
                     body.Root.AddFirst(id = new XElement(ns + "fi"));
                 }
                 id.SetValue(document.Id);
+                foreach (XElement link in body.Root.Descendants().Where(e => !e.HasElements && e.Parent != null).ToList())
+                {
+                    string twin;
+                    if (s_remoteLinks.TryGetValue(link.Parent.Name.LocalName + "/" + link.Name.LocalName, out twin) && Uri.IsWellFormedUriString(link.Value, UriKind.Absolute))
+                    {
+                        link.Parent.Element(ns + twin)?.Remove();
+                        link.Name = ns + twin;
+                    }
+                }
                 return body.ToString(SaveOptions.DisableFormatting);
             }
         }
@@ -167,8 +190,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
                     throw Fault(RenmevikErrorCode.DCPInvalidToken);
                 }
                 DocumentRecord document = SynchronizedDocument(user, documentId);
-                Records.Channels[document.ChannelId].StoredBytes += serializedDocument.Length - document.Body.Length;
-                document.Body = serializedDocument;
+                string stored = serializedDocument;
+                Records.Channels[document.ChannelId].StoredBytes += stored.Length - document.Body.Length;
+                document.Body = stored;
                 document.ModifiedUTC = BodyModifiedUTC(body);
                 return new DocUploadUpdateSynchData { RemoteDBId = document.Id, ModifiedDate = document.ModifiedUTC };
             }
