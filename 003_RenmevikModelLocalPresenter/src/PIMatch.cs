@@ -2392,7 +2392,7 @@ namespace Renmevik.Model.LocalPresenter
 				{
 					PIScene piScene = (PIScene)m_scenes[i];
 					Library.IScene libScene = document.Scenes[i];
-					if (piScene.Id != libScene.Id)
+					if (piScene.Id != (libScene.Id != 0 ? libScene.Id : libScene.ReferenceId))
 					{
 						throw new PresenterModelException("PIMatch.UpdateFromLibraryDocument: piScene.Id != libScene.Id");
 					}
@@ -2409,7 +2409,7 @@ namespace Renmevik.Model.LocalPresenter
 						for (int j = 0; j < scene.SegmentList.Count; j++)
 						{
 							IPresenterItemSegment piSegment = scene.SegmentList[j];
-							if (piSegment.Id == libSegment.Id)
+							if (piSegment.Id == (libSegment.Id != 0 ? libSegment.Id : libSegment.ReferenceId))
 							{
 								foundPiSegment = (PISegment)piSegment;
 								break;
@@ -2426,7 +2426,7 @@ namespace Renmevik.Model.LocalPresenter
 				{
 					PIScene piScene = (PIScene)m_scenes[i];
 					Library.IScene libScene = document.Scenes[i];
-					if (piScene.Id != libScene.Id)
+					if (piScene.Id != (libScene.Id != 0 ? libScene.Id : libScene.ReferenceId))
 					{
 						throw new PresenterModelException("PIMatch.UpdateFromLibraryDocument: piScene.Id != libScene.Id");
 					}
@@ -2445,7 +2445,7 @@ namespace Renmevik.Model.LocalPresenter
 						for (int j = 0; j < scene.SegmentList.Count; j++)
 						{
 							IPresenterItemSegment subsegment = scene.SegmentList[j];
-							if (subsegment.Id == libSegment.Id)
+							if (subsegment.Id == (libSegment.Id != 0 ? libSegment.Id : libSegment.ReferenceId))
 							{
 								piSegment = (PISegment)subsegment;
 								break;

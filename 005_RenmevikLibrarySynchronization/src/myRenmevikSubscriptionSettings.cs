@@ -5,8 +5,8 @@ using System.Xml.Linq;
 namespace Renmevik.Library.Synchronization
 {
     /// <summary>
-    /// The subscription's last known state in an XML file, written again at each change, so that it
-    /// survives a restart.
+    /// The subscription's last known state in an XML file, written again (whole, in its place) at
+    /// each change, so that it survives a restart.
     /// </summary>
     public class myRenmevikSubscriptionSettings : ImyRenmevikSubscriptionSettings
     {
@@ -70,7 +70,16 @@ namespace Renmevik.Library.Synchronization
             {
                 m_values.SetAttributeValue(name, value);
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_filePath)));
-                m_values.Save(m_filePath);
+                string written = m_filePath + ".new";
+                m_values.Save(written);
+                if (File.Exists(m_filePath))
+                {
+                    File.Replace(written, m_filePath, null);
+                }
+                else
+                {
+                    File.Move(written, m_filePath);
+                }
             }
         }
 

@@ -128,6 +128,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 			if (job == m_documentBodyUpdater)
 			{
 				// Feed the media downloader with the updated document
+				m_documentBodyUpdater.UpdatedDocument.MediaRootDir = m_document.MediaRootDir;
 				m_documentMediaDownloader.Document = m_documentBodyUpdater.UpdatedDocument;
 			}
 

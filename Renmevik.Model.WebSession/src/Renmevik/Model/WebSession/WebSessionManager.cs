@@ -195,8 +195,8 @@ namespace Renmevik.Model.WebSession
             {
                 UserName = userName;
                 Password = password;
-                UserInfo = e.Result.UserInfo;
                 SecurityToken = e.Result.SecurityToken.ToString();
+                UserInfo = e.Result.UserInfo;
                 IsUserLoggedIn = true;
                 LoggedIn?.Invoke(this, e.Result);
             }
