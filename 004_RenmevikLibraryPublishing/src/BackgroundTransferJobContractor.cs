@@ -5,7 +5,6 @@ using System.Linq;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
-using Renmevik.LibraryCore.WebServicesCommon;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;
 

@@ -1,8 +1,6 @@
 using Renmevik.Common;
-using Renmevik.Common.Utils;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
-using Renmevik.Library.Publishing.Properties;
 using Renmevik.Library.Publishing.Resources;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;

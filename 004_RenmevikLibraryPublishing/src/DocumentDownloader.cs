@@ -703,6 +703,10 @@ namespace Renmevik.Library.Publishing
 
         public abstract void VisitSegment(Segment segment);
 
+        public abstract void VisitDeviceTrackProperty(DeviceTrackProperty dtp);
+
+        public abstract void VisitGraphicDataOverlay(GraphicDataOverlay go);
+
         protected bool IsMediaTypeSupported(string url)
         {
             string[] unsupportedExtensions = m_localMediaManager.UnsupportedExtensions;

@@ -1,13 +1,9 @@
 using System;
 using Renmevik.Common;
-using Renmevik.Common.Utils;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
-using Renmevik.Library.Publishing.Properties;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.MediaGenerationService;
-using Renmevik.Publishing.MediaGenerationService.Properties;
-using Renmevik.Publishing.MediaGenerationService.Service;
 using Renmevik.Library.Publishing.Resources;
 
 namespace Renmevik.Library.Publishing

@@ -3,9 +3,7 @@ using System;
 using Renmevik.Library.Base;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
-using Renmevik.LibraryCore.Base;
 using Renmevik.Model.Session;
-using Renmevik.WebServices.MediaComponent;
 
 namespace Renmevik.Library.Publishing
 {

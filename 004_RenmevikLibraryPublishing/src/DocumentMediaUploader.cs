@@ -1,5 +1,4 @@
 using Renmevik.Library.Base;
-using Renmevik.Library.Publishing.Properties;
 using Renmevik.Library.Publishing.Resources;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;

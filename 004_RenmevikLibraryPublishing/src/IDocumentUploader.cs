@@ -1,6 +1,7 @@
 using Renmevik.Common;
 using Renmevik.Library.Base;
 using Renmevik.Model.Session;
+using Renmevik.Publishing.BackgroundTransferService;
 
 namespace Renmevik.Library.Publishing
 {
@@ -11,5 +12,6 @@ namespace Renmevik.Library.Publishing
         Document Document { get; set; }
         IMediaManager MediaManager { set; }
         ISessionManager SessionManager{ get; set; }
+        IBackgroundUploadManager BackgroundUploadManager { get; set; }
     }
 }

@@ -4,7 +4,6 @@ using System.IO;
 using Renmevik.Common;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Library.Base;
-using Renmevik.LibraryCore.WebServicesCommon;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.BackgroundTransferService;
 

@@ -5,7 +5,6 @@ using Renmevik.Library.Base;
 using Renmevik.Publishing.MediaConversionService;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Model.Session;
-using Renmevik.WebServices.MediaComponent;
 
 namespace Renmevik.Library.Publishing
 {

@@ -9,7 +9,6 @@ using Renmevik.Component.Media;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Component.ReporterLib;
 using Renmevik.Model.Session;
-using Renmevik.WebServices.MediaComponent;
 
 namespace Renmevik.Library.Publishing
 {

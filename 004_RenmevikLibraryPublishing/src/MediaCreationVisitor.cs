@@ -2,8 +2,6 @@ using System;
 using Renmevik.Library.Base;
 using Renmevik.Model.Session;
 using Renmevik.Publishing.MediaGenerationService;
-using Renmevik.Publishing.MediaGenerationService.Properties;
-using Renmevik.Common.Utils;
 using Renmevik.Component.ReporterLib;
 
 namespace Renmevik.Library.Publishing

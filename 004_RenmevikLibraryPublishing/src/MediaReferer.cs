@@ -22,7 +22,24 @@ namespace Renmevik.Library.Publishing
 		SegmentThumbnail    = 1 << 8,
 		DataSource          = 1 << 9,
 		ImageResource       = 1 << 10,
+		AuxiliaryMedia      = 1 << 11,
 		AllButVideo         = All & ~Video,
-		All                 = (1 << 11) - 1,
+		All                 = (1 << 12) - 1,
+
+		// Other names the code gives to the same referers
+		MediaVideoProxy     = Video,
+		VideoMediaLocalURL  = Video,
+		MediaFile           = AuxiliaryMedia,
+		AudioMediaLocalURL  = AuxiliaryMedia,
+		Picture             = AuxiliaryMedia,
+		AudioCommentAudioURL = AudioComment,
+		FileDescriptionItemDownloadURL = FileAttachment,
+		AttachedFile        = FileAttachment,
+		Document            = DocumentThumbnail,
+		Drawing             = DrawingImage,
+		Media               = MediaThumbnail,
+		Scene               = SceneThumbnail,
+		Segment             = SegmentThumbnail,
+		Everything          = All,
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using Renmevik.Common;
-using Renmevik.Common.Utils;
 using Renmevik.Library.Publishing.Resources;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Renmevik.Common;
-using Renmevik.Common.Utils;
 using Renmevik.Component.ReporterLib;
 using System;
 using System.Net;

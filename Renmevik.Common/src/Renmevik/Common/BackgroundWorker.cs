@@ -260,17 +260,17 @@ namespace Renmevik.Common
         /// <summary>
         /// Waits for AcknowledgeAsyncCallResponse. Waiting infinitely ends only with the response or
         /// a cancellation, which throws; otherwise the wait also ends after a short time, so that
-        /// the caller can look at user requests.
+        /// the caller can look at user requests. A response that comes with Error set throws it.
         /// </summary>
         protected void WaitAsyncCallResponse(bool waitInfinitely = false)
         {
             WaitHandle[] handles = new WaitHandle[] { m_asyncCallResponse, m_cancelEvent };
-            if (!waitInfinitely)
+            int signalled = WaitHandle.WaitAny(handles, waitInfinitely ? Timeout.Infinite : ASYNC_CALL_POLL_TIMEOUT);
+            if (signalled == 0 && Error != null)
             {
-                WaitHandle.WaitAny(handles, ASYNC_CALL_POLL_TIMEOUT);
-                return;
+                throw Error;
             }
-            if (WaitHandle.WaitAny(handles) == 1)
+            if (signalled == 1 && waitInfinitely)
             {
                 throw new BackgroundWorkerException("The user has cancelled the work.");
             }

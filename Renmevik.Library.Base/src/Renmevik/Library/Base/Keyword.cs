@@ -104,6 +104,14 @@ namespace Renmevik.Library.Base
         {
         }
 
+        public void AddRange(IEnumerable<Keyword> keywords)
+        {
+            foreach (Keyword keyword in keywords.ToList())
+            {
+                Add(keyword);
+            }
+        }
+
         /// <summary>
         /// Sorts the keywords term by term, ignoring case and accents; a shorter keyword comes
         /// before the longer ones it starts.
