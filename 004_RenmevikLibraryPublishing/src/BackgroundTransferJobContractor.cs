@@ -451,7 +451,7 @@ namespace Renmevik.Library.Publishing
             source = ToAbsolutePath(source);
 
             // Check if the source path is valid and inside the publish root
-            if (!string.IsNullOrEmpty(source.AbsolutePath) && source.AbsolutePath.Contains(MediaRootDir))
+            if (!string.IsNullOrEmpty(source.LocalPath) && source.LocalPath.Contains(MediaRootDir))
             {
                 try
                 {

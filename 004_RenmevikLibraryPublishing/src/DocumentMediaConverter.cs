@@ -52,7 +52,8 @@ namespace Renmevik.Library.Publishing
 				ConvertThumbnails = ConvertThumbnails,
 				ConvertVideos = ConvertVideos,
 				DestinationFolder = DestinationFolder,
-				VideoAudioEncodingProfile = VideoAudioEncodingProfile
+				VideoAudioEncodingProfile = VideoAudioEncodingProfile,
+				SoftwareCopyrightSignature = SoftwareCopyrightSignature
 			};
 
 			m_sourceDocument.Accept(conversionVisitor);

@@ -78,6 +78,8 @@ namespace Renmevik.Library.Publishing
 
 		public VideoAudioEncodingProfile VideoAudioEncodingProfile { get; set; }
 
+		public string SoftwareCopyrightSignature { get; set; }
+
 		public string DestinationFolder
 		{
 			protected get

@@ -164,6 +164,10 @@ namespace Renmevik.Library.Publishing
 			}
 		}
 		public KeywordList Keywords { get; set; }
+		/// <summary>
+		/// The copyright signature that the video conversion overlays.
+		/// </summary>
+		public string SoftwareCopyrightSignature { get; set; }
 		#endregion
 
 		public override void Resume()
@@ -214,6 +218,7 @@ namespace Renmevik.Library.Publishing
 					Directory.CreateDirectory(converterworkingdir);
 				}
 				m_documentConverter.DestinationFolder = converterworkingdir;
+				m_documentConverter.SoftwareCopyrightSignature = SoftwareCopyrightSignature;
 
 				(m_documentConverter as IPublishingJob).IsEndOfChain = false;
 				AddSubContractor(m_documentConverter);

@@ -117,6 +117,8 @@ namespace Renmevik.Library.Publishing
 			documentPublisher.LibrarySession = m_localSessionContext.LibrarySession;
 			documentPublisher.MediaManager = m_localSessionContext.MediaManager;
 			documentPublisher.SessionManager = m_remoteSessionContext.SessionManager;
+			documentPublisher.BackgroundUploadManager = AmazonS3UploadManager.Instance;
+			documentPublisher.AutomaticLoginInfo = new AutomaticLoginInfo { AutomaticLoginId = m_remoteSessionContext.SessionManager.AutomaticLoginId, ClientAppInfo = new ClientAppInfo() };
 			documentPublisher.Logger = Logger;
 			PublishingJobItem item = new PublishingJobItem();
 			item.PublisherJob = documentPublisher;
@@ -142,6 +144,8 @@ namespace Renmevik.Library.Publishing
 			documentPublisher.LibrarySession = m_localSessionContext.LibrarySession;
 			documentPublisher.MediaManager = m_localSessionContext.MediaManager;
 			documentPublisher.SessionManager = m_remoteSessionContext.SessionManager;
+			documentPublisher.BackgroundUploadManager = AmazonS3UploadManager.Instance;
+			documentPublisher.AutomaticLoginInfo = new AutomaticLoginInfo { AutomaticLoginId = m_remoteSessionContext.SessionManager.AutomaticLoginId, ClientAppInfo = new ClientAppInfo() };
 			documentPublisher.Logger = Logger;
 			jobItem.PublisherJob = documentPublisher;
 			if (CurrentJobItem == null)
@@ -371,6 +375,7 @@ namespace Renmevik.Library.Publishing
 		}
 		protected virtual void OnPublishingJobFailed(IBackgroundWorker worker)
 		{
+			NotifyJobFailed(worker);
 			StartNextJobOnCondition();
 		}
 		protected void NotifyJobFailed(IBackgroundWorker worker)

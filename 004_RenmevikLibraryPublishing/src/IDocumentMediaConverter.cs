@@ -14,5 +14,7 @@ namespace Renmevik.Library.Publishing
         bool ConvertVideos { get; set; }
 
         string DestinationFolder { set; }
+
+        string SoftwareCopyrightSignature { set; }
     }
 }

@@ -12,7 +12,8 @@ namespace Renmevik.Library.Publishing
         Running = 1,
         Paused = 2,
         Cancelled = 3,
-        Idle = 4
+        Idle = 4,
+        NotRunning = Idle
     }
 
     public interface IDocumentPublisherScheduler : INotifyPropertyChanged

@@ -105,21 +105,27 @@ namespace Renmevik.Library.Publishing
 
         private void M_sessionManager_LoggedIn(object sender, Renmevik.DCPSecurity.Base.CreateSecurityTokenResult loginResponse)
         {
+            m_sessionManager.LoginFailed -= M_sessionManager_LoginFailed;
+            m_sessionManager.LoggedIn -= M_sessionManager_LoggedIn;
+            SecurityToken = m_sessionManager.SecurityToken;
             State = BackgroundWorkerState.Completed;
             NotifyBackgroundWorkCompleted();
         }
 
         private void M_sessionManager_LoginFailed(object sender, Renmevik.DCPSecurity.Base.CreateSecurityTokenResult loginResponse, Exception exception)
         {
+            m_sessionManager.LoginFailed -= M_sessionManager_LoginFailed;
+            m_sessionManager.LoggedIn -= M_sessionManager_LoggedIn;
             State = BackgroundWorkerState.Error;
             Error = exception;
+            NotifyBackgroundWorkFailed();
         }
         #endregion
 
         #region Helpers
         private void TrySwitchToPending()
         {
-            if (State == BackgroundWorkerState.Running && State == BackgroundWorkerState.Suspended)
+            if (State == BackgroundWorkerState.Running || State == BackgroundWorkerState.Suspended)
             {
                 throw new InvalidOperationException();
             }

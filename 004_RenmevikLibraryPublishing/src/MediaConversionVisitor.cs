@@ -16,10 +16,10 @@ namespace Renmevik.Library.Publishing
         public override void VisitAudioComment(AudioComment comment)
         {
             Uri audioUrl = comment.AudioURL;
-            if(!audioUrl.IsAbsoluteUri)
+            if(audioUrl != null && !audioUrl.IsAbsoluteUri)
                 audioUrl = m_mediaManager.GetAbsoluteUri(audioUrl);
 
-            if (!string.IsNullOrEmpty(audioUrl.OriginalString) && !IsJobScheduledFor(audioUrl))
+            if (!string.IsNullOrEmpty(audioUrl?.OriginalString) && !IsJobScheduledFor(audioUrl))
             {
                 IEncodingProfile profile = GetEncodingProfileFor(comment.GetType(), MediaType.AudioType);
                 if (profile != null)

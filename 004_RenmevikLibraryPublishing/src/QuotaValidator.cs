@@ -47,6 +47,7 @@ namespace Renmevik.Library.Publishing
 
         protected override void DoWorkInternal()
         {
+            ResetAsyncCallResponse();
             RetrieveChannelQuota();
             WaitAsyncCallResponse(true);
             CheckUserRequest();

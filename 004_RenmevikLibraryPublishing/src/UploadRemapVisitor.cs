@@ -19,7 +19,7 @@ namespace Renmevik.Library.Publishing
 		{
 			Uri newUri;
 			var oldUri = comment.AudioURL;
-			if(!oldUri.IsAbsoluteUri)
+			if(oldUri != null && !oldUri.IsAbsoluteUri)
 			{
 				oldUri = m_mediaManager.GetAbsoluteUri(oldUri);
 			}
@@ -46,7 +46,7 @@ namespace Renmevik.Library.Publishing
 			}
 
 			var oldMediaRootDir = document.MediaRootDir;
-			document.MediaRootDir = RemapRootDir();
+			document.MediaRootDir = RemapRootDir() ?? oldMediaRootDir;
 			if (string.IsNullOrEmpty(document.MediaRootDir))
 			{
 				throw ExceptionFactory.CreateException(

@@ -61,7 +61,7 @@ namespace Renmevik.Library.Publishing
 
 			if (m_jobSession.Count == 0)
 			{
-				throw ExceptionFactory.CreateException("No job in session");
+				return null;
 			}
 
 			var credentials = m_jobSession[0].Credentials;

@@ -35,7 +35,10 @@ namespace Renmevik.Stubs.CloudLibraryServer
         /// <summary>Encoding profiles and thumbnail sizes given to the uploader (the bucket is S3Bucket).</summary>
         public UploaderSettings UploaderSettings { get; } = new UploaderSettings
         {
-            EncodingProfiles = new EncodingProfiles(),
+            EncodingProfiles = new EncodingProfiles
+            {
+                { EncodeProfileEnum.VideoAudioEncodingProfile, System.Text.Encoding.UTF8.GetBytes("<VideoAudioEncodingProfile Id=\"publishing\" Name=\"Publishing\" MediaContainerType=\"QuickTime960x540\" Width=\"960\" Height=\"540\" VideoKbps=\"1500\" AudioKbps=\"64\" KeyFrameInterval=\"30\"/>") }
+            },
             ThumbnailSettings = new ThumbnailSettings
             {
                 ThumbnailMatchSizeWidth = 480, ThumbnailMatchSizeHeight = 270, ThumbnailMatchQuality = 80,

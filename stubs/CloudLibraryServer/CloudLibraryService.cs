@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.ServiceModel;
+using System.Xml.Linq;
 using Renmevik.Common;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Base;
@@ -227,7 +228,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
             {
                 CollectionRecord collection = Collection(collectionId);
                 OwnChannel(UserOf(securityToken), collection.ChannelId);
-                DocumentRecord document = AddDocument(collection.ChannelId, collectionId, serializedDocument);
+                DocumentRecord document = AddDocument(collection.ChannelId, collectionId, useAmazonS3 ? LinkMediaToStorage(serializedDocument) : serializedDocument);
                 return WebUrl(new DCPReference(collection.ChannelId, collectionId, document.Id));
             }
         }
@@ -289,6 +290,32 @@ namespace Renmevik.Stubs.CloudLibraryServer
             Records.Documents.Add(document.Id, document);
             Records.Channels[channelId].StoredBytes += body.Length;
             return document;
+        }
+
+        /// <summary>
+        /// A body whose media were uploaded to the storage names them relative to its media folder
+        /// ("mr"); the stand-in keeps them by their address in the storage's bucket (from the S3
+        /// clients' setting AWS_ENDPOINT_URL_S3), where the importers download them.
+        /// </summary>
+        private string LinkMediaToStorage(string body)
+        {
+            XDocument document = XDocument.Parse(body);
+            string folder = (string)document.Root.Element("mr");
+            if (string.IsNullOrEmpty(folder))
+            {
+                return body;
+            }
+            string storage = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") ?? "https://s3." + m_host.S3Region + ".amazonaws.com";
+            Uri folderUri = new Uri(storage.TrimEnd('/') + "/" + m_host.S3Bucket + "/" + folder + "/");
+            string[] links = { "th", "tl", "lo", "pd", "iu" };
+            foreach (XElement link in document.Descendants().Where(e => !e.HasElements && (links.Contains(e.Name.LocalName) || (e.Name.LocalName == "u" && (e.Parent.Name.LocalName == "ac" || e.Parent.Name.LocalName == "fd")))))
+            {
+                if (link.Value.Length != 0 && !Uri.IsWellFormedUriString(link.Value, UriKind.Absolute))
+                {
+                    link.Value = new Uri(folderUri, link.Value).AbsoluteUri;
+                }
+            }
+            return document.ToString(SaveOptions.DisableFormatting);
         }
 
         /// <summary>Web address of an item, its content reference in the parameter CR.</summary>

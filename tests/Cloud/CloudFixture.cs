@@ -50,6 +50,8 @@ namespace Renmevik.Tests.Cloud
             using (AmazonS3Client s3 = S3())
             {
                 s3.PutBucket(MediaBucket);
+                // Published media are public: anyone reads them by their address (moto checks a HEAD as an action of its own).
+                s3.PutBucketPolicy(MediaBucket, "{\"Version\":\"2012-10-17\",\"Statement\":[{\"Effect\":\"Allow\",\"Principal\":\"*\",\"Action\":[\"s3:GetObject\",\"s3:HeadObject\"],\"Resource\":\"arn:aws:s3:::" + MediaBucket + "/*\"}]}");
                 s3.PutBucket(CrashLogBucket);
             }
         }

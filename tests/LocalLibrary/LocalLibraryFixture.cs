@@ -89,8 +89,13 @@ namespace Renmevik.Tests.LocalLibrary
         }
     }
 
-    [CollectionDefinition("LocalLibrary")]
-    public class LocalLibraryCollection : ICollectionFixture<LocalLibraryFixture>
+    /// <summary>
+    /// The publishing tests join the local library to the cloud stand-in; they run after the
+    /// parallel collections, so that the cloud fixture (its settings are the process's) and the
+    /// network notices they give are theirs alone.
+    /// </summary>
+    [CollectionDefinition("LocalLibrary", DisableParallelization = true)]
+    public class LocalLibraryCollection : ICollectionFixture<LocalLibraryFixture>, ICollectionFixture<Cloud.CloudFixture>
     {
     }
 }

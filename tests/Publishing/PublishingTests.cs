@@ -1,0 +1,222 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.ComponentModel;
+using System.Reflection;
+using System.Net;
+using System.Threading;
+using System.Xml.Linq;
+using Renmevik.Common;
+using Renmevik.Component.Media;
+using Renmevik.Component.MiriRia;
+using Renmevik.DCPSecurity.Base;
+using Renmevik.Library.Base;
+using Renmevik.Library.Publishing;
+using Renmevik.Model.LocalPresenter;
+using Renmevik.Model.Presenter;
+using Renmevik.Model.WebSession;
+using Renmevik.Publishing.BackgroundTransferService;
+using Renmevik.Publishing.MediaConversionService;
+using Renmevik.Publishing.MediaGenerationService;
+using Renmevik.Tests.Cloud;
+using Renmevik.Tests.LocalLibrary;
+using Renmevik.Tests.Media;
+using Xunit;
+
+namespace Renmevik.Tests.Publishing
+{
+    /// <summary>
+    /// P1-P6: publishing matches of the local library to the cloud stand-in (S3 on moto), with the
+    /// media services set up as the program's start sets them.
+    /// </summary>
+    [Collection("LocalLibrary")]
+    public class PublishingTests
+    {
+        private static readonly DFSoftwareVideoComponentFactory s_media = new DFSoftwareVideoComponentFactory(null);
+        private readonly LocalLibraryFixture m_library;
+        private readonly CloudFixture m_cloud;
+
+        public PublishingTests(LocalLibraryFixture library, CloudFixture cloud)
+        {
+            m_library = library;
+            m_cloud = cloud;
+            MediaConversionManager.Instance.VideoComponentFactory = s_media;
+            MediaGenerationManager.Instance.VideoComponentFactory = s_media;
+        }
+
+        /// <summary>A match of the library: a scene of a video made with ffmpeg and a segment.</summary>
+        internal IPresenterItemMatch CreateMatch(string name)
+        {
+            IPresenterItemMatch match = m_library.Factory.CreateSingleSceneDocument(-1);
+            match.Name = name;
+            string video = Path.Combine(match.MediaRootDir, "video.mp4");
+            File.Copy(MediaFiles.Video, video, true);
+            using (IMediaPropertiesRetriever retriever = s_media.CreateMediaPropertiesRetriever())
+            {
+                match.SceneList[0].AddDeviceTrack(new Uri(video), retriever.GetMediaProperties(video));
+            }
+            IPresenterItemSegment segment = m_library.Factory.CreateSegment(match.SceneList[0], 5000000, 15000000, "Goal");
+            segment.UpdateDB(PresenterItemPropertyEnum.SegmentList, new LocalDocumentFastUpdateHintFactory().CreateSegmentAddedHint(segment));
+            match.MediaAreLocal = true;
+            match.UpdateDB(PresenterItemPropertyEnum.All);
+            return match;
+        }
+
+        internal static Document DocumentOf(IPresenterItemMatch match)
+        {
+            return (Document)((PIMatch)match).Match;
+        }
+
+        /// <summary>Runs a job to its end: true when it completed, false when it failed.</summary>
+        internal static bool Run(IBackgroundWorker job)
+        {
+            bool completed = false;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                job.BackgroundWorkCompleted += worker => { completed = true; done.Set(); };
+                job.BackgroundWorkFailed += worker => done.Set();
+                job.Resume();
+                Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the job did not end");
+            }
+            return completed;
+        }
+
+        internal DocumentPublisher Publisher(WebSessionManager owner, long collection, IPresenterItemMatch match)
+        {
+            return new DocumentPublisher
+            {
+                BackgroundUploadManager = AmazonS3UploadManager.Instance,
+                Document = DocumentOf(match),
+                MediaManager = m_library.Context.MediaManager,
+                LibrarySession = m_library.Context.LibrarySession,
+                SessionManager = new WebSessionManager(),
+                TargetCollection = collection,
+                ChannelId = owner.UserInfo.PersonalChannelId,
+                AutomaticLoginInfo = new AutomaticLoginInfo { AutomaticLoginId = owner.AutomaticLoginId, ClientAppInfo = new ClientAppInfo() },
+                Logger = new DebugLogger()
+            };
+        }
+
+        [Fact]
+        public void P1_PublishingSignsInAutomaticallyAndLeavesTheDocumentAndItsMediaInTheCloud()
+        {
+            WebSessionManager owner = m_cloud.SignIn("p1-publisher");
+            long collection = m_cloud.CreateCollection(owner, "P1");
+            IPresenterItemMatch match = CreateMatch("P1 match");
+            DocumentPublisher publisher = Publisher(owner, collection, match);
+
+            Assert.Equal(BackgroundWorkerState.Ready, publisher.State);
+            Assert.True(Run(publisher), publisher.Error?.ToString());
+
+            DCPReference reference = ReferenceOf(publisher.RemoteDocumentURL);
+            Assert.Equal(collection, reference.CollectionId);
+            XElement body = XElement.Parse(m_cloud.Host.Service.Records.Documents[reference.MatchId].Body);
+            string video = body.Descendants("lo").Single().Value;
+            string thumbnail = body.Descendants("ses").Single().Descendants("th").Single().Value;
+            using (WebClient web = new WebClient())
+            {
+                Assert.NotEmpty(web.DownloadData(video));
+                Assert.NotEmpty(web.DownloadData(thumbnail));
+            }
+            Assert.EndsWith("video.mp4", DocumentOf(match).Medias[0].LocalURL);
+        }
+
+        /// <summary>The content reference of a share address: its parameter CR.</summary>
+        internal static DCPReference ReferenceOf(string url)
+        {
+            return new DCPReference(new Uri(url).Query.Substring("?CR=".Length));
+        }
+
+        [Fact]
+        public void P3_APublishedDocumentIsImportedAsALocalMatchWithItsMedia()
+        {
+            WebSessionManager owner = m_cloud.SignIn("p3-importer");
+            DocumentPublisher publisher = Publisher(owner, m_cloud.CreateCollection(owner, "P3"), CreateMatch("P3 match"));
+            Assert.True(Run(publisher), publisher.Error?.ToString());
+
+            // As the publisher's import (014 MultiDocumentImporter) does it.
+            PIMatch imported = (PIMatch)m_library.Factory.CreateTempMatch(true, DateTime.Now, -1);
+            DocumentImporter importer = new DocumentImporter(ReferenceOf(publisher.RemoteDocumentURL), (Document)imported.Match, m_library.Context.MediaManager, owner);
+            Assert.True(Run(importer), importer.Error?.ToString());
+            m_library.Context.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(imported, false);
+            imported.CreateFromDownloadedDocument(imported.Match);
+            imported.WebUrl = importer.SourceUrl;
+            imported.MediaAreLocal = true;
+            imported.UpdateDB(PresenterItemPropertyEnum.AllProperties);
+
+            Library.IDocument stored = TxManager.Instance.GetMatch(imported.Id);
+            Assert.Equal("P3 match", stored.Name);
+            Assert.Equal("Goal", stored.Segments.Single().Name);
+            Assert.Equal(publisher.RemoteDocumentURL, importer.SourceUrl);
+            string video = m_library.Context.MediaManager.GetFullPath(stored.Medias.Single().LocalURL);
+            Assert.Equal(540L, MediaFiles.Probe(video)[1]);
+        }
+
+        /// <summary>The program's life cycle as the start hands it to the scheduler.</summary>
+        private class LifeCycle : BindableObject, IApplicationLifeCycle
+        {
+            private bool m_isInBackground;
+
+            public bool IsInBackground
+            {
+                get { return m_isInBackground; }
+                set { m_isInBackground = value; RaisePropertyChanged("IsInBackground"); }
+            }
+        }
+
+        private static readonly LifeCycle s_lifeCycle = new LifeCycle();
+        private static WebSessionManager s_schedulerUser;
+
+        /// <summary>The scheduler, initialized once as the program's start does, for one signed-in user.</summary>
+        private DocumentPublisherScheduler Scheduler()
+        {
+            if (s_schedulerUser == null)
+            {
+                s_schedulerUser = m_cloud.SignIn("scheduler-user");
+                SetNetwork(true);
+                DocumentPublisherScheduler.Instance.Initialize(m_library.Context, new WebSessionContext(s_schedulerUser), s_lifeCycle);
+            }
+            return DocumentPublisherScheduler.Instance;
+        }
+
+        /// <summary>Gives the scheduler the notice the system gives when the network comes or goes.</summary>
+        private static void SetNetwork(bool available)
+        {
+            NetworkInformation network = NetworkInformation.Instance;
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(NetworkInformation).GetField("m_isNetworkAvailable", Private).SetValue(network, available);
+            ((PropertyChangedEventHandler)typeof(NetworkInformation).GetField("PropertyChanged", Private).GetValue(network))?.Invoke(network, new PropertyChangedEventArgs("IsNetworkAvailable"));
+        }
+
+        [Fact]
+        public void P2_TheSchedulerQueuesWhileTheNetworkIsAwayAndReportsCompletionAndFailure()
+        {
+            DocumentPublisherScheduler scheduler = Scheduler();
+            long collection = m_cloud.CreateCollection(s_schedulerUser, "P2");
+            long channel = s_schedulerUser.UserInfo.PersonalChannelId;
+            IDocumentPublisher completed = null;
+            Exception failure = null;
+            using (ManualResetEventSlim ended = new ManualResetEventSlim())
+            {
+                scheduler.PublishingJobCompleted += job => { completed = job; ended.Set(); };
+                scheduler.PublishingJobFailed += (job, error) => { failure = error; ended.Set(); };
+
+                SetNetwork(false);
+                Assert.Equal(SchedulerState.Paused, scheduler.State);
+                Guid id = scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 match")), collection, channel, null);
+                PublishingJobItem item = scheduler.PublishingJobs.Single(j => j.Id == id);
+                Assert.Equal(BackgroundWorkerState.Ready, item.State);
+
+                SetNetwork(true);
+                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
+                Assert.Equal(id, completed.Id);
+                Assert.NotNull(item.RemoteUrl);
+
+                ended.Reset();
+                scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 lost")), collection + 1000, channel, null);
+                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
+                Assert.NotNull(failure);
+            }
+        }
+    }
+}
