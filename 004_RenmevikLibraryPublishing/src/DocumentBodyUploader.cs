@@ -74,7 +74,7 @@ namespace Renmevik.Library.Publishing
 
             AddDocumentToCollection();
 
-            WaitAsyncCallResponse();
+            WaitAsyncCallResponse(true);
 
             CheckUserRequest();
             CloseService();

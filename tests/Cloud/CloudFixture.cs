@@ -39,7 +39,11 @@ namespace Renmevik.Tests.Cloud
                 S3AccessKeyId = "test",
                 S3SecretAccessKey = "test"
             };
-            Host.Start();
+            // Mono's ServiceHost.Open leaves an ambient transaction on the thread that opens it, which the
+            // local library's database connections would join: the host opens on a thread of its own.
+            Thread opening = new Thread(Host.Start);
+            opening.Start();
+            opening.Join();
             WebServiceClient.ServerBaseUrl = Host.BaseAddress.ToString();
 
             int motoPort = FreePort();

@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Net;
 using System.Threading;
 using System.Xml.Linq;
+using Amazon.S3;
+using Amazon.S3.Model;
 using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.MiriRia;
@@ -92,8 +94,7 @@ namespace Renmevik.Tests.Publishing
                 SessionManager = new WebSessionManager(),
                 TargetCollection = collection,
                 ChannelId = owner.UserInfo.PersonalChannelId,
-                AutomaticLoginInfo = new AutomaticLoginInfo { AutomaticLoginId = owner.AutomaticLoginId, ClientAppInfo = new ClientAppInfo() },
-                Logger = new DebugLogger()
+                AutomaticLoginInfo = new AutomaticLoginInfo { AutomaticLoginId = owner.AutomaticLoginId, ClientAppInfo = new ClientAppInfo() }
             };
         }
 
@@ -152,8 +153,107 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal(540L, MediaFiles.Probe(video)[1]);
         }
 
+        [Fact]
+        public void P4_ATaggingTemplateIsUploadedToAChannelWithItsThumbnail()
+        {
+            WebSessionManager owner = m_cloud.SignIn("p4-coach");
+            long channel = owner.UserInfo.PersonalChannelId;
+            PITaggingTemplate template = (PITaggingTemplate)m_library.Factory.CreateTempTaggingTemplate(true);
+            template.Name = "P4 panel";
+            m_library.Context.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(template, false);
+            string image = Path.Combine(template.MediaRootDir, "panel.png");
+            File.Copy(MediaFiles.RedImage, image, true);
+            template.SetThumbnail(new Uri(image));
+            template.UpdateDB(PresenterItemPropertyEnum.TaggingPanel);
+
+            // As the publisher's template upload (014) does it: a copy of the template.
+            Library.ITaggingTemplate copy = template.TaggingTemplate.Clone();
+            TaggingTemplateUploader uploader = new TaggingTemplateUploader(copy, m_library.Context.MediaManager, channel, owner.SecurityToken);
+            Assert.True(Run(uploader), uploader.Error?.ToString());
+
+            Assert.Contains("P4 panel", m_cloud.Host.Service.Records.Documents.Values.Single(d => d.ChannelId == channel && d.CollectionId == -1).Body);
+            Assert.Equal(File.ReadAllBytes(image), m_cloud.ReadObject(CloudFixture.MediaBucket, copy.MediaRootDir + "/" + copy.Thumbnail));
+        }
+
+        [Fact]
+        public void P5_TheVideoOfAMatchIsMadeLocalFromTheCloudThenRemoved()
+        {
+            // A match whose video is in the cloud only, as a synchronised match that is not kept offline.
+            Document document = DocumentOf(CreateMatch("P5 match"));
+            Library.IMedia media = (Library.IMedia)document.Medias[0];
+            string local = m_library.Context.MediaManager.GetFullPath(media.LocalURL);
+            using (AmazonS3Client s3 = m_cloud.S3())
+            {
+                s3.PutObject(new PutObjectRequest { BucketName = CloudFixture.MediaBucket, Key = "p5/video.mp4", FilePath = local });
+            }
+            media.LocalURLRemote = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/" + CloudFixture.MediaBucket + "/p5/video.mp4";
+            media.LocalURL = null;
+            File.Delete(local);
+
+            Assert.True(Run(new LocalMediaDownloader(document, m_library.Context.MediaManager)));
+            string downloaded = m_library.Context.MediaManager.GetFullPath(media.LocalURL);
+            Assert.Equal(File.ReadAllBytes(MediaFiles.Video), File.ReadAllBytes(downloaded));
+
+            Assert.True(Run(new LocalMediaRemover((Library.IDocument)document, m_library.Context.MediaManager)));
+            Assert.Null(media.LocalURL);
+            Assert.False(File.Exists(downloaded));
+        }
+
+        /// <summary>The conversion service, keeping the jobs it was asked for.</summary>
+        private class ConversionJobs : IMediaConversionManager
+        {
+            public readonly System.Collections.Generic.List<IMediaConversionJob> Created = new System.Collections.Generic.List<IMediaConversionJob>();
+
+            public IMediaConversionJob CreateJobInSession(Guid sessionId, MediaType mediaType)
+            {
+                IMediaConversionJob job = MediaConversionManager.Instance.CreateJobInSession(sessionId, mediaType);
+                Created.Add(job);
+                return job;
+            }
+
+            public IConversionJobSession GetJobsInSession(Guid sessionId) { return MediaConversionManager.Instance.GetJobsInSession(sessionId); }
+            public void RemoveJobsOfSession(Guid sessionId) { MediaConversionManager.Instance.RemoveJobsOfSession(sessionId); }
+            public IVideoComponentFactory VideoComponentFactory { set { } }
+        }
+
+        [Fact]
+        public void P6_TheMediaOfADocumentAreConvertedToAFolderWithTheCopyrightSignature()
+        {
+            Document document = DocumentOf(CreateMatch("P6 match"));
+            string folder = Path.Combine(m_cloud.Storage, "P6");
+            Directory.CreateDirectory(folder);
+            ConversionJobs service = new ConversionJobs();
+            DocumentMediaConverter converter = new DocumentMediaConverter(document, m_library.Context.MediaManager, service)
+            {
+                EncodingProfiles = m_cloud.Host.UploaderSettings.EncodingProfiles,
+                ThumbnailSettings = m_cloud.Host.UploaderSettings.ThumbnailSettings,
+                ConvertThumbnails = true,
+                DestinationFolder = folder,
+                IsEndOfChain = true,
+                SoftwareCopyrightSignature = "Renmevik"
+            };
+            Assert.True(Run(converter), converter.Error?.ToString());
+
+            Assert.Equal(Path.Combine(folder, "video.mp4"), document.Medias[0].LocalURL);
+            Assert.Equal(540L, MediaFiles.Probe(document.Medias[0].LocalURL)[1]);
+            Assert.Equal("Renmevik", ((XMLVideoAudioEncodingProfile)service.Created.Single().EncodingProfile).SoftwareCopyrightSignature);
+        }
+
+        [Fact]
+        public void P6_ADocumentOverTheChannelQuotaIsRefused()
+        {
+            WebSessionManager owner = m_cloud.SignIn("p6-over-quota");
+            IPresenterItemMatch match = CreateMatch("P6 big match");
+            DocumentOf(match).OveralMediaSizeInBytes = 3L * 1024 * 1024 * 1024;
+            DocumentPublisher publisher = Publisher(owner, m_cloud.CreateCollection(owner, "P6"), match);
+
+            Assert.False(Run(publisher));
+            Assert.Contains("only 2048 MB", publisher.Error.Message);
+            Assert.DoesNotContain(m_cloud.Host.Service.Records.Documents.Values, d => d.ChannelId == owner.UserInfo.PersonalChannelId);
+        }
+
         /// <summary>The program's life cycle as the start hands it to the scheduler.</summary>
-        private class LifeCycle : BindableObject, IApplicationLifeCycle
+        internal class LifeCycle : BindableObject, IApplicationLifeCycle
         {
             private bool m_isInBackground;
 
@@ -164,17 +264,17 @@ namespace Renmevik.Tests.Publishing
             }
         }
 
-        private static readonly LifeCycle s_lifeCycle = new LifeCycle();
-        private static WebSessionManager s_schedulerUser;
+        internal static readonly LifeCycle LifeCycleOfTheProgram = new LifeCycle();
+        internal static WebSessionManager SchedulerUser;
 
         /// <summary>The scheduler, initialized once as the program's start does, for one signed-in user.</summary>
-        private DocumentPublisherScheduler Scheduler()
+        internal DocumentPublisherScheduler Scheduler()
         {
-            if (s_schedulerUser == null)
+            if (SchedulerUser == null)
             {
-                s_schedulerUser = m_cloud.SignIn("scheduler-user");
+                SchedulerUser = m_cloud.SignIn("scheduler-user");
                 SetNetwork(true);
-                DocumentPublisherScheduler.Instance.Initialize(m_library.Context, new WebSessionContext(s_schedulerUser), s_lifeCycle);
+                DocumentPublisherScheduler.Instance.Initialize(m_library.Context, new WebSessionContext(SchedulerUser), LifeCycleOfTheProgram);
             }
             return DocumentPublisherScheduler.Instance;
         }
@@ -192,8 +292,8 @@ namespace Renmevik.Tests.Publishing
         public void P2_TheSchedulerQueuesWhileTheNetworkIsAwayAndReportsCompletionAndFailure()
         {
             DocumentPublisherScheduler scheduler = Scheduler();
-            long collection = m_cloud.CreateCollection(s_schedulerUser, "P2");
-            long channel = s_schedulerUser.UserInfo.PersonalChannelId;
+            long collection = m_cloud.CreateCollection(SchedulerUser, "P2");
+            long channel = SchedulerUser.UserInfo.PersonalChannelId;
             IDocumentPublisher completed = null;
             Exception failure = null;
             using (ManualResetEventSlim ended = new ManualResetEventSlim())
