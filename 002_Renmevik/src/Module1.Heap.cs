@@ -1,7 +1,7 @@
 /*
  * The part of Module1 that the managed MiriRia classes reach: the native heap (operator new and
  * delete, on the process heap, zeroed) and the destructors of the native implementation objects,
- * which hold nothing here. The rest of Module1 comes in with the native parts.
+ * which hold nothing here. The rest of Module1 is native code, compiled and not run.
  */
 using System;
 using System.Runtime.InteropServices;

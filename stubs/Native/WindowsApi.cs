@@ -4,6 +4,11 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
+    [DllImport("msvcp140.dll")] internal static extern void __ExceptionPtrCopy(void* p0, void* p1);
+    [DllImport("msvcp140.dll")] internal static extern void __ExceptionPtrDestroy(void* p0);
+    [DllImport("ucrtbase.dll")] internal static extern ulong* __local_stdio_printf_options();
+    [DllImport("ucrtbase.dll")] internal static extern int __stdio_common_vswprintf(ulong p0, char* p1, ulong p2, char* p3, sbyte* p4, sbyte* p5);
+    [DllImport("ucrtbase.dll")] internal static extern int __stdio_common_vswprintf_s(ulong p0, char* p1, ulong p2, char* p3, sbyte* p4, sbyte* p5);
     [DllImport("ucrtbase.dll")] internal static extern int* _errno();
     [DllImport("ucrtbase.dll")] internal static extern void _invalid_parameter_noinfo();
     [DllImport("ucrtbase.dll")] internal static extern int _wcsicmp(char* p0, char* p1);
@@ -29,6 +34,8 @@ internal unsafe partial class Module1
     [DllImport("KERNEL32.dll")] internal static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* p0);
     [DllImport("GDI32.dll")] internal static extern int DeleteDC(HDC__* p0);
     [DllImport("GDI32.dll")] internal static extern int DeleteObject(void* p0);
+    [DllImport("GDI32.dll")] internal static extern int DeleteObject(long p0);
+    [DllImport("GDI32.dll")] internal static extern int DeleteObject(ulong p0);
     [DllImport("USER32.dll")] internal static extern void DestroyIcon(HICON__* p0);
     [DllImport("USER32.dll")] internal static extern void DestroyIcon(ulong p0);
     [DllImport("USER32.dll")] internal static extern int DestroyMenu(HMENU__* p0);
@@ -43,9 +50,12 @@ internal unsafe partial class Module1
     [DllImport("KERNEL32.dll")] internal static extern void EnterCriticalSection(_RTL_CRITICAL_SECTION* p0);
     [DllImport("GDI32.dll")] internal static extern void ExtTextOutW(HDC__* p0, int p1, int p2, uint p3, tagRECT* p4, void* p5, uint p6, void* p7);
     [DllImport("USER32.dll")] internal static extern int FillRect(HDC__* p0, tagRECT* p1, HBRUSH__* p2);
+    [DllImport("KERNEL32.dll")] internal static extern HRSRC__* FindResourceExW(HINSTANCE__* p0, long p1, ulong p2, ushort p3);
+    [DllImport("KERNEL32.dll")] internal static extern HRSRC__* FindResourceW(HINSTANCE__* p0, ulong p1, long p2);
     [DllImport("KERNEL32.dll")] internal static extern uint FormatMessageW(uint p0, void* p1, uint p2, uint p3, char* p4, uint p5, sbyte** p6);
     [DllImport("USER32.dll")] internal static extern int FrameRect(HDC__* p0, tagRECT* p1, HBRUSH__* p2);
     [DllImport("ucrtbase.dll")] internal static extern void free(void* p0);
+    [DllImport("KERNEL32.dll")] internal static extern int FreeLibrary(ulong p0);
     [DllImport("gdiplus.dll")] internal static extern void* GdipAlloc(ulong p0);
     [DllImport("gdiplus.dll")] internal static extern void GdipDeleteGraphics(Gdiplus.GpGraphics* p0);
     [DllImport("gdiplus.dll")] internal static extern void GdipFree(void* p0);
@@ -82,6 +92,7 @@ internal unsafe partial class Module1
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_Replace(long p0, int p1, HBITMAP__* p2, HBITMAP__* p3);
     [DllImport("USER32.dll")] internal static extern int InvalidateRect(HWND__* p0, tagRECT* p1, int p2);
     [DllImport("UxTheme.dll")] internal static extern int IsAppThemed();
+    [DllImport("ole32.dll")] internal static extern int IsEqualGUID(_GUID* p0, _GUID* p1);
     [DllImport("UxTheme.dll")] internal static extern int IsThemeActive();
     [DllImport("USER32.dll")] internal static extern int IsWindow(HWND__* p0);
     [DllImport("USER32.dll")] internal static extern int IsWindowEnabled(HWND__* p0);
@@ -139,4 +150,5 @@ internal unsafe partial class Module1
     [DllImport("ucrtbase.dll")] internal static extern int wcscpy_s(char* p0, ulong p1, char* p2);
     [DllImport("ucrtbase.dll")] internal static extern int wcsncpy_s(char* p0, ulong p1, char* p2, ulong p3);
     [DllImport("ucrtbase.dll")] internal static extern int wcsnlen(char* p0, ulong p1);
+    [DllImport("ucrtbase.dll")] internal static extern int wmemcpy_s(char* p0, ulong p1, char* p2, ulong p3);
 }
