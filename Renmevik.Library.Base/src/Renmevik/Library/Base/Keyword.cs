@@ -9,7 +9,7 @@ namespace Renmevik.Library.Base
     /// <summary>
     /// A keyword: an ordered list of terms, from the category to the value ("Team.Red").
     /// </summary>
-    public class Keyword
+    public class Keyword : IEnumerable<string>
     {
         private readonly List<string> m_terms = new List<string>();
 
@@ -46,6 +46,50 @@ namespace Renmevik.Library.Base
         public string Second
         {
             get { return m_terms.Count > 1 ? m_terms[1] : null; }
+        }
+
+        /// <summary>
+        /// Appends a term (the filters of the tagger build their keywords term by term).
+        /// </summary>
+        public void Add(string term)
+        {
+            m_terms.Add(term);
+        }
+
+        public IEnumerator<string> GetEnumerator()
+        {
+            return m_terms.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Two keywords are the same when their terms are, ignoring case and accents (a list finds
+        /// a keyword by its terms).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            Keyword other = obj as Keyword;
+            if (other == null || other.Count != Count)
+            {
+                return false;
+            }
+            for (int i = 0; i < Count; i++)
+            {
+                if (Compare_CI_AI(m_terms[i], other[i]) != 0)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public override int GetHashCode()
+        {
+            return Count;
         }
 
         public void CreateFromStringList(IEnumerable<string> stringList)
@@ -101,6 +145,13 @@ namespace Renmevik.Library.Base
     public class KeywordList : ElementList<Keyword>
     {
         public KeywordList(IElementFactory factory) : base(factory)
+        {
+        }
+
+        /// <summary>
+        /// A list that gathers keywords of other lists (a filter's keywords).
+        /// </summary>
+        public KeywordList() : this(null)
         {
         }
 
