@@ -12,7 +12,7 @@ namespace Renmevik.Common
         private Timer m_timer;
         private readonly object m_lock = new object();
 
-        public void TimedInvoke(int milliseconds, Action action)
+        public void TimedInvoke(long milliseconds, Action action)
         {
             lock (m_lock)
             {
