@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Renmevik.Model.Presenter
+namespace Renmevik.LibraryCore.WebServices
 {
     /// <summary>
     /// How a library shows the keyword filters of its matches: the order of categories and of
