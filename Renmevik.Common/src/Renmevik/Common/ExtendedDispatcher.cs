@@ -57,6 +57,20 @@ namespace Renmevik.Common
             }
         }
 
+        /// <summary>
+        /// Queues the call after a delay.
+        /// </summary>
+        public void TimedInvoke(int milliseconds, Action action)
+        {
+            Timer timer = null;
+            timer = new Timer(state =>
+            {
+                timer.Dispose();
+                BeginInvoke(action);
+            });
+            timer.Change(milliseconds, Timeout.Infinite);
+        }
+
         private void Run()
         {
             while (true)
