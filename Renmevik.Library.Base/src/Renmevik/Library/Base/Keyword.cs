@@ -17,6 +17,11 @@ namespace Renmevik.Library.Base
         {
         }
 
+        public Keyword(IEnumerable<string> terms)
+        {
+            m_terms.AddRange(terms);
+        }
+
         public IList<string> RawList
         {
             get { return m_terms; }
@@ -180,6 +185,20 @@ namespace Renmevik.Library.Base
                 }
             }
             return x.Count.CompareTo(y.Count);
+        }
+
+        /// <summary>
+        /// Puts copies of the keywords in another list (made by its factory) in place of its own.
+        /// </summary>
+        public void DeepCopyTo(KeywordList target)
+        {
+            IElementFactory factory = target.Factory ?? Factory;
+            DeepCopyTo(target, k =>
+            {
+                Keyword copy = factory != null ? factory.CreateKeyword() : new Keyword();
+                k.DeepCopyTo(copy);
+                return copy;
+            });
         }
 
         internal void CopyTo(KeywordList target)
