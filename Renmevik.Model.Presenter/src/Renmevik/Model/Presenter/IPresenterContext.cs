@@ -70,14 +70,6 @@ namespace Renmevik.Model.Presenter
     {
     }
 
-    /// <summary>
-    /// Reads the properties of a video file.
-    /// </summary>
-    public interface IMediaPropertiesRetriever
-    {
-        MediaProperties GetMediaProperties(string mediaPath);
-    }
-
     public interface IWebUrlBuilder
     {
     }
