@@ -1,5 +1,4 @@
 using System;
-using Renmevik.Drawing;
 using Renmevik.Math;
 using Renmevik.Model.Drawing;
 using System.Xml.Serialization;

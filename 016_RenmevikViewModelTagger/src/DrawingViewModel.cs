@@ -7,7 +7,6 @@ using Renmevik.Math;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
-using Renmevik.PresenterViewModel;
 using Renmevik.ViewModel.Media;
 
 namespace Renmevik.ViewModel.Tagger {
@@ -1494,6 +1493,9 @@ namespace Renmevik.ViewModel.Tagger {
 		}
 
 		public void StopAudioAnnotationRecording() {
+			if (m_audioAnnotationRecordingViewModel != null) {
+				m_audioAnnotationRecordingViewModel.StopRecording();
+			}
 		}
 
 		private void Undo_Execute(object sender, ExecutedRoutedEventArgs e) {

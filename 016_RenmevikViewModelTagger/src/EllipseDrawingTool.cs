@@ -1,7 +1,6 @@
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Session;
-using Renmevik.Serialization;
 using System;
 using Renmevik.Math;
 using System.Windows.Ink;

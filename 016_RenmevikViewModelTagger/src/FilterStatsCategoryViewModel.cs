@@ -1,4 +1,3 @@
-using Renmevik.Base.Helpers;
 using System;
 using System.Collections.Generic;
 

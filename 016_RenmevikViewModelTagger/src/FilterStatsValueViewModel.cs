@@ -52,6 +52,6 @@ namespace Renmevik.ViewModel.Tagger
 
         public bool IsChecked { get { return m_isChecked; } set { if (value == m_isChecked) return; m_isChecked = value; if (m_isChecked) m_parent.Parent.AddFilter(ValueId); else m_parent.Parent.RemoveFilter(ValueId); RaisePropertyChanged("IsChecked"); } }
 
-        internal void UpdateIsChecked(bool value) { if (value == m_isChecked) return; m_isChecked = value; RaisePropertyChanged("IsChecked"); }
+        internal void UpdateIsChecked(bool isChecked) { if (isChecked == m_isChecked) return; m_isChecked = isChecked; RaisePropertyChanged("IsChecked"); }
     }
 }

@@ -7,7 +7,6 @@ namespace Renmevik.ViewModel.Tagger
 {
 	#region Delegate
 
-	public delegate void PageChangedEventHandler();
 
 	#endregion Delegate
 

@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using Renmevik.Model.Presenter;
 using Renmevik.Component.Media;
-using Renmevik.Component.Tagging;
 
 using Renmevik.ViewModel.Media;
 

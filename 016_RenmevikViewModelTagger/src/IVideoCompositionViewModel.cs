@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Renmevik.ViewModel.Media;
 
 using Renmevik.Model.Presenter;
-using Renmevik.Drawing.Model;
 
 using Renmevik.Math;
 

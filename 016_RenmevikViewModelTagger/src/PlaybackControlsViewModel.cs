@@ -1,6 +1,5 @@
 using System;
 using Renmevik.Common;
-using Renmevik.Utility;
 namespace Renmevik.ViewModel.Tagger
 {
 	public class PlaybackControlsViewModel : Renmevik.Common.BindableObject, IPlaybackControlsViewModel, System.ComponentModel.INotifyPropertyChanged

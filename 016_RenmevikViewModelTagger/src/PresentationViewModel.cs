@@ -380,9 +380,9 @@ namespace Renmevik.ViewModel.Tagger
 
         void m_presenterItemNavigatorViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "SectorList")
+            if (e.PropertyName == "PresenterItemList")
             {
-                RaisePropertyChanged("TotalSectorCount");
+                RaisePropertyChanged("TotalPresenterItemCount");
             }
         }
 

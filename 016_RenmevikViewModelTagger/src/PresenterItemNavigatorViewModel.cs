@@ -55,6 +55,26 @@ namespace Renmevik.ViewModel.Tagger
             m_filteredPresenterItemList = new List<IPresenterItem>();
             m_filterStatsViewModel = new FilterStatsViewModel(null);
             m_filterStatsViewModel.PropertyChanged += FilterStatsViewModel_PropertyChanged;
+            InitCommandBindings();
+        }
+
+        /// <summary>
+        /// The search commands of the filters (their parameter is the text searched).
+        /// </summary>
+        private void InitCommandBindings()
+        {
+            AddLocalCommandBinding(m_filterStatsViewModel.SearchCommand,
+                (sender, e) => { m_filterStatsViewModel.Search(e.Parameter as string); e.Handled = true; },
+                (sender, e) => e.CanExecute = m_filterStatsViewModel.CanSearch(e.Parameter as string));
+            AddLocalCommandBinding(m_filterStatsViewModel.SearchInSegmentCommand,
+                (sender, e) => { m_filterStatsViewModel.SearchInSegment(e.Parameter as string); e.Handled = true; },
+                (sender, e) => e.CanExecute = m_filterStatsViewModel.CanSearchInSegment(e.Parameter as string));
+            AddLocalCommandBinding(m_filterStatsViewModel.ClearAllFilterCommand,
+                (sender, e) => { m_filterStatsViewModel.ClearAllFilter(); e.Handled = true; },
+                (sender, e) => e.CanExecute = m_filterStatsViewModel.CanClearAllFilter);
+            AddLocalCommandBinding(m_filterStatsViewModel.ClearSearchCommand,
+                (sender, e) => { m_filterStatsViewModel.ClearSearch(); e.Handled = true; },
+                (sender, e) => e.CanExecute = m_filterStatsViewModel.CanClearSearch);
         }
 
 

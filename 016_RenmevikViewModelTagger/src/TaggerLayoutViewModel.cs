@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using Renmevik.Common;
-using Renmevik.Drawing;
 using Renmevik.Math;
 using Renmevik.ViewModel.Session;
-using Renmevik.Utility;
 using Renmevik.Component.Media;
 
 namespace Renmevik.ViewModel.Tagger

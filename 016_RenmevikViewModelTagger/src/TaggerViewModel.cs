@@ -8,9 +8,7 @@ using System.Windows.Input;
 using Renmevik.Common;
 using Renmevik.Component.Media;
 using Renmevik.Component.TaggingSession;
-using Renmevik.Drawing;
 using Renmevik.Library.Base;
-using Renmevik.Library.WebServicesCommon;
 using Renmevik.Model;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
@@ -2847,7 +2845,7 @@ namespace Renmevik.ViewModel.Tagger
 			}
 
 			if (copyKeywords)
-				TaggingViewModel.CopyKeywordListToSegment(segment, eventDescription.Keywords);
+				Tagger.TaggingViewModel.CopyKeywordListToSegment(segment, eventDescription.Keywords);
 		}
 
 		private void AddSegmentToTaggingSession(IPresenterItemSegment segment)

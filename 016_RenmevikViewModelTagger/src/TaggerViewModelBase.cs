@@ -1,13 +1,7 @@
 using Renmevik.Common;
-using Renmevik.Common.MathLib;
-using Renmevik.Common.Reporter;
-using Renmevik.Component.CaptureDevice;
 using Renmevik.Library.Base;
 using Renmevik.Math;
 using Renmevik.Component.Media;
-using Renmevik.PresenterModel;
-using Renmevik.Session;
-using Renmevik.Windows.Control;
 using Renmevik.Windows.Input;
 using System;
 using System.ComponentModel;
@@ -15,15 +9,11 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Renmevik.Drawing.Primitives;
-using Renmevik.Session.DrawingModel;
 using Renmevik.ViewModel.Media;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.Drawing;
-using Renmevik.Logging;
-using Renmevik.Session.ViewSettings;
-using Renmevik.ViewModel.Drawing;
+using Document = Renmevik.Model.Drawing.Document;
 
 namespace Renmevik.ViewModel.Tagger
 {

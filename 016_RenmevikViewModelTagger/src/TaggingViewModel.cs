@@ -9,10 +9,7 @@ using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.ViewModel.Media;
-using Renmevik.Vision.Actions;
 using Renmevik.Model.Data;
-using Renmevik.Layout.Panel;
-using Renmevik.FactoryClient.Base.VMF;
 using System.ComponentModel;
 using System.Linq;
 using Renmevik.Component.ReporterLib;
@@ -736,7 +733,7 @@ namespace Renmevik.ViewModel.Tagger
 							}
 						}
 					}
-					if( !matchUnlocked && SegmentImageCreationFinished != null )
+					if( SegmentImageCreationFinished != null )
 					{
 						SegmentImageCreationFinished( this ,
 							new SegmentImageEventArgs( createFileImageClientObject.Segment ) );
@@ -756,9 +753,9 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				if( m_matchLocker != null )
 				{
-					unlocked = true;
 					if( m_matchLocker.ReleaseLock() )
 					{
+						unlocked = true;
 						m_matchLocker.Dispose();
 						m_matchLocker = null;
 						ImportNotebookProgress = 1.0;

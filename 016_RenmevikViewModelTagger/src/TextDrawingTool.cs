@@ -7,7 +7,6 @@ using Renmevik.Math;
 using Renmevik.Common;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
-using Renmevik.TaggerPlugInCommon;
 
 namespace Renmevik.ViewModel.Tagger
 {

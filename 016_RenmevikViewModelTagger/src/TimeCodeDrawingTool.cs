@@ -2,10 +2,8 @@ using System;
 
 using Renmevik.Math;
 using Renmevik.Common;
-using Renmevik.Base.Model;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
-using Renmevik.TaggerPlugInCommon;
 
 namespace Renmevik.ViewModel.Tagger
 {

@@ -1,4 +1,3 @@
-using Renmevik.Drawing;
 using Renmevik.Math;
 using Renmevik.Model.Drawing;
 

@@ -354,7 +354,7 @@ namespace Renmevik.ViewModel.Tagger
 				IPresenterItemSection visibleSection = m_videoComposition.Document.SectionList[0];
 				long playRangeStart = 0;
 				long playRangeEnd = 0;
-				m_videoPlayerViewModel.GetPlayRange(visibleSection, ref playRangeStart, ref playRangeEnd);
+				m_videoPlayerViewModel.GetPlayRange(visibleSection, out playRangeStart, out playRangeEnd);
 
 				return playRangeStart;
 			}
@@ -371,7 +371,7 @@ namespace Renmevik.ViewModel.Tagger
 				IPresenterItemSection visibleSection = m_videoComposition.Document.SectionList[0];
 				long playRangeStart = 0;
 				long playRangeEnd = 0;
-				m_videoPlayerViewModel.GetPlayRange(visibleSection, ref playRangeStart, ref playRangeEnd);
+				m_videoPlayerViewModel.GetPlayRange(visibleSection, out playRangeStart, out playRangeEnd);
 
 				return playRangeEnd;
 			}
@@ -786,6 +786,7 @@ namespace Renmevik.ViewModel.Tagger
 		public void Export()
 		{
 			m_drawingViewModel.ClearSelection();
+			IsExporting = true;
 
 			// create a new video and start to write
 			CreateMatchAndStartWriting();
@@ -1028,7 +1029,7 @@ namespace Renmevik.ViewModel.Tagger
 		private void DoFinish(IConversionDocument conversionDocument)
 		{
 			// add the scene to the match as the only section
-			TaggerViewModelBase.StaticAddScene(m_newMatch, conversionDocument.OutputPath.AbsoluteUri, m_videoComponentFactory);
+			TaggerViewModelBase.StaticAddScene(m_newMatch, conversionDocument.OutputPath.LocalPath, m_videoComponentFactory);
 
 			// update match
 			m_newMatch.MediaAreLocal = true;

@@ -28,6 +28,8 @@ namespace Renmevik.Component.MiriRia
 		ITimelineObjectFactory,
 		IImageComposer,
 		IVideoPlayerEvents,
+		IVideoPlayerTransportBasic,
+		IVideoPlayerCapabilities,
 		IManagedCorePlayerListener,
 		IManagedFrameCallback,
 		IManagedTimelineEventCallback,

@@ -1,9 +1,20 @@
+using System;
+
 namespace Renmevik.Component.Media
 {
     /// <summary>
-    /// Records audio annotations.
+    /// Records an audio comment to a file.
     /// </summary>
-    public interface IAudioAnnotationRecorder
+    public interface IAudioAnnotationRecorder : IDisposable
     {
+        RecorderState State { get; }
+
+        long RecordedDuration { get; }
+
+        void Start(Uri destination);
+
+        void Stop();
+
+        event RecorderStateChangedHandler StateChanged;
     }
 }

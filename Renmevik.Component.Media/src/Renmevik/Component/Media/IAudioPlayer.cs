@@ -7,7 +7,17 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IAudioPlayer : IDisposable
     {
+        void Preload(Uri audioUrl);
+
         void Play(Uri audioUrl);
+
+        void Stop();
+
+        long Position { get; }
+
+        long Duration { get; }
+
+        event AudioEventHandler MediaEnded;
 
         event AudioEventHandler AudioPlayerStateChanged;
     }

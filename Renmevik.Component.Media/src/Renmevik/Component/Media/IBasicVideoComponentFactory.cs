@@ -8,5 +8,7 @@ namespace Renmevik.Component.Media
     public interface IBasicVideoComponentFactory : IDisposable
     {
         IAudioPlayer CreateAudioPlayer(ICompositionView compositionView);
+
+        IVideoPlayerInterfaceProvider CreateVideoDocumentPlayer(ICompositionView compositionView);
     }
 }

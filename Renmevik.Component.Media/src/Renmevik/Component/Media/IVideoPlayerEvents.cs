@@ -5,5 +5,16 @@ namespace Renmevik.Component.Media
     /// </summary>
     public interface IVideoPlayerEvents
     {
+        event VideoEventHandler VideoPositionChanged;
+
+        event VideoEventHandler TransportStateChanged;
+
+        event VideoEventHandler PlayToVideoPositionReached;
+
+        event VideoEventHandler MediaOpened;
+
+        event VideoExceptionEventHandler MediaFailed;
+
+        event VideoEventHandler SectionCueOutReached;
     }
 }

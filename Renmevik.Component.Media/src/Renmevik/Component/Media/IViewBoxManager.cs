@@ -21,6 +21,11 @@ namespace Renmevik.Component.Media
 
         double ZoomFactor { get; set; }
 
+        /// <summary>
+        /// The transform from view to model coordinates; invalid while the view is empty.
+        /// </summary>
+        Transform2 ViewToModelTransform { get; }
+
         Vector2 TransformViewToModel(Vector2 viewPoint);
 
         Vector2 TransformModelToView(Vector2 modelPoint);
@@ -30,6 +35,15 @@ namespace Renmevik.Component.Media
         void Shift(Vector2 modelVector, bool notify);
 
         void SetZoom(Vector2 modelCenter, double zoomFactor, bool notify);
+
+        /// <summary>
+        /// Zooms by a factor, keeping the model point where it shows.
+        /// </summary>
+        void Zoom(Vector2 modelCenter, double relativeZoomFactor, bool notify);
+
+        void BeginViewBoxConstraintMode(ViewBoxConstraintMode viewBoxConstraintMode);
+
+        void EndViewBoxConstraintMode(ViewBoxConstraintMode viewBoxConstraintMode);
 
         void MaximizeWidth();
 

@@ -8,5 +8,10 @@ namespace Renmevik.Component.Media
     public class VideoExceptionEventArgs : EventArgs
     {
         public Exception ErrorException { get; set; }
+
+        /// <summary>
+        /// What retries the failed operation, when it can be retried.
+        /// </summary>
+        public Action RecoveryAction { get; set; }
     }
 }

@@ -70,6 +70,55 @@ namespace Renmevik.Model.Presenter
             }
             return contentReference;
         }
+
+        /// <summary>
+        /// The segment of a match with the given id, or null.
+        /// </summary>
+        public static IPresenterItemSegment FindSegment(long segmentId, IPresenterItemMatch match)
+        {
+            foreach (IPresenterItemScene scene in match.SceneList)
+            {
+                foreach (IPresenterItemSegment segment in scene.SegmentList)
+                {
+                    if (segment.Id == segmentId)
+                    {
+                        return segment;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The item of a document that a reference names: a sector for a segment reference, a
+        /// section for a scene reference, else the document itself; null when the document holds
+        /// no such sector or section.
+        /// </summary>
+        public static IPresenterItem FindPresenterItem(DCPReference contentReference, IPresenterItemDocument document)
+        {
+            if (contentReference == null || !(contentReference.IsSegment || contentReference.IsScene))
+            {
+                return document;
+            }
+            foreach (IPresenterItemSection section in document.SectionList)
+            {
+                if (contentReference.IsSegment)
+                {
+                    foreach (IPresenterItemSector sector in section.SectorList)
+                    {
+                        if (sector.ContentReference != null && sector.ContentReference.SegmentId == contentReference.SegmentId)
+                        {
+                            return sector;
+                        }
+                    }
+                }
+                else if (section.ContentReference != null && section.ContentReference.SceneId == contentReference.SceneId)
+                {
+                    return section;
+                }
+            }
+            return null;
+        }
     }
 
     /// <summary>

@@ -1,0 +1,10 @@
+namespace Renmevik.Component.Media
+{
+    public enum MediaRecorderErrorType
+    {
+        DestinationCanNotBeCreated,
+        RecordingDurationTooShort,
+        RecordingProcessOverClientRequest,
+        UnverifiableAudioState
+    }
+}
