@@ -9,12 +9,17 @@ namespace Renmevik.Library.Base
     /// <summary>
     /// A keyword: an ordered list of terms, from the category to the value ("Team.Red").
     /// </summary>
-    public class Keyword
+    public class Keyword : IEnumerable<string>
     {
         private readonly List<string> m_terms = new List<string>();
 
         public Keyword()
         {
+        }
+
+        public Keyword(IEnumerable<string> terms)
+        {
+            m_terms.AddRange(terms);
         }
 
         public IList<string> RawList
@@ -46,6 +51,50 @@ namespace Renmevik.Library.Base
         public string Second
         {
             get { return m_terms.Count > 1 ? m_terms[1] : null; }
+        }
+
+        /// <summary>
+        /// Appends a term (the filters of the tagger build their keywords term by term).
+        /// </summary>
+        public void Add(string term)
+        {
+            m_terms.Add(term);
+        }
+
+        public IEnumerator<string> GetEnumerator()
+        {
+            return m_terms.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        /// <summary>
+        /// Two keywords are the same when their terms are, ignoring case and accents (a list finds
+        /// a keyword by its terms).
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            Keyword other = obj as Keyword;
+            if (other == null || other.Count != Count)
+            {
+                return false;
+            }
+            for (int i = 0; i < Count; i++)
+            {
+                if (Compare_CI_AI(m_terms[i], other[i]) != 0)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public override int GetHashCode()
+        {
+            return Count;
         }
 
         public void CreateFromStringList(IEnumerable<string> stringList)
@@ -105,6 +154,13 @@ namespace Renmevik.Library.Base
         }
 
         /// <summary>
+        /// A list that gathers keywords of other lists (a filter's keywords).
+        /// </summary>
+        public KeywordList() : this(null)
+        {
+        }
+
+        /// <summary>
         /// Sorts the keywords term by term, ignoring case and accents; a shorter keyword comes
         /// before the longer ones it starts.
         /// </summary>
@@ -129,6 +185,20 @@ namespace Renmevik.Library.Base
                 }
             }
             return x.Count.CompareTo(y.Count);
+        }
+
+        /// <summary>
+        /// Puts copies of the keywords in another list (made by its factory) in place of its own.
+        /// </summary>
+        public void DeepCopyTo(KeywordList target)
+        {
+            IElementFactory factory = target.Factory ?? Factory;
+            DeepCopyTo(target, k =>
+            {
+                Keyword copy = factory != null ? factory.CreateKeyword() : new Keyword();
+                k.DeepCopyTo(copy);
+                return copy;
+            });
         }
 
         internal void CopyTo(KeywordList target)
