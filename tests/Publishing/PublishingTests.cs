@@ -98,6 +98,65 @@ namespace Renmevik.Tests.Publishing
             };
         }
 
+        /// <summary>The content reference of a share address: its parameter CR.</summary>
+        internal static DCPReference ReferenceOf(string url)
+        {
+            return new DCPReference(new Uri(url).Query.Substring("?CR=".Length));
+        }
+
+        /// <summary>The conversion service, keeping the jobs it was asked for.</summary>
+        private class ConversionJobs : IMediaConversionManager
+        {
+            public readonly System.Collections.Generic.List<IMediaConversionJob> Created = new System.Collections.Generic.List<IMediaConversionJob>();
+
+            public IMediaConversionJob CreateJobInSession(Guid sessionId, MediaType mediaType)
+            {
+                IMediaConversionJob job = MediaConversionManager.Instance.CreateJobInSession(sessionId, mediaType);
+                Created.Add(job);
+                return job;
+            }
+
+            public IConversionJobSession GetJobsInSession(Guid sessionId) { return MediaConversionManager.Instance.GetJobsInSession(sessionId); }
+            public void RemoveJobsOfSession(Guid sessionId) { MediaConversionManager.Instance.RemoveJobsOfSession(sessionId); }
+            public IVideoComponentFactory VideoComponentFactory { set { } }
+        }
+
+        /// <summary>The program's life cycle as the start hands it to the scheduler.</summary>
+        internal class LifeCycle : BindableObject, IApplicationLifeCycle
+        {
+            private bool m_isInBackground;
+
+            public bool IsInBackground
+            {
+                get { return m_isInBackground; }
+                set { m_isInBackground = value; RaisePropertyChanged("IsInBackground"); }
+            }
+        }
+
+        internal static readonly LifeCycle LifeCycleOfTheProgram = new LifeCycle();
+        internal static WebSessionManager SchedulerUser;
+
+        /// <summary>The scheduler, initialized once as the program's start does, for one signed-in user.</summary>
+        internal DocumentPublisherScheduler Scheduler()
+        {
+            if (SchedulerUser == null)
+            {
+                SchedulerUser = m_cloud.SignIn("scheduler-user");
+                SetNetwork(true);
+                DocumentPublisherScheduler.Instance.Initialize(m_library.Context, new WebSessionContext(SchedulerUser), LifeCycleOfTheProgram);
+            }
+            return DocumentPublisherScheduler.Instance;
+        }
+
+        /// <summary>Gives the scheduler the notice the system gives when the network comes or goes.</summary>
+        private static void SetNetwork(bool available)
+        {
+            NetworkInformation network = NetworkInformation.Instance;
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(NetworkInformation).GetField("m_isNetworkAvailable", Private).SetValue(network, available);
+            ((PropertyChangedEventHandler)typeof(NetworkInformation).GetField("PropertyChanged", Private).GetValue(network))?.Invoke(network, new PropertyChangedEventArgs("IsNetworkAvailable"));
+        }
+
         [Fact]
         public void P1_PublishingSignsInAutomaticallyAndLeavesTheDocumentAndItsMediaInTheCloud()
         {
@@ -122,10 +181,44 @@ namespace Renmevik.Tests.Publishing
             Assert.EndsWith("video.mp4", DocumentOf(match).Medias[0].LocalURL);
         }
 
-        /// <summary>The content reference of a share address: its parameter CR.</summary>
-        internal static DCPReference ReferenceOf(string url)
+        [Fact]
+        public void P2_TheSchedulerQueuesWhileTheNetworkIsAwayAndReportsCompletionAndFailure()
         {
-            return new DCPReference(new Uri(url).Query.Substring("?CR=".Length));
+            DocumentPublisherScheduler scheduler = Scheduler();
+            long collection = m_cloud.CreateCollection(SchedulerUser, "P2");
+            long channel = SchedulerUser.UserInfo.PersonalChannelId;
+            IDocumentPublisher completed = null;
+            Exception failure = null;
+            ManualResetEventSlim ended = new ManualResetEventSlim();
+            PublishingJobCompletedHandler onCompleted = job => { completed = job; ended.Set(); };
+            PublishingJobFailedHandler onFailed = (job, error) => { failure = error; ended.Set(); };
+            scheduler.PublishingJobCompleted += onCompleted;
+            scheduler.PublishingJobFailed += onFailed;
+            try
+            {
+                SetNetwork(false);
+                Assert.Equal(SchedulerState.Paused, scheduler.State);
+                Guid id = scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 match")), collection, channel, null);
+                PublishingJobItem item = scheduler.PublishingJobs.Single(j => j.Id == id);
+                Assert.Equal(BackgroundWorkerState.Ready, item.State);
+
+                SetNetwork(true);
+                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
+                Assert.Equal(id, completed.Id);
+                Assert.NotNull(item.RemoteUrl);
+
+                // To a collection that does not exist.
+                ended.Reset();
+                scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 lost")), collection + 1000, channel, null);
+                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
+                Assert.NotNull(failure);
+            }
+            finally
+            {
+                SetNetwork(true);
+                scheduler.PublishingJobCompleted -= onCompleted;
+                scheduler.PublishingJobFailed -= onFailed;
+            }
         }
 
         [Fact]
@@ -199,23 +292,6 @@ namespace Renmevik.Tests.Publishing
             Assert.False(File.Exists(downloaded));
         }
 
-        /// <summary>The conversion service, keeping the jobs it was asked for.</summary>
-        private class ConversionJobs : IMediaConversionManager
-        {
-            public readonly System.Collections.Generic.List<IMediaConversionJob> Created = new System.Collections.Generic.List<IMediaConversionJob>();
-
-            public IMediaConversionJob CreateJobInSession(Guid sessionId, MediaType mediaType)
-            {
-                IMediaConversionJob job = MediaConversionManager.Instance.CreateJobInSession(sessionId, mediaType);
-                Created.Add(job);
-                return job;
-            }
-
-            public IConversionJobSession GetJobsInSession(Guid sessionId) { return MediaConversionManager.Instance.GetJobsInSession(sessionId); }
-            public void RemoveJobsOfSession(Guid sessionId) { MediaConversionManager.Instance.RemoveJobsOfSession(sessionId); }
-            public IVideoComponentFactory VideoComponentFactory { set { } }
-        }
-
         [Fact]
         public void P6_TheMediaOfADocumentAreConvertedToAFolderWithTheCopyrightSignature()
         {
@@ -250,73 +326,6 @@ namespace Renmevik.Tests.Publishing
             Assert.False(Run(publisher));
             Assert.Contains("only 2048 MB", publisher.Error.Message);
             Assert.DoesNotContain(m_cloud.Host.Service.Records.Documents.Values, d => d.ChannelId == owner.UserInfo.PersonalChannelId);
-        }
-
-        /// <summary>The program's life cycle as the start hands it to the scheduler.</summary>
-        internal class LifeCycle : BindableObject, IApplicationLifeCycle
-        {
-            private bool m_isInBackground;
-
-            public bool IsInBackground
-            {
-                get { return m_isInBackground; }
-                set { m_isInBackground = value; RaisePropertyChanged("IsInBackground"); }
-            }
-        }
-
-        internal static readonly LifeCycle LifeCycleOfTheProgram = new LifeCycle();
-        internal static WebSessionManager SchedulerUser;
-
-        /// <summary>The scheduler, initialized once as the program's start does, for one signed-in user.</summary>
-        internal DocumentPublisherScheduler Scheduler()
-        {
-            if (SchedulerUser == null)
-            {
-                SchedulerUser = m_cloud.SignIn("scheduler-user");
-                SetNetwork(true);
-                DocumentPublisherScheduler.Instance.Initialize(m_library.Context, new WebSessionContext(SchedulerUser), LifeCycleOfTheProgram);
-            }
-            return DocumentPublisherScheduler.Instance;
-        }
-
-        /// <summary>Gives the scheduler the notice the system gives when the network comes or goes.</summary>
-        private static void SetNetwork(bool available)
-        {
-            NetworkInformation network = NetworkInformation.Instance;
-            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(NetworkInformation).GetField("m_isNetworkAvailable", Private).SetValue(network, available);
-            ((PropertyChangedEventHandler)typeof(NetworkInformation).GetField("PropertyChanged", Private).GetValue(network))?.Invoke(network, new PropertyChangedEventArgs("IsNetworkAvailable"));
-        }
-
-        [Fact]
-        public void P2_TheSchedulerQueuesWhileTheNetworkIsAwayAndReportsCompletionAndFailure()
-        {
-            DocumentPublisherScheduler scheduler = Scheduler();
-            long collection = m_cloud.CreateCollection(SchedulerUser, "P2");
-            long channel = SchedulerUser.UserInfo.PersonalChannelId;
-            IDocumentPublisher completed = null;
-            Exception failure = null;
-            using (ManualResetEventSlim ended = new ManualResetEventSlim())
-            {
-                scheduler.PublishingJobCompleted += job => { completed = job; ended.Set(); };
-                scheduler.PublishingJobFailed += (job, error) => { failure = error; ended.Set(); };
-
-                SetNetwork(false);
-                Assert.Equal(SchedulerState.Paused, scheduler.State);
-                Guid id = scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 match")), collection, channel, null);
-                PublishingJobItem item = scheduler.PublishingJobs.Single(j => j.Id == id);
-                Assert.Equal(BackgroundWorkerState.Ready, item.State);
-
-                SetNetwork(true);
-                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
-                Assert.Equal(id, completed.Id);
-                Assert.NotNull(item.RemoteUrl);
-
-                ended.Reset();
-                scheduler.SchedulePublishingFor(DocumentOf(CreateMatch("P2 lost")), collection + 1000, channel, null);
-                Assert.True(ended.Wait(TimeSpan.FromMinutes(2)));
-                Assert.NotNull(failure);
-            }
         }
     }
 }
