@@ -194,13 +194,7 @@ namespace Renmevik.Library.Base
 
         internal TextualAnnotation Copy()
         {
-            var copy = new TextualAnnotation { Text = Text };
-            if (Signature != null)
-            {
-                copy.Signature = new AuthorSignature();
-                Signature.DeepCopyTo(copy.Signature);
-            }
-            return copy;
+            return new TextualAnnotation { Text = Text, Signature = Signature?.Copy() };
         }
 
         internal void WriteXml(XmlWriter writer)

@@ -19,6 +19,13 @@ namespace Renmevik.Library.Base
             target.UserId = UserId;
         }
 
+        internal AuthorSignature Copy()
+        {
+            var copy = new AuthorSignature();
+            DeepCopyTo(copy);
+            return copy;
+        }
+
         internal void WriteXml(XmlWriter writer)
         {
             writer.WriteStartElement("sg");

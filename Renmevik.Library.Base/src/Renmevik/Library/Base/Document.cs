@@ -196,12 +196,7 @@ namespace Renmevik.Library.Base
             target.MediaAreLocal = MediaAreLocal;
             target.OveralMediaSizeInBytes = OveralMediaSizeInBytes;
             target.TaggingTemplateReference = TaggingTemplateReference == null ? null : new DCPReference(TaggingTemplateReference);
-            target.Signature = null;
-            if (Signature != null)
-            {
-                target.Signature = Factory.CreateAuthorSignature();
-                Signature.DeepCopyTo(target.Signature);
-            }
+            target.Signature = Signature?.Copy();
             Medias.DeepCopyTo(target.Medias, m =>
             {
                 Media copy = Factory.CreateMedia();

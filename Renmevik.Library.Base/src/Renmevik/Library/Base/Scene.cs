@@ -50,12 +50,7 @@ namespace Renmevik.Library.Base
             target.CueOut = CueOut;
             target.SynchTimeOffset = SynchTimeOffset;
             target.StartRecTimestampUTC = StartRecTimestampUTC;
-            target.Signature = null;
-            if (Signature != null)
-            {
-                target.Signature = Factory.CreateAuthorSignature();
-                Signature.DeepCopyTo(target.Signature);
-            }
+            target.Signature = Signature?.Copy();
             DeviceTracks.DeepCopyTo(target.DeviceTracks, t => t.Copy());
             Keywords.CopyTo(target.Keywords);
             AudioComments.CopyTo(target.AudioComments);
@@ -229,12 +224,7 @@ namespace Renmevik.Library.Base
             target.Color = Color;
             target.CueIn = CueIn;
             target.CueOut = CueOut;
-            target.Signature = null;
-            if (Signature != null)
-            {
-                target.Signature = Factory.CreateAuthorSignature();
-                Signature.DeepCopyTo(target.Signature);
-            }
+            target.Signature = Signature?.Copy();
             target.Scene = Scene;
             target.m_sceneReferenceId = Scene != null ? Scene.ReferenceId : m_sceneReferenceId;
             Keywords.CopyTo(target.Keywords);

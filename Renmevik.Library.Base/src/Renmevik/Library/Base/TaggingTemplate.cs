@@ -56,12 +56,7 @@ namespace Renmevik.Library.Base
             target.Language = Language;
             target.MediaRootDir = MediaRootDir;
             target.Thumbnail = Thumbnail;
-            target.Signature = null;
-            if (Signature != null)
-            {
-                target.Signature = Factory.CreateAuthorSignature();
-                Signature.DeepCopyTo(target.Signature);
-            }
+            target.Signature = Signature?.Copy();
             Keywords.CopyTo(target.Keywords);
             if (TaggingPanel != null)
             {
