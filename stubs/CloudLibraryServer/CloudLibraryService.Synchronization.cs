@@ -123,7 +123,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                     throw Fault(RenmevikErrorCode.DCPInvalidToken);
                 }
                 DateTime modified = BodyModifiedUTC(ParseBody(serializedDocument));
-                DocumentRecord document = AddDocument(collections[0].ChannelId, collections[0].Id, serializedDocument);
+                DocumentRecord document = AddDocument(collections[0].ChannelId, collections[0].Id, directMediaUpload ? LinkMediaToStorage(serializedDocument) : serializedDocument);
                 document.CollectionIds.AddRange(collections.Skip(1).Select(c => c.Id));
                 document.ModifiedUTC = modified;
                 return new DocUploadUpdateSynchData { RemoteDBId = document.Id, ModifiedDate = document.ModifiedUTC };
@@ -190,7 +190,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                     throw Fault(RenmevikErrorCode.DCPInvalidToken);
                 }
                 DocumentRecord document = SynchronizedDocument(user, documentId);
-                string stored = serializedDocument;
+                string stored = directMediaUpload ? LinkMediaToStorage(serializedDocument) : serializedDocument;
                 Records.Channels[document.ChannelId].StoredBytes += stored.Length - document.Body.Length;
                 document.Body = stored;
                 document.ModifiedUTC = BodyModifiedUTC(body);

@@ -39,7 +39,11 @@ namespace Renmevik.Tests.Cloud
                 S3AccessKeyId = "test",
                 S3SecretAccessKey = "test"
             };
-            Host.Start();
+            // Mono's ServiceHost.Open leaves an ambient transaction on the thread that opens it, which the
+            // local library's database connections would join: the host opens on a thread of its own.
+            Thread opening = new Thread(Host.Start);
+            opening.Start();
+            opening.Join();
             WebServiceClient.ServerBaseUrl = Host.BaseAddress.ToString();
 
             int motoPort = FreePort();
@@ -50,6 +54,8 @@ namespace Renmevik.Tests.Cloud
             using (AmazonS3Client s3 = S3())
             {
                 s3.PutBucket(MediaBucket);
+                // Published media are public: anyone reads them by their address (moto checks a HEAD as an action of its own).
+                s3.PutBucketPolicy(MediaBucket, "{\"Version\":\"2012-10-17\",\"Statement\":[{\"Effect\":\"Allow\",\"Principal\":\"*\",\"Action\":[\"s3:GetObject\",\"s3:HeadObject\"],\"Resource\":\"arn:aws:s3:::" + MediaBucket + "/*\"}]}");
                 s3.PutBucket(CrashLogBucket);
             }
         }

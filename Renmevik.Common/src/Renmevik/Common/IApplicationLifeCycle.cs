@@ -3,8 +3,9 @@ using System.ComponentModel;
 namespace Renmevik.Common
 {
     /// <summary>
-    /// The application's state as long-running work sees it: whether it runs in the background,
-    /// and whether the device must not go to sleep. Changes are raised through PropertyChanged.
+    /// The application's life cycle as the schedulers see it: whether it runs in the background,
+    /// with a PropertyChanged notice ("IsInBackground") when that changes, and whether the device
+    /// must not go to sleep while work runs. The program's start hands it in.
     /// </summary>
     public interface IApplicationLifeCycle : INotifyPropertyChanged
     {

@@ -12,12 +12,24 @@ namespace Renmevik.Common
         private Timer m_timer;
         private readonly object m_lock = new object();
 
-        public void TimedInvoke(int milliseconds, Action action)
+        public void TimedInvoke(long milliseconds, Action action)
         {
             lock (m_lock)
             {
                 m_timer?.Dispose();
                 m_timer = new Timer(state => action(), null, milliseconds, Timeout.Infinite);
+            }
+        }
+
+        /// <summary>
+        /// Drops the action still waiting, if any.
+        /// </summary>
+        public void Cancel()
+        {
+            lock (m_lock)
+            {
+                m_timer?.Dispose();
+                m_timer = null;
             }
         }
     }
