@@ -18,6 +18,8 @@ namespace Renmevik.Library.Synchronization
         protected override IBackgroundTransferJob CreateJobFor(Uri source)
         {
             var job = base.CreateJobFor(source);
+            if (job == null)
+                return null;
 
             // Special timeout parameters for media files (big, prone to failure)
             job.MaxAttemptsOnNetworkFault = 3;

@@ -17,7 +17,7 @@ namespace Renmevik.Library.Synchronization
         {
             get
             {
-                if (base.JobType != PresenterItemJobType.Unknown)
+                if (base.JobType != PresenterItemJobType.NONE)
                     return base.JobType;
 
                 if (m_job == null)

@@ -84,11 +84,14 @@ namespace Renmevik.Tests.Sync
             // Created in the cloud by another device: they come here.
             long remoteCloudB = Other<CollUploadUpdateSynchData>((c, done) => { c.AddSynchronizedCollectionCompleted += (s, e) => done(e); c.AddSynchronizedCollectionAsync(m_sync.ChannelId, new CollUploadSynchData { Name = "Cloud B", CreationDate = DateTime.UtcNow, ModifiedDate = DateTime.UtcNow }, m_sync.Token); }).RemoteDBId;
             long remoteB = CopyInCloud(remoteA.Id, "Match B", remoteCloudB);
+            long remoteC = CopyInCloud(remoteA.Id, "Match C", remoteCloudB, "ftp://elsewhere/video.mp4");
             Assert.True(m_sync.Synchronize());
             IPresenterItemCollection cloudB = LocalCollection("Cloud B");
-            PIMatch matchB = (PIMatch)cloudB.MatchList.Single();
+            PIMatch matchB = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteB);
             Assert.Equal("Match B", matchB.Name);
-            Assert.Equal(remoteB, matchB.RemoteDBId);
+            // A file it cannot fetch (no download for its address) is left in the cloud.
+            PIMatch matchC = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteC);
+            Assert.Null(TxManager.Instance.GetMatch(matchC.Id).Medias.Single().LocalURL);
 
             // Updated and linked on both sides: each side takes the other's changes.
             teamA.Name = "Team A1";
@@ -174,14 +177,16 @@ namespace Renmevik.Tests.Sync
         {
             m_sync.Ready();
             IPresenterItemCollection collection = m_sync.NewCollection("Cancelled");
-            m_sync.NewVideoMatch("Cancelled", collection.Id);
+            PIMatch match = m_sync.NewVideoMatch("Cancelled", collection.Id);
             m_sync.Scheduler.CollectionCreated(collection);
             DateTime lastReconciliation = m_sync.Scheduler.LastReconciliationTime;
 
+            // Cancelled while the document goes to the cloud (its job shown on the match).
             Assert.False(m_sync.Synchronize(() =>
             {
                 m_sync.Scheduler.Synchronize();
-                CloudFixture.WaitFor(() => m_sync.Scheduler.SynchronizationJobScheduler.State == SchedulerState.Running);
+                CloudFixture.WaitFor(() => match.JobStatus != null);
+                Assert.Equal(PresenterItemJobType.RemoteDocumentToCreate, match.JobStatus.JobType);
                 m_sync.Scheduler.SynchronizationJobScheduler.Cancel();
             }));
             Assert.Equal(0, m_sync.Scheduler.SynchronizationJobScheduler.PendingJobsCount);
@@ -201,7 +206,7 @@ namespace Renmevik.Tests.Sync
             CloudFixture.WaitFor(() => m_sync.Session.IsUserLoggedIn);
             m_sync.Ready();
             Assert.True(m_sync.Synchronize());
-            Assert.Equal("Cancelled", Body(RemoteDocument(((PIMatch)collection.MatchList.Single()).RemoteDBId)).Element("n").Value);
+            Assert.Equal("Cancelled", Body(RemoteDocument(match.RemoteDBId)).Element("n").Value);
         }
 
         [Fact]
@@ -309,11 +314,15 @@ namespace Renmevik.Tests.Sync
         }
 
         /// <summary>Another device adds a copy of a document to a collection.</summary>
-        private long CopyInCloud(long remoteId, string name, long remoteCollectionId)
+        private long CopyInCloud(long remoteId, string name, long remoteCollectionId, string video = null)
         {
             XElement body = Body(RemoteDocument(remoteId));
             body.Element("gu").Value = Guid.NewGuid().ToString();
             body.Element("n").Value = name;
+            foreach (XElement link in body.Descendants("lo").Concat(body.Descendants("pd")).Where(e => video != null))
+            {
+                link.Value = video;
+            }
             return Other<DocUploadUpdateSynchData>((c, done) => { c.AddDocumentToCollectionsWithSynchCompleted += (s, e) => done(e); c.AddDocumentToCollectionsWithSynchAsync(new[] { remoteCollectionId }, Stamp(body), m_sync.Token, true); }).RemoteDBId;
         }
 
