@@ -121,7 +121,7 @@ namespace Renmevik.Library.Synchronization.DocumentOwnershipToUpdate
 
             cbsService.SynchronizeDocumentCollectionLinksAsync(remoteUpdateData, m_remoteSessionContext.SessionManager.SecurityToken);
 
-            WaitAsyncCallResponse();
+            WaitAsyncCallResponse(true);
 
             if (asyncException != null)
             {

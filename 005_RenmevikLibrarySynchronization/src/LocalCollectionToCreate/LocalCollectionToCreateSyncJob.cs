@@ -114,7 +114,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToCreate
             Int64[] collectionIds = new Int64[1] { m_remoteReference.CollectionId };
             ResetAsyncCallResponse();
             m_cbsService.GetCollectionForSynchronizationAsync(collectionIds, m_remoteSessionContext.SessionManager.SecurityToken);
-            WaitAsyncCallResponse();
+            WaitAsyncCallResponse(true);
 
             if (asyncException != null)
             {

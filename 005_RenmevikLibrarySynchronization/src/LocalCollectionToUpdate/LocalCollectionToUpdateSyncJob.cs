@@ -231,7 +231,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToUpdate
             long[] remoteIds = { m_remoteReference.CollectionId };
             this.ResetAsyncCallResponse();
             wsc.GetCollectionForSynchronizationAsync(remoteIds,  m_remoteSessionContext.SessionManager.SecurityToken);
-            this.WaitAsyncCallResponse();
+            this.WaitAsyncCallResponse(true);
 
             if (asyncException != null)
             {
