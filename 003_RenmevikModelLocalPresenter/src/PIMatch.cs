@@ -1376,9 +1376,7 @@ namespace Renmevik.Model.LocalPresenter
 							fileInfo.OriginalFilename = item.OriginalName;
 							if (!string.IsNullOrEmpty(item.DownloadURL))
 							{
-								Uri uri = new Uri(Path.IsPathRooted(item.DownloadURL) ? item.DownloadURL
-											: m_presenterContext.MediaManager.GetFullPath(item.DownloadURL));
-								fileInfo.DirectUrl = uri.AbsoluteUri;
+								fileInfo.DirectUrl = item.DownloadURL;
 
 								m_attachedFiles.Add(fileInfo);
 							}
@@ -1480,7 +1478,7 @@ namespace Renmevik.Model.LocalPresenter
 					{
 						libList.Remove(item);
 
-						FileInfo file = new FileInfo(Path.IsPathRooted(fileInfo.DirectUrl) ? fileInfo.DirectUrl : m_presenterContext.MediaManager.GetFullDocumentPath(fileInfo.DirectUrl));
+						FileInfo file = new FileInfo(Path.IsPathRooted(fileInfo.DirectUrl) ? fileInfo.DirectUrl : m_presenterContext.MediaManager.GetFullPath(fileInfo.DirectUrl));
 						m_match.OveralMediaSizeInBytes -= file.Length;
 
 						break;

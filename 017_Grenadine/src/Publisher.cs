@@ -27,7 +27,7 @@ namespace Grenadine
             CreateTargetCollection = false;
         }
         public UploaderSettings UploaderSettings { get; set; }
-        public IPresenterContext RemotePresenterContext { get; set; }
+        public ISessionContext RemotePresenterContext { get; set; }
         public IPresenterContext PresenterContext { get; set; }
         public IMediaManager MediaManager { get; set; }
         public IPresenterItemMatch Document { get; set; }
@@ -183,6 +183,8 @@ namespace Grenadine
                     logger.LogInfo("Aborting...");
                     documentPublisher.Cancel();
 
+                    // avoid timing issue, wait for the job to actually cancel
+                    waitHandle_.WaitOne();
                     abortPublishing = true;
                     logger.LogInfo("Aborted.");
                 }
@@ -217,9 +219,9 @@ namespace Grenadine
                 documentPublisher.Clear(false);
 
                 NotifyProgressArgs args = new NotifyProgressArgs();
-                if( documentPublisher != null )
+                JobProgress advProgress = ((IPublishingJobProgressAdvanced)documentPublisher).JobProgress;
+                if( advProgress.BytesTotal != 0 )
                 {
-                    JobProgress advProgress = ((IPublishingJobProgressAdvanced)documentPublisher).JobProgress;
                     args.Total = advProgress.BytesTotal;
                     args.Current = advProgress.BytesTransferred;
 
@@ -240,7 +242,7 @@ namespace Grenadine
                 PresenterContext.GlobalCacheManager.PresenterItemFactory.SaveMatch(Document, PublishingDocPath);
             }
 
-            logger.LogInfo("\n\nExecuting publishing task\n\n");
+            logger.LogInfo("\n\nFinished publishing task\n\n");
         }
 
         private void documentPublisher_BackgroundWorkModified(IBackgroundWorker job, string propertyName)

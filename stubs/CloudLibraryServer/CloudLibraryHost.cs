@@ -32,12 +32,13 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public string S3AccessKeyId { get; set; }
         public string S3SecretAccessKey { get; set; }
 
-        /// <summary>Encoding profiles and thumbnail sizes given to the uploader (the bucket is S3Bucket).</summary>
+        /// <summary>Encoding profiles (publishing, and the uploader's preview) and thumbnail sizes given to the uploader (the bucket is S3Bucket).</summary>
         public UploaderSettings UploaderSettings { get; } = new UploaderSettings
         {
             EncodingProfiles = new EncodingProfiles
             {
-                { EncodeProfileEnum.VideoAudioEncodingProfile, System.Text.Encoding.UTF8.GetBytes("<VideoAudioEncodingProfile Id=\"publishing\" Name=\"Publishing\" MediaContainerType=\"QuickTime960x540\" Width=\"960\" Height=\"540\" VideoKbps=\"1500\" AudioKbps=\"64\" KeyFrameInterval=\"30\"/>") }
+                { EncodeProfileEnum.VideoAudioEncodingProfile, System.Text.Encoding.UTF8.GetBytes("<VideoAudioEncodingProfile Id=\"publishing\" Name=\"Publishing\" MediaContainerType=\"QuickTime960x540\" Width=\"960\" Height=\"540\" VideoKbps=\"1500\" AudioKbps=\"64\" KeyFrameInterval=\"30\"/>") },
+                { EncodeProfileEnum.PREVIEW, System.Text.Encoding.UTF8.GetBytes("<VideoAudioEncodingProfile Id=\"preview\" Name=\"Preview\" MediaContainerType=\"Mpeg4\" Width=\"640\" Height=\"360\" VideoKbps=\"800\" AudioKbps=\"64\" KeyFrameInterval=\"30\"/>") }
             },
             ThumbnailSettings = new ThumbnailSettings
             {

@@ -39,16 +39,25 @@ namespace Renmevik.Stubs.CloudLibraryServer
             }
             lock (Records.Lock)
             {
+                return NewToken(OpenAccount(userName, Guid.NewGuid().ToString("N")));
+            }
+        }
+
+        /// <summary>The account of a user name, opened with its personal channel and that automatic login id if it has none.</summary>
+        public UserRecord OpenAccount(string userName, string automaticLoginId)
+        {
+            lock (Records.Lock)
+            {
                 UserRecord user;
                 if (!Records.Users.TryGetValue(userName, out user))
                 {
-                    user = new UserRecord { AccountId = (int)Records.NewId(), UserName = userName, AutomaticLoginId = Guid.NewGuid().ToString("N") };
+                    user = new UserRecord { AccountId = (int)Records.NewId(), UserName = userName, AutomaticLoginId = automaticLoginId };
                     ChannelRecord channel = new ChannelRecord { Id = Records.NewId(), Name = userName, OwnerAccountId = user.AccountId };
                     Records.Channels.Add(channel.Id, channel);
                     user.PersonalChannelId = channel.Id;
                     Records.Users.Add(userName, user);
                 }
-                return NewToken(user);
+                return user;
             }
         }
 

@@ -4,7 +4,8 @@
  * its records (users, channels, collections, upload contexts, uploaded files) in memory, accepts
  * every sign-in with a user name, and never reports a paid subscription unless test code sets one.
  * Usage: CloudLibraryServer PORT [STORAGE_FOLDER]. It listens on http://127.0.0.1:PORT/; the S3
- * bucket, region and keys it hands out for direct uploads come from its App.config.
+ * bucket, region and keys it hands out for direct uploads come from its App.config, and so does
+ * the account it opens at once (user name and automatic login id), whose personal channel is 2.
  */
 using System;
 using System.Configuration;
@@ -30,6 +31,13 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 host.S3SecretAccessKey = ConfigurationManager.AppSettings["S3SecretAccessKey"];
                 host.Start();
                 Console.WriteLine("Cloud library stand-in listening on {0}", host.BaseAddress);
+                // An account open from the start, for a program that signs in with its automatic login id (the uploader).
+                string accountUserName = ConfigurationManager.AppSettings["AccountUserName"];
+                if (!string.IsNullOrEmpty(accountUserName))
+                {
+                    UserRecord account = host.Service.OpenAccount(accountUserName, ConfigurationManager.AppSettings["AccountAutomaticLoginId"]);
+                    Console.WriteLine("Account {0}: automatic login id {1}, personal channel {2}", account.UserName, account.AutomaticLoginId, account.PersonalChannelId);
+                }
                 Console.ReadLine();
             }
             return 0;

@@ -96,5 +96,13 @@ namespace Renmevik.Common
         {
             return dateTime.ToString("g", CultureInfo.CurrentCulture);
         }
+
+        /// <summary>
+        /// The text without its diacritics (é becomes e), to compare names as the user reads them.
+        /// </summary>
+        public static string RemoveDiacritics(string text)
+        {
+            return StringNormalizer.Normalize(text, false);
+        }
     }
 }

@@ -38,5 +38,17 @@ namespace Renmevik.Common
             }
             return result;
         }
+
+        /// <summary>
+        /// The value; throws when it is the value that stands for none (such as an id of -1).
+        /// </summary>
+        public static T ArgumentInvalid<T>(string argumentName, T value, T invalidValue)
+        {
+            if (Equals(value, invalidValue))
+            {
+                throw new ArgumentException($"Value cannot be {invalidValue}.", argumentName);
+            }
+            return value;
+        }
     }
 }

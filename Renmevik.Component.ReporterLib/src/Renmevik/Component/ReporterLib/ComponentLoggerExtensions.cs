@@ -11,5 +11,10 @@ namespace Renmevik.Component.ReporterLib
         {
             logger?.LogException(exception?.Message, exception);
         }
+
+        public static void LogError(this IComponentLogger logger, string message, Exception exception)
+        {
+            logger?.LogException(message, exception);
+        }
     }
 }
