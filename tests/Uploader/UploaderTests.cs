@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using Grenadine;
 using Renmevik.Common;
 using Renmevik.Component.Media;
@@ -131,6 +132,96 @@ namespace Renmevik.Tests.Uploader
             Assert.Equal("clip of the first half", File.ReadAllText(Path.Combine(folder, "First half.mp4.dartclip")));
             Assert.Equal("First half.mp4.dartclip", match.AttachedFileList.Single().OriginalFilename);
             Assert.Contains("Second  half.mp4", File.ReadAllText(Path.Combine(folder, "U1.dfp")));
+        }
+        [Fact]
+        public void U2_TheDocumentIsPublishedToTheNamedCollectionMadeOnceThenFound()
+        {
+            WebSessionManager owner = m_cloud.SignIn("u2-publisher");
+            long channel = owner.UserInfo.PersonalChannelId;
+            Records records = m_cloud.Host.Service.Records;
+            NotifyProgressArgs last = null;
+            m_log.Progress = args => last = args;
+            IPresenterItemMatch first = CreateMatch("U2 first", "Match");
+            Publisher publisher = Publisher(owner, first, "Équipe première", true);
+            publisher.Execute(new ManualResetEvent(false), m_log);
+
+            CollectionRecord collection = records.Collections.Values.Single(c => c.ChannelId == channel);
+            Assert.Equal("Équipe première", collection.Name);
+            Assert.Equal(collection.Id, Publishing.PublishingTests.ReferenceOf(first.WebUrl).CollectionId);
+            Assert.Equal(100, last.Percent);
+            Assert.True(File.Exists(publisher.PublishingDocPath));
+
+            // The same name without its accents finds the collection.
+            IPresenterItemMatch second = CreateMatch("U2 second", "Match");
+            Publisher(owner, second, "Equipe premiere", false).Execute(new ManualResetEvent(false), m_log);
+            Assert.Equal(collection.Id, Publishing.PublishingTests.ReferenceOf(second.WebUrl).CollectionId);
+            Assert.Single(records.Collections.Values, c => c.ChannelId == channel);
+
+            // A collection that does not exist is made only when asked.
+            Exception missing = Assert.Throws<SystemException>(() => Publisher(owner, CreateMatch("U2 third", "Match"), "Reserves", false).Execute(null, m_log));
+            Assert.Contains("does not exist", missing.Message);
+        }
+
+        [Fact]
+        public void U2_AnAbortedPublicationEndsItsJobAndLeavesNothingInTheCloud()
+        {
+            WebSessionManager owner = m_cloud.SignIn("u2-aborted");
+            ManualResetEvent abort = new ManualResetEvent(false);
+            m_log.Progress = args => abort.Set();
+            Publisher publisher = Publisher(owner, CreateMatch("U2 aborted", "Match"), "Aborted", true);
+
+            Assert.Throws<BackgroundWorkerException>(() => publisher.Execute(abort, m_log));
+            Assert.Contains("Aborted.", m_log.Lines);
+            Assert.DoesNotContain(m_cloud.Host.Service.Records.Documents.Values, d => d.ChannelId == owner.UserInfo.PersonalChannelId);
+            Assert.False(File.Exists(publisher.PublishingDocPath));
+        }
+        [Fact]
+        public void U3_TheStartConvertsAndPublishesAVideoItIsGiven()
+        {
+            WebSessionManager owner = m_cloud.SignIn("u3-uploader");
+            string folder = Path.Combine(m_cloud.Storage, "U3");
+            Directory.CreateDirectory(folder);
+            // The program beside its settings, pointed at the stand-in and the test's account; the
+            // S3 endpoint comes from the environment.
+            string bin = Path.GetDirectoryName(typeof(Start.Program).Assembly.Location);
+            string program = Path.Combine(folder, "Renmevik.exe");
+            File.Copy(Path.Combine(bin, "Renmevik.exe"), program);
+            XDocument config = XDocument.Load(Path.Combine(bin, "Renmevik.exe.config"));
+            Dictionary<string, string> settings = new Dictionary<string, string>
+            {
+                { "Renmevik.CloudLibrary.ServerBaseUrl", m_cloud.Host.BaseAddress.ToString() },
+                { "Renmevik.Uploader.AutomaticLoginId", owner.AutomaticLoginId },
+                { "Renmevik.Uploader.ChannelId", owner.UserInfo.PersonalChannelId.ToString() },
+                { "Renmevik.Uploader.TargetCollectionName", "U3" }
+            };
+            foreach (XElement setting in config.Descendants("add").Where(e => settings.ContainsKey((string)e.Attribute("key"))))
+            {
+                setting.SetAttributeValue("value", settings[(string)setting.Attribute("key")]);
+            }
+            config.Save(program + ".config");
+
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + program + "\" \"" + MediaFiles.Video + "\"")
+            {
+                UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = folder
+            };
+            start.EnvironmentVariables["MONO_PATH"] = bin;
+            string output, errors;
+            int exitCode;
+            using (Process process = Process.Start(start))
+            {
+                var errorsRead = process.StandardError.ReadToEndAsync();
+                output = process.StandardOutput.ReadToEnd();
+                Assert.True(process.WaitForExit(180000), "the start did not end");
+                errors = errorsRead.Result;
+                exitCode = process.ExitCode;
+            }
+
+            Assert.True(exitCode == 0, output + errors);
+            string converted = Path.Combine(folder, "RenmevikOutput", "video", "video.mp4");
+            Assert.Equal(540L, MediaFiles.Probe(converted)[1]);
+            DocumentRecord published = m_cloud.Host.Service.Records.Documents.Values.Single(d => d.ChannelId == owner.UserInfo.PersonalChannelId);
+            Assert.Equal("U3", m_cloud.Host.Service.Records.Collections[published.CollectionId].Name);
+            Assert.Contains("Published " + MediaFiles.Video, output);
         }
     }
 }
