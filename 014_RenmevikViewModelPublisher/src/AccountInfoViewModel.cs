@@ -4,14 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using Renmevik.DCPSecurity.Base;
-using Renmevik.LibraryCore.WebServicesCommon;
-using Renmevik.MediaComponent.MediaComponentCustomEvents;
-using Renmevik.PresenterModel.PresenterCommand;
-using Renmevik.ViewModel.PresenterCommandLib;
-using Renmevik.ViewModel.PresenterCommandLib.Resources;
 using Renmevik.ViewModel.Publisher.Resources;
-using Renmevik.ViewModel.Session.Resources;
-using Renmevik.ViewModel.Configuration.Resources;
 using Renmevik.Common;
 using Regex = System.Text.RegularExpressions.Regex;
 

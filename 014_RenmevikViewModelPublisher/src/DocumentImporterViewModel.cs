@@ -10,15 +10,9 @@ using Renmevik.Library.Publishing;
 using Renmevik.ViewModel.Session;
 using System.Windows.Controls;
 using Renmevik.Model.Session;
-using Renmevik.Model.Sharing;
-using Renmevik.Base.Security;
-using Renmevik.ViewModel.UploadCatalogueViewModel;
-using Renmevik.ViewModel.DartFDBEntityViewModel;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Library;
-using Renmevik.Media;
-using Renmevik.ViewModel.Base;
 
 namespace Renmevik.ViewModel.Publisher
 {

@@ -3,23 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 
-using Renmevik.Model.Information;
 using Renmevik.Library.Base;
 using Renmevik.Library;
 using Renmevik.Windows.Input;
 using Renmevik.Library.Publishing;
 using System.Windows.Input;
-using Renmevik.Model.Query;
 using Renmevik.ViewModel.Session;
 using Renmevik.Common;
 using Renmevik.Model.Session;
-using Renmevik.Base.Security;
-using Renmevik.Library.Sharing.Library;
-using Renmevik.ViewModel.UploadCatalogueViewModel;
-using Renmevik.ViewModel.DartFDBEntityViewModel;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Presenter;
-using Renmevik.ViewModel.Base;
 
 namespace Renmevik.ViewModel.Publisher
 {

@@ -7,48 +7,6 @@ using Renmevik.Common;
 
 namespace Renmevik.ViewModel.Publisher
 {
-    /// <summary>
-    /// The UploadDestinationViewModel, is a composite view model that
-    /// gathers the ChannelManagerCompositeViewModel and the UploadableChannelListerViewModel
-    /// </summary>
-	public interface IUploadDestinationViewModel : ICommandBinding
-	{
-        /// <summary>
-        /// Defines the command to select a channel as current channel
-        /// </summary>
-        ICommand SelectChannelCommand { get; }
-
-        /// <summary>
-        /// Defines the command to select a collection as destination
-        /// </summary>
-        ICommand SelectCollectionCommand { get; }
-
-        /// <summary>
-        /// Specifies whether the user can upload to the selected channel
-        /// </summary>
-		bool CanUploadTo { get; }
-
-        /// <summary>
-        /// Specify the current uploadable channel
-        /// </summary>
-        IUploadableChannelViewModel DestinationChannel { get;  }
-
-        /// <summary>
-        /// Specify the current collection, within the uploadable channel, to upload to
-        /// </summary>
-        IUploadableCollectionViewModel DestinationCollection { get; }
-
-        /// <summary>
-        /// Specify the uploadable channel lister view model
-        /// </summary>
-        IUploadableChannelListerViewModel ChannelListerViewModel { get; }
-
-        /// <summary>
-        /// Specify an error occuring in the lister
-        /// </summary>
-        Exception Error { get; }
-    }
-
     public class UploadDestinationViewModel :
         ViewModelBase,
         ICommandBinding,

@@ -12,47 +12,12 @@ using Renmevik.Windows.Input;
 namespace Renmevik.ViewModel.Publisher
 {
     /// <summary>
-    /// Define an uploadable account
-    /// </summary>
-    public interface IUploadableChannelViewModel : IChannelManagerViewModelProvider, INotifyPropertyChanged
-    {
-        /// <summary>
-        /// Channel database id
-        /// </summary>
-        long Id { get; }
-
-        /// <summary>
-        /// Define the uploadable collection for an uploadable account
-        /// </summary>
-        IUploadableCollectionListerViewModel UploadableCollectionListViewModel { get;  }
-
-        /// <summary>
-        /// Trigger loading the properties of the channel with possible asynchronous web service invocation
-        /// </summary>
-        void LoadPropertiesAsync();
-
-        /// <summary>
-        /// Specifies whether the user account is a trial proxy
-        /// </summary>
-        bool IsTrialProxy { get; }
-
-        /// <summary>
-        /// Specifies whether the uploadable channel is valid and can be uploaded to
-        /// </summary>
-        bool CanUploadTo { get; }
-
-        /// <summary>
-        /// Specifies the brand logo URL of the uploadable account
-        /// </summary>
-        string ChannelLogoUrl { get; }
-    }
-
-    /// <summary>
     /// Define an uploadable account 
     /// </summary>
     public class UploadableChannelViewModel :
         DisposableViewModelBase,
         IUploadableChannelViewModel,
+        IChannelManagerViewModelProvider,
         INotifyPropertyChanged
     {
         public UploadableChannelViewModel(ContentPoolInfoServiceKind serviceKind, ContentPoolShortInfo poolInfo, IChannelManager channelManager)
@@ -219,65 +184,6 @@ namespace Renmevik.ViewModel.Publisher
         
         #endregion
     }
-
-    /// <summary>
-    /// Define the uploadable account collection context
-    /// </summary>
-    public interface IUploadableCollectionListerViewModel : 
-        IContentListerWithPagingViewModel,
-        ISearchViewModel
-    {
-        /// <summary>
-        /// Specifies the uploadable collections properties
-        /// </summary>
-        System.Collections.Generic.List<IUploadableCollectionViewModel> CollectionList { get; }
-
-        /// <summary>
-        /// Specifies the selected collection
-        /// </summary>
-        IUploadableCollectionViewModel SelectedCollection { get; set; }
-
-        /// <summary>
-        /// Specifies the selected collection id
-        /// </summary>
-        long SelectedCollectionId { get; set; }
-
-        /// <summary>
-        /// Defines the command to select a collection as current collection
-        /// </summary>
-        ICommand SelectCollectionCommand { get; }
-
-        /// <summary>
-        /// Defines the command to create a new collection
-        /// </summary>
-        ICommand CreateCollectionCommand { get; }
-
-        /// <summary>
-        /// Initializes the session context used to retrieve the collections
-        /// </summary>
-        void InitPresenterContext(ISessionContext sessionContext);
-    }
-
-    /// <summary>
-    /// Collection data 
-    /// </summary>
-    public interface IUploadableCollectionViewModel
-	{
-		/// <summary>
-		/// Specifies the collection identifier
-		/// </summary>
-		Int64 Id { get; }
-		
-		/// <summary>
-		/// Specifies the collection name
-		/// </summary>
-		string Name { get; }
-
-        /// <summary>
-        /// Specifies the collection parent identifier
-        /// </summary>
-        Int64 ParentChannelId { get; } 
-	}
 
     /// <summary>
     /// Manage an uploadable collection set on the database

@@ -10,7 +10,9 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public int AccountId;
         public string UserName;
         public string AutomaticLoginId;
+        /// <summary>-1 for a user who has no personal channel yet.</summary>
         public long PersonalChannelId;
+        public string Email;
     }
 
     public class ChannelRecord
@@ -20,6 +22,8 @@ namespace Renmevik.Stubs.CloudLibraryServer
         public int OwnerAccountId;
         /// <summary>Never set by the stand-in itself: only test code makes a channel paid.</summary>
         public bool Paid;
+        /// <summary>The keywords that the channel asks of what is published to it; none unless set.</summary>
+        public Renmevik.LibraryCore.WebServices.KeywordTemplatesUploaderInfo KeywordTemplates;
         public DateTime CreatedUTC = DateTime.UtcNow;
         public long MaximalQuotaInMB = 2048;
         public long StoredBytes;

@@ -19,5 +19,8 @@ namespace Renmevik.DCPSecurity.Base
 
         [DataMember]
         public CollectionAccessTypeEnum CollectionAccessType { get; set; }
+
+        [DataMember]
+        public bool IsCommentable { get; set; }
     }
 }

@@ -22,5 +22,17 @@ namespace Renmevik.DCPSecurity.Base
 
         [DataMember]
         public UserInfo UserInfo { get; set; }
+
+        /// <summary>The signed-in user's name, null without a user.</summary>
+        public string UserName
+        {
+            get { return UserInfo != null ? UserInfo.UserName : null; }
+        }
+
+        /// <summary>The signed-in user's automatic login id, null without a user.</summary>
+        public string AutomaticLoginId
+        {
+            get { return UserInfo != null ? UserInfo.AutomaticLoginId : null; }
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using Renmevik.DCPSecurity.Base;
+
 namespace Renmevik.Model.Session
 {
     /// <summary>
@@ -14,11 +17,26 @@ namespace Renmevik.Model.Session
         ILibraryDataRetrieverFactory LibraryDataRetrieverFactory { get; }
     }
 
+    public delegate void AccountCreationCompletedHandler(object sender, CreateAccountResult result);
+    public delegate void ExternalAccountCreationCompletedHandler(object sender, CreateSecurityTokenResult result);
+    public delegate void AccountCreationFailedHandler(object sender, CreateAccountOperationStatusEnum status, Exception exception);
+
     /// <summary>
-    /// The user's account of a cloud session (none in a local session).
+    /// The user's account of a cloud session (none in a local session): account creation, the
+    /// user's personal channel and the managers of the channels.
     /// </summary>
     public interface IAccountManager
     {
+        IPersonalChannel PersonalChannel { get; }
+
+        IChannelManager GetChannelManager(long channelId);
+
+        void CreateAccount(string userName, string email, string password, CreateAccountOptionalInfo optionalInfo, ClientAppInfo clientAppInfo);
+        void CreateAccount(ExternalLoginInfo externalLoginInfo);
+
+        event AccountCreationCompletedHandler AccountCreationCompleted;
+        event ExternalAccountCreationCompletedHandler ExternalAccountCreationCompleted;
+        event AccountCreationFailedHandler AccountCreationFailed;
     }
 
     /// <summary>

@@ -21,6 +21,8 @@ namespace Renmevik.Model.WebSession
         public event Action<object, Exception> ChannelStatusRetrieveFailed;
         public event Action<object, CreateCollectionResult> CollectionCreationCompleted;
         public event Action<object, CreateCollectionOperationStatusEnum, Exception> CollectionCreationFailed;
+        public event Action<object, CreatePersonalAccessResult> PersonalAccessCreationCompleted;
+        public event Action<object, CreatePersonalAccessOperationStatusEnum, Exception> PersonalAccessCreationFailed;
 
         public long ChannelId { get; private set; }
 
@@ -62,6 +64,27 @@ namespace Renmevik.Model.WebSession
                 Reset();
             };
             client.CreateCollectionAsync(request, m_sessionManager.SecurityToken);
+        }
+
+        /// <summary>
+        /// Gives a member a personal access to the channel: a collection of his own, which changes
+        /// the channel's status, retrieved again.
+        /// </summary>
+        public void CreatePersonalAccess(CreatePersonalAccessRequest request)
+        {
+            WebServiceClient client = WebServiceClient.Create();
+            client.CreatePersonalAccessCompleted += (sender, e) =>
+            {
+                Exception error = ErrorHelper.GetWCFClientResultException(e);
+                if (error != null || e.Result.OperationStatus != CreatePersonalAccessOperationStatusEnum.Successful)
+                {
+                    PersonalAccessCreationFailed?.Invoke(this, e.Result != null ? e.Result.OperationStatus : CreatePersonalAccessOperationStatusEnum.FailureUnknown, error);
+                    return;
+                }
+                PersonalAccessCreationCompleted?.Invoke(this, e.Result);
+                Reset();
+            };
+            client.CreatePersonalAccessAsync(request, m_sessionManager.SecurityToken);
         }
 
         private void RetrieveChannelStatus()

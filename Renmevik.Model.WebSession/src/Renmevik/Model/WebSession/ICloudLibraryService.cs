@@ -12,7 +12,7 @@ namespace Renmevik.Model.WebSession
     /// FaultException whose reason is the error number, with a RenmevikLibraryServiceFault detail.
     /// </summary>
     [ServiceContract(Namespace = "http://www.renmevik.com/2007/12/LibrayCoreWebServices")]
-    public interface ICloudLibraryService
+    public partial interface ICloudLibraryService
     {
         [OperationContract]
         CreateSecurityTokenResult CreateSecurityToken(string userName, string password, ClientAppInfo clientAppInfo);

@@ -14,7 +14,7 @@ namespace Renmevik.Model.WebSession
     /// with the XxxCompleted event, which carries the result or the error and the caller's state.
     /// The service is found at ServerBaseUrl, read from the setting ServerBaseUrlSetting.
     /// </summary>
-    public class WebServiceClient
+    public partial class WebServiceClient
     {
         public const string ServerBaseUrlSetting = "Renmevik.CloudLibrary.ServerBaseUrl";
         public const string ServicePath = "LibraryService";

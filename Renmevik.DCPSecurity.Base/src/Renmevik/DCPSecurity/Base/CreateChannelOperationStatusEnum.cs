@@ -1,0 +1,11 @@
+namespace Renmevik.DCPSecurity.Base
+{
+    public enum CreateChannelOperationStatusEnum
+    {
+        Successful,
+        ChannelAlreadyExists,
+        ChannelNameSyntaxInvalid,
+        QuotaExceeded,
+        FailureUnknown
+    }
+}

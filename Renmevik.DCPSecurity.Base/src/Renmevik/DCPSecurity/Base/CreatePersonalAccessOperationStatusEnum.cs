@@ -1,0 +1,8 @@
+namespace Renmevik.DCPSecurity.Base
+{
+    public enum CreatePersonalAccessOperationStatusEnum
+    {
+        Successful,
+        FailureUnknown
+    }
+}

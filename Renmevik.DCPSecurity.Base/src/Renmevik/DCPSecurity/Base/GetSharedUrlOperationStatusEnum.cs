@@ -1,0 +1,9 @@
+namespace Renmevik.DCPSecurity.Base
+{
+    public enum GetSharedUrlOperationStatusEnum
+    {
+        OperationStatusSuccessful,
+        OperationStatusInvalidSessionSecurityToken,
+        OperationStatusContentNotFound
+    }
+}
