@@ -32,7 +32,7 @@ namespace Renmevik.ViewModel.Publisher
 					PublisherViewModelStrings.IDS_EMAIL_BADSYNTAX));
 
 			m_confirmEmailValidator = new SyntaxValidator();
-			m_confirmEmailMatch = new SyntaxRule(ConfirmPassword, PublisherViewModelStrings.IDS_WRONG_CONFIRMEMAIL);
+			m_confirmEmailMatch = new SyntaxRule(ConfirmEmail, PublisherViewModelStrings.IDS_WRONG_CONFIRMEMAIL);
 			m_confirmEmailValidator.AddRule(m_confirmEmailMatch);
 
 			m_usernameValidator = new SyntaxValidator();
@@ -99,7 +99,7 @@ namespace Renmevik.ViewModel.Publisher
 				m_accountCreationInfo.EmailAddress = value;
 				EmailValidator.Input = m_accountCreationInfo.EmailAddress;
 				
-				m_confirmEmailMatch.Pattern = @"\b" + Regex.Escape(m_accountCreationInfo.EmailAddress ?? string.Empty) + @"\b";
+				m_confirmEmailMatch.Pattern = "^" + Regex.Escape(m_accountCreationInfo.EmailAddress ?? string.Empty) + "$";
 
 				EvalValidity();
 				RaisePropertyChanged("Email");
@@ -172,7 +172,7 @@ namespace Renmevik.ViewModel.Publisher
 				m_accountCreationInfo.Password = value;
 
 				PasswordValidator.Input = m_accountCreationInfo.Password;
-				m_confirmPasswordMatch.Pattern = @"\b" + Regex.Escape(m_accountCreationInfo.Password ?? string.Empty) + @"\b";
+				m_confirmPasswordMatch.Pattern = "^" + Regex.Escape(m_accountCreationInfo.Password ?? string.Empty) + "$";
 
 				EvalValidity();
 				RaisePropertyChanged("Password");
@@ -699,6 +699,11 @@ namespace Renmevik.ViewModel.Publisher
 
 		private void EvalValidity()
 		{
+			if (!m_usernameValidator.IsValid)
+			{
+				IsValid = false;
+				return;
+			}
 			if (string.IsNullOrEmpty(Email))
 			{
 				IsValid = false;
@@ -719,7 +724,7 @@ namespace Renmevik.ViewModel.Publisher
 				IsValid = false;
 				return;
 			}
-			if (!EmailValidator.IsValid)
+			if (!EmailValidator.IsValid || !m_confirmEmailValidator.IsValid)
 			{
 				IsValid = false;
 				return;

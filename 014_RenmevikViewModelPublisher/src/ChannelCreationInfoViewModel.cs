@@ -32,6 +32,7 @@ namespace Renmevik.ViewModel.Publisher
 
             m_collectionNameValidator = new SyntaxValidator();
             m_collectionNameValidator.AddRule(new SyntaxRule(@"^.{1,50}$", PublisherViewModelStrings.IDS_COLLECTIONNAME_LENGTH));
+            m_collectionNameValidator.Input = m_channelCreationInfo.DefaultCollectionName;
 
             // Try to locate the audience code for the current culture
             try
@@ -180,6 +181,8 @@ namespace Renmevik.ViewModel.Publisher
 
                 m_channelCreationInfo.TwoLetterISOCountryCode = value;
 
+                EvalValidity();
+
                 RaisePropertyChanged("Audience");
 
                 // also raise change event on AudienceCode since it is linked
@@ -192,7 +195,7 @@ namespace Renmevik.ViewModel.Publisher
             get
             {
                 if (g_clientAppInfo == null)
-                    g_clientAppInfo = new ClientAppInfo();
+                    g_clientAppInfo = AccountInfoViewModel.gClientAppInfo;
 
                 return g_clientAppInfo;
             }

@@ -750,6 +750,17 @@ namespace Renmevik.ViewModel.Publisher
         private void InitCommandBindings()
         {
             AddLocalCommandBinding(CreateCollectionCommand, CreateCollection_Execute, CreateCollection_CanExecute);
+            AddLocalCommandBinding(CreatePersonalAccessCommand, CreatePersonalAccess_Execute, CreatePersonalAccess_CanExecute);
+        }
+
+        void CreatePersonalAccess_Execute(object sender, ExecutedRoutedEventArgs e)
+        {
+            CreatePersonalAccess();
+        }
+
+        void CreatePersonalAccess_CanExecute(object sender, CanExecuteRoutedEventArgs e)
+        {
+            e.CanExecute = CanCreatePersonalAccess && PersonalAccessCreationInfo.IsValid && !IsCreatingPersonalAccess;
         }
 
         /// <summary>

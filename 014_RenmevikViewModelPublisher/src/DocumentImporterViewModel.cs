@@ -244,6 +244,8 @@ namespace Renmevik.ViewModel.Publisher
             if (e.Parameter is DCPReference)
             {
                 Source = e.Parameter as DCPReference;
+                if (m_documentImporterJob.State == BackgroundWorkerState.Ready)
+                    PublishingJobViewModel.Resume();
                 e.Handled = true;
             }
             else
@@ -303,6 +305,14 @@ namespace Renmevik.ViewModel.Publisher
         /// <param name="e"></param>
         private void OnPublishingViewModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            if (BindableObject.IsProperty(sender, e, "State") && PublishingJobViewModel.State == BackgroundWorkerState.Completed && m_documentImporterJob.Documents.Count != 0)
+            {
+                if (m_destinationMatch != null)
+                    m_destinationMatch.PropertyChanged -= OnDestinationMatchPropertyChanged;
+                m_destinationMatch = m_documentImporterJob.Documents[m_documentImporterJob.Documents.Count - 1] as PIMatch;
+                m_destinationMatch.PropertyChanged += OnDestinationMatchPropertyChanged;
+                RaisePropertyChanged("DestinationMatch");
+            }
         }
 
         #endregion

@@ -13,6 +13,7 @@ using Renmevik.Common;
 using Renmevik.Model.Session;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Presenter;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 
 namespace Renmevik.ViewModel.Publisher
 {
@@ -58,6 +59,7 @@ namespace Renmevik.ViewModel.Publisher
             set
             {                
                 m_sourceMatches = new Renmevik.Model.LocalPresenter.PIMatch[] { value as Renmevik.Model.LocalPresenter.PIMatch };
+                RaisePropertyChanged("CanPublish");
             }
         }
 
@@ -73,6 +75,7 @@ namespace Renmevik.ViewModel.Publisher
                     m_sourceMatches[index] = value[index++] as Renmevik.Model.LocalPresenter.PIMatch;
                   
                 }
+                RaisePropertyChanged("CanPublish");
                 
             }
         }
@@ -317,6 +320,8 @@ namespace Renmevik.ViewModel.Publisher
             if (e.Parameter is PIMatch)
             {
                 SourceDocument = e.Parameter as PIMatch;
+                if (CanPublish)
+                    Publish();
                 e.Handled = true;
             }
             else
@@ -457,7 +462,14 @@ namespace Renmevik.ViewModel.Publisher
             if (BindableObject.IsProperty(sender, e, "DestinationChannel") &&
                 m_uploadDestinationViewModel.DestinationChannel != null)
             {
-                await m_channelTemplatedKeywordsViewModel.BuildForPoolAsync(m_uploadDestinationViewModel.DestinationChannel.Id);
+                try
+                {
+                    await m_channelTemplatedKeywordsViewModel.BuildForPoolAsync(m_uploadDestinationViewModel.DestinationChannel.Id);
+                }
+                catch (Exception exception)
+                {
+                    Renmevik.Component.ReporterLib.LogHelper.LogException(SystemUIHandler, "Failed retrieving the keyword templates of the channel", exception);
+                }
             }
         }
 

@@ -13,6 +13,7 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Session;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 
 #endregion
 
@@ -180,7 +181,7 @@ namespace Renmevik.ViewModel.Publisher
 			m_currentMatch.CreateFromDownloadedDocument(m_currentMatch.Match);
 			m_currentMatch.WebUrl = webUrl;
 			m_currentMatch.MediaAreLocal = true;
-			m_currentMatch.UpdateDB(Model.Presenter.PresenterItemPropertyEnum.AllProperties);
+			m_currentMatch.UpdateDB(Model.Presenter.PresenterItemPropertyEnum.All);
 
 			m_documents.Add(m_currentMatch);
 

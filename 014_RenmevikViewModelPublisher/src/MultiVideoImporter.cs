@@ -65,7 +65,7 @@ namespace Renmevik.ViewModel.Publisher
         /// <summary>
         /// Match collection the imported matches are targeting
         /// </summary>
-        private long m_destinationCollectionId = 0;
+        private long m_destinationCollectionId = -1;
 
         #endregion
 
@@ -99,7 +99,7 @@ namespace Renmevik.ViewModel.Publisher
                 if (IsAlive)
                     throw new InvalidOperationException();
 
-                m_assets = new List<string>(value);
+                m_assets = value != null ? new List<string>(value) : null;
                 if (value != null)
                 {
                     State = BackgroundWorkerState.Configured;
@@ -488,9 +488,7 @@ namespace Renmevik.ViewModel.Publisher
             foreach (IMediaConversionJob job in m_mediaConversionManager.GetJobsInSession(m_conversionJobSessionId))
             {
                 if ((job.State == ConversionJobState.Waiting) ||
-                     (job.State == ConversionJobState.New) ||
-                        (job.State == ConversionJobState.Cancelled) ||
-                            (job.State == ConversionJobState.Failed))
+                     (job.State == ConversionJobState.New))
                 {
                     // Setup for new job
                     ConfigureNextJob(job);
@@ -529,7 +527,7 @@ namespace Renmevik.ViewModel.Publisher
                 if (job.State == ConversionJobState.Completed)
                 {
                     // Commit converted media and create match
-                    CommitMatch(job.Target.AbsolutePath);
+                    CommitMatch(job.Target.LocalPath);
 
                     // Ensure async wait callback event is signalled so that we can continue
                     AcknowledgeAsyncCallResponse();

@@ -29,7 +29,9 @@ namespace Renmevik.ViewModel.Publisher
 
         public IAggregatedObject CreateExtension(ISynchronizationJob publishingJob)
         {
-            return new SynchronizationJobViewModel();
+            var synchronizationJobViewModel = new SynchronizationJobViewModel();
+            synchronizationJobViewModel.InitAggregate(publishingJob);
+            return synchronizationJobViewModel;
         }
 
         #endregion

@@ -242,9 +242,11 @@ namespace Renmevik.ViewModel.Publisher
 
         private void PublishDocument_Execute(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
         {
-            if (e.Parameter is Renmevik.Model.PresenterCommon.PITaggingTemplate)
+            if (e.Parameter is PITaggingTemplate)
             {
-                SourceTaggingTemplate = e.Parameter as Renmevik.Model.PresenterCommon.PITaggingTemplate;
+                SourceTaggingTemplate = e.Parameter as PITaggingTemplate;
+                if (m_taggingTemplateUploaderJob.State == BackgroundWorkerState.Ready && UploadDestinationViewModel.DestinationChannel != null)
+                    m_publishingJobViewModel.Resume();
                 e.Handled = true;
             }
             else
@@ -255,7 +257,7 @@ namespace Renmevik.ViewModel.Publisher
 
         private void PublishDocument_CanExecute(object sender, System.Windows.Input.CanExecuteRoutedEventArgs e)
         {
-            if (e.Parameter is Renmevik.Model.PresenterCommon.PITaggingTemplate)
+            if (e.Parameter is PITaggingTemplate)
             {
                 e.CanExecute = true;
             }

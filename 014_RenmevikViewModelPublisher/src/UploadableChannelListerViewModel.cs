@@ -288,7 +288,7 @@ namespace Renmevik.ViewModel.Publisher
                 lock (m_uploadableChannelList)
                 {
                     foreach (var kv in m_uploadableChannelList)
-                        kv.Value.UploadableCollectionListViewModel.Search(value);
+                        kv.Value.UploadableCollectionListViewModel?.Search(value);
                 }
 
                 RaisePropertyChanged("StringToSearch");

@@ -125,7 +125,9 @@ namespace Renmevik.ViewModel.Publisher
         #endregion
 
         public void InitSessionContext(ISessionContext sessionContext)
-        { }
+        {
+            m_uploadableCollectionListViewModel.InitPresenterContext(sessionContext);
+        }
 
         #region Internal UploadableAccounts Members
         /// <summary>
@@ -425,9 +427,13 @@ namespace Renmevik.ViewModel.Publisher
                 m_collectionListDataRetriever.CollectionListError -= this.OnCollectionListError;
                 m_collectionListDataRetriever = null;
             }
+            if (m_sessionContext != null)
+                m_sessionContext.SessionManager.PropertyChanged -= OnSessionManagerPropertyChanged;
 
             //init local context
             m_sessionContext = sessionContext;
+            if (m_sessionContext != null)
+                m_sessionContext.SessionManager.PropertyChanged += OnSessionManagerPropertyChanged;
             ResetCache();
             //create a new pldr
             if (m_sessionContext != null &&
