@@ -259,7 +259,7 @@ namespace Renmevik.ViewModel.Publisher
 
 		private void OnCurrentMatchPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (IsProperty(sender, e, "IsRetrieved"))
+			if (BindableObject.IsProperty(sender, e, "IsRetrieved"))
 			{
 				AcknowledgeAsyncCallResponse();
 			}
