@@ -108,6 +108,16 @@ namespace Renmevik.Library
 			}
 		}
 
+		public new string UrlOfUploadedInstance
+		{
+			get { return base.UrlOfUploadedInstance; }
+			set
+			{
+				base.UrlOfUploadedInstance = value;
+				NotifyPropertyChanged("UrlOfUploadedInstance");
+			}
+		}
+
 		ISceneList IDocument.Scenes
 		{
 			get { return (ISceneList)Scenes; }
