@@ -165,16 +165,17 @@ namespace Renmevik.Tests.Publisher
         public void V6_CreatesAnAccountThenItsPersonalChannel()
         {
             var form = new AccountInfoViewModel { Username = "V6 new", Email = "v6new@example.org", Password = "Kick.off.1" };
-            CreateAccountResult created = CreateAccount(form);
-            Assert.Equal("V6 new", created.UserName);
-            Assert.Null(CreateAccount(form));
-
             var session = new WebSessionManager();
             var context = new WebSessionContext(session);
             IPersonalChannel personal = context.AccountManager.PersonalChannel;
             Assert.False(personal.CanCreate);
-            session.Login(created.AutomaticLoginId);
+            CreateAccountResult created = CreateAccount(context, form);
+            Assert.Equal("V6 new", created.UserName);
+            Assert.Null(CreateAccount(new WebSessionContext(new WebSessionManager()), form));
+
+            // The new user is signed in, without a personal channel yet.
             CloudFixture.WaitFor(() => personal.CanCreate);
+            Assert.Equal(created.AutomaticLoginId, session.AutomaticLoginId);
             Assert.False(personal.HasPersonalChannel);
 
             var channelForm = new ChannelCreationInfoViewModel { ChannelName = "V6 channel", AudienceCode = "FR" };
@@ -208,10 +209,10 @@ namespace Renmevik.Tests.Publisher
             Assert.NotEqual(ChannelStatusStateEnum.OK, manager.ChannelStatus.State);
         }
 
-        /// <summary>The account created by an account manager of its own, null when its name is taken.</summary>
-        private static CreateAccountResult CreateAccount(AccountInfoViewModel form)
+        /// <summary>The account created, null when its name is taken.</summary>
+        private static CreateAccountResult CreateAccount(WebSessionContext context, AccountInfoViewModel form)
         {
-            IAccountManager accounts = new WebSessionContext(new WebSessionManager()).AccountManager;
+            IAccountManager accounts = context.AccountManager;
             return LocalLibraryFixture.Wait<CreateAccountResult>(answer =>
             {
                 accounts.AccountCreationCompleted += (sender, result) => answer(result);

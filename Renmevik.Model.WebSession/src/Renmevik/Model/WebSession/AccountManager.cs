@@ -31,7 +31,9 @@ namespace Renmevik.Model.WebSession
         }
 
         /// <summary>
-        /// Opens an account; a status other than Successful fails it without an exception.
+        /// Opens an account, then signs its user in (with the automatic login id that it gets), so
+        /// that he can go on with his personal channel; a status other than Successful fails it
+        /// without an exception.
         /// </summary>
         public void CreateAccount(string userName, string email, string password, CreateAccountOptionalInfo optionalInfo, ClientAppInfo clientAppInfo)
         {
@@ -45,6 +47,7 @@ namespace Renmevik.Model.WebSession
                     return;
                 }
                 AccountCreationCompleted?.Invoke(this, e.Result);
+                m_sessionManager.Login(e.Result.AutomaticLoginId);
             };
             client.CreateAccountAsync(new CreateAccountRequest { UserName = userName, EmailAddress = email, Password = password, OptionalAccountInfo = optionalInfo, ClientAppInfo = clientAppInfo });
         }
