@@ -3,23 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
 
-using Renmevik.Model.Information;
 using Renmevik.Library.Base;
 using Renmevik.Library;
 using Renmevik.Windows.Input;
 using Renmevik.Library.Publishing;
 using System.Windows.Input;
-using Renmevik.Model.Query;
 using Renmevik.ViewModel.Session;
 using Renmevik.Common;
 using Renmevik.Model.Session;
-using Renmevik.Base.Security;
-using Renmevik.Library.Sharing.Library;
-using Renmevik.ViewModel.UploadCatalogueViewModel;
-using Renmevik.ViewModel.DartFDBEntityViewModel;
 using Renmevik.Model.PresenterCommon;
 using Renmevik.Model.Presenter;
-using Renmevik.ViewModel.Base;
+using PIMatch = Renmevik.Model.LocalPresenter.PIMatch;
 
 namespace Renmevik.ViewModel.Publisher
 {
@@ -65,6 +59,7 @@ namespace Renmevik.ViewModel.Publisher
             set
             {                
                 m_sourceMatches = new Renmevik.Model.LocalPresenter.PIMatch[] { value as Renmevik.Model.LocalPresenter.PIMatch };
+                RaisePropertyChanged("CanPublish");
             }
         }
 
@@ -80,6 +75,7 @@ namespace Renmevik.ViewModel.Publisher
                     m_sourceMatches[index] = value[index++] as Renmevik.Model.LocalPresenter.PIMatch;
                   
                 }
+                RaisePropertyChanged("CanPublish");
                 
             }
         }
@@ -324,6 +320,8 @@ namespace Renmevik.ViewModel.Publisher
             if (e.Parameter is PIMatch)
             {
                 SourceDocument = e.Parameter as PIMatch;
+                if (CanPublish)
+                    Publish();
                 e.Handled = true;
             }
             else
@@ -464,7 +462,14 @@ namespace Renmevik.ViewModel.Publisher
             if (BindableObject.IsProperty(sender, e, "DestinationChannel") &&
                 m_uploadDestinationViewModel.DestinationChannel != null)
             {
-                await m_channelTemplatedKeywordsViewModel.BuildForPoolAsync(m_uploadDestinationViewModel.DestinationChannel.Id);
+                try
+                {
+                    await m_channelTemplatedKeywordsViewModel.BuildForPoolAsync(m_uploadDestinationViewModel.DestinationChannel.Id);
+                }
+                catch (Exception exception)
+                {
+                    Renmevik.Component.ReporterLib.LogHelper.LogException(SystemUIHandler, "Failed retrieving the keyword templates of the channel", exception);
+                }
             }
         }
 
