@@ -11,5 +11,7 @@ namespace Renmevik.Start
         {
             get { return false; }
         }
+
+        public bool PreventDeviceSleep { get; set; }
     }
 }

@@ -23,6 +23,8 @@ using Xunit;
 
 namespace Renmevik.Tests.Uploader
 {
+    using Publisher = Grenadine.Publisher;
+
     /// <summary>
     /// U1-U3: the uploader's workers (Grenadine) as the program's start joins them, on the local
     /// library and the cloud stand-in (S3 on moto), and the start itself as a program.
