@@ -12,8 +12,6 @@ using NativeLayouts;
 
 internal partial class Module1
 {
-    private const int HResultNotImplemented = unchecked((int)0x80004001);
-    private const int HResultInvalidArgument = unchecked((int)0x80070057);
     private const int HResultOutOfMemory = unchecked((int)0x8007000E);
     private const uint SfgaoReadOnly = 0x40000u;
     private const int ErrnoInvalidArgument = 22;

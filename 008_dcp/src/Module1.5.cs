@@ -882,6 +882,15 @@ internal partial class Module1
         return handle;
     }
 
+    [DebuggerStepThrough, SecurityCritical]
+    internal unsafe static global::TaggerHandle* SetTaggerViewModelHandleTarget(global::TaggerHandle* handle, Renmevik.ViewModel.Tagger.TaggerViewModel t)
+    {
+        nint address = new IntPtr(*(long*)handle);
+        GCHandle gchandle = (GCHandle)address;
+        gchandle.Target = t;
+        return handle;
+    }
+
     internal unsafe static void ReplaceTaggerViewModel(global::msclr.TaggerHandleWrapper* wrapper, Renmevik.ViewModel.Tagger.TaggerViewModel _new_ptr)
     {
         if ((object)Module1.GetTaggerViewModelRef((TaggerHandle*)wrapper) != (object)_new_ptr)

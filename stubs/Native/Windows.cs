@@ -4,6 +4,8 @@
 
 public struct D2D1_FACTORY_TYPE { }
 public struct D2D_POINT_2F { }
+public struct D2D_RECT_F { }
+public enum GETPROPERTYSTOREFLAGS { }
 public struct GETIMAGEINFO { }
 namespace Gdiplus
 {
@@ -45,6 +47,7 @@ public struct ITaskbarList3 { }
 public struct IUnknown { }
 public struct IXmlReader { }
 public struct QITAB { }
+public enum SIATTRIBFLAGS { }
 public struct TBBUTTONINFOW { }
 public struct _BY_HANDLE_FILE_INFORMATION { }
 public struct _EXCEPTION_POINTERS { }
@@ -59,10 +62,13 @@ public struct _PSP { }
 public struct _RTL_CRITICAL_SECTION { }
 public struct _SECURITY_ATTRIBUTES { }
 public struct _STARTUPINFOW { }
+public enum _SIGDN { }
 public struct _SYSTEMTIME { }
 public struct _TBBUTTON { }
 public struct _ULARGE_INTEGER { }
 public struct _WIN32_FIND_DATAW { }
+public struct _tagpropertykey { }
+public struct tagACCEL { }
 public struct tagBITMAP { }
 public struct tagLOGFONTW { }
 public struct tagLVCOLUMNW { }
@@ -75,6 +81,7 @@ public struct tagNMCUSTOMDRAWINFO { }
 public struct tagNMHDR { }
 public struct tagNMOBJECTNOTIFY { }
 public struct tagPOINT { }
+public struct tagPROPVARIANT { }
 public struct tagRECT { }
 public struct tagSCROLLINFO { }
 public struct tagSIZE { }

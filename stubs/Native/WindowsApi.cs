@@ -23,8 +23,11 @@ internal unsafe partial class Module1
     [DllImport("USER32.dll")] internal static extern int CheckRadioButton(HWND__* p0, int p1, int p2, int p3);
     [DllImport("USER32.dll")] internal static extern int ClientToScreen(HWND__* p0, tagPOINT* p1);
     [DllImport("KERNEL32.dll")] internal static extern void CloseHandle(void* p0);
+    [DllImport("KERNEL32.dll")] internal static extern void CloseHandle(ulong p0);
     [DllImport("KERNEL32.dll")] internal static extern int CompareStringW(uint p0, uint p1, char* p2, int p3, char* p4, int p5);
+    [DllImport("KERNEL32.dll")] internal static extern int CopyFileW(char* p0, char* p1, int p2);
     [DllImport("ole32.dll")] internal static extern void CoTaskMemFree(void* p0);
+    [DllImport("ole32.dll")] internal static extern void CoTaskMemFree(ulong p0);
     [DllImport("GDI32.dll")] internal static extern HBITMAP__* CreateBitmap(int p0, int p1, uint p2, uint p3, void* p4);
     [DllImport("GDI32.dll")] internal static extern HBITMAP__* CreateCompatibleBitmap(HDC__* p0, int p1, int p2);
     [DllImport("COMCTL32.dll")] internal static extern _PSP* CreatePropertySheetPageW(_PROPSHEETPAGEW* p0);
@@ -36,6 +39,7 @@ internal unsafe partial class Module1
     [DllImport("GDI32.dll")] internal static extern int DeleteObject(void* p0);
     [DllImport("GDI32.dll")] internal static extern int DeleteObject(long p0);
     [DllImport("GDI32.dll")] internal static extern int DeleteObject(ulong p0);
+    [DllImport("USER32.dll")] internal static extern int DestroyCursor(HICON__* p0);
     [DllImport("USER32.dll")] internal static extern void DestroyIcon(HICON__* p0);
     [DllImport("USER32.dll")] internal static extern void DestroyIcon(ulong p0);
     [DllImport("USER32.dll")] internal static extern int DestroyMenu(HMENU__* p0);
@@ -58,6 +62,7 @@ internal unsafe partial class Module1
     [DllImport("KERNEL32.dll")] internal static extern int FreeLibrary(ulong p0);
     [DllImport("gdiplus.dll")] internal static extern void* GdipAlloc(ulong p0);
     [DllImport("gdiplus.dll")] internal static extern void GdipDeleteGraphics(Gdiplus.GpGraphics* p0);
+    [DllImport("gdiplus.dll")] internal static extern void GdipDeleteGraphics(long p0);
     [DllImport("gdiplus.dll")] internal static extern void GdipFree(void* p0);
     [DllImport("USER32.dll")] internal static extern int GetClassNameW(HWND__* p0, char* p1, int p2);
     [DllImport("USER32.dll")] internal static extern int GetClientRect(HWND__* p0, tagRECT* p1);
@@ -66,6 +71,7 @@ internal unsafe partial class Module1
     [DllImport("USER32.dll")] internal static extern long GetDlgItem(HWND__* p0, int p1);
     [DllImport("USER32.dll")] internal static extern uint GetDlgItemInt(HWND__* p0, int p1, int* p2, int p3);
     [DllImport("USER32.dll")] internal static extern HWND__* GetFocus();
+    [DllImport("USER32.dll")] internal static extern short GetKeyState(int p0);
     [DllImport("KERNEL32.dll")] internal static extern uint GetLastError();
     [DllImport("USER32.dll")] internal static extern HMENU__* GetMenu(HWND__* p0);
     [DllImport("USER32.dll")] internal static extern int GetMenuItemCount(HMENU__* p0);
@@ -83,8 +89,10 @@ internal unsafe partial class Module1
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_Add(_IMAGELIST* p0, HBITMAP__* p1, HBITMAP__* p2);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_Add(long p0, HBITMAP__* p1, HBITMAP__* p2);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_Destroy(_IMAGELIST* p0);
+    [DllImport("COMCTL32.dll")] internal static extern int ImageList_Destroy(ulong p0);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_Draw(_IMAGELIST* p0, int p1, HDC__* p2, int p3, int p4, uint p5);
     [DllImport("COMCTL32.dll")] internal static extern HICON__* ImageList_GetIcon(_IMAGELIST* p0, int p1, uint p2);
+    [DllImport("COMCTL32.dll")] internal static extern HICON__* ImageList_GetIcon(long p0, int p1, uint p2);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_GetIconSize(_IMAGELIST* p0, int* p1, int* p2);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_GetImageCount(long p0);
     [DllImport("COMCTL32.dll")] internal static extern int ImageList_GetImageInfo(_IMAGELIST* p0, int p1, _IMAGEINFO* p2);
@@ -139,6 +147,7 @@ internal unsafe partial class Module1
     [DllImport("USER32.dll")] internal static extern int ShowWindow(HWND__* p0, int p1);
     [DllImport("ucrtbase.dll")] internal static extern int strncpy_s(sbyte* p0, ulong p1, sbyte* p2, ulong p3);
     [DllImport("OLEAUT32.dll")] internal static extern void SysFreeString(char* p0);
+    [DllImport("OLEAUT32.dll")] internal static extern uint SysStringLen(long p0);
     [DllImport("USER32.dll")] internal static extern int TrackPopupMenuEx(HMENU__* p0, uint p1, int p2, int p3, HWND__* p4, tagTPMPARAMS* p5);
     [DllImport("USER32.dll")] internal static extern int UpdateWindow(HWND__* p0);
     [DllImport("USER32.dll")] internal static extern int ValidateRect(HWND__* p0, tagRECT* p1);

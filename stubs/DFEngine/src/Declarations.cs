@@ -1,8 +1,26 @@
-// The engine's names that only 002's Module1 (native code, not run) names and the stand-in does not implement:
-// declared, opaque.
+// The engine's names that only 002's and 008's Module1 (native code, not run) name and the stand-in does not
+// implement: declared, opaque.
+namespace df_ChannelIO
+{
+    public struct ICachedSourceInfo { }
+    public struct Ratio { }
+    public enum VideoOrientation { }
+}
 namespace df_CorePlayer
 {
     public struct ICorePlayerListener { }
+}
+namespace df_io
+{
+    public struct IMediaControl
+    {
+        public enum LoopMode { LoopNone }
+    }
+    public struct IVideoPlayerCallback { }
+    public struct IZoomControl
+    {
+        public enum LayoutMode { Auto }
+    }
 }
 namespace df_ImageDrawing
 {
@@ -17,6 +35,10 @@ namespace df_MixerSourcePlugIn
 {
     public struct IFrameCallback { }
     public struct IImageTimelineObject { }
+    public struct IMixerSourceConfig
+    {
+        public enum FrameType { }
+    }
     public struct IMediaManagerCallback { }
     public struct IRenderingResource { }
     public struct ITimelineEventCallback { }
