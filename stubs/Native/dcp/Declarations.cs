@@ -1,7 +1,8 @@
-// dcp's own native half (008_dcp, the shell items, property stores, video player and publish jobs of the mixed-mode
-// "dcp" DLL): the types its Module1 and managed classes name that only it uses, most under the names the
-// decompiler gave them; declared, not run. The Windows, C++ runtime, ATL and ZipLib names are in the shared files
-// beside this folder, the df_* engine's names in stubs/DFEngine.
+// dcp's own native half (008_dcp: the shell items, property stores, video player and publish jobs of the mixed-mode
+// "dcp" DLL): the types its Module1 and managed classes name that only it uses, most under the names the decompiler
+// gave them, and the functions they call that are linked into the DLL (C++ runtime, ATL, ZipLib and its own code);
+// declared, not run. The shared Windows, C++ runtime and ATL types come with 002 (Windows.cs, Cpp.cs, Atl.cs), the
+// Windows functions are in WindowsApi.cs, the df_* engine's names in stubs/DFEngine.
 using System.Runtime.InteropServices;
 
 struct AtlAllocationA { }
@@ -23,11 +24,11 @@ struct GlobalCacheListenerHandle { }
 struct HandleBlockHolder { }
 struct IDCPSessionManagerNative { }
 struct KeywordAllocator { }
+struct Layout16Block09 { }
 struct Layout16Block51 { }
 struct Layout16Block52 { }
 struct Layout16Block54 { }
 struct Layout16Block55 { }
-struct Layout16Block09 { }
 struct LocalShareItemHandle { }
 struct LoginViewModelHandle { }
 struct ManagedHandleUploadDestination { }
@@ -340,6 +341,10 @@ namespace Renmevik.CoreDOM
 {
     struct IDocument { }
 }
+namespace Renmevik.Library.Native
+{
+    struct Keyword { }
+}
 namespace Standard
 {
     struct CriticalSection { }
@@ -378,11 +383,6 @@ namespace msclr
     struct TaggerHandleWrapper { }
     struct UserSubscriptionsAutoHandle { }
     struct VideoComponentFactoryPtr { }
-}
-
-namespace Renmevik.Library.Native
-{
-    struct Keyword { }
 }
 
 internal unsafe partial class Module1
@@ -448,8 +448,10 @@ internal unsafe partial class Module1
     [DllImport("dcp.dll")] internal static extern int ZipAdd(ZipLib.HZIP__* p0, char* p1, char* p2);
     [DllImport("dcp.dll")] internal static extern int ZipAdd(ZipLib.HZIP__* p0, char* p1, void* p2, uint p3);
 
-    // The native half's own functions, under the names the decompiler gave them.
+    // The video player's still-shot handler, which TaggerViewModelEventListener calls (no line shows its own name).
     [DllImport("dcp.dll")] internal static extern void OnStillShotTaken(dcp.ManagedVideoPlayer* p0);
+
+    // The native half's own functions, under the names the decompiler gave them.
     [DllImport("dcp.dll")] internal static extern void gxl();
     [DllImport("dcp.dll")] internal static extern void* hhn(ulong p0);
     [DllImport("dcp.dll")] internal static extern void hwi(ulong p0);
@@ -491,6 +493,7 @@ internal unsafe partial class Module1
     [DllImport("dcp.dll")] internal static extern void lvj(NativeLayouts.pl* p0, NativeLayouts.ry* p1);
 }
 
+// The native clean-up that LoadMatchUserState's Dispose calls.
 internal partial class LoadMatchUserState
 {
     [DllImport("dcp.dll")] private static extern void nym();
