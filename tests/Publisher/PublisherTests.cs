@@ -6,7 +6,9 @@ using Renmevik.Component.Media;
 using Renmevik.Component.MiriRia;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Base;
+using Renmevik.Library.Publishing;
 using Renmevik.LibraryCore.WebServices;
+using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
@@ -25,7 +27,7 @@ namespace Renmevik.Tests.Publisher
     /// The publisher's view models that load without WPF, on the local library and the cloud
     /// stand-in: video import (V8), share links (V7), the account and channel forms and the
     /// account, personal channel and personal access they create (V6, V5), channel keyword
-    /// templates (V1).
+    /// templates (V1), import of shared documents (V2).
     /// </summary>
     [Collection("LocalLibrary")]
     public class PublisherTests
@@ -67,6 +69,26 @@ namespace Renmevik.Tests.Publisher
             Assert.Equal(320, MediaFiles.Probe(video)[0]);
             Assert.InRange(scene.Duration, MediaFiles.Seconds(1.9), MediaFiles.Seconds(2.1));
             Assert.True(File.Exists(Path.Combine(scene.MediaRootDir, "SceneThumbnail" + scene.Id + ".jpg")));
+        }
+
+        [Fact]
+        public void V2_ImportsAPublishedDocumentAsALocalMatch()
+        {
+            var publishing = new PublishingTests(m_library, m_cloud);
+            WebSessionManager owner = m_cloud.SignIn("V2 importer");
+            DocumentPublisher publisher = publishing.Publisher(owner, m_cloud.CreateCollection(owner, "V2"), publishing.CreateMatch("V2 match"));
+            Assert.True(PublishingTests.Run(publisher), publisher.Error?.ToString());
+
+            var importer = new MultiDocumentImporter(m_library.Factory) { SessionManager = owner, Sources = new[] { PublishingTests.ReferenceOf(publisher.RemoteDocumentURL) } };
+            Assert.Equal(BackgroundWorkerState.Ready, importer.State);
+            Assert.True(PublishingTests.Run(importer), importer.Error?.ToString());
+
+            IPresenterItemMatch imported = importer.Documents.Single();
+            Assert.Equal(publisher.RemoteDocumentURL, imported.WebUrl);
+            Library.IDocument stored = TxManager.Instance.GetMatch(imported.Id);
+            Assert.Equal("V2 match", stored.Name);
+            Assert.Equal("Goal", stored.Segments.Single().Name);
+            Assert.True(File.Exists(m_library.Context.MediaManager.GetFullPath(stored.Medias.Single().LocalURL)));
         }
 
         [Fact]
