@@ -296,6 +296,8 @@ namespace Renmevik.ViewModel.Publisher
         /// <param name="e"></param>
         private void OnSessionManagerPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            if (BindableObject.IsProperty(sender, e, "SecurityToken") && !m_documentImporterJob.IsAlive)
+                m_documentImporterJob.SessionManager = sender as ISessionManager;
         }
 
         /// <summary>

@@ -245,7 +245,7 @@ namespace Renmevik.ViewModel.Publisher
             if (e.Parameter is PITaggingTemplate)
             {
                 SourceTaggingTemplate = e.Parameter as PITaggingTemplate;
-                if (m_taggingTemplateUploaderJob.State == BackgroundWorkerState.Ready && UploadDestinationViewModel.DestinationChannel != null)
+                if (m_taggingTemplateUploaderJob.State == BackgroundWorkerState.Ready && UploadDestinationViewModel.DestinationChannel != null && UploadDestinationViewModel.DestinationChannel.CanUploadTo)
                     m_publishingJobViewModel.Resume();
                 e.Handled = true;
             }
