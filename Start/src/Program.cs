@@ -9,6 +9,7 @@ using Renmevik.Component.Media;
 using Renmevik.Component.MiriRia;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Publishing;
+using Renmevik.Library.Synchronization;
 using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.LocalSession;
@@ -69,10 +70,29 @@ namespace Renmevik.Start
                     MediaGenerationManager.Instance.VideoComponentFactory = media;
                     WebSessionManager sessionManager = new WebSessionManager();
                     WebSessionContext remote = new WebSessionContext(sessionManager);
-                    DocumentPublisherScheduler.Instance.Initialize(library, remote, new ConsoleApplicationLifeCycle());
+                    ConsoleApplicationLifeCycle lifeCycle = new ConsoleApplicationLifeCycle();
+                    DocumentPublisherScheduler.Instance.Initialize(library, remote, lifeCycle);
+                    // The subscription's status, fetched after sign-in, lets the synchronisation run by itself (two passes).
+                    myRenmevikSubscription subscription = new myRenmevikSubscription(sessionManager) { Settings = new myRenmevikSubscriptionSettings(Path.Combine(libraryFolder, "Subscription.xml")), Logger = console };
+                    ManualResetEvent statusKnown = new ManualResetEvent(false), synchronized = new ManualResetEvent(false);
+                    subscription.PropertyChanged += (sender, e) => { if (e.PropertyName == "ChannelStatus") statusKnown.Set(); };
+                    SynchronizationScheduler synchronization = SynchronizationScheduler.Instance;
+                    synchronization.Initialize(library, remote, subscription, lifeCycle, null, console);
+                    int passes = 0;
+                    string synchronizationError = null;
+                    synchronization.SynchronizationManager.ReconciliationCompleted += (withErrors, time) =>
+                    {
+                        synchronizationError = withErrors ? "it ended with errors or was cancelled" : null;
+                        if (withErrors || ++passes == 2) synchronized.Set();
+                    };
+                    synchronization.SynchronizationManager.ReconciliationFailed += exception => { synchronizationError = exception.Message; synchronized.Set(); };
 
                     AutomaticLoginInfo loginInfo = new AutomaticLoginInfo { AutomaticLoginId = settings["Renmevik.Uploader.AutomaticLoginId"], ClientAppInfo = new ClientAppInfo() };
                     SignIn(sessionManager, loginInfo);
+                    if (!subscription.HasSubscription)
+                    {
+                        statusKnown.Set();
+                    }
                     ConversionSettingsRetriever settingsRetriever = new ConversionSettingsRetriever(channelId, sessionManager);
                     Run(settingsRetriever);
 
@@ -123,6 +143,31 @@ namespace Renmevik.Start
                             failed = true;
                             Console.Error.WriteLine("{0}: {1}", file, BackgroundWorkerException.IsUserCancelException(exception) ? "aborted" : exception.Message);
                         }
+                    }
+
+                    // The synchronisation: it ran and ends, or it did not run and says what it misses.
+                    WaitHandle.WaitAny(new WaitHandle[] { abort, statusKnown });
+                    if (!synchronization.IsSynchronizing && passes == 0 && !synchronized.WaitOne(0))
+                    {
+                        Console.WriteLine("Not synchronised, missing: {0} {1}", synchronization.MissingPrecondition, subscription.ChannelStatusError?.Message);
+                    }
+                    else if (WaitHandle.WaitAny(new WaitHandle[] { abort, synchronized }) == 0)
+                    {
+                        // Aborted: the synchronisation is cancelled and given time to end.
+                        synchronization.SynchronizationManager.CancelReconciliation();
+                        synchronization.SynchronizationJobScheduler.Cancel();
+                        synchronized.WaitOne(30000);
+                        failed = true;
+                        Console.Error.WriteLine("Synchronisation aborted");
+                    }
+                    else if (synchronizationError != null)
+                    {
+                        failed = true;
+                        Console.Error.WriteLine("Synchronisation failed: {0}", synchronizationError);
+                    }
+                    else
+                    {
+                        Console.WriteLine("Synchronised");
                     }
                 }
                 finally

@@ -224,6 +224,8 @@ namespace Renmevik.Tests.Uploader
             DocumentRecord published = m_cloud.Host.Service.Records.Documents.Values.Single(d => d.ChannelId == owner.UserInfo.PersonalChannelId);
             Assert.Equal("U3", m_cloud.Host.Service.Records.Collections[published.CollectionId].Name);
             Assert.Contains("Published " + MediaFiles.Video, output);
+            // The stand-in answers unpaid: the synchronisation does not run, and the start says why.
+            Assert.Contains("Not synchronised, missing: UserValidSubscription", output);
         }
     }
 }
