@@ -100,6 +100,8 @@ namespace Renmevik.Start
                     {
                         if (abort.WaitOne(0))
                         {
+                            failed = true;
+                            Console.Error.WriteLine("{0}: aborted", file);
                             break;
                         }
                         try

@@ -177,11 +177,18 @@ namespace Renmevik.Tests.Uploader
             Assert.DoesNotContain(m_cloud.Host.Service.Records.Documents.Values, d => d.ChannelId == owner.UserInfo.PersonalChannelId);
             Assert.False(File.Exists(publisher.PublishingDocPath));
         }
-        [Fact]
-        public void U3_TheStartConvertsAndPublishesAVideoItIsGiven()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void U3_TheStartConvertsAndPublishesAVideoItIsGivenAndSynchronisesWhenPaid(bool paid)
         {
-            WebSessionManager owner = m_cloud.SignIn("u3-uploader");
-            string folder = Path.Combine(m_cloud.Storage, "U3");
+            WebSessionManager owner = m_cloud.SignIn("u3-uploader-" + paid);
+            // Test code alone makes the channel paid; the stand-in answers unpaid otherwise.
+            lock (m_cloud.Host.Service.Records.Lock)
+            {
+                m_cloud.Host.Service.Records.Channels[owner.UserInfo.PersonalChannelId].Paid = paid;
+            }
+            string folder = Path.Combine(m_cloud.Storage, "U3" + paid);
             Directory.CreateDirectory(folder);
             // The program beside its settings, pointed at the stand-in and the test's account; the
             // S3 endpoint comes from the environment.
@@ -224,8 +231,8 @@ namespace Renmevik.Tests.Uploader
             DocumentRecord published = m_cloud.Host.Service.Records.Documents.Values.Single(d => d.ChannelId == owner.UserInfo.PersonalChannelId);
             Assert.Equal("U3", m_cloud.Host.Service.Records.Collections[published.CollectionId].Name);
             Assert.Contains("Published " + MediaFiles.Video, output);
-            // The stand-in answers unpaid: the synchronisation does not run, and the start says why.
-            Assert.Contains("Not synchronised, missing: UserValidSubscription", output);
+            // Unpaid, the synchronisation does not run, and the start says why.
+            Assert.Contains(paid ? "Synchronised" : "Not synchronised, missing: UserValidSubscription", output);
         }
     }
 }
