@@ -83,7 +83,10 @@ namespace Renmevik.Start
                     synchronization.SynchronizationManager.ReconciliationCompleted += (withErrors, time) =>
                     {
                         synchronizationError = withErrors ? "it ended with errors or was cancelled" : null;
-                        if (withErrors || ++passes == 2) synchronized.Set();
+                        if (withErrors || ++passes == 2)
+                        {
+                            synchronized.Set();
+                        }
                     };
                     synchronization.SynchronizationManager.ReconciliationFailed += exception => { synchronizationError = exception.Message; synchronized.Set(); };
 
@@ -151,9 +154,9 @@ namespace Renmevik.Start
                     WaitHandle.WaitAny(new WaitHandle[] { abort, statusKnown });
                     if (!synchronization.IsSynchronizing && passes == 0 && !synchronized.WaitOne(0))
                     {
-                        Console.WriteLine("Not synchronised, missing: {0} {1}", synchronization.MissingPrecondition, subscription.ChannelStatusError?.Message);
+                        Console.WriteLine("Not synchronised, missing: {0}", synchronization.MissingPrecondition);
                     }
-                    else if (WaitHandle.WaitAny(new WaitHandle[] { abort, synchronized }) == 0)
+                    else if (WaitHandle.WaitAny(new WaitHandle[] { synchronized, abort }) == 1)
                     {
                         // Aborted: the synchronisation is cancelled and given time to end.
                         synchronization.SynchronizationManager.CancelReconciliation();
