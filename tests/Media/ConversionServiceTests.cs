@@ -8,10 +8,14 @@ using Xunit;
 namespace Renmevik.Tests.Media
 {
     /// <summary>
-    /// M4: media conversion jobs in a MediaConversionManager session.
+    /// M4: media conversion jobs in a MediaConversionManager session. The manager is the program's
+    /// one instance, which the publishing tests use too: the factory stays alive after these tests.
     /// </summary>
+    [Collection("LocalLibrary")]
     public class ConversionServiceTests
     {
+        private static readonly DFSoftwareVideoComponentFactory s_media = new DFSoftwareVideoComponentFactory(null);
+
         private static void Run(IMediaConversionJob job)
         {
             using (ManualResetEvent done = new ManualResetEvent(false))
@@ -27,10 +31,9 @@ namespace Renmevik.Tests.Media
         public void The_jobs_of_a_session_convert_video_sound_and_image()
         {
             Guid session = Guid.NewGuid();
-            using (DFSoftwareVideoComponentFactory factory = new DFSoftwareVideoComponentFactory(null))
             {
                 IMediaConversionManager manager = MediaConversionManager.Instance;
-                manager.VideoComponentFactory = factory;
+                manager.VideoComponentFactory = s_media;
                 IMediaConversionJob video = manager.CreateJobInSession(session, MediaType.VideoType);
                 video.Source = new Uri(MediaFiles.Video);
                 video.Target = new Uri(MediaFiles.Output("video.mov"));
@@ -71,10 +74,9 @@ namespace Renmevik.Tests.Media
         public void A_cancelled_job_ends_cancelled_and_a_job_on_a_missing_file_fails()
         {
             Guid session = Guid.NewGuid();
-            using (DFSoftwareVideoComponentFactory factory = new DFSoftwareVideoComponentFactory(null))
             {
                 IMediaConversionManager manager = MediaConversionManager.Instance;
-                manager.VideoComponentFactory = factory;
+                manager.VideoComponentFactory = s_media;
                 IMediaConversionJob job = manager.CreateJobInSession(session, MediaType.Video);
                 job.Source = new Uri(MediaFiles.LongVideo);
                 job.Target = new Uri(MediaFiles.Output("long.mp4"));
