@@ -13,6 +13,7 @@ using Renmevik.Model.Presenter;
 using Renmevik.Model.Session;
 using Renmevik.Model.WebSession;
 using Renmevik.Publishing.MediaConversionService;
+using Renmevik.Publishing.MediaGenerationService;
 using Renmevik.Tests.Cloud;
 using Renmevik.Tests.LocalLibrary;
 using Renmevik.Tests.Media;
@@ -41,6 +42,7 @@ namespace Renmevik.Tests.Publisher
             m_library = library;
             m_cloud = cloud;
             MediaConversionManager.Instance.VideoComponentFactory = s_media;
+            MediaGenerationManager.Instance.VideoComponentFactory = s_media;
         }
 
         [Fact]

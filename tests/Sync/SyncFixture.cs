@@ -8,6 +8,7 @@ using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.WebSession;
 using Renmevik.Publishing.MediaConversionService;
+using Renmevik.Publishing.MediaGenerationService;
 using Renmevik.Stubs.CloudLibraryServer;
 using Renmevik.Tests.Cloud;
 using Renmevik.Tests.Media;
@@ -30,6 +31,7 @@ namespace Renmevik.Tests.Sync
         public static SyncFixture Of(LocalLibraryFixture library, CloudFixture cloud)
         {
             MediaConversionManager.Instance.VideoComponentFactory = s_media;
+            MediaGenerationManager.Instance.VideoComponentFactory = s_media;
             if (s_instance == null)
             {
                 s_instance = new SyncFixture(library, cloud);
