@@ -43,7 +43,7 @@ namespace DFEngine
                 }
                 inputs.Append(" -i ").Append(FFmpeg.Quote(data.Path));
                 index++;
-                AppendOverlay(filter, ref last, index, data, width, height, viewBox, null);
+                AppendOverlay(filter, ref last, index, data, width, height, viewBox, "setpts=PTS-STARTPTS,");
             }
             if (filter.Length == 0)
             {

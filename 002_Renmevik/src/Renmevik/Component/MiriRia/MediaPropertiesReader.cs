@@ -43,6 +43,7 @@ namespace Renmevik.Component.MiriRia
             }
             properties.Duration = info.Duration;
             properties.FrameType = info.IsInterlaced ? MediaProperties.FrameTypeKind.Interlaced : MediaProperties.FrameTypeKind.Progressive;
+            properties.FramesPerSecond = info.FrameRateDenominator > 0 ? (double)info.FrameRateNumerator / info.FrameRateDenominator : 0.0;
             return properties;
         }
     }

@@ -14,10 +14,10 @@ namespace Renmevik.Component.Media
         }
 
         /// <summary>
-        /// The rate of a video described by its properties, which hold no frame rate: it stays
-        /// unknown.
+        /// The rate of a video described by its properties.
         /// </summary>
         public FrameRate(MediaProperties mediaProperties)
+            : this(mediaProperties != null ? mediaProperties.FramesPerSecond : 0.0)
         {
         }
 

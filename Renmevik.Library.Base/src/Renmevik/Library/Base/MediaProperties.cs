@@ -4,7 +4,7 @@ using System.Xml;
 namespace Renmevik.Library.Base
 {
     /// <summary>
-    /// Properties of a video file: size, duration (ticks) and frame type.
+    /// Properties of a video file: size, duration (ticks), frame type and frame rate (0 when unknown).
     /// </summary>
     public class MediaProperties
     {
@@ -18,6 +18,7 @@ namespace Renmevik.Library.Base
         public int Height { get; set; }
         public long Duration { get; set; }
         public FrameTypeKind FrameType { get; set; }
+        public double FramesPerSecond { get; set; }
 
         public void DeepCopyTo(MediaProperties target)
         {
@@ -25,6 +26,7 @@ namespace Renmevik.Library.Base
             target.Height = Height;
             target.Duration = Duration;
             target.FrameType = FrameType;
+            target.FramesPerSecond = FramesPerSecond;
         }
 
         internal void WriteXml(XmlWriter writer)
@@ -34,6 +36,7 @@ namespace Renmevik.Library.Base
             writer.WriteAttributeString("h", XmlConvert.ToString(Height));
             writer.WriteAttributeString("d", XmlConvert.ToString(Duration));
             writer.WriteAttributeString("f", FrameType.ToString());
+            writer.WriteAttributeString("r", XmlConvert.ToString(FramesPerSecond));
             writer.WriteEndElement();
         }
 
@@ -44,7 +47,8 @@ namespace Renmevik.Library.Base
                 Width = XmlConvert.ToInt32(reader.GetAttribute("w")),
                 Height = XmlConvert.ToInt32(reader.GetAttribute("h")),
                 Duration = XmlConvert.ToInt64(reader.GetAttribute("d")),
-                FrameType = (FrameTypeKind)Enum.Parse(typeof(FrameTypeKind), reader.GetAttribute("f"))
+                FrameType = (FrameTypeKind)Enum.Parse(typeof(FrameTypeKind), reader.GetAttribute("f")),
+                FramesPerSecond = reader.GetAttribute("r") != null ? XmlConvert.ToDouble(reader.GetAttribute("r")) : 0.0
             };
             reader.Skip();
             return properties;
