@@ -489,7 +489,7 @@ namespace Renmevik.Model.LocalPresenter
             }
             if (m_scene != null)
             {
-                ResetThumbnail();
+                ResetThumbnail(Thumbnail != imageMedia.LocalPath);
                 m_scene.Thumbnail = m_presenterContext.MediaManager.GetRelativePath(imageMedia.LocalPath);
                 AddToDocumentSize(imageMedia.LocalPath, 1);
                 UpdateModifiedDate(DBChange.SetSceneThumbnail);
@@ -497,6 +497,14 @@ namespace Renmevik.Model.LocalPresenter
         }
 
         public void ResetThumbnail()
+        {
+            ResetThumbnail(true);
+        }
+
+        /// <summary>
+        /// Without deleteFile the file stays: a thumbnail made again at its path replaced it.
+        /// </summary>
+        private void ResetThumbnail(bool deleteFile)
         {
             string fullPath = Thumbnail;
             if (m_scene == null || string.IsNullOrEmpty(fullPath))
@@ -507,7 +515,10 @@ namespace Renmevik.Model.LocalPresenter
             m_scene.ThumbnailRemote = string.Empty;
             AddToDocumentSize(fullPath, -1);
             UpdateModifiedDate(DBChange.ResetSceneThumbnail);
-            DeleteIfInMediaRootDir(fullPath);
+            if (deleteFile)
+            {
+                DeleteIfInMediaRootDir(fullPath);
+            }
         }
 
         #endregion
