@@ -366,13 +366,13 @@ namespace Renmevik.Component.MiriRia
 
 		/// <summary>
 		/// Makes the image of the document at the descriptor's position, MaxSize pixels on its
-		/// longer side, and writes it to DestPath. Must be called on the UI thread, where the
-		/// handler is called back.
+		/// longer side (the document's size when MaxSize is 0), and writes it to DestPath. Must be
+		/// called on the UI thread, where the handler is called back.
 		/// </summary>
 		public virtual void CreateFileImageAsync( IDocument drawingDocument, ThumbnailDescriptor thumbnailDescriptor, CreateFileImageCompletedHandler completedHandler, ICreateFileImageClientObject clientObject )
 		{
 			Rect2 viewBox = TimelineObjectCreationVisitor.GetViewBox( drawingDocument );
-			double scale = thumbnailDescriptor.MaxSize / System.Math.Max( viewBox.Width, viewBox.Height );
+			double scale = thumbnailDescriptor.MaxSize > 0.0 ? thumbnailDescriptor.MaxSize / System.Math.Max( viewBox.Width, viewBox.Height ) : 1.0;
 			int width = System.Math.Max( 2, ( int )System.Math.Round( viewBox.Width * scale ) );
 			int height = System.Math.Max( 2, ( int )System.Math.Round( viewBox.Height * scale ) );
 			Rect2 imageRect = new Rect2( 0.0, 0.0, width, height );
