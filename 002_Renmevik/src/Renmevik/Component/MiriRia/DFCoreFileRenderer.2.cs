@@ -36,14 +36,18 @@ namespace Renmevik.Component.MiriRia
             return conversionDocument.InputDrawingDocument != null;
         }
 
+        /// <summary>
+        /// Stops the conversion under way; before the task has started the renderer, the task
+        /// stops it when it does.
+        /// </summary>
         public virtual unsafe void Cancel()
         {
             lock (m_lockObject)
             {
                 ICoreFileRenderer* renderer = m_iop.m_coreFileRenderer.op_Implicit();
-                if (m_state == MediaConverterState.Converting && renderer != null)
+                m_isCancelling = m_task != null && !m_task.IsCompleted;
+                if (m_isCancelling && renderer != null)
                 {
-                    m_isCancelling = true;
                     renderer->Cancel();
                 }
             }
@@ -96,7 +100,7 @@ namespace Renmevik.Component.MiriRia
                     settings.Width = 1280;
                     settings.Height = 720;
                 }
-                return renderer->Start(settings, m_iop.m_mediaManager.op_Implicit(), m_viewBox.P00.X, m_viewBox.P00.Y, m_viewBox.P11.X, m_viewBox.P11.Y, OnRendererEndOfStream, OnRendererError) == 0;
+                return renderer->Start(settings, m_iop.m_mediaManager.op_Implicit(), m_viewBox.P00.X, m_viewBox.P00.Y, m_viewBox.P11.X, m_viewBox.P11.Y, OnRendererEndOfStream, OnRendererError) == 0 && (!m_isCancelling || renderer->Cancel() == 0);
             }
         }
 

@@ -21,12 +21,16 @@ namespace Renmevik.Component.MiriRia.Impl
             return conversionDocument.InputPath != null;
         }
 
+        /// <summary>
+        /// Stops the conversion under way; before the worker has started the renderer, the
+        /// worker stops it when it does.
+        /// </summary>
         public virtual unsafe void Cancel()
         {
+            m_isCancelling = m_task != null && !m_task.IsCompleted;
             ICoreFileRenderer* renderer = LowLevelConverter;
-            if (m_state == MediaConverterState.Started && renderer != null)
+            if (m_isCancelling && renderer != null)
             {
-                m_isCancelling = true;
                 renderer->Cancel();
             }
         }
@@ -64,7 +68,7 @@ namespace Renmevik.Component.MiriRia.Impl
             *(ICoreFileRenderer**)pimpl = renderer;
             ConversionSettings settings = ConversionProfiles.CreateSettings(m_conversionDocument, m_sourceCache->GetSourceInfo(m_conversionDocument.InputPath.LocalPath));
             settings.AudioVolume = m_audioVolume;
-            return renderer->Start(settings, null, 0.0, 0.0, 1.0, 1.0, OnEndOfStream, OnError) == 0;
+            return renderer->Start(settings, null, 0.0, 0.0, 1.0, 1.0, OnEndOfStream, OnError) == 0 && (!m_isCancelling || renderer->Cancel() == 0);
         }
 
         private unsafe void DestroyLowLevelConverter()
