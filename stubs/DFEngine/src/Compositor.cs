@@ -20,7 +20,7 @@ namespace DFEngine
         {
             StringBuilder inputs = new StringBuilder();
             StringBuilder filter = new StringBuilder();
-            inputs.AppendFormat(CultureInfo.InvariantCulture, "-v error -f lavfi -i color=c=black:s={0}x{1}:r=25", width, height);
+            inputs.AppendFormat(CultureInfo.InvariantCulture, "-v error -f lavfi -i color=c=black:s={0}x{1}:r=25,format=rgb24", width, height);
             string last = "0:v";
             int index = 0;
             foreach (TimelineObjectData data in objects)
