@@ -18,6 +18,8 @@ namespace Renmevik.Tests.Media
 
         public ConversionServiceTests()
         {
+            // As the program's start sets it up.
+            s_media.SetVideoConverterAudioVolume(1f);
             MediaConversionManager.Instance.VideoComponentFactory = s_media;
         }
 
@@ -66,6 +68,7 @@ namespace Renmevik.Tests.Media
             Assert.Equal(1.0, manager.GetJobsInSession(session).SessionProgress.Ratio);
             Assert.Equal(720, ((IVideoConversionJob)video).VideoProperties.Width);
             Assert.Equal(540, ((IVideoConversionJob)video).VideoProperties.Height);
+            Assert.InRange(MediaFiles.SoundLevel(video.Target.LocalPath), -30.0, -15.0);
             Assert.Equal(new long[] { 16, 16 }, new[] { MediaFiles.Probe(image.Target.LocalPath)[0], MediaFiles.Probe(image.Target.LocalPath)[1] });
 
             manager.RemoveJobsOfSession(session);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Renmevik.Component.Media;
 using Renmevik.Component.MiriRia;
@@ -14,9 +15,10 @@ namespace Renmevik.Tests.Media
     public class ConversionTests
     {
         /// <summary>
-        /// Runs the converter on the document and returns the states it went through.
+        /// Runs the converter on the document, cancelled at once if asked, and returns the states
+        /// it went through.
         /// </summary>
-        internal static List<MediaConverterState> Convert(IVideoConverter converter, IConversionDocument document, Action<IMediaConverter> onProgress = null)
+        internal static List<MediaConverterState> Convert(IVideoConverter converter, IConversionDocument document, Action<IMediaConverter> onProgress = null, bool cancelAtOnce = false)
         {
             List<MediaConverterState> states = new List<MediaConverterState>();
             using (ManualResetEvent done = new ManualResetEvent(false))
@@ -33,6 +35,10 @@ namespace Renmevik.Tests.Media
                 converter.StateChanged += stateChanged;
                 converter.ProgressChanged += progressChanged;
                 converter.Start(document);
+                if (cancelAtOnce)
+                {
+                    converter.Cancel();
+                }
                 Assert.True(done.WaitOne(60000));
                 converter.Reset();
                 converter.StateChanged -= stateChanged;
@@ -87,6 +93,10 @@ namespace Renmevik.Tests.Media
 
                 Assert.Equal(MediaConverterState.Cancelled, states[states.Count - 1]);
                 Assert.Equal(MediaConverterState.Aborted, converter.State);
+                Assert.Null(converter.Error);
+
+                // A cancel given right after Start, before the conversion runs, is not lost.
+                Assert.Equal(MediaConverterState.Cancelled, Convert(converter, document, cancelAtOnce: true).Last());
                 Assert.Null(converter.Error);
             }
             Assert.Contains(ratios, ratio => ratio > 0.0 && ratio < 1.0);

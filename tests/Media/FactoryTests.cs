@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Renmevik.Component.Media;
 using Renmevik.Component.MiriRia;
 using Xunit;
@@ -56,6 +57,7 @@ namespace Renmevik.Tests.Media
                 Assert.InRange(probe[2], MediaFiles.Seconds(0.9), MediaFiles.Seconds(1.1));
                 int[] drawing = MediaFiles.Pixel(output, 120, 90);
                 Assert.True(drawing[0] > 200 && drawing[1] < 60 && drawing[2] < 60);
+                Assert.Equal(MediaConverterState.Cancelled, ConversionTests.Convert(converter, composition, cancelAtOnce: true).Last());
 
                 ConversionDocument missing = new ConversionDocument { InputPath = new Uri(MediaFiles.Output("missing.mp4")), OutputPath = new Uri(MediaFiles.Output("out.mp4")) };
                 states = ConversionTests.Convert(converter, missing);

@@ -33,6 +33,15 @@ namespace Renmevik.Tests.Media
         }
 
         /// <summary>
+        /// A 3-second 352 x 288 video at 25 frames per second whose seconds are red, green and blue,
+        /// with a 440 Hz tone.
+        /// </summary>
+        public static string Colours
+        {
+            get { return Make("colours.mp4", "-f lavfi -i \"color=red:s=352x288:d=1[a];color=green:s=352x288:d=1[b];color=blue:s=352x288:d=1[c];[a][b][c]concat=n=3[out0];sine=440:d=3[out1]\" -c:v libx264 -preset ultrafast -pix_fmt yuv420p -c:a aac"); }
+        }
+
+        /// <summary>
         /// A red 64 x 64 image.
         /// </summary>
         public static string RedImage
@@ -73,6 +82,16 @@ namespace Renmevik.Tests.Media
             Run("ffmpeg", "-v error -y -i \"" + path + "\" -frames:v 1 -vf format=rgb24,crop=1:1:" + x + ":" + y + " -f rawvideo -pix_fmt rgb24 \"" + pixels + "\"");
             byte[] rgb = File.ReadAllBytes(pixels);
             return new int[] { rgb[0], rgb[1], rgb[2] };
+        }
+
+        /// <summary>
+        /// The loudness (RMS level in dB) of the sound of a media file, read by ffprobe.
+        /// </summary>
+        public static double SoundLevel(string path)
+        {
+            string[] levels = Run("ffprobe", "-v error -f lavfi -i \"amovie=" + path + ",astats=metadata=1:reset=0\" -show_entries frame_tags=lavfi.astats.Overall.RMS_level -of csv=p=0").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            double level;
+            return double.TryParse(levels[levels.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out level) ? level : double.NegativeInfinity;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Renmevik.Tests.Media
         {
             IPresenterItemMatch match = m_library.Factory.CreateSingleSceneDocument(-1);
             string video = Path.Combine(match.MediaRootDir, "thumbnails.mp4");
-            File.Copy(MediaFiles.Video, video, true);
+            File.Copy(MediaFiles.Colours, video, true);
             using (IMediaPropertiesRetriever retriever = factory.CreateMediaPropertiesRetriever())
             {
                 match.SceneList[0].AddDeviceTrack(new Uri(video), retriever.GetMediaProperties(video));
@@ -41,20 +41,27 @@ namespace Renmevik.Tests.Media
         }
 
         [Fact]
-        public void A_scene_gets_a_thumbnail_of_the_asked_size()
+        public void A_scene_gets_a_thumbnail_of_the_asked_size_and_time_made_again_at_its_path()
         {
             using (DFSoftwareVideoComponentFactory factory = new DFSoftwareVideoComponentFactory(null))
             {
                 IPresenterItemScene scene = CreateMatch(factory).SceneList[0];
-                string path = Path.Combine(scene.MediaRootDir, "SceneThumbnail.jpg");
+                string path = Path.Combine(scene.MediaRootDir, "SceneThumbnail" + scene.Id + ".jpg");
 
                 using (IPresenterItemThumbnailCreator creator = factory.CreatePresenterItemThumbnailCreator())
                 {
-                    creator.CreateThumbnail(scene, new ThumbnailDescriptor { MaxSize = 160, DestPath = new Uri(path) });
+                    // At times inside a frame: 1.5 s (green), then at the same path 0.99 s (red, the frame from 0.96 s).
+                    creator.CreateThumbnail(scene, new ThumbnailDescriptor { Position = MediaFiles.Seconds(1.5), MaxSize = 160, DestPath = new Uri(path) });
+                    long[] size = MediaFiles.Probe(path);
+                    Assert.Equal(new[] { 160L, 131L }, new[] { size[0], size[1] });
+                    int[] green = MediaFiles.Pixel(path, 80, 65);
+                    Assert.True(green[0] < 60 && green[1] > 100 && green[2] < 60);
+
+                    creator.CreateThumbnail(scene, new ThumbnailDescriptor { Position = MediaFiles.Seconds(0.99), MaxSize = 160, DestPath = new Uri(path) });
                 }
 
-                long[] size = MediaFiles.Probe(path);
-                Assert.Equal(new[] { 160L, 120L }, new[] { size[0], size[1] });
+                int[] red = MediaFiles.Pixel(path, 80, 65);
+                Assert.True(red[0] > 200 && red[1] < 60 && red[2] < 60);
                 Assert.Equal(path, scene.Thumbnail);
             }
         }
@@ -65,7 +72,7 @@ namespace Renmevik.Tests.Media
             using (DFSoftwareVideoComponentFactory factory = new DFSoftwareVideoComponentFactory(null))
             {
                 IPresenterItemMatch match = CreateMatch(factory);
-                IPresenterItemSegment created = m_library.Factory.CreateSegment(match.SceneList[0], MediaFiles.Seconds(1.0), MediaFiles.Seconds(1.5), "Goal");
+                IPresenterItemSegment created = m_library.Factory.CreateSegment(match.SceneList[0], MediaFiles.Seconds(0.5), MediaFiles.Seconds(1.5), "Goal");
                 created.UpdateDB(PresenterItemPropertyEnum.SegmentList, new LocalDocumentFastUpdateHintFactory().CreateSegmentAddedHint(created));
                 Segment segment = (Segment)TxManager.Instance.GetMatch(match.Id).Segments.Single();
                 Guid session = Guid.NewGuid();
@@ -85,9 +92,11 @@ namespace Renmevik.Tests.Media
 
                 string path = m_library.Context.MediaManager.GetFullPath(segment.Thumbnail);
                 Assert.StartsWith(match.MediaRootDir, path);
-                Assert.EndsWith("_" + MediaFiles.Seconds(1.0) + "_480.jpg", path);
+                Assert.EndsWith("_" + MediaFiles.Seconds(0.5) + "_480.jpg", path);
                 long[] size = MediaFiles.Probe(path);
-                Assert.Equal(new[] { 480L, 360L }, new[] { size[0], size[1] });
+                Assert.Equal(new[] { 480L, 393L }, new[] { size[0], size[1] });
+                int[] red = MediaFiles.Pixel(path, 240, 196);
+                Assert.True(red[0] > 200 && red[1] < 60 && red[2] < 60);
             }
         }
     }

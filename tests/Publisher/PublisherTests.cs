@@ -49,7 +49,7 @@ namespace Renmevik.Tests.Publisher
         public void V8_ImportsAVideoAsANewMatch()
         {
             string asset = Path.Combine(m_library.Folder, "Kick-off.mp4");
-            File.Copy(MediaFiles.Video, asset, true);
+            File.Copy(MediaFiles.Colours, asset, true);
             var importer = new MultiVideoImporter(m_library.Context, s_media) { Assets = new[] { asset } };
 
             Assert.True(PublishingTests.Run(importer));
@@ -68,8 +68,8 @@ namespace Renmevik.Tests.Publisher
             string video = scene.MediaPath;
             Assert.StartsWith(match.MediaRootDir, video);
             Assert.Equal(".mp4", Path.GetExtension(video));
-            Assert.Equal(320, MediaFiles.Probe(video)[0]);
-            Assert.InRange(scene.Duration, MediaFiles.Seconds(1.9), MediaFiles.Seconds(2.1));
+            Assert.Equal(352, MediaFiles.Probe(video)[0]);
+            Assert.InRange(scene.Duration, MediaFiles.Seconds(2.9), MediaFiles.Seconds(3.1));
             Assert.True(File.Exists(Path.Combine(scene.MediaRootDir, "SceneThumbnail" + scene.Id + ".jpg")));
         }
 
