@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Xml;
 using Renmevik.Math;
 using Renmevik.Math.Algo;
 using Renmevik.Model.Data;
 using Renmevik.Model.Drawing;
+using Renmevik.ViewModel.Tagger;
 using Xunit;
 
 namespace Renmevik.Tests.Drawing
@@ -76,13 +80,19 @@ namespace Renmevik.Tests.Drawing
         }
 
         [Fact]
-        public void TimeCodeTextAndStrokeFollowTheTime()
+        public void TimeCodeTextAndStrokeFollowTheTimeOnceWrittenAndReadBack()
         {
-            // As TimeCodeDrawingTool builds them: text relative to RefTime, stroke dimmed before it.
+            // As TimeCodeDrawingTool builds them (text relative to RefTime, stroke dimmed before it),
+            // written by XMLDumper and read back.
             long refTime = 5 * Second;
-            string dimmed = string.Format("if(lt(T,({0})),0.5,1.0)", refTime);
-            TextNode timeCode = new TextNode { Text = new TimeCodeData(refTime), TextAttribute = new TextAttribute { Size = 3.5 } };
-            timeCode.TextAttribute.Stroke = new SolidColorBrush(new Color(new DoubleExpressionData("1.0"), new DoubleExpressionData(dimmed), new DoubleExpressionData("1.0"), new DoubleExpressionData(dimmed)));
+            TextNode made = new TextNode { Text = new TimeCodeData(refTime), TextAttribute = new TextAttribute { Size = 3.5 } };
+            TimeCodeDrawingTool.UpdateTimeCodeTextStroke(made, refTime);
+            StringBuilder xml = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+            {
+                XMLDumper.Write(writer, made);
+            }
+            ITextNode timeCode = (ITextNode)XMLReader.Read(XmlReader.Create(new StringReader(xml.ToString())));
 
             Assert.Equal("-00:02.00", timeCode.Text.GetValue(new DataTime(3 * Second)));
             Assert.Equal("00:01.50", timeCode.Text.GetValue(new DataTime(65 * Second / 10)));

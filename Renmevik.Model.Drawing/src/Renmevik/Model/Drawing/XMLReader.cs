@@ -209,7 +209,11 @@ namespace Renmevik.Model.Drawing
             {
                 return null;
             }
-            double[] rgba = text.Substring(5, text.Length - 6).Split(',').Select(c => double.Parse(c, CultureInfo.InvariantCulture)).ToArray();
+            // A component is a number or "=" and the expression it is computed from, whose commas
+            // stand inside parentheses: the components part at the commas outside them.
+            int depth = 0;
+            string[] components = new string(text.Substring(5, text.Length - 6).Select(c => (depth += c == '(' ? 1 : c == ')' ? -1 : 0) == 0 && c == ',' ? '\n' : c).ToArray()).Split('\n');
+            IData<double>[] rgba = components.Select(c => c.StartsWith("=", StringComparison.Ordinal) ? (IData<double>)new DoubleExpressionData(c.Substring(1)) : new DoubleConstData(double.Parse(c, CultureInfo.InvariantCulture))).ToArray();
             return new SolidColorBrush(new Color(rgba[0], rgba[1], rgba[2], rgba[3]));
         }
     }
