@@ -675,7 +675,7 @@ namespace Renmevik.ViewModel.Tagger
 				var createFileImageClientObject = clientObject as CreateFileImageClientObject;
 				if( createFileImageClientObject != null )
 				{
-					if( success && File.Exists( createFileImageClientObject.ThumbnailDescriptor.DestPath.AbsolutePath ) )
+					if( success && File.Exists( createFileImageClientObject.ThumbnailDescriptor.DestPath.LocalPath ) )
 					{
 						if( createFileImageClientObject.Segment != null && createFileImageClientObject.ThumbnailDescriptor != null )
 						{

@@ -11,14 +11,15 @@ namespace Renmevik.Tests.LocalLibrary
 {
     /// <summary>
     /// One local library per test process, as the program opens it: a Heimdall (database) session
-    /// on folders of a temporary directory, PresenterData over it, Init. TxManager takes one library
-    /// session per process, so every local library test shares this one.
+    /// on folders of a temporary directory (whose name has a space, as a user's may), PresenterData
+    /// over it, Init. TxManager takes one library session per process, so every local library test
+    /// shares this one.
     /// </summary>
     public sealed class LocalLibraryFixture : IDisposable
     {
         public LocalLibraryFixture()
         {
-            Folder = Path.Combine(Path.GetTempPath(), "rlib" + Guid.NewGuid().ToString("N"));
+            Folder = Path.Combine(Path.GetTempPath(), "rlib " + Guid.NewGuid().ToString("N"));
             Session = new LibraryCoreHeimdallSession
             {
                 DocumentBasePath = Path.Combine(Folder, "Documents"),
