@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using Microphone;
 using Renmevik.Component.Media;
+using Renmevik.Component.MiriRia;
 using Renmevik.Model.Drawing;
 using Renmevik.Model.Presenter;
 using Renmevik.Tests.LocalLibrary;
+using Renmevik.Tests.Media;
 using Renmevik.ViewModel.Media;
 using Renmevik.ViewModel.Tagger;
 using Xunit;
@@ -15,13 +19,13 @@ namespace Renmevik.Tests.Tagger
     /// <summary>
     /// G3: the audio comment of a segment recorded, played and deleted through the tagger's
     /// player and recorder, and an audio annotation node following its recording. The microphone
-    /// is a recorder of the tests that writes a few bytes when stopped (or fails as asked).
+    /// is the stand-in (stubs/Microphone), which writes a silent audio file of the recorded length.
     /// </summary>
     [Collection("LocalLibrary")]
     public class AudioAnnotationTests
     {
         private readonly IPresenterItemSegment m_segment;
-        private readonly Microphone m_microphone = new Microphone();
+        private readonly MicrophoneCaptureComponentFactory m_microphone = new MicrophoneCaptureComponentFactory();
 
         public AudioAnnotationTests(LocalLibraryFixture library)
         {
@@ -41,12 +45,17 @@ namespace Renmevik.Tests.Tagger
             Assert.True(audio.CanStartRecord && !audio.IsPlayingEnabled);
             audio.StartRecord();
             Assert.True(audio.IsRecording && audio.CanStopRecord);
+            Thread.Sleep(500);
             audio.StopRecord();
 
             Assert.Equal(new object[] { m_segment }, finished);
             Assert.Null(audio.LastError);
             Assert.Equal(1, m_segment.AudioCommentList.Count);
-            Assert.True(File.Exists(m_segment.PresenterContext.MediaManager.GetAbsoluteUri(m_segment.AudioCommentList[0].AudioURL).LocalPath));
+            string recorded = m_segment.PresenterContext.MediaManager.GetAbsoluteUri(m_segment.AudioCommentList[0].AudioURL).LocalPath;
+            using (IMediaPropertiesRetriever retriever = Factory.CreateMediaPropertiesRetriever())
+            {
+                Assert.InRange(retriever.GetMediaProperties(recorded).Duration, MediaFiles.Seconds(0.45), audio.RecordedDuration + MediaFiles.Seconds(0.1));
+            }
             Assert.False(audio.CanStartRecord);
 
             audio.StartPlay();
@@ -64,7 +73,7 @@ namespace Renmevik.Tests.Tagger
         [Fact]
         public void AFailedRecordingLeavesNoCommentAndReportsItsError()
         {
-            m_microphone.Failure = MediaRecorderErrorType.DestinationCanNotBeCreated;
+            Directory.Delete(m_segment.ParentScene.MediaRootDir, true);
             AudioAnnotationPlayerAndRecorderViewModel audio = new AudioAnnotationPlayerAndRecorderViewModel(Factory, m_microphone, new CompositionView());
             audio.AnnotatableItem = m_segment;
 
@@ -93,89 +102,11 @@ namespace Renmevik.Tests.Tagger
             Assert.True(File.Exists(node.AudioUrl.LocalPath));
 
             recording.Dispose();
-            AudioAnnotationRecordingViewModel refused = new AudioAnnotationRecordingViewModel(new AudioAnnotationRecorderViewModel(new Microphone { CannotRecord = true }), m_segment, new AudioAnnotationNode());
+            AudioAnnotationRecordingViewModel refused = new AudioAnnotationRecordingViewModel(new AudioAnnotationRecorderViewModel(new CaptureComponentFactory()), m_segment, new AudioAnnotationNode());
             Exception error = null;
             refused.RecordingStateChanged += (sender, oldState, newState, e) => error = e;
             refused.StartRecording();
-            Assert.IsType<NotSupportedException>(error);
-        }
-
-        /// <summary>
-        /// The capture side of the tests: a recorder that writes its file when stopped.
-        /// </summary>
-        private class Microphone : ICaptureComponentFactory, IAudioAnnotationRecorder
-        {
-            private Uri m_destination;
-
-            public MediaRecorderErrorType? Failure { get; set; }
-
-            public bool CannotRecord { get; set; }
-
-            public RecorderState State { get; private set; }
-
-            public long RecordedDuration
-            {
-                get { return State == RecorderState.Idle ? 0 : 10000000; }
-            }
-
-            public event RecorderStateChangedHandler StateChanged;
-
-            public IAudioAnnotationRecorder CreateAudioAnnotationRecorder(ICaptureDocument captureDocument)
-            {
-                if (CannotRecord)
-                {
-                    throw new NotSupportedException("no microphone");
-                }
-                return this;
-            }
-
-            public void Start(Uri destination)
-            {
-                m_destination = destination;
-                SetState(RecorderState.Started, null);
-            }
-
-            public void Stop()
-            {
-                if (Failure.HasValue)
-                {
-                    SetState(RecorderState.Idle, new MediaRecorderException(Failure.Value));
-                    return;
-                }
-                File.WriteAllBytes(m_destination.LocalPath, new byte[] { 1, 2, 3 });
-                SetState(RecorderState.Idle, null);
-            }
-
-            private void SetState(RecorderState state, Exception error)
-            {
-                RecorderState oldState = State;
-                State = state;
-                StateChanged?.Invoke(this, oldState, state, error);
-            }
-
-            public void Dispose()
-            {
-            }
-
-            public ISceneRecorder CreateSceneRecorder(ICaptureDocument captureDocument)
-            {
-                throw new NotSupportedException();
-            }
-
-            public ICaptureDeviceEnumerator CreateCaptureDeviceEnumerator(CaptureDeviceEnumeratorKindEnum kind)
-            {
-                throw new NotSupportedException();
-            }
-
-            public IEncodingProfileEnumerator CreateCaptureEncodingProfileEnumerator()
-            {
-                throw new NotSupportedException();
-            }
-
-            public IDataSourceRecorder CreateDataSourceRecorder()
-            {
-                throw new NotSupportedException();
-            }
+            Assert.IsType<NotImplementedException>(error);
         }
     }
 }
