@@ -594,13 +594,19 @@ namespace Renmevik.Library
 		}
 
 		/// <summary>
-		/// The document was sent to the cloud: it takes the id and the modified date of its copy there.
+		/// The document was sent to the cloud: it takes the id, the modified date and the media folder
+		/// of its copy there; its links to its files there (named in that folder) become addresses.
 		/// </summary>
 		public void UpdateDocumentWithUploadSynchData(IDocument document, DocUploadUpdateSynchData uploadSynchData)
 		{
 			var stored = (Document)document;
 			stored.ForeignCBSId = uploadSynchData.RemoteDBId;
 			stored.ModifiedDate = uploadSynchData.ModifiedDate;
+			stored.MediaRootDirRemote = uploadSynchData.MediaRootDir;
+			if (!string.IsNullOrEmpty(uploadSynchData.MediaRootDirUrl))
+			{
+				new DocumentMediaProcessor().RemapRemoteMedia(stored, uploadSynchData.MediaRootDirUrl);
+			}
 			lock (m_lock)
 			{
 				WriteDocument(document);

@@ -122,11 +122,12 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 {
                     throw Fault(RenmevikErrorCode.DCPInvalidToken);
                 }
-                DateTime modified = BodyModifiedUTC(ParseBody(serializedDocument));
+                XDocument body = ParseBody(serializedDocument);
+                DateTime modified = BodyModifiedUTC(body);
                 DocumentRecord document = AddDocument(collections[0].ChannelId, collections[0].Id, directMediaUpload ? LinkMediaToStorage(serializedDocument) : serializedDocument);
                 document.CollectionIds.AddRange(collections.Skip(1).Select(c => c.Id));
                 document.ModifiedUTC = modified;
-                return new DocUploadUpdateSynchData { RemoteDBId = document.Id, ModifiedDate = document.ModifiedUTC };
+                return UploadAnswer(document, body);
             }
         }
 
@@ -166,7 +167,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 foreach (XElement link in body.Root.Descendants().Where(e => !e.HasElements && e.Parent != null).ToList())
                 {
                     string twin;
-                    if (s_remoteLinks.TryGetValue(link.Parent.Name.LocalName + "/" + link.Name.LocalName, out twin) && Uri.IsWellFormedUriString(link.Value, UriKind.Absolute))
+                    if (link.Parent != null && s_remoteLinks.TryGetValue(link.Parent.Name.LocalName + "/" + link.Name.LocalName, out twin) && Uri.IsWellFormedUriString(link.Value, UriKind.Absolute))
                     {
                         link.Parent.Element(ns + twin)?.Remove();
                         link.Name = ns + twin;
@@ -194,7 +195,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 Records.Channels[document.ChannelId].StoredBytes += stored.Length - document.Body.Length;
                 document.Body = stored;
                 document.ModifiedUTC = BodyModifiedUTC(body);
-                return new DocUploadUpdateSynchData { RemoteDBId = document.Id, ModifiedDate = document.ModifiedUTC };
+                return UploadAnswer(document, body);
             }
         }
 
@@ -310,6 +311,17 @@ namespace Renmevik.Stubs.CloudLibraryServer
         {
             XElement modified = body.Root.Element(body.Root.Name.Namespace + "md");
             return modified == null ? DateTime.UtcNow : Utc(XmlConvert.ToDateTime(modified.Value, XmlDateTimeSerializationMode.RoundtripKind));
+        }
+
+        /// <summary>The document's id, modified date and media folder ("mr") with its address in the storage.</summary>
+        private DocUploadUpdateSynchData UploadAnswer(DocumentRecord document, XDocument body)
+        {
+            string folder = (string)body.Root.Element(body.Root.Name.Namespace + "mr");
+            return new DocUploadUpdateSynchData
+            {
+                RemoteDBId = document.Id, ModifiedDate = document.ModifiedUTC,
+                MediaRootDir = folder, MediaRootDirUrl = string.IsNullOrEmpty(folder) ? null : MediaFolderUri(folder).AbsoluteUri
+            };
         }
 
         /// <summary>A time that came without a kind is taken as UTC.</summary>

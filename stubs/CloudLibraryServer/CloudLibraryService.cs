@@ -315,8 +315,7 @@ namespace Renmevik.Stubs.CloudLibraryServer
             {
                 return body;
             }
-            string storage = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") ?? "https://s3." + m_host.S3Region + ".amazonaws.com";
-            Uri folderUri = new Uri(storage.TrimEnd('/') + "/" + m_host.S3Bucket + "/" + folder + "/");
+            Uri folderUri = MediaFolderUri(folder);
             string[] links = { "th", "tl", "lo", "pd", "iu" };
             foreach (XElement link in document.Descendants().Where(e => !e.HasElements && (links.Contains(e.Name.LocalName) || (e.Name.LocalName == "u" && (e.Parent.Name.LocalName == "ac" || e.Parent.Name.LocalName == "fd")))))
             {
@@ -326,6 +325,13 @@ namespace Renmevik.Stubs.CloudLibraryServer
                 }
             }
             return document.ToString(SaveOptions.DisableFormatting);
+        }
+
+        /// <summary>The address of a media folder in the storage's bucket.</summary>
+        private Uri MediaFolderUri(string folder)
+        {
+            string storage = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") ?? "https://s3." + m_host.S3Region + ".amazonaws.com";
+            return new Uri(storage.TrimEnd('/') + "/" + m_host.S3Bucket + "/" + folder + "/");
         }
 
         /// <summary>Web address of an item, its content reference in the parameter CR.</summary>

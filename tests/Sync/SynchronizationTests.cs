@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Xml;
 using System.Xml.Linq;
 using Amazon.S3.Model;
@@ -81,7 +82,19 @@ namespace Renmevik.Tests.Sync
             string folder = Body(remoteA).Element("mr").Value;
             Assert.Contains(m_sync.Cloud.S3().ListObjects(CloudFixture.MediaBucket).S3Objects, o => o.Key.StartsWith(folder) && o.Key.EndsWith(".mp4"));
 
-            // Created in the cloud by another device: they come here.
+            // A video added here joins the first in the document's cloud folder; both can be fetched from the body.
+            string added = Path.Combine(matchA.MediaRootDir, "added.mp4");
+            File.Copy(MediaFiles.Video, added);
+            matchA.SceneList[0].AddDeviceTrack(new Uri(added), new MediaProperties { Width = 320, Height = 240, Duration = MediaFiles.Seconds(2) });
+            matchA.UpdateDB(PresenterItemPropertyEnum.All);
+            Assert.True(m_sync.Synchronize());
+            Assert.Equal(folder, Body(remoteA).Element("mr").Value);
+            using (WebClient web = new WebClient())
+            {
+                Assert.Equal(2, Body(remoteA).Descendants("lo").Count(link => web.DownloadData(link.Value).Length != 0));
+            }
+
+            // Created in the cloud by another device (a copy of the document): they come here.
             long remoteCloudB = Other<CollUploadUpdateSynchData>((c, done) => { c.AddSynchronizedCollectionCompleted += (s, e) => done(e); c.AddSynchronizedCollectionAsync(m_sync.ChannelId, new CollUploadSynchData { Name = "Cloud B", CreationDate = DateTime.UtcNow, ModifiedDate = DateTime.UtcNow }, m_sync.Token); }).RemoteDBId;
             long remoteB = CopyInCloud(remoteA.Id, "Match B", remoteCloudB);
             long remoteC = CopyInCloud(remoteA.Id, "Match C", remoteCloudB, "ftp://elsewhere/video.mp4");
@@ -89,9 +102,10 @@ namespace Renmevik.Tests.Sync
             IPresenterItemCollection cloudB = LocalCollection("Cloud B");
             PIMatch matchB = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteB);
             Assert.Equal("Match B", matchB.Name);
+            Assert.Equal(2, TxManager.Instance.GetMatch(matchB.Id).Medias.Count(m => File.Exists(m_sync.Library.Context.MediaManager.GetFullPath(m.LocalURL))));
             // A file it cannot fetch (no download for its address) is left in the cloud.
             PIMatch matchC = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteC);
-            Assert.Null(TxManager.Instance.GetMatch(matchC.Id).Medias.Single().LocalURL);
+            Assert.All(TxManager.Instance.GetMatch(matchC.Id).Medias, m => Assert.Null(m.LocalURL));
 
             // Updated and linked on both sides: each side takes the other's changes.
             teamA.Name = "Team A1";
@@ -255,19 +269,13 @@ namespace Renmevik.Tests.Sync
         [Fact]
         public void S3_AvailableOfflineSwitchDownloadsAndRemovesTheVideo()
         {
+            // A match made here and synchronised: its video is in the cloud folder of its document.
             m_sync.Ready();
-            IPresenterItemCollection collection = m_sync.NewCollection("Offline");
-            PIMatch source = m_sync.NewVideoMatch("Offline source", collection.Id);
+            PIMatch match = m_sync.NewVideoMatch("Offline", m_sync.NewCollection("Offline").Id);
             Assert.True(m_sync.Synchronize());
-            long remoteId = CopyInCloud(source.RemoteDBId, "Offline copy", RemoteCollection("Offline").Id);
-            Assert.True(m_sync.Synchronize());
-            PIMatch match = collection.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteId);
-
-            // The video came with the document, from the cloud's copy.
             Library.IMedia media = TxManager.Instance.GetMatch(match.Id).Medias.Single();
             byte[] cloudVideo = m_sync.Cloud.ReadObject(CloudFixture.MediaBucket, new Uri(media.LocalURLRemote).AbsolutePath.Substring(CloudFixture.MediaBucket.Length + 2));
             string video = m_sync.Library.Context.MediaManager.GetFullPath(media.LocalURL);
-            Assert.Equal(cloudVideo, File.ReadAllBytes(video));
 
             m_sync.Scheduler.SynchronizationManager.SetAvailableOffLine(match, false);
             CloudFixture.WaitFor(() => !File.Exists(video));
