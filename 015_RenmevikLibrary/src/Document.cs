@@ -38,9 +38,12 @@ namespace Renmevik.Library
 		/// </summary>
 		public long ForeignCBSId { get; internal set; }
 
+		/// <summary>
+		/// Id of the document in the cloud library; -1 (PIMatch.DefaultRemoteDBId) when it has no copy there.
+		/// </summary>
 		public long RemoteDBId
 		{
-			get { return ForeignCBSId; }
+			get { return ForeignCBSId != 0 ? ForeignCBSId : -1; }
 		}
 
 		public IDocumentSourceInfo SourceInfo

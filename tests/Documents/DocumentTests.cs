@@ -204,7 +204,7 @@ namespace Renmevik.Tests.Documents
             Assert.Equal(string.Empty, document.Scenes[0].DeviceTrackProperties[0].ThumbnailRemote);
             Assert.Equal("final.jpg", document.Thumbnail);
             Assert.Equal("final.mp4", document.Medias[0].LocalURL);
-            Assert.Equal(0, document.RemoteDBId);
+            Assert.Equal(-1, document.RemoteDBId);
         }
 
         [Fact]

@@ -103,7 +103,8 @@ namespace Renmevik.Tests.Publishing
         {
             string folder = Path.Combine(m_cloud.Storage, "media folder");
             Directory.CreateDirectory(folder);
-            IDocument document = Factory.Document.CreateDocument();
+            // A document that came from the cloud library (its id there, "fi").
+            IDocument document = m_library.Context.LibrarySession.CreateFreeDocumentFromCoreBaseString("<dd><fi>7</fi></dd>");
             document.MediaRootDir = folder;
             IMedia video = Factory.Document.CreateMedia();
             video.LocalURL = Path.Combine(folder, "match video.mp4");

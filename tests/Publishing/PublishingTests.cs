@@ -14,6 +14,7 @@ using Renmevik.Component.MiriRia;
 using Renmevik.DCPSecurity.Base;
 using Renmevik.Library.Base;
 using Renmevik.Library.Publishing;
+using Renmevik.LibraryCore.WebServices;
 using Renmevik.Model.LocalPresenter;
 using Renmevik.Model.Presenter;
 using Renmevik.Model.WebSession;
@@ -273,10 +274,17 @@ namespace Renmevik.Tests.Publishing
         [Fact]
         public void P5_TheVideoOfAMatchIsMadeLocalFromTheCloudThenRemoved()
         {
-            // A match whose video is in the cloud only, as a synchronised match that is not kept offline.
             Document document = DocumentOf(CreateMatch("P5 match"));
             Library.IMedia media = (Library.IMedia)document.Medias[0];
             string local = m_library.Context.MediaManager.GetFullPath(media.LocalURL);
+
+            // A match never sent to the cloud keeps its video, its only copy.
+            Assert.True(Run(new LocalMediaRemover((Library.IDocument)document, m_library.Context.MediaManager)));
+            Assert.True(File.Exists(local));
+
+            // A match whose video is in the cloud only, as a synchronised match that is not kept offline
+            // (its cloud id recorded as a synchronisation records it, one that no cloud record has).
+            m_library.Context.LibrarySession.UpdateDocumentWithSynchData((Library.IDocument)document, new DocUploadUpdateSynchData { RemoteDBId = long.MaxValue, ModifiedDate = DateTime.UtcNow });
             using (AmazonS3Client s3 = m_cloud.S3())
             {
                 s3.PutObject(new PutObjectRequest { BucketName = CloudFixture.MediaBucket, Key = "p5/video.mp4", FilePath = local });
