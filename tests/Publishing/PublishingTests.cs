@@ -70,8 +70,8 @@ namespace Renmevik.Tests.Publishing
             return (Document)((PIMatch)match).Match;
         }
 
-        /// <summary>Runs a job to its end: true when it completed, false when it failed.</summary>
-        internal static bool Run(IBackgroundWorker job)
+        /// <summary>Runs a job to its end (doing then what is given): true when it completed, false when it failed.</summary>
+        internal static bool Run(IBackgroundWorker job, Action then = null, int seconds = 120)
         {
             bool completed = false;
             using (ManualResetEventSlim done = new ManualResetEventSlim())
@@ -79,7 +79,8 @@ namespace Renmevik.Tests.Publishing
                 job.BackgroundWorkCompleted += worker => { completed = true; done.Set(); };
                 job.BackgroundWorkFailed += worker => done.Set();
                 job.Resume();
-                Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "the job did not end");
+                then?.Invoke();
+                Assert.True(done.Wait(TimeSpan.FromSeconds(seconds)), "the job did not end");
             }
             return completed;
         }
@@ -271,6 +272,21 @@ namespace Renmevik.Tests.Publishing
             Assert.Equal(File.ReadAllBytes(image), m_cloud.ReadObject(CloudFixture.MediaBucket, copy.MediaRootDir + "/" + copy.Thumbnail));
         }
 
+        /// <summary>The downloader, its transfers waiting little between their attempts.</summary>
+        private class ImpatientDownloader : LocalMediaDownloader
+        {
+            public ImpatientDownloader(Document document, Model.Session.IMediaManager mediaManager) : base(document, mediaManager) { }
+
+            protected override void QueueTransferJobs()
+            {
+                base.QueueTransferJobs();
+                foreach (IBackgroundTransferJob job in m_backgroundTransferManager.GetJobsInSession(m_transferJobSessionId))
+                {
+                    job.WaitRetryTimeOut = 10;
+                }
+            }
+        }
+
         [Fact]
         public void P5_TheVideoOfAMatchIsMadeLocalFromTheCloudThenRemoved()
         {
@@ -289,7 +305,8 @@ namespace Renmevik.Tests.Publishing
             {
                 s3.PutObject(new PutObjectRequest { BucketName = CloudFixture.MediaBucket, Key = "p5/video.mp4", FilePath = local });
             }
-            media.LocalURLRemote = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/" + CloudFixture.MediaBucket + "/p5/video.mp4";
+            string folder = Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL_S3") + "/" + CloudFixture.MediaBucket + "/p5/";
+            media.LocalURLRemote = folder + "video.mp4";
             media.LocalURL = null;
             File.Delete(local);
 
@@ -300,6 +317,18 @@ namespace Renmevik.Tests.Publishing
             Assert.True(Run(new LocalMediaRemover((Library.IDocument)document, m_library.Context.MediaManager)));
             Assert.Null(media.LocalURL);
             Assert.False(File.Exists(downloaded));
+
+            // Its file missing in the cloud: the download ends with an error, or at once when the user cancels it.
+            media.LocalURLRemote = folder + "missing.mp4";
+            LocalMediaDownloader failed = new ImpatientDownloader(document, m_library.Context.MediaManager);
+            Assert.False(Run(failed));
+            Assert.IsType<BackgroundTransferException>(failed.Error);
+            LocalMediaDownloader cancelled = new LocalMediaDownloader(document, m_library.Context.MediaManager);
+            Assert.False(Run(cancelled, () =>
+            {
+                CloudFixture.WaitFor(() => cancelled.State == BackgroundWorkerState.Working);
+                cancelled.Cancel();
+            }, 10));
         }
 
         [Fact]

@@ -105,9 +105,13 @@ namespace Renmevik.Common
 
         public Exception Error { get; protected set; }
 
+        /// <summary>
+        /// True while the work runs on its thread; false once it has ended (Completed, Cancelled or
+        /// Error), even while its thread still reports that end, as the S3 transfer jobs answer it.
+        /// </summary>
         public bool IsAlive
         {
-            get { return m_workerThread != null && m_workerThread.IsAlive; }
+            get { return m_workerThread != null && m_workerThread.IsAlive && State != BackgroundWorkerState.Completed && State != BackgroundWorkerState.Cancelled && State != BackgroundWorkerState.Error; }
         }
 
         public bool IsRunning
