@@ -197,7 +197,7 @@ namespace Renmevik.Model.LocalSession
                 mediaURIBasePath = mediaURIBasePath + System.IO.Path.DirectorySeparatorChar;
             }
 
-            return new Uri(new Uri(mediaURIBasePath), relativeUri);
+            return new Uri(new Uri(mediaURIBasePath), relativeUri.IsAbsoluteUri ? relativeUri : new Uri(Uri.UnescapeDataString(relativeUri.OriginalString), UriKind.Relative));
         }
 
         /// <summary>

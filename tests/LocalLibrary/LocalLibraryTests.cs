@@ -243,7 +243,8 @@ namespace Renmevik.Tests.LocalLibrary
             Assert.Equal(root + "2/clip.mp4", media.GetRelativePath(root + "2/clip.mp4"));
             Assert.Equal("http://host/clip.mp4", media.GetFullPath("http://host/clip.mp4"));
             Assert.Null(media.GetFullPath(clip));
-            Assert.Equal(new Uri(clip), media.GetAbsoluteUri(media.GetRelativeUri(new Uri(clip))));
+            string spaced = Path.Combine(root, "sub folder", "clip 1.mp4");
+            Assert.Equal(spaced, media.GetAbsoluteUri(media.GetRelativeUri(new Uri(spaced))).LocalPath);
             Assert.Equal(Path.Combine(m_library.Session.DocumentBasePath, "a.dfp"), media.GetFullDocumentPath("a.dfp"));
             Assert.Equal("a_b_c.mp4", media.GetSafeFileName("a/b#c.mp4"));
 
