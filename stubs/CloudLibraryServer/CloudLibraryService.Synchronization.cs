@@ -142,8 +142,8 @@ namespace Renmevik.Stubs.CloudLibraryServer
         };
 
         /// <summary>
-        /// The body of a document, with its id and modified date; its files stored in the cloud
-        /// are named by their cloud twins only.
+        /// The body of a document, with its id and modified date; its media folder and its files
+        /// stored in the cloud are named by their cloud twins too (only, for the files).
         /// </summary>
         public string GetDocumentForSynchronization(long documentId, string securityToken)
         {
@@ -164,6 +164,11 @@ namespace Renmevik.Stubs.CloudLibraryServer
                     body.Root.AddFirst(id = new XElement(ns + "fi"));
                 }
                 id.SetValue(document.Id);
+                XElement folder = body.Root.Element(ns + "mr");
+                if (folder != null && body.Root.Element(ns + "mrr") == null)
+                {
+                    folder.AddAfterSelf(new XElement(ns + "mrr", folder.Value));
+                }
                 foreach (XElement link in body.Root.Descendants().Where(e => !e.HasElements && e.Parent != null).ToList())
                 {
                     string twin;

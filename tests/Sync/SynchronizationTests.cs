@@ -103,6 +103,7 @@ namespace Renmevik.Tests.Sync
             PIMatch matchB = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteB);
             Assert.Equal("Match B", matchB.Name);
             Assert.Equal(2, TxManager.Instance.GetMatch(matchB.Id).Medias.Count(m => File.Exists(m_sync.Library.Context.MediaManager.GetFullPath(m.LocalURL))));
+            Assert.Equal(folder, TxManager.Instance.GetMatch(matchB.Id).MediaRootDirRemote);
             // A file it cannot fetch (no download for its address) is left in the cloud.
             PIMatch matchC = cloudB.MatchList.OfType<PIMatch>().Single(m => m.RemoteDBId == remoteC);
             Assert.All(TxManager.Instance.GetMatch(matchC.Id).Medias, m => Assert.Null(m.LocalURL));
@@ -327,6 +328,7 @@ namespace Renmevik.Tests.Sync
             XElement body = Body(RemoteDocument(remoteId));
             body.Element("gu").Value = Guid.NewGuid().ToString();
             body.Element("n").Value = name;
+            body.Element("mrr")?.Remove(); // as another device sends a document first: its cloud folder is "mr"
             foreach (XElement link in body.Descendants("lo").Concat(body.Descendants("pd")).Where(e => video != null))
             {
                 link.Value = video;
