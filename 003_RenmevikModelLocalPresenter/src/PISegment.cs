@@ -1057,7 +1057,7 @@ namespace Renmevik.Model.LocalPresenter
                         }
                         else
                         {
-                            return m_presenterContext.MediaManager.GetFullPath(Uri.UnescapeDataString(m_segment.Drawing.ImageUri.OriginalString));
+                            return m_presenterContext.MediaManager.GetAbsoluteUri(m_segment.Drawing.ImageUri).LocalPath;
                         }
                     }
                 }
