@@ -313,6 +313,10 @@ namespace Renmevik.Component.MiriRia
                 try
                 {
                     ReleaseRendererResources();
+                    if (this.m_iop != null)
+                    {
+                        this.m_iop.Dispose();
+                    }
                 }
                 finally
                 {
