@@ -28,7 +28,7 @@ namespace Renmevik.Component.MiriRia
 		public DFSoftwareVideoComponentFactory( ValueType sourceCache, long hWndParent )
 			: base( sourceCache, hWndParent )
 		{
-			// Only this constructor sets the converter volume to 1.0.
+			// Sets the converter volume to 1.0, the same value as the field default.
 			m_audioVolume = 1.0f;
 		}
 				
@@ -89,7 +89,7 @@ namespace Renmevik.Component.MiriRia
 			m_audioVolume = volume;
 		}
 
-		private float									m_audioVolume;
+		private float									m_audioVolume = 1.0f;
 	}
 
 }
