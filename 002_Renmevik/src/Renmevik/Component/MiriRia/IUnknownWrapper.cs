@@ -33,7 +33,7 @@ namespace Renmevik.Component.MiriRia
                 }
                 finally
                 {
-                    m_unknown.Dispose();
+                    m_unknown?.Dispose();
                 }
             }
         }
