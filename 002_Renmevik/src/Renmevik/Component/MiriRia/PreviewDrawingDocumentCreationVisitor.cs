@@ -118,7 +118,7 @@ namespace Renmevik.Component.MiriRia
 				// Stops at the first child that produced a preview, so only one preview group is
 				// ever created and later siblings are not visited.
 				if ( m_previewNode != null )
-					return;
+					break;
 
 				++i_child;
 			}
