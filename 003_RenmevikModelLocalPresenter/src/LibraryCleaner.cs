@@ -80,11 +80,11 @@ namespace Renmevik.Model.LocalPresenter
                         // Create a new match in an attempt to recover an orphaned media folder
                         try
                         {
-                            CreateNewMatchFromMediaFolder(guidOfOneMediaFolder);
+                            bool recovered = CreateNewMatchFromMediaFolder(guidOfOneMediaFolder);
                             string mediaFolder = System.IO.Path.Combine(TxManager.Instance.MediaBasePath, guidOfOneMediaFolder);
-                            if (System.IO.Directory.Exists(mediaFolder))
+                            if (recovered && System.IO.Directory.Exists(mediaFolder))
                             {
-                                System.IO.Directory.Delete(mediaFolder, true);
+                                System.IO.Directory.Delete(mediaFolder, false);
                             }
                         }
                         catch (Exception)
