@@ -62,7 +62,10 @@ namespace Renmevik.Model.LocalPresenter
                                                                if (e.Error != null || e.Result == null)
                                                                {
                                                                    // Trigger error events
-                                                                   Error(match, m_userState, e.Error);
+                                                                   if (Error != null)
+                                                                   {
+                                                                       Error(match, m_userState, e.Error);
+                                                                   }
                                                                }
                                                                else
                                                                {
