@@ -298,7 +298,8 @@ namespace Renmevik.Model.LocalPresenter {
                             TxManager.Instance.RenameCollection(this, value);
                             DoRefreshSynchronizedCollection();
                         }
-                        catch (Exception) {
+                        catch (Exception ex) {
+                            throw new DataUpdaterException(ex.Message, ex);
                         }
                     }
                     RaisePropertyChanged("Name");
