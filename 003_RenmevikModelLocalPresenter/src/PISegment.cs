@@ -132,8 +132,8 @@ namespace Renmevik.Model.LocalPresenter
                     if (m_segment.Keywords is null)
                     {
                         m_segment.Keywords = TxManager.Instance.LibrarySession.Factory.CreateKeywordList();
-                        (m_segment.Keywords as INotifyPropertyChanged).PropertyChanged += this.Keywords_PropertyChanged;
                     }
+                    (m_segment.Keywords as INotifyPropertyChanged).PropertyChanged += this.Keywords_PropertyChanged;
                     m_segment.Keywords.Sort();
 
                     if (m_segment.AudioComments is object)
@@ -756,6 +756,10 @@ namespace Renmevik.Model.LocalPresenter
             if (!list.Contains(annotation))
             {
                 list.Add(annotation);
+                if (m_segmentBasic is object)
+                {
+                    ++m_segmentBasic.AnnotationCount;
+                }
                 if (ParentScene is object && ParentScene.ParentMatch is object)
                 {
                     if (ParentScene.ParentMatch is IAnnotatableItem item)
