@@ -775,7 +775,7 @@ namespace Renmevik.Model.LocalPresenter
                     this.m_isRetrieving = false;
                     if (e.Error == null)
                     {
-                        if (e.Result is Library.ITaggingTemplate)
+                        if (e.Result is Library.ITaggingTemplate && this.m_taggingTemplate == null)
                         {
                             if (this.ContentReference != null)
                             {
@@ -829,7 +829,6 @@ namespace Renmevik.Model.LocalPresenter
 
             ICommonPresenterItemFactory factory = (ICommonPresenterItemFactory)this.PresenterContext.GlobalCacheManager.PresenterItemFactory;
 
-            this.m_taggingTemplate = template;
             this.m_isTemporaryIncomplete = false;
             this.TaggingTemplate = template;
             
