@@ -330,6 +330,8 @@ namespace Renmevik.Model.LocalPresenter
             catch (Exception e)
             {
                 ReportException(e, "Startup");
+
+                success = false;
             }
 
             return success;
