@@ -54,8 +54,9 @@ namespace Renmevik.Model.LocalPresenter
 
                     this.m_presenterItemScene.ParentMatch.AddAttachedFile(new FileInfo(pathToUse));
                 }
-                catch
+                catch (Exception ex)
                 {
+                    Renmevik.Component.ReporterLib.LogHelper.LogException(TxManager.Instance.ComponentLogger, "SceneDataSourceManager: could not write the data file", ex);
                 }
             }
         }
