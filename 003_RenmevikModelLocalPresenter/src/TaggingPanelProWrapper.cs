@@ -33,6 +33,7 @@ namespace Renmevik.Model.LocalPresenter
             if (targetTaggingPanel != null)
             {
                 targetTaggingPanel.TaggingPanel = m_taggingPanel.Clone();
+                targetTaggingPanel.SerializedPanel = SerializedPanel;
             }
         }
 
