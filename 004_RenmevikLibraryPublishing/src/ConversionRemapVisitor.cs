@@ -132,7 +132,9 @@ namespace Renmevik.Library.Publishing
 
 				if (properties != null && media.VideoProperties != properties)
 				{
-					media.VideoProperties = properties;
+					var propertiesCopy = new MediaProperties();
+					properties.DeepCopyTo(propertiesCopy);
+					media.VideoProperties = propertiesCopy;
 				}
 			}
 		}
