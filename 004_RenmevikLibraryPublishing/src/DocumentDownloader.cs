@@ -514,6 +514,8 @@ namespace Renmevik.Library.Publishing
 
         public override void VisitDocument(Document document)
         {
+            this.MediaRootDir = document.MediaRootDir;
+
             if (ShouldCreateJobFor(document.Thumbnail, MediaReferer.DocumentThumbnail))
             {
                 var job = CreateJobFor(document.Thumbnail);
@@ -528,8 +530,6 @@ namespace Renmevik.Library.Publishing
                     LogHelper.LogError(Logger, msg, 0);
                 }
             }
-
-            this.MediaRootDir = document.MediaRootDir;
         }
 
         public override void VisitDrawing(Drawing drawing)
@@ -727,6 +727,8 @@ namespace Renmevik.Library.Publishing
 
         protected virtual IBackgroundTransferJob CreateJobFor(Uri source)
         {
+            source = ToAbsolutePath(source);
+
             //compute target
             string filename = System.IO.Path.GetFileName(source.LocalPath);
             filename = m_localMediaManager.GetSafeFileName(filename);
@@ -734,8 +736,6 @@ namespace Renmevik.Library.Publishing
             string target = System.IO.Path.Combine(DestinationFolder, filename);
             if (!System.IO.Path.IsPathRooted(target))
                 target = m_localMediaManager.GetFullPath(target);
-
-            source = ToAbsolutePath(source);
 
             if (m_downloadManager.SupportsScheme(source.Scheme))
             {
@@ -766,7 +766,7 @@ namespace Renmevik.Library.Publishing
             if (source == null)
                 return false;
 
-            return ShouldCreateJobFor(source.LocalPath, referer);
+            return ShouldCreateJobFor(source.OriginalString, referer);
         }
 
         protected virtual bool IsJobScheduledFor(string source)
