@@ -303,10 +303,11 @@ namespace Renmevik.Library.Publishing
 			}
 			Error = null;
 			// We're transitioning from no runnable configuration to a runnable configuration
-			if (TargetCollection != -1  // Logged in: we know the collection the document should be copied to
-				&& ((ChannelId != -1 || !ConvertThumbnails) // We know for what channel we want the document to be published -- at least if thumbs have to be converted
-					&& (Document != null && MediaManager != null && LibrarySession != null && BackgroundUploadManager != null && SessionManager != null && !string.IsNullOrEmpty(SessionManager.SecurityToken)))	// Availability of local info
-				|| AutomaticLoginInfo != null	// Logged out and we have user information
+			if ((TargetCollection != -1  // Logged in: we know the collection the document should be copied to
+				&& (ChannelId != -1 || !ConvertThumbnails) // We know for what channel we want the document to be published -- at least if thumbs have to be converted
+				&& (BackgroundUploadManager != null && SessionManager != null && !string.IsNullOrEmpty(SessionManager.SecurityToken))
+				|| AutomaticLoginInfo != null)	// Logged out and we have user information
+				&& (Document != null && MediaManager != null && LibrarySession != null)	// Availability of local info
 				)
 			{
 				m_publishedDocument = LibrarySession.Factory.CreateDocument();
