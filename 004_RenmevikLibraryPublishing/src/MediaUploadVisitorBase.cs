@@ -63,7 +63,7 @@ namespace Renmevik.Library.Publishing
                 throw new NotSupportedException("Library repository MediaRootDirBasePath should be treminated by Library/Documents");
 
             // Replace the last Library/Documents by Media
-            return repositoryPath.Replace(Path.Combine("Library", "Documents"), "Media");
+            return repositoryPath.Substring(0, repositoryPath.Length - Path.Combine("Library", "Documents").Length) + "Media";
         }
         protected virtual bool IsJobScheduledFor(string source)
         {
