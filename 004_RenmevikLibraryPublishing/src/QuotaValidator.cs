@@ -90,7 +90,7 @@ namespace Renmevik.Library.Publishing
                 return;
             }
             long destChannelQuota = m_channelManager.ChannelStatus.MaximalQuotaInMB - m_channelManager.ChannelStatus.CurrentQuotaInMB;
-            long docQuota = m_document.OveralMediaSizeInBytes / 1024 / 1024;
+            long docQuota = (m_document.OveralMediaSizeInBytes + 1024L * 1024 - 1) / 1024 / 1024;
             if (docQuota > destChannelQuota)
             {
                 string error = string.Format(Renmevik.Library.Publishing.Resources.LibraryPublishingStrings.IDS_ERROR_QUOTAWILLEXCEED, destChannelQuota, docQuota);
