@@ -83,6 +83,9 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToCreate
         {
             Exception asyncException = null;
             CollectionFullSynchData[] synchData = null;
+            // use a fresh client per attempt so handlers from earlier attempts are not invoked again
+            CloseService();
+            OpenService();
             m_cbsService.GetCollectionForSynchronizationCompleted +=
                 (sender, e) =>
                 {
