@@ -165,6 +165,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToDelete
             if (m_ismyLock == true)
             {
                 m_collection.ReleaseLock();
+                m_ismyLock = false;
             }
 
             m_collection = null;
