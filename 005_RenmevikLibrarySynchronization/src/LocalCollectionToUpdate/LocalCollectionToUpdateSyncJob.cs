@@ -192,6 +192,7 @@ namespace Renmevik.Library.Synchronization.LocalCollectionToUpdate
             if (m_ismyLock == true)
             {
                 m_collection.ReleaseLock();
+                m_ismyLock = false;
             }
 
             m_collection = null;
