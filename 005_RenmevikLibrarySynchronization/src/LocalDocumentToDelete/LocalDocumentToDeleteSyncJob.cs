@@ -16,6 +16,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToDelete
 
 		private PIMatch m_match=null;
 		private bool m_ismyLock=false;
+		private Exception m_loadException=null;
 
 
         public LocalDocumentToDeleteSyncJob(DCPReference localReference, Model.Presenter.IPresenterContext localPresenterContext)
@@ -62,6 +63,9 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToDelete
 
 		protected override void DoWorkInternal()
 		{
+			if (m_match == null)
+				throw new Exception("LocalDocumentToDeleteSyncJob: unable to load match", m_loadException);
+
 			this.LogInfo(string.Format("Executing LocalDocumentToDeleteSyncJob -  Document  localId: {0}, remoteId: {1}", this.m_match.Id, this.m_match.RemoteDBId));
 
 			if (m_match.IsLocked)
@@ -103,6 +107,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToDelete
 			{
 				Exception newEx = new Exception("LocalDocumentToDeleteSyncJob: unable to load match", ex);
 				LogHelper.LogException(Logger, newEx);
+				m_loadException = ex;
 			}
 
 			return true;
