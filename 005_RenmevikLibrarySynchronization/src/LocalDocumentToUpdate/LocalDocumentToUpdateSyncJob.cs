@@ -211,6 +211,10 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 					LogHelper.LogWarning(Logger, "LocalDocumentToUpdateSyncJob - match state has switched to 'Deleted' --> Cancel job");
 
 					this.Cancel();
+
+					//Release waiting handle so the job does not stay blocked
+					if (m_documentRetrievedWaitHandle != null)
+						m_documentRetrievedWaitHandle.Set();
 				}
 			}
 		}
@@ -249,7 +253,10 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 					m_match.ResetMatch(true);
 
 				if (m_ismyLock)
+				{
 					m_match.ReleaseLock();
+					m_ismyLock = false;
+				}
 
 				// Unhandle all the events
 				m_match.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnMatchPropertyChanged);
