@@ -87,6 +87,10 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDelete
     {
       // The match must be retrieved, otherwise an exception is raised (very improbable!)
       m_documentRetrievedWaitHandle.WaitOne();
+      if (m_document == null)
+      {
+        throw new Exception("LocalMediaToDeleteSyncJob: unable to load match");
+      }
       if (m_document.RemoteDBId == -1L)
       {
         LogHelper.LogInfo(Logger, "LocalMediaToDeleteSyncJob: attempt to delete media of a non-synchronized document. Skipping.");
@@ -151,6 +155,9 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDelete
       {
         Exception exception = new Exception("LocalMediaToDeleteSyncJob: unable to load match", e);
         LogHelper.LogException(Logger, exception);
+
+        m_documentRetrievedWaitHandle.Set();
+        return false;
       }
 
       return true;
