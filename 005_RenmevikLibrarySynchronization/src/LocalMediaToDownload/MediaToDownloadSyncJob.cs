@@ -75,6 +75,8 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDownload
     {   
       ReleaseSubContractors();
       m_documentRetrievedWaitHandle.WaitOne();
+      if (m_match != null && m_match.State == Model.Presenter.PresenterItemStateEnum.Deleted)
+        throw new SynchronizationException(SynchronizationExceptionCode.LocalDocumentHasBeenDeleted);
 
       // Create the DocumentMediaDownloader
       m_documentMediaDownloader = new DocumentMediaDownloader(m_document as Library.Base.Document, m_localPresenterContext.MediaManager);
@@ -129,6 +131,7 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDownload
       {
         Exception exception = new Exception("MediaToDownloadSyncJob: unable to load match", e);
         LogHelper.LogException(Logger, exception);
+        m_documentRetrievedWaitHandle.Set();
       }
 
       return true;
@@ -146,6 +149,8 @@ namespace Renmevik.Library.Synchronization.LocalMediaToDownload
       {
         LogHelper.LogInfo(Logger, "MediaToDownloadSyncJob: match state has switched to 'Deleted' --> Cancel job");        
         Cancel();
+        if (m_documentRetrievedWaitHandle != null)
+          m_documentRetrievedWaitHandle.Set();
       }
     }
 
