@@ -256,7 +256,10 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 
                         if (props != null && media.VideoProperties != props)
                         {
-                            media.VideoProperties = props;
+                            // Reference set by the remapping, make a deep copy though
+                            MediaProperties copy = new MediaProperties();
+                            props.DeepCopyTo(copy);
+                            media.VideoProperties = copy;
                         }
                     }
                     else
