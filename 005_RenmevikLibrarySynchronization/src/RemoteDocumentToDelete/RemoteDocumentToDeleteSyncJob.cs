@@ -97,6 +97,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToDelete
         {
             Exception asyncException = null;
 
+            m_cbsService = WebServiceClient.Create();
+
             // Delete Document asynchronously
             m_cbsService.DeleteDocumentInPoolCompleted += (sender, e) =>
             {
