@@ -199,7 +199,9 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
 					media.PreviewPDURL = newPath;
 
 					if (videoProperties != null && media.VideoProperties != videoProperties) {
-						media.VideoProperties = videoProperties;
+						var clone = new global::Renmevik.Library.Base.MediaProperties();
+						videoProperties.DeepCopyTo(clone);
+						media.VideoProperties = clone;
 					}
 				}
 				else {
