@@ -74,7 +74,7 @@ namespace Renmevik.Library.Synchronization
         public ISynchronizationJob CloneSynchronizationJob(ISynchronizationJob job, bool bCreateExtension)
         {
             if (job is DocumentOwnershipToUpdateSyncJob)
-                return new DocumentOwnershipToUpdateSyncJob((job as DocumentOwnershipToUpdateSyncJob).RemoteSnapshot, m_localPresenterContext, m_remoteSessionContext);
+                return CreateDocumentOwnershipToUpdateJob((job as DocumentOwnershipToUpdateSyncJob).RemoteSnapshot, bCreateExtension);
             
             return CreateSynchronizationJob(JobToJobType(job), job.LocalReference, job.RemoteReference, bCreateExtension);
         }
@@ -283,9 +283,6 @@ namespace Renmevik.Library.Synchronization
         {
             if (localReference == null)
                 throw new ArgumentNullException("SynchronizationJobFactory: local reference can not be null when creating CreateRemoteDocumentToCreateSyncJob ");
-            
-            if (remoteReference == null) 
-                throw new ArgumentNullException("SynchronizationJobFactory: remote reference can not be null when creating CreateRemoteDocumentToCreateSyncJob ");
 
             RemoteDocumentToCreateSyncJob remoteDocumentToCreateSyncJob = new RemoteDocumentToCreate.RemoteDocumentToCreateSyncJob(localReference, m_localPresenterContext, 
                                                                                                                                     m_remoteSessionContext);
