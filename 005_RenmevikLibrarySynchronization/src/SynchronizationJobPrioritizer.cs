@@ -64,7 +64,10 @@ namespace Renmevik.Library.Synchronization
             if (x.SubmissionTime < y.SubmissionTime)
                 return -1;
 
-            return 1; //x arrived after y
+            if (x.SubmissionTime > y.SubmissionTime)
+                return 1; //x arrived after y
+
+            return 0;
         }
 
         #endregion
