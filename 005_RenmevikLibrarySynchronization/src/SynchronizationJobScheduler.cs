@@ -479,7 +479,9 @@ namespace Renmevik.Library.Synchronization
             try
             {
                 JobItem jobItem = new JobItem(job, nbrOfFailures);
-                jobItem.Initiator = (reconciliationSessionId == Guid.Empty) ? SynchronizationJobInitiator.LocalAction : SynchronizationJobInitiator.Reconciliation;
+                jobItem.Initiator = ((reconciliationSessionId != Guid.Empty) &&
+                                     ((reconciliationSessionId == m_reconciliationSessionId) || m_sessionCompletionStatus.ContainsKey(reconciliationSessionId)))
+                                    ? SynchronizationJobInitiator.Reconciliation : SynchronizationJobInitiator.LocalAction;
                 jobItem.SubmissionTime = DateTime.Now;
                 jobItem.SessionId = reconciliationSessionId;
                 job.Logger = m_logger;
@@ -628,6 +630,7 @@ namespace Renmevik.Library.Synchronization
         {
             if ((State == SchedulerState.Pausing) || (State == SchedulerState.Paused))
             {
+                CurrentJobItem = null;
                 State = SchedulerState.Paused;
                 return;
             }
@@ -635,6 +638,8 @@ namespace Renmevik.Library.Synchronization
             if (m_reconciliationSessionId != Guid.Empty)
             {
                 // do not start next job while there are reconcilation jobs to submit
+                CurrentJobItem = null;
+                State = SchedulerState.Idle;
                 return;
             }
 
