@@ -79,8 +79,8 @@ namespace Renmevik.Library.Synchronization
         public async Task<bool> InternalReconciliateAsync()
         {
             LogHelper.LogInfo(m_logger, string.Format("SynchronizationManager: Reconciliate for channel {0}", TxManager.Instance.PersonalChannelId), 0);
-            ShouldCancel = false;
             if (IsReconciliating) return false;
+            ShouldCancel = false;
 
             IsReconciliating = true;
             TxManager.Instance.StartSession();
@@ -133,12 +133,12 @@ namespace Renmevik.Library.Synchronization
 
                 IsReconciliating = false;
                 DateTime lastSynchro = documentSnapshot.SynchUTCTSRemote.DateTime.ToLocalTime();
+                var wasCancelled = !submitJobsTask.Result;
                 if (ReconciliationCompleted != null)
                 {
-                    var wasCancelled = !submitJobsTask.Result;
                     ReconciliationCompleted(wasCancelled, lastSynchro);
-                    return !wasCancelled;
                 }
+                return !wasCancelled;
             }
             catch (Exception ex)
             {
@@ -258,20 +258,28 @@ namespace Renmevik.Library.Synchronization
             LogHelper.LogInfo(m_logger, "SynchronizationManager: Task SubmitReconciliationJobsAsync", 0);
             var tcs = new TaskCompletionSource<bool>();
             Guid currentSessionId = Guid.NewGuid();
-            m_synchronizationJobScheduler.SynchronizationSessionCompleted += (completedSessionId, withErrors) =>
+            Action<Guid, bool> onCompleted = null;
+            Action onCancelled = null;
+            onCompleted = (completedSessionId, withErrors) =>
                 {
                     if (completedSessionId == currentSessionId)
                     {
                         LogHelper.LogInfo(m_logger, "SynchronizationManager: Reconciliation session completed", 0);
+                        m_synchronizationJobScheduler.SynchronizationSessionCompleted -= onCompleted.Invoke;
+                        m_synchronizationJobScheduler.SynchronizationCancelled -= onCancelled.Invoke;
                         tcs.TrySetResult(!withErrors);
                     }
                 };
+            m_synchronizationJobScheduler.SynchronizationSessionCompleted += onCompleted.Invoke;
 
-            m_synchronizationJobScheduler.SynchronizationCancelled += () =>
+            onCancelled = () =>
             {
                 LogHelper.LogInfo(m_logger, "SynchronizationManager: Synchronization cancelled and reset", 0);
+                m_synchronizationJobScheduler.SynchronizationSessionCompleted -= onCompleted.Invoke;
+                m_synchronizationJobScheduler.SynchronizationCancelled -= onCancelled.Invoke;
                 tcs.TrySetResult(false);
             };
+            m_synchronizationJobScheduler.SynchronizationCancelled += onCancelled.Invoke;
 
             m_synchronizationJobScheduler.StartReconciliationSubmission(currentSessionId);
             SubmitOwnershipReconciliationJob(remoteSnapshot);
@@ -348,14 +356,17 @@ namespace Renmevik.Library.Synchronization
         {
             var tcs = new TaskCompletionSource<bool>();
             Guid setAvailableOffLineSessionId = Guid.NewGuid();
-            m_synchronizationJobScheduler.SynchronizationSessionCompleted += (completedSessionId, withErrors) =>
+            Action<Guid, bool> onCompleted = null;
+            onCompleted = (completedSessionId, withErrors) =>
             {
                 if (completedSessionId == setAvailableOffLineSessionId)
                 {
                     LogHelper.LogInfo(m_logger, "SynchronizationManager: Synchronization scheduler SetAvailableOffLine completed", 0);
+                    m_synchronizationJobScheduler.SynchronizationSessionCompleted -= onCompleted.Invoke;
                     tcs.TrySetResult(!withErrors);
                 }
             };
+            m_synchronizationJobScheduler.SynchronizationSessionCompleted += onCompleted.Invoke;
             SynchronizationJobType synchronizationJobType = available ?
                 SynchronizationJobType.MediaToDownload :
                 SynchronizationJobType.MediaToDelete;
