@@ -312,7 +312,7 @@ namespace Renmevik.Library.Synchronization
                 return;
 
             var wsc = WebServiceClient.Create();
-            var channelId = m_sessionManager.UserInfo.PersonalChannelId;
+            var channelId = m_sessionManager.UserInfo?.PersonalChannelId ?? -1;
             var securityToken = m_sessionManager.SecurityToken;
             if (channelId == -1)
                 return;
@@ -363,11 +363,12 @@ namespace Renmevik.Library.Synchronization
             CancelSilentUpdateCycle();
 
             m_updateCancellationTokenSource = new CancellationTokenSource();
-            Task.Delay(m_statusRefreshRate, m_updateCancellationTokenSource.Token).ContinueWith((delayTask) =>
+            var updateToken = m_updateCancellationTokenSource.Token;
+            Task.Delay(m_statusRefreshRate, updateToken).ContinueWith((delayTask) =>
             {
                 if (delayTask.IsCanceled == false)
                 {
-                    SilentStatusUpdate(m_updateCancellationTokenSource.Token);
+                    SilentStatusUpdate(updateToken);
                 }
             });
         }
@@ -406,8 +407,13 @@ namespace Renmevik.Library.Synchronization
                         LogHelper.LogWarning(Logger, "myRenmevikSubscription Silent Update: retrieval of subscription status has been cancelled");
                         // Same as above, let's keep the previous status in this case
                     }
+                    else if (cancellationToken.IsCancellationRequested)
+                    {
+                        return;
+                    }
                     else
                     {
+                        var wasValid = IsValid;
                         m_channelStatus = e.Result;
 
                         // Save results in settings for later offline usage
@@ -420,8 +426,13 @@ namespace Renmevik.Library.Synchronization
                             m_settings.IsValid = IsValid;
                         }
 
+                        if (IsValid != wasValid)
+                            RaisePropertyChanged("IsValid");
+                        RaisePropertyChanged("CanCreateCollection");
                         RaisePropertyChanged("HasExpired");
                         RaisePropertyChanged("IsQuotaExceeded");
+                        RaisePropertyChanged("ExpirationDate");
+                        RaisePropertyChanged("ChannelStatus");
                     }
 
                     // setup next silent update task with delay
