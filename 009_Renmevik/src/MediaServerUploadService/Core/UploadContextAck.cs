@@ -86,7 +86,7 @@ namespace Renmevik.MediaServerUploadService.Core
             writer.WriteEndElement();
 
             writer.WriteStartElement(SYMETRIC_KEY_ELEMENT_NAME);
-            writer.WriteString(Convert.ToBase64String(SymetricEncryptionKey));
+            writer.WriteString(Convert.ToBase64String(SymetricEncryptionKey ?? new byte[0]));
             writer.WriteEndElement();
 
             writer.WriteStartElement(CREATIONTS_ELEMENT_NAME);
