@@ -77,7 +77,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 FileInfo fi = new FileInfo(source);
 
                 // Initialize the size of the file to transfer ( required to calculate transfer progress )
-                m_jobProgress.BytesTotal = (ulong)fi.Length;
+                m_jobProgress.BytesTotal = fi.Exists ? (ulong)fi.Length : 0;
             }
             catch (Exception e)
             {
@@ -260,7 +260,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 return; // cancelled => do nothing
             }
 
-            if (State == BackgroundWorkerState.Suspended)
+            if (State == BackgroundWorkerState.Suspended && m_transferUtility != null)
             {
                 State = BackgroundWorkerState.Running;
                 return;
@@ -315,7 +315,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
             // Start the download process.
             FileInfo fileInfo = new FileInfo(Source);
-            LogHelper.LogInfo(m_logger, string.Format("AmazonS3DownloadJob: preparing transfer for '{0}' (file size is {1} bytes)", Source, fileInfo.Length));
+            LogHelper.LogInfo(m_logger, string.Format("AmazonS3DownloadJob: preparing transfer for '{0}' (file size is {1} bytes)", Source, m_jobProgress.BytesTotal));
 
             m_transferUtility = CreateTransferUtility(awscredentials);
 
