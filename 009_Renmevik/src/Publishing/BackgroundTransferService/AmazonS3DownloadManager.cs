@@ -154,7 +154,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                             cred.AWSSessionToken = e.Result.AWSCredentials.AWSSessionToken;
                             cred.RegionEndPoint = endPoint;
 
-                            m_sessionsCredentials.Add(sessionIdentifier, cred);
+                            m_sessionsCredentials[sessionIdentifier] = cred;
 
                             foreach (IBackgroundTransferJob job in jobsList)
                             {
@@ -231,11 +231,15 @@ namespace Renmevik.Publishing.BackgroundTransferService
                         cred.AWSSessionToken = e.Result.AWSCredentials.AWSSessionToken;
                         cred.RegionEndPoint = endPoint;
 
-                        m_sessionsCredentials.Add(sessionIdentifier, cred);
-
-                        foreach (IBackgroundTransferJob job in jobsList)
+                        lock (m_transferJobLock)
                         {
-                            job.Credentials = cred;
+                            m_sessionsCredentials[sessionIdentifier] = cred;
+                            jobsList = GetJobsInSession(sessionIdentifier);
+
+                            foreach (IBackgroundTransferJob job in jobsList)
+                            {
+                                job.Credentials = cred;
+                            }
                         }
 
                         if (SessionOpened != null)
@@ -375,6 +379,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
             deleteCloudFilesTask.ContinueWith(e =>
             {
+                amazonS3Client.Dispose();
                 if (deleteCloudFilesTask.Exception != null)
                 {
                     LogHelper.LogException(m_logger, string.Format("AmazonS3UploadManager: an error occured attempting to erase cloud files of session {0}", sessionIdentifier), deleteCloudFilesTask.Exception);
@@ -403,7 +408,10 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 return null;
 
             DeleteObjectsRequest deleteBatch = new DeleteObjectsRequest();
-            deleteBatch.BucketName = GetCredentialsFor(sessionIdentifier).BucketName;
+            AmazonS3TransferCredentials sessionCred = GetCredentialsFor(sessionIdentifier);
+            if (sessionCred == null)
+                return null;
+            deleteBatch.BucketName = sessionCred.BucketName;
 
             foreach (IBackgroundTransferJob job in GetJobsInSession(sessionIdentifier))
             {
