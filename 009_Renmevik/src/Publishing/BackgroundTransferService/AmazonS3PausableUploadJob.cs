@@ -78,7 +78,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             }
             catch (Exception ex)
             {
-                BackgroundTransferException btex = new BackgroundTransferException(ex, BackgroundTransferExceptionCode.SourceFileError, m_source);
+                BackgroundTransferException btex = new BackgroundTransferException(ex, BackgroundTransferExceptionCode.SourceFileError, source);
                 LogError("BackgroundUploadJob.Assign", ex);
                 throw btex;
             }
@@ -216,7 +216,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             // Call Amazon Async function
             ResetAsyncCallResponse();
             LogInfo(String.Format("AmazonS3PausableUploadJob: starting the single-part upload task"));
-            Task<PutObjectResponse> AmazonPutTask = Task.Factory.StartNew(() => this.m_amazonS3Client.PutObject(request));
+            Task<PutObjectResponse> AmazonPutTask = this.m_amazonS3Client.PutObjectAsync(request, m_cancellationTokenSource.Token);
             AmazonPutTask.ContinueWith((e) =>
             {
                 if (AmazonPutTask.Exception != null)
@@ -306,6 +306,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 }
                 else
                 {
+                    CheckUserRequest();
                     var exmsg = String.Format("Part upload of part {0} has completed without proper response", m_partNumber);
                     LogError(exmsg);
                     throw new Exception(exmsg);
@@ -324,7 +325,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             LogInfo(String.Format("AmazonS3PausableUploadJob: initiating the multi-part upload"));
 
             // Call Amazon Async function
-            Task<InitiateMultipartUploadResponse> AmazonInitMPTask = Task.Factory.StartNew(() => this.m_amazonS3Client.InitiateMultipartUpload(request));
+            Task<InitiateMultipartUploadResponse> AmazonInitMPTask = this.m_amazonS3Client.InitiateMultipartUploadAsync(request, m_cancellationTokenSource.Token);
             AmazonInitMPTask.ContinueWith((e) =>
             {
                 if (AmazonInitMPTask.Exception != null)
@@ -384,7 +385,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             LogInfo(String.Format("AmazonS3PausableUploadJob: starting upload of part {0} of {1} bytes", m_partNumber, partSize));
             LogInfo(String.Format("AmazonS3PausableUploadJob: starting upload of part {0} of {1} bytes (seek = {2})", partNumber, GetPartSize(), seek));
             
-            Task<UploadPartResponse> AmazonPartTask = Task.Factory.StartNew(() => this.m_amazonS3Client.UploadPart(request));
+            Task<UploadPartResponse> AmazonPartTask = this.m_amazonS3Client.UploadPartAsync(request, m_cancellationTokenSource.Token);
             AmazonPartTask.ContinueWith((e) =>
             {
                 if (AmazonPartTask.Exception != null)
@@ -439,7 +440,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             var compRequest = new CompleteMultipartUploadRequest { BucketName = m_amazonCredentials.BucketName, Key = this.CloudFileKey, UploadId = m_amazonUploadId, PartETags = etags };
 
             ResetAsyncCallResponse();
-            Task<CompleteMultipartUploadResponse> AmazonComplMPTask = Task.Factory.StartNew(() => this.m_amazonS3Client.CompleteMultipartUpload(compRequest));
+            Task<CompleteMultipartUploadResponse> AmazonComplMPTask = this.m_amazonS3Client.CompleteMultipartUploadAsync(compRequest, m_cancellationTokenSource.Token);
             AmazonComplMPTask.ContinueWith((e) =>
             {
                 if (AmazonComplMPTask.Exception != null)
