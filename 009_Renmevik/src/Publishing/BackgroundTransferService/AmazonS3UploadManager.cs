@@ -295,7 +295,11 @@ namespace Renmevik.Publishing.BackgroundTransferService
                             };
 
                             // This is how a new session is created, register the response
-                            this.m_sessionsCredentials.Add(sessionIdentifier, credentials);
+                            lock (m_transferJobLock)
+                            {
+                                this.m_sessionsCredentials.Add(sessionIdentifier, credentials);
+                                jobs = this.GetJobsInSession(sessionIdentifier);
+                            }
 
                             // Inform jobs that the credentials are available
                             foreach (var job in jobs)
@@ -602,7 +606,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
                     Renmevik.Component.ReporterLib.LogHelper.LogWarning(m_logger, $"AmazonS3UploadManager: erasing cloud files has completed with {deleteObjectsResponse.DeleteErrors.Count} errors");
                 }
-            });
+            }).ContinueWith((t) => amazonS3Client.Dispose());
         }
 
         internal Amazon.S3.Model.DeleteObjectsRequest GetDeleteObjectsRequestFor(Guid sessionIdentifier)
@@ -615,7 +619,12 @@ namespace Renmevik.Publishing.BackgroundTransferService
             var awsDeleteObjectsRequest = new Amazon.S3.Model.DeleteObjectsRequest();
 
             // This is the common bucket name for all transfers
-            awsDeleteObjectsRequest.BucketName = this.GetCredentialsFor(sessionIdentifier).BucketName;
+            var sessionCredentials = this.GetCredentialsFor(sessionIdentifier);
+            if (sessionCredentials == null)
+            {
+                return null;
+            }
+            awsDeleteObjectsRequest.BucketName = sessionCredentials.BucketName;
 
             foreach (var job in this.GetJobsInSession(sessionIdentifier))
             {
