@@ -243,10 +243,18 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 m_webRequestState.Response = m_webRequestState.Request.GetResponse() as System.Net.HttpWebResponse;
                 m_webRequestState.StreamResponse = m_webRequestState.Response.GetResponseStream();
 
+                // the server sent the whole content instead of the requested range: restart the local file
+                if (nextDownloadPosition != 0 && m_webRequestState.Response.StatusCode != System.Net.HttpStatusCode.PartialContent)
+                {
+                    m_fileStream.SetLength(0);
+                    m_fileStream.Position = 0;
+                    m_jobProgress.BytesTransferred = 0;
+                }
+
                 if(nextDownloadPosition ==0)
                 {
                     m_remoteFileSize = m_webRequestState.Response.ContentLength;
-                    if (m_remoteFileSize != (long)m_jobProgress.BytesTotal)
+                    if (m_remoteFileSize >= 0 && m_remoteFileSize != (long)m_jobProgress.BytesTotal)
                     {
                         m_jobProgress.BytesTotal = (ulong)m_remoteFileSize;
                         NotifyBackgroundWorkModified("Progress");
