@@ -30,12 +30,15 @@ namespace Renmevik.Publishing.BackgroundTransferService
             get
             {
                 // Creates a task factory with "1" concurrency. 
-                if (m_nonConcurrentTaskFactory == null)
+                lock (m_transferJobLock)
                 {
-                    var nonConcurrentTask = new LimitedConcurrencyLevelTaskScheduler(1);
-                    m_nonConcurrentTaskFactory = new TaskFactory(nonConcurrentTask);
+                    if (m_nonConcurrentTaskFactory == null)
+                    {
+                        var nonConcurrentTask = new LimitedConcurrencyLevelTaskScheduler(1);
+                        m_nonConcurrentTaskFactory = new TaskFactory(nonConcurrentTask);
+                    }
+                    return m_nonConcurrentTaskFactory;
                 }
-                return m_nonConcurrentTaskFactory;
             }
         }
 
