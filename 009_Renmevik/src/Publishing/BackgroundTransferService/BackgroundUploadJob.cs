@@ -218,7 +218,8 @@ namespace Renmevik.Publishing.BackgroundTransferService
             request.FileSizeInBytes = 0;
 
             m_fileStream.Seek(0, SeekOrigin.Begin);
-            request.MD5Hash = MD5.Create().ComputeHash(m_fileStream);
+            using (MD5 md5 = MD5.Create())
+                request.MD5Hash = md5.ComputeHash(m_fileStream);
 
             m_successEndFileUpload = false;
             m_nbrOfAttemptsPerCall = 0;
@@ -249,7 +250,8 @@ namespace Renmevik.Publishing.BackgroundTransferService
             // MD5 Hash
 
             m_fileStream.Seek(0, SeekOrigin.Begin);
-            request.MD5Hash = System.Security.Cryptography.MD5.Create().ComputeHash(m_fileStream);
+            using (System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+                request.MD5Hash = md5.ComputeHash(m_fileStream);
 
             ResetAsyncCallResponse();
             m_fileUploadService.AbortFileUploadAsync(m_fileUploadAck.FileUploadDescId, m_backgroundTransferCredential.SymetricEncryptionKey, request);
