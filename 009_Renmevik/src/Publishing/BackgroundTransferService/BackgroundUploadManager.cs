@@ -20,6 +20,8 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
         private static IBackgroundUploadManager m_singleton;
 
+        private static readonly object m_singletonLock = new object();
+
         // The maximum number of time to try uploading the media file
         private const int MAX_NBR_ATTEMPTS = 5;
 
@@ -44,12 +46,15 @@ namespace Renmevik.Publishing.BackgroundTransferService
         {
             get
             {
-                if (m_singleton == null)
+                lock (m_singletonLock)
                 {
-                    m_singleton = new BackgroundUploadManager();
-                }
+                    if (m_singleton == null)
+                    {
+                        m_singleton = new BackgroundUploadManager();
+                    }
 
-                return m_singleton;
+                    return m_singleton;
+                }
             }
         }
 
