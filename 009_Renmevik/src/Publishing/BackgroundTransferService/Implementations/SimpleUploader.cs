@@ -56,19 +56,25 @@ namespace Renmevik.Publishing.BackgroundTransferService.Implementations
             // from another thread. A failure or a cancellation comes out of Wait as an
             // AggregateException.
             m_cancellationTokenSource = new CancellationTokenSource();
-            // Upload file Async
-            m_fileTransferUtility.UploadAsync(m_uploadRequest, m_cancellationTokenSource.Token).Wait();
-
-            if (m_uploadRequest != null)
+            LastProgress = 0;
+            try
             {
-                m_uploadRequest.UploadProgressEvent -= M_uploadRequest_UploadProgressEvent;
-                m_uploadRequest = null;
+                // Upload file Async
+                m_fileTransferUtility.UploadAsync(m_uploadRequest, m_cancellationTokenSource.Token).Wait();
             }
-
-            if (m_fileTransferUtility != null)
+            finally
             {
-                m_fileTransferUtility.Dispose();
-                m_fileTransferUtility = null;
+                if (m_uploadRequest != null)
+                {
+                    m_uploadRequest.UploadProgressEvent -= M_uploadRequest_UploadProgressEvent;
+                    m_uploadRequest = null;
+                }
+
+                if (m_fileTransferUtility != null)
+                {
+                    m_fileTransferUtility.Dispose();
+                    m_fileTransferUtility = null;
+                }
             }
         }
 
@@ -88,8 +94,8 @@ namespace Renmevik.Publishing.BackgroundTransferService.Implementations
 
         private void M_uploadRequest_UploadProgressEvent(object sender, UploadProgressArgs e)
         {
-            // PercentDone runs from 0 to 100. Only the constructor resets LastProgress to 0, so a
-            // second upload starts from the last value of the first.
+            // PercentDone runs from 0 to 100. PublishFile resets LastProgress to 0 before each
+            // upload starts.
             LastProgress = e.PercentDone;
         }
     }
