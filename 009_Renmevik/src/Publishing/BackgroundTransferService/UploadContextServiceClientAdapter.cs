@@ -110,6 +110,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             // Registering for CreateUploadContextCompleted of our IUploadContextService service 
             client.CreateUploadContextCompleted += new EventHandler<CreateUploadContextCompletedEventArgs>((sender, e) =>
             {
+                CloseClient(client);
                 // The handler is attached to the fresh client before the call starts, so the
                 // completion cannot be missed. With no subscriber, the reply is dropped without
                 // being decoded.
@@ -122,7 +123,15 @@ namespace Renmevik.Publishing.BackgroundTransferService
                         // Success at transport level still needs the decoded acknowledgement's
                         // ErrorCode checked.
                         UploadContextAck uploadContextAck = new UploadContextAck();
-                        uploadContextAck.CreateFromSerializedStringForm(m_securityEncoding.Decode(e.Result, false));
+                        try
+                        {
+                            uploadContextAck.CreateFromSerializedStringForm(m_securityEncoding.Decode(e.Result, false));
+                        }
+                        catch (Exception ex)
+                        {
+                            CreateUploadContextCompleted(this, new UploadFileAsyncCompletedEventArgs<UploadContextAck>(ex, e.Cancelled, e.UserState));
+                            return;
+                        }
 
                         // Only ERR_NOTHING (zero) counts as success. Any other code, for example
                         // ERR_INVALID_PASSWORD at 0x00010002, becomes an UploadServiceException
@@ -174,6 +183,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             // Registering for AbortUploadContextCompleted of our IUploadContextService service 
             client.AbortUploadContextCompleted += new EventHandler<AbortUploadContextCompletedEventArgs>( (sender, e) =>
             {
+                CloseClient(client);
                 if (null != AbortUploadContextCompleted)
                 {
                     if (e.Error == null)
@@ -231,6 +241,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
             // Registering for EndUploadContextCompleted of our IUploadContextService service 
             client.EndUploadContextCompleted += new EventHandler<EndUploadContextCompletedEventArgs>( (sender, e) =>
             {
+                CloseClient(client);
                 if (null != EndUploadContextCompleted)
                 {
                     if (e.Error == null)
@@ -295,6 +306,18 @@ namespace Renmevik.Publishing.BackgroundTransferService
             bhb.ReceiveTimeout = new TimeSpan(0, 5, 0); // Five minutes timeout
 
             return new UploadContextServiceClient(bhb, remoteAddress);
+        }
+
+        private static void CloseClient(UploadContextServiceClient client)
+        {
+            try
+            {
+                ((ICommunicationObject)client).Close();
+            }
+            catch (Exception)
+            {
+                ((ICommunicationObject)client).Abort();
+            }
         }
         #endregion
     }
