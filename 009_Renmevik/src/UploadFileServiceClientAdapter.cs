@@ -40,6 +40,7 @@ public class UploadFileServiceClientAdapter
             SecurityEncodingFull securityEncoding = new SecurityEncodingFull(null, symetricKey);
             client.StartFileUploadCompleted += (object sender, StartFileUploadCompletedEventArgs e) =>
             {
+                CloseClient(client);
                 lock (m_mutex)
                 {
                     if (StartFileUploadCompleted != null)
@@ -96,6 +97,7 @@ public class UploadFileServiceClientAdapter
             SecurityEncodingFull securityEncoding = new SecurityEncodingFull(null, symetricKey);
             client.UploadFileDataPacketCompleted += (object sender, UploadFileDataPacketCompletedEventArgs e) =>
             {
+                CloseClient(client);
                 lock (m_mutex)
                 {
                     if (UploadFileDataPacketCompleted != null)
@@ -149,6 +151,7 @@ public class UploadFileServiceClientAdapter
             SecurityEncodingFull securityEncoding = new SecurityEncodingFull(null, symetricKey);
             client.EndFileUploadCompleted += (object sender, EndFileUploadCompletedEventArgs e) =>
             {
+                CloseClient(client);
                 lock (m_mutex)
                 {
                     if (EndFileUploadCompleted != null)
@@ -203,6 +206,7 @@ public class UploadFileServiceClientAdapter
             SecurityEncodingFull securityEncoding = new SecurityEncodingFull(null, symetricKey);
             client.AbortFileUploadCompleted += (object sender, AbortFileUploadCompletedEventArgs e) =>
             {
+                CloseClient(client);
                 lock (m_mutex)
                 {
                     if (AbortFileUploadCompleted != null)
@@ -266,5 +270,18 @@ public class UploadFileServiceClientAdapter
 
         UploadFileServiceClient client = new UploadFileServiceClient(httpBinding, serverAddress);
         return client;
+    }
+
+    private static void CloseClient(UploadFileServiceClient client)
+    {
+        ICommunicationObject channel = (ICommunicationObject)client;
+        try
+        {
+            channel.Close();
+        }
+        catch (Exception)
+        {
+            channel.Abort();
+        }
     }
 }
