@@ -392,7 +392,7 @@ namespace Renmevik.Model.Tagging
             var index = 0;
             if (x == null)
             {
-                index = 1;
+                index = (y == null) ? 0 : 1;
             }
             else if (y == null)
             {
@@ -434,7 +434,7 @@ namespace Renmevik.Model.Tagging
             LexiconValue value1;
             if (!(x.Values.TryGetValue(column.Name, out value1)))
             {
-                return 1;
+                return y.Values.ContainsKey(column.Name) ? 1 : 0;
             }
 
             LexiconValue value2;
@@ -458,7 +458,7 @@ namespace Renmevik.Model.Tagging
             var index = 0;
             if (x == null)
             {
-                index = 1;
+                index = (y == null) ? 0 : 1;
             }
             else if (y == null)
             {
