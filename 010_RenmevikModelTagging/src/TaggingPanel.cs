@@ -360,7 +360,10 @@ namespace Renmevik.Model.Tagging
                     {
                         buttonAlreadyInList=true;
                     }
-                    buttonsToRemove.Add(b);
+                    if (b != button || !isPermanentButton)
+                    {
+                        buttonsToRemove.Add(b);
+                    }
                 }
             }
 
