@@ -56,7 +56,7 @@ namespace Renmevik.Model.Tagging
 
 	public class XMLNamespaces
 	{
-		public const string TaggingPanelNamespace = "http://www.tagging-panel.example/2014/TaggingPanel";
+		public const string TaggingPanelNamespace = "http://www.renmevik.com/2014/TaggingPanel";
 	}
 
 	public class XMLAttributeNames

@@ -25,7 +25,7 @@ namespace Renmevik.Model.Tagging
 				if (m_reader.IsStartElement(XMLClassNames.TaggingPanel))
 				{
 					TaggingPanel cast = taggingPanel as TaggingPanel;
-					if (String.IsNullOrEmpty(m_reader.NamespaceURI) && !m_reader.NamespaceURI.Equals(XMLNamespaces.TaggingPanelNamespace))
+					if (!String.IsNullOrEmpty(m_reader.NamespaceURI) && !m_reader.NamespaceURI.Equals(XMLNamespaces.TaggingPanelNamespace))
 						return;
 
 					int panelWidth = 10;
