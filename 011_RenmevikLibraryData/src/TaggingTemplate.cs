@@ -88,7 +88,7 @@ namespace Renmevik.Library.Data
 
         public void SaveToFile(string filepath)
         {
-            var writer = new XmlTextWriter(filepath, System.Text.Encoding.UTF8);
+            using (var writer = new XmlTextWriter(filepath, System.Text.Encoding.UTF8))
             {
                 writer.WriteStartDocument();
 
@@ -102,9 +102,9 @@ namespace Renmevik.Library.Data
                 writer.WriteEndDocument();
 
                 writer.Flush();
-            }
 
-            writer.Close();
+                writer.Close();
+            }
         }
 
         public void ReadFromFile(string filePath)
