@@ -11,7 +11,7 @@ namespace Renmevik.Publishing.MediaGenerationService
     public class MediaGenerationManager : IMediaGenerationManager
     {
         #region Singleton
-        private static MediaGenerationManager m_singleton = null;
+        private static MediaGenerationManager m_singleton = new MediaGenerationManager();
 
         /// <summary>
         /// Singleton Pattern
@@ -105,6 +105,7 @@ namespace Renmevik.Publishing.MediaGenerationService
 
             foreach (IMediaGenerationJob job in jobsInSession)
             {
+                if (job.IsRunning) { continue; }
                 RemoveJob(job.Id);
             }
         }
