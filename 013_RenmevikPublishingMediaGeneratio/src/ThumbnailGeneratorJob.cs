@@ -153,7 +153,13 @@ namespace Renmevik.Publishing.MediaGenerationService
                     }
                     else
                     {
-                        thumbnailDescriptor.DestPath = new Uri(m_segment.Thumbnail);
+                        string thumbnailPath = m_segment.Thumbnail;
+                        if (!Path.IsPathRooted(thumbnailPath)
+                            && !new Uri(thumbnailPath, UriKind.RelativeOrAbsolute).IsAbsoluteUri)
+                        {
+                            thumbnailPath = m_mediaManager.GetFullPath(thumbnailPath);
+                        }
+                        thumbnailDescriptor.DestPath = new Uri(thumbnailPath);
                     }
 
                     LogInfo(string.Format("Segment thumbnail will be created as {0}", thumbnailDescriptor.DestPath));
