@@ -108,7 +108,28 @@ namespace Renmevik.ViewModel.Publisher
 		public IAccountManagerViewModel AccountManagerViewModel
 		{
 			get { return m_accountManagerViewModel; }
-			set { m_accountManagerViewModel = value; }
+			set
+			{
+				if (m_accountManagerViewModel == value)
+				{
+					return;
+				}
+				if (m_accountManagerViewModel != null)
+				{
+					m_accountManagerViewModel.AccountCreated -= OnAccountCreated;
+					m_accountManagerViewModel.PropertyChanged -= OnAccountManagerViewModelPropertyChanged;
+					m_accountManagerViewModel.PersonalChannelViewModel.ChannelCreated -= OnPersonalChannelCreated;
+					m_accountManagerViewModel.PersonalChannelViewModel.PropertyChanged -= OnPersonalChannelViewModelPropertyChanged;
+				}
+				m_accountManagerViewModel = value;
+				if (m_accountManagerViewModel != null)
+				{
+					m_accountManagerViewModel.AccountCreated += OnAccountCreated;
+					m_accountManagerViewModel.PropertyChanged += OnAccountManagerViewModelPropertyChanged;
+					m_accountManagerViewModel.PersonalChannelViewModel.ChannelCreated += OnPersonalChannelCreated;
+					m_accountManagerViewModel.PersonalChannelViewModel.PropertyChanged += OnPersonalChannelViewModelPropertyChanged;
+				}
+			}
 		}
 
 		/// <summary>
