@@ -98,6 +98,8 @@ namespace Renmevik.ViewModel.Publisher
 
                 m_isCreatingAccount = value;
                 RaisePropertyChanged("IsCreatingAccount");
+                RaisePropertyChanged("CanCreateAccount");
+                RaiseCanExecuteChanged(this.CreateAccountCommand);
             }
         }
 
