@@ -57,7 +57,7 @@ namespace Renmevik.ViewModel.Publisher
         /// </summary>
         public DCPReference Source
         {
-            get { return m_documentImporterJob.Sources[0]; }
+            get { return m_documentImporterJob.Sources != null ? m_documentImporterJob.Sources[0] : null; }
             set { m_documentImporterJob.Sources = new DCPReference[] { value }; }
         }
 
@@ -124,6 +124,11 @@ namespace Renmevik.ViewModel.Publisher
             if (m_sessionContext != null)
             {
                 m_sessionContext.SessionManager.PropertyChanged += OnSessionManagerPropertyChanged;
+            }
+
+            if (m_loginViewModel != null)
+            {
+                m_loginViewModel.Dispose();
             }
 
             m_loginViewModel = new LoginViewModel(sessionContext);
