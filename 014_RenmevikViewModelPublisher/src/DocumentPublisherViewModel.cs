@@ -438,9 +438,11 @@ namespace Renmevik.ViewModel.Publisher
             // source and local matches so we shouldn't lose much occurrences
             // however if the file is removed after a second attempted publish
             // it might lose the association.
+            if (m_sourceMatches == null)
+                return;
             foreach (Renmevik.Model.LocalPresenter.PIMatch match in m_sourceMatches)
             {
-                if (match.ContentReference.MatchId == (job.Document as IDocument).Id)
+                if (match != null && match.ContentReference.MatchId == (job.Document as IDocument).Id)
                 {
                     match.WebUrl = job.RemoteDocumentURL;
                     match.UpdateDB(PresenterItemPropertyEnum.Url);
