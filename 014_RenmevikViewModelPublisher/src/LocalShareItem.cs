@@ -287,7 +287,8 @@ namespace Renmevik.ViewModel.Publisher
 			if (Status == State.Content_Retrieving)
 				return false;
 			Status = State.Content_Retrieving;
-			m_shareUrlRetriever.RetrieveShareUrl(m_sessionManager, RemoteContentReference);
+			m_pendingReference = RemoteContentReference;
+			m_shareUrlRetriever.RetrieveShareUrl(m_sessionManager, m_pendingReference);
 			return false;
 		}
 
@@ -354,6 +355,8 @@ namespace Renmevik.ViewModel.Publisher
 
 		private void OnShareUrlRetrieved(DCPReference dcpReference, GetSharedUrlResult result)
 		{
+			if (Status != State.Content_Retrieving || !Equals(dcpReference, m_pendingReference))
+				return;
 			if (String.IsNullOrEmpty(result.SharedUrl))
 			{
 				if (RemoteContentReference != null)
@@ -383,6 +386,8 @@ namespace Renmevik.ViewModel.Publisher
 
 		private void OnShareUrlRetrievalError(Exception exception, DCPReference dcpReference)
 		{
+			if (Status != State.Content_Retrieving || !Equals(dcpReference, m_pendingReference))
+				return;
 			Status = State.Content_RetrievalError;
 			ShareCode = null;
 			ThumbnailUrl = null;
@@ -400,6 +405,7 @@ namespace Renmevik.ViewModel.Publisher
         private string m_thumbnailUrl;
 		private IPresenterItem m_presenterItem;
 		private LinkToShare m_linkToShare;
+		private DCPReference m_pendingReference;
 
 		#endregion
 	}
