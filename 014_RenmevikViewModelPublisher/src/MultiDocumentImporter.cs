@@ -42,7 +42,7 @@ namespace Renmevik.ViewModel.Publisher
 		/// <value>The source.</value>
 		public DCPReference[] Sources
 		{
-			get { return m_sourceReferences.ToArray(); }
+			get { return m_sourceReferences != null ? m_sourceReferences.ToArray() : null; }
 			set
 			{
 				if (value == null)
