@@ -192,7 +192,7 @@ namespace Renmevik.ViewModel.Publisher
                     return false;
                 }
 
-                return true;
+                return PublishingJob.State != BackgroundWorkerState.Suspended && PublishingJob.State != BackgroundWorkerState.Cancelled && PublishingJob.State != BackgroundWorkerState.Completed;
             }
         }
 
@@ -340,6 +340,9 @@ namespace Renmevik.ViewModel.Publisher
 
                 RaiseCanExecuteChanged(PublisherCommands.ResumePublishCommand);
                 RaisePropertyChanged(@"CanResume");
+
+                RaiseCanExecuteChanged(PublisherCommands.SuspendPublishCommand);
+                RaisePropertyChanged(@"CanSuspend");
 
                 RaiseCanExecuteChanged(PublisherCommands.CancelPublishCommand);
                 RaisePropertyChanged(@"CanCancel");
