@@ -244,6 +244,7 @@ namespace Renmevik.ViewModel.Publisher
         {
             if (e.Parameter is PITaggingTemplate)
             {
+                SyncJobSettings();
                 SourceTaggingTemplate = e.Parameter as PITaggingTemplate;
                 if (m_taggingTemplateUploaderJob.State == BackgroundWorkerState.Ready && UploadDestinationViewModel.DestinationChannel != null && UploadDestinationViewModel.DestinationChannel.CanUploadTo)
                     m_publishingJobViewModel.Resume();
@@ -322,6 +323,23 @@ namespace Renmevik.ViewModel.Publisher
                     case BackgroundWorkerState.Cancelled:
                         break;
                 }
+            }
+        }
+
+        private void SyncJobSettings()
+        {
+            if (m_sessionContext != null)
+            {
+                m_taggingTemplateUploaderJob.SecurityToken = m_sessionContext.SessionManager.SecurityToken;
+            }
+
+            if (m_uploadDestinationViewModel != null && m_uploadDestinationViewModel.DestinationChannel != null)
+            {
+                m_taggingTemplateUploaderJob.TargetChannelId = m_uploadDestinationViewModel.DestinationChannel.Id;
+            }
+            else
+            {
+                m_taggingTemplateUploaderJob.TargetChannelId = -1;
             }
         }
 
