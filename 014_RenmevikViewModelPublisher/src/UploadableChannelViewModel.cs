@@ -477,7 +477,7 @@ namespace Renmevik.ViewModel.Publisher
             try
             {
                 //control security
-                if (string.IsNullOrEmpty(m_sessionContext.SessionManager.SecurityToken))
+                if (m_sessionContext != null && string.IsNullOrEmpty(m_sessionContext.SessionManager.SecurityToken))
                     return;
 
                 if (m_collectionListDataRetriever == null)
@@ -554,8 +554,8 @@ namespace Renmevik.ViewModel.Publisher
                 }
             }
 
-            RaisePropertyChanged("CollectionList");
             ResetCache();
+            RaisePropertyChanged("CollectionList");
         }
 
         private void OnCollectionListError(System.Exception exception)
