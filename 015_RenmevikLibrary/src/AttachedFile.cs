@@ -58,7 +58,12 @@ namespace Renmevik.Library
 			{
 				if (value == null)
 				{
-					if (m_aggregatedObject != null) m_aggregatedObject.InitAggregate(null);
+					if (m_aggregatedObject != null)
+					{
+						m_aggregatedObject.InitAggregate(null);
+						m_aggregatedObject = null;
+						NotifyPropertyChanged("Extension");
+					}
 					return;
 				}
 				// Assigning the current extension again does nothing and raises no notice. A
