@@ -71,7 +71,12 @@ namespace Renmevik.Library
 			{
 				if (value == null)
 				{
-					if (m_aggregatedObject != null) m_aggregatedObject.InitAggregate(null);
+					if (m_aggregatedObject != null)
+					{
+						m_aggregatedObject.InitAggregate(null);
+						m_aggregatedObject = null;
+						NotifyPropertyChanged("Extension");
+					}
 					return;
 				}
 				// Re-assigning the current extension is a no-op with no notice. Switching to a new
