@@ -138,7 +138,7 @@ namespace Renmevik.Library.Data
 		/// <param name="filePath"></param>
 		public void ReadFromFile( string filePath )
 		{
-			var reader = XmlReader.Create( filePath );
+			using ( var reader = XmlReader.Create( filePath ) ) {
 
 			if ( !reader.IsStartElement( PERSIST_SIGNATURE ) )
 				throw new XmlException( "Bad (or missing) signature when deserializing tagging template" );
@@ -153,6 +153,7 @@ namespace Renmevik.Library.Data
 
 			reader.ReadEndElement();
 			reader.Close();
+			}
 		}
 
 		//--------------TaggingTemplate methods specific to data access -------------------
