@@ -80,6 +80,7 @@ namespace Renmevik.Library
 			new ErrorCodesDesc(ErrorCodes.ERR_LINK_CANT_CREATE_OBJECT_NULL, false, "Cannot create a reference/link to the provided object because some objects in the path are null. Path is invalid and link cannot be created."),
 
 			// Lock errors
+			new ErrorCodesDesc(ErrorCodes.ERR_OBJECT_IS_ALREADY_LOCKED, false, "Object is already locked."),
 			new ErrorCodesDesc(ErrorCodes.ERR_CANNOT_LOCK_ALL, false, "Cannot lock 'All' object."),
 
 			// Library server client-side errors
