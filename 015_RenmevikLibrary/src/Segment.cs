@@ -82,7 +82,11 @@ namespace Renmevik.Library
           if (value == null)
           {
               if (m_aggregatedObject != null)
+              {
                   m_aggregatedObject.InitAggregate(null);
+                  m_aggregatedObject = null;
+                  NotifyPropertyChanged("Extension");
+              }
               return;
           }
           else if (m_aggregatedObject != value)
