@@ -190,8 +190,12 @@ namespace Renmevik.ViewModel.Tagger
                 m_audioAnnotationRecorderViewModel.StartRecord(m_annotatableItem);
                 StartTimer();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                StopTimer();
+                LastError = ex;
+                if (AudioRecordingFinished != null)
+                    AudioRecordingFinished(this, m_annotatableItem);
             }
         }
 
