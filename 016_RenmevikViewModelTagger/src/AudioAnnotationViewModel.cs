@@ -41,7 +41,10 @@ namespace Renmevik.ViewModel.Tagger
 
         private void AudioAnnotationNode_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            m_audioPlayer.Play(m_audioAnnotationNode.AudioUrl);
+            if (e.PropertyName == "AudioUrl")
+            {
+                m_audioPlayer.Play(m_audioAnnotationNode.AudioUrl);
+            }
         }
 
         private void AudioPlayer_AudioPlayerStateChanged(object sender, AudioEventArgs audioEventArgs)
