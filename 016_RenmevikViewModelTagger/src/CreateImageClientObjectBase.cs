@@ -38,7 +38,7 @@ namespace Renmevik.ViewModel.Tagger
         public override string ToString()
         {
             long segmentId = m_segment != null ? m_segment.Id : -1;
-            return string.Format("Id={0}, dp={1}, path={2}", segmentId, m_destProperty, m_thumbnailDescriptor.DestPath);
+            return string.Format("Id={0}, dp={1}, path={2}", segmentId, m_destProperty, m_thumbnailDescriptor != null ? m_thumbnailDescriptor.DestPath : null);
         }
     }
 }
