@@ -70,10 +70,10 @@ namespace Renmevik.ViewModel.Tagger
 			}
 			catch(Exception)
 			// There appears to be a bug somewhere that sometimes causes a serialization error.
-			// We will simply set to null.  This may cause a false positive at the HasDrawingDocumentChanged
+			// We will simply report a change.  This may cause a false positive at the HasDrawingDocumentChanged
 			// level.  However, this case is rare enough.
 			{
-				serializedCurrentState = null;
+				return true;
 			}
 					
 			if (serializedCurrentState != m_serializedDrawingDocument)
