@@ -1736,7 +1736,7 @@ namespace Renmevik.ViewModel.Tagger {
 					}
 
 					// update current stroke thickness
-					CurrentStrokeThickness = (float)strokeThickness;
+					CurrentStrokeThickness = strokeThickness;
 
 					// update current font size (if font size is applicable)
 					IBaseTextDrawingTool baseTextTool = m_currentDrawingTool as IBaseTextDrawingTool;
@@ -1808,7 +1808,7 @@ namespace Renmevik.ViewModel.Tagger {
 
 			UpdateDependentDrawingToolProperties(m_currentDrawingTool);
 
-			CurrentStrokeThickness = (float)strokeThickness;
+			CurrentStrokeThickness = strokeThickness;
 		}
 
 		private void SetFontSizeToCurrentDrawingTool(double fontSize) {
@@ -1920,6 +1920,7 @@ namespace Renmevik.ViewModel.Tagger {
 			}
 
 			m_isEditingTextNode = true;
+			m_isParentViewBoxConstrained = false;
 
 			if (CurrentDrawingTool is SelectionDrawingTool) {
 				PushDocument(false);
@@ -1938,6 +1939,7 @@ namespace Renmevik.ViewModel.Tagger {
 					m_oldZoomFactor = m_parentViewBoxManager.ZoomFactor;
 
 					m_parentViewBoxManager.BeginViewBoxConstraintMode(ViewBoxConstraintMode.NoConstraint);
+					m_isParentViewBoxConstrained = true;
 
 					// now lets assume a height of two lines below text baseline
 					Rect2 rect = tn.RenderedBoundingBox;
@@ -2083,7 +2085,7 @@ namespace Renmevik.ViewModel.Tagger {
 
 			if (ViewBoxManager != null) {
 				// restore ViewBoxManager
-				if (m_parentViewBoxManager != null) {
+				if (m_parentViewBoxManager != null && m_isParentViewBoxConstrained) {
 					m_parentViewBoxManager.SetZoom(m_oldViewBoxCenter, m_oldZoomFactor, true);
 					m_parentViewBoxManager.EndViewBoxConstraintMode(ViewBoxConstraintMode.NoConstraint);
 				}
@@ -2442,6 +2444,11 @@ namespace Renmevik.ViewModel.Tagger {
 		public void RaiseMouseUp(Vector2 position) {
 			// ignore if view-model is not active
 			if (IsActive == false) {
+				IsDrawing = false;
+
+				if (m_documentLocking != null) {
+					m_documentLocking.ReleaseLock();
+				}
 				return;
 			}
 
@@ -2731,6 +2738,7 @@ namespace Renmevik.ViewModel.Tagger {
 
 		private IDrawingTool m_popToDrawingTool;             // if this is set, then the selection tool will revert to having m_popToDrawingTool activated when another shape is created.
 		private bool m_isEditingTextNode;
+		private bool m_isParentViewBoxConstrained;
 		
 		private IVideoPlayerViewModel m_videoPlayerViewModel;
 		private ICaptureComponentFactory m_captureComponentFactory;
