@@ -46,6 +46,12 @@ namespace Renmevik.ViewModel.Tagger
       foreach (IPresenterItemDocument document in m_documents)
       {
         document.PropertyChanged -= document_PropertyChanged;
+
+        ISmartPlaylist smartPlaylist = document as ISmartPlaylist;
+        if (smartPlaylist != null)
+        {
+          smartPlaylist.Grown -= SmartPlaylist_Grown;
+        }
       }
       m_documents.Clear();
 
@@ -262,6 +268,7 @@ namespace Renmevik.ViewModel.Tagger
         InitDefaultFilterDisplay();
       }
 
+      UpdateCategoryViewModels();
       UpdateFilterStats();
     }
 
