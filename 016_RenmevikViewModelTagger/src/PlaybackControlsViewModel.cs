@@ -228,6 +228,7 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				if ( value == m_isLargeTimelineExpanded1 ) return;
 				m_isLargeTimelineExpanded1 = value;
+				base.RaisePropertyChanged("IsLargeTimelineExpanded1");
 				base.RaisePropertyChanged("IsLargeTimelineExpanded");
 				base.RaisePropertyChanged("DynamicTimelineHeight");
 				base.RaisePropertyChanged("DynamicHeight");
@@ -241,6 +242,7 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				if ( value == m_isLargeTimelineExpanded2 ) return;
 				m_isLargeTimelineExpanded2 = value;
+				base.RaisePropertyChanged("IsLargeTimelineExpanded2");
 				base.RaisePropertyChanged("IsLargeTimelineExpanded");
 				base.RaisePropertyChanged("DynamicTimelineHeight");
 				base.RaisePropertyChanged("DynamicHeight");
@@ -341,6 +343,8 @@ namespace Renmevik.ViewModel.Tagger
 				m_areJoggingDependentControlsVisible = value;
 				base.RaisePropertyChanged("AreJoggingDependentControlsVisible");
 				base.RaisePropertyChanged("IsLargeTimelineExpanded");
+				base.RaisePropertyChanged("DynamicTimelineHeight");
+				base.RaisePropertyChanged("DynamicHeight");
 			}
 		}
 
