@@ -73,6 +73,7 @@ namespace Renmevik.ViewModel.Tagger
 
                 RaisePropertyChanged("IsDocument");
                 RaisePropertyChanged("IsSegment");
+                RaisePropertyChanged("IsScene");
                 RaisePropertyChanged("PresenterItem");
                 NotifyInnerProperties();
             }
