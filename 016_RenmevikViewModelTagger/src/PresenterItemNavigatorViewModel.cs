@@ -523,6 +523,8 @@ namespace Renmevik.ViewModel.Tagger
             HasStillshots = hasStillshots;
             HasEvents = hasEvents;
 
+            UpdateFilteredPresenterItemList();
+
             if (DocumentGrown != null)
                 DocumentGrown(addedPresenterItems, growPosition);
         }
