@@ -30,6 +30,8 @@ namespace Renmevik.ViewModel.Tagger
                 }
                 catch (Exception)
                 {
+                    if (m_isMyLock)
+                        m_match.ReleaseLock2();
                     m_isMyLock = false;
                     m_refCount = 0;
                 }
