@@ -35,7 +35,12 @@ namespace Renmevik.ViewModel.Tagger
         public bool ShowMatchNavigator
         {
             get { return m_showMatchNavigator; }
-            set { m_showMatchNavigator = value; } }
+            set
+            {
+                m_showMatchNavigator = value;
+                RaisePropertyChanged("ShowMatchNavigator");
+            }
+        }
 
         /// <summary>
         /// Should we show the navigation bar while this tool is active?
