@@ -345,6 +345,11 @@ namespace Renmevik.ViewModel.Tagger
 				return;
 			}
 
+			if (PresenterItemDocument.SectionList.Count == 0)
+			{
+				return;
+			}
+
 			VideoPlayerViewModel.ClearSpecialSector();
 			IPresenterItemSection section = PresenterItemDocument.SectionList[0];
 			VideoPlayerViewModel.GotoSection(section, playMode);
@@ -772,7 +777,8 @@ namespace Renmevik.ViewModel.Tagger
 			{
 				VideoPlayerViewModel.CloseDocument();
 
-				m_taggerSettings.MustRunLibraryCleaner = true;
+				if (m_taggerSettings != null)
+					m_taggerSettings.MustRunLibraryCleaner = true;
 				if (SystemUIHandler != null)
 				{
 					base.SystemUIHandler.ReportException(
@@ -915,9 +921,6 @@ namespace Renmevik.ViewModel.Tagger
 					scene.Name = match.Name;
 				}
 
-				// Add a scene
-				match.AddScene(scene);
-
 				using (IMediaPropertiesRetriever retriever = videoComponentFactory.CreateMediaPropertiesRetriever())
 				{
 					// retrieve Media properties
@@ -938,6 +941,9 @@ namespace Renmevik.ViewModel.Tagger
 					{
 						return false;
 					}
+
+					// Add a scene
+					match.AddScene(scene);
 
 					// Add the video track on document level
 					scene.AddDeviceTrack(mediaInfo, mediaProperties);
