@@ -462,6 +462,9 @@ namespace Renmevik.ViewModel.Tagger
 				}
 
 				isImportAllowed = true;
+				bool ownLockReleased = false;
+				try
+				{
 
 				ImportNotebookProgress = 0.0;
 				ImportNotebookState = ImportNotebookState.Importing;
@@ -595,6 +598,7 @@ namespace Renmevik.ViewModel.Tagger
 					SaveScene(currentScene, newTotalList);
 				}
 				m_importedSegments = newTotalList;
+				ownLockReleased = true;
 				if( m_matchLocker.ReleaseLock() )
 				{
 					m_matchLocker.Dispose();
@@ -610,6 +614,17 @@ namespace Renmevik.ViewModel.Tagger
 					}
 				}
 				return newTotalList;
+				}
+				catch
+				{
+					if( !ownLockReleased && m_matchLocker != null && m_matchLocker.ReleaseLock() )
+					{
+						m_matchLocker.Dispose();
+						m_matchLocker = null;
+						ImportNotebookState = ImportNotebookState.Finished;
+					}
+					throw;
+				}
 			}
 		}
 
