@@ -593,7 +593,7 @@ namespace Renmevik.ViewModel.Tagger
         int GetNextWord(String text, int cursorIndex)
         {
             int firstNonLetterOrDigit = -1;
-            for (int i = cursorIndex + 1; i < text.Length; i++)
+            for (int i = cursorIndex; i < text.Length; i++)
             {
                 if (!Char.IsLetterOrDigit(text[i]))
                 {
