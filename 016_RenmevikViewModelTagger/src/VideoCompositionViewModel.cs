@@ -1120,6 +1120,9 @@ namespace Renmevik.ViewModel.Tagger
 
 		private bool UpdateCurrentTrackIndex(Vector2 posInViewSpace)
 		{
+			if (m_videoComposition == null)
+				return false;
+
 			Vector2 posInModelSpace = m_videoPlayerViewModel.ViewBoxManager.TransformViewToModel(posInViewSpace);
 
 			// check all track viewports for inclusion of posInCompositionSpace
