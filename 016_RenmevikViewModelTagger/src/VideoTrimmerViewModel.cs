@@ -304,6 +304,10 @@ namespace Renmevik.ViewModel.Tagger
             }
             if (m_previewMatch != null)
             {
+                if (m_isActive)
+                {
+                    m_previewMatch.DeleteMatch();
+                }
                 m_previewMatch = null;
             }
             if (m_matchPlayerViewModel != null)
@@ -793,7 +797,7 @@ namespace Renmevik.ViewModel.Tagger
         void MatchPlayerViewModel_ErrorOccurred(object sender, VideoExceptionEventArgs e)
         {
             MediaFailedException exception = e.ErrorException as MediaFailedException;
-            LastError = exception;
+            LastError = exception ?? e.ErrorException;
         }
 
         /// <summary>
