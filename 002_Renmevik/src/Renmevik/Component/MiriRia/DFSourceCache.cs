@@ -47,7 +47,7 @@ namespace Renmevik.Component.MiriRia
                     }
                     finally
                     {
-                        m_sourceCache.Dispose();
+                        m_sourceCache?.Dispose();
                     }
                 }
             }

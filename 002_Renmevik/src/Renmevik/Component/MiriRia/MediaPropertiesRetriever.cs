@@ -63,7 +63,7 @@ namespace Renmevik.Component.MiriRia {
                     try {
                     }
                     finally {
-                        this.m_sourceCache.Dispose();
+                        this.m_sourceCache?.Dispose();
                     }
                 }
             }

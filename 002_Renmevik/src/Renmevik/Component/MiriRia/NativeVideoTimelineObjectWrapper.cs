@@ -34,7 +34,7 @@ namespace Renmevik.Component.MiriRia
                 }
                 finally
                 {
-                    m_nativeTimelineObject.Dispose();
+                    m_nativeTimelineObject?.Dispose();
                 }
             }
         }
