@@ -323,7 +323,7 @@ namespace Renmevik.Library.Publishing
                 return false;
             }
 
-            return ShouldCreateJobFor(remoteSource.LocalPath, referer);
+            return ShouldCreateJobFor(remoteSource.OriginalString, referer);
         }
     }
 }
