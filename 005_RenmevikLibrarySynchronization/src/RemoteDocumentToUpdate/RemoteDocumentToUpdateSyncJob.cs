@@ -330,6 +330,10 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 {
                     LogHelper.LogWarning(Logger, $"{nameof(RemoteDocumentToUpdateSyncJob)} - match state has switched to 'Deleted' --> Cancel job");
                     this.Cancel();
+                    if (m_documentRetrievedWaitHandle != null)
+                    {
+                        m_documentRetrievedWaitHandle.Set();
+                    }
                 }
             }
         }
