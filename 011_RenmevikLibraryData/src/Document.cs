@@ -112,19 +112,20 @@ namespace Renmevik.Library.Data
 
         public void SaveToFile(string filepath)
         {
-            var xtw = new XmlTextWriter(filepath, System.Text.Encoding.UTF8);
+            using (var xtw = new XmlTextWriter(filepath, System.Text.Encoding.UTF8))
+            {
+                xtw.WriteStartDocument();
+                xtw.WriteStartElement(PERSIST_SIGNATURE);
 
-            xtw.WriteStartDocument();
-            xtw.WriteStartElement(PERSIST_SIGNATURE);
+                xtw.WriteAttributeString(VERSION_ATTR_NAME, CURRENT_VERSION_NBR.ToString());
 
-            xtw.WriteAttributeString(VERSION_ATTR_NAME, CURRENT_VERSION_NBR.ToString());
+                FullWriteXmlAsEmbedded(xtw);
 
-            FullWriteXmlAsEmbedded(xtw);
+                xtw.WriteEndDocument();
 
-            xtw.WriteEndDocument();
-
-            xtw.Flush();
-            xtw.Close();
+                xtw.Flush();
+                xtw.Close();
+            }
         }
 
         public void ReadFromFile(string filePath)
