@@ -174,7 +174,11 @@ namespace Renmevik.Library
 				if (value == null)
 				{
 					if (m_aggregatedObject != null)
+					{
 						m_aggregatedObject.InitAggregate(null);
+						m_aggregatedObject = null;
+						NotifyPropertyChanged("Extension");
+					}
 					return;
 				}
 				if (m_aggregatedObject != value)
