@@ -238,7 +238,8 @@ namespace Renmevik.ViewModel.Tagger
 			}
 			catch (Exception e)
 			{
-				m_taggerSettings.MustRunLibraryCleaner = true;
+				if (m_taggerSettings != null)
+					m_taggerSettings.MustRunLibraryCleaner = true;
 				if (SystemUIHandler != null)
 					SystemUIHandler.ReportException(new Exception(GetResourceString("IDS_REOPEN_EXPRESS_TO_FIX_CORRUPTED_VIDEO"), e));
 			}
