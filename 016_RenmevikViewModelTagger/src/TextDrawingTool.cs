@@ -70,6 +70,9 @@ namespace Renmevik.ViewModel.Tagger
 
         public void Finish()
         {
+            m_pendingCommit = false;
+            m_didRollbackDueToDoubleTap = false;
+
             if (m_drawingEventSource == null) 
                 return;
 
@@ -249,8 +252,15 @@ namespace Renmevik.ViewModel.Tagger
 
         void TryCommit()
         {
-            if (m_drawingEventSource == null)
+            if (!m_pendingCommit)
                 return;
+
+            if (m_drawingEventSource == null)
+            {
+                m_pendingCommit = false;
+                m_didRollbackDueToDoubleTap = false;
+                return;
+            }
 
             if (!m_didRollbackDueToDoubleTap)
             {
