@@ -10,7 +10,7 @@ namespace Renmevik.Publishing.MediaConversionService
     public class MediaConversionManager : IMediaConversionManager
     {
         #region Singleton
-        private static MediaConversionManager m_singleton = null;
+        private static MediaConversionManager m_singleton = new MediaConversionManager();
 
         /// <summary>
         /// Singleton Pattern
