@@ -233,6 +233,35 @@ namespace Renmevik.Tests.LocalLibrary
         }
 
         [Fact]
+        public void L8_RepairKeepsTheVideosItDoesNotRecover()
+        {
+            string orphan = Path.Combine(m_library.Session.MediaBasePath, Guid.NewGuid().ToString());
+            Directory.CreateDirectory(orphan);
+            File.WriteAllBytes(Path.Combine(orphan, "first.mp4"), new byte[] { 0, 0, 0, 24 });
+            File.WriteAllBytes(Path.Combine(orphan, "second.mp4"), new byte[] { 0, 0, 0, 24 });
+
+            new LibraryCleaner(m_library.Context.GlobalCacheManager,
+                path => new MediaProperties { Width = 320, Height = 240, Duration = 50000000 },
+                scene => true).RecoverCorruptMatches();
+
+            // One video makes a match; the other stays where it was.
+            Assert.Single(Directory.GetFiles(orphan));
+        }
+
+        [Fact]
+        public void L5_CopyOfAProPanelKeepsItsContent()
+        {
+            var factory = new TaggingPanelWrapperFactory();
+            var panel = (TaggingPanelProWrapper)factory.CreateTaggingPanel(TaggingTemplateKindEnum.PPROPanel);
+            panel.SerializedPanel = "<panel>pro</panel>";
+            var copy = (TaggingPanelProWrapper)factory.CreateTaggingPanel(TaggingTemplateKindEnum.PPROPanel);
+
+            panel.DeepCopyTo(copy);
+
+            Assert.Equal("<panel>pro</panel>", copy.SerializedPanel);
+        }
+
+        [Fact]
         public void L9_MediaPathsAndLocalSignIn()
         {
             Model.Session.IMediaManager media = m_library.Context.MediaManager;
