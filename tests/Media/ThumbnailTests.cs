@@ -99,5 +99,37 @@ namespace Renmevik.Tests.Media
                 Assert.True(red[0] > 200 && red[1] < 60 && red[2] < 60);
             }
         }
+
+        [Fact]
+        public void A_segment_thumbnail_is_made_again_at_its_path()
+        {
+            using (DFSoftwareVideoComponentFactory factory = new DFSoftwareVideoComponentFactory(null))
+            {
+                IPresenterItemMatch match = CreateMatch(factory);
+                IPresenterItemSegment created = m_library.Factory.CreateSegment(match.SceneList[0], MediaFiles.Seconds(0.5), MediaFiles.Seconds(1.5), "Goal");
+                created.UpdateDB(PresenterItemPropertyEnum.SegmentList, new LocalDocumentFastUpdateHintFactory().CreateSegmentAddedHint(created));
+                Segment segment = (Segment)TxManager.Instance.GetMatch(match.Id).Segments.Single();
+                MediaGenerationManager.Instance.VideoComponentFactory = factory;
+
+                // A red thumbnail at 0.5 s, then, at the path the job stored, a green one at 1.5 s.
+                for (int run = 0; run < 2; run++)
+                {
+                    IMediaGenerationJob job = MediaGenerationManager.Instance.CreateJobInSession(Guid.NewGuid(), MediaGenerationType.Image);
+                    job.MediaManager = m_library.Context.MediaManager;
+                    job.Segment = segment;
+                    using (ManualResetEvent done = new ManualResetEvent(false))
+                    {
+                        job.BackgroundWorkCompleted += worker => done.Set();
+                        job.Resume();
+                        Assert.True(done.WaitOne(60000));
+                    }
+                    MediaGenerationManager.Instance.RemoveJob(job.Id);
+                    segment.CueIn = MediaFiles.Seconds(1.5);
+                }
+
+                int[] green = MediaFiles.Pixel(m_library.Context.MediaManager.GetFullPath(segment.Thumbnail), 240, 196);
+                Assert.True(green[0] < 60 && green[1] > 100 && green[2] < 60);
+            }
+        }
     }
 }
