@@ -135,6 +135,13 @@ namespace Renmevik.Tests.Tagging
         }
 
         [Fact]
+        public void PanelWithoutNamespaceIsLoaded()
+        {
+            var loaded = Load(Save(FullPanel()).Replace(" xmlns=\"http://www.renmevik.com/2014/TaggingPanel\"", ""));
+            Assert.Equal(2, loaded.ButtonTemplates.Count);
+        }
+
+        [Fact]
         public void VersionsOneAndAboveTwo()
         {
             string v1 = "<TaggingPanel xmlns='http://www.renmevik.com/2014/TaggingPanel' Version='1' PanelWidth='10' PanelHeight='4'>"
@@ -185,6 +192,16 @@ namespace Renmevik.Tests.Tagging
             panel.RemoveTool(0, a);
             panel.Protected = true;
             Assert.False(panel.CanAddTool(0));
+        }
+
+        [Fact]
+        public void PermanentButtonSetAgainStaysPermanent()
+        {
+            var panel = new TaggingPanel();
+            var a = new ButtonTemplate(SchemaRef.KeywordSchema).CreateButton(Entry("Value", "A"));
+            panel.SetPermanentButton(a, true);
+            panel.SetPermanentButton(a, true);
+            Assert.Equal(new[] { a }, panel.PermanentButtons);
         }
 
         [Fact]
