@@ -366,5 +366,17 @@ namespace Renmevik.Tests.Publishing
             Assert.Contains("only 2048 MB", publisher.Error.Message);
             Assert.DoesNotContain(m_cloud.Host.Service.Records.Documents.Values, d => d.ChannelId == owner.UserInfo.PersonalChannelId);
         }
+
+        [Fact]
+        public void P6_ADocumentLessThanAMegabyteOverTheChannelQuotaIsRefused()
+        {
+            WebSessionManager owner = m_cloud.SignIn("p6-just-over-quota");
+            IPresenterItemMatch match = CreateMatch("P6 just over");
+            DocumentOf(match).OveralMediaSizeInBytes = 2048L * 1024 * 1024 + 1;
+            DocumentPublisher publisher = Publisher(owner, m_cloud.CreateCollection(owner, "P6 just over"), match);
+
+            Assert.False(Run(publisher));
+            Assert.Contains("only 2048 MB", publisher.Error.Message);
+        }
     }
 }
