@@ -188,6 +188,20 @@ namespace Renmevik.Tests.Sync
         }
 
         [Fact]
+        public void S2_SubscriptionRefreshedOfflineKeepsTheCachedStatus()
+        {
+            m_sync.Ready();
+            CloudFixture.WaitFor(() => new myRenmevikSubscriptionSettings(m_sync.SettingsFile).IsValid);
+
+            // Started without the cloud library (no user info): a refresh asks nothing and keeps the status saved in the settings.
+            myRenmevikSubscription offline = new myRenmevikSubscription(new WebSessionManager()) { Settings = new myRenmevikSubscriptionSettings(m_sync.SettingsFile) };
+            offline.RefreshSubscriptionStatus();
+            Assert.True(offline.HasSubscription);
+            Assert.False(offline.IsConnectedTo);
+            Assert.True(offline.IsValid);
+        }
+
+        [Fact]
         public void S3_CancelAndSignOutEndThePass()
         {
             m_sync.Ready();
