@@ -137,6 +137,33 @@ namespace Renmevik.Tests.Cloud
         }
 
         [Fact]
+        public void PausableUploadCancelledDuringAPartEndsCancelled()
+        {
+            Guid sessionId = OpenUploadSession("s3-multipart-canceller");
+            AmazonS3PausableUploadJob job = new AmazonS3PausableUploadJob(null);
+            job.Credentials = ((AmazonS3UploadManager)AmazonS3UploadManager.Instance).GetCredentialsFor(sessionId);
+            job.Assign(m_cloud.MakeFile("cancelled.mp4", 12 * MB), "cancelled.mp4");
+
+            bool cancelRequested = false;
+            bool failed = false;
+            bool completed = false;
+            job.BackgroundWorkModified += (worker, property) =>
+            {
+                if (property == "Progress" && !cancelRequested)
+                {
+                    cancelRequested = true;
+                    Task.Run(() => job.Cancel());
+                }
+            };
+            job.BackgroundWorkFailed += worker => failed = true;
+            job.BackgroundWorkCompleted += worker => completed = true;
+            job.Resume();
+
+            CloudFixture.WaitFor(() => failed || completed);
+            Assert.Equal(BackgroundWorkerState.Cancelled, job.State);
+        }
+
+        [Fact]
         public void DownloadWritesTheObjectOfTheSessionOverTheLocalFile()
         {
             WebSessionManager session = m_cloud.SignIn("s3-downloader");
@@ -159,6 +186,31 @@ namespace Renmevik.Tests.Cloud
             CloudFixture.WaitFor(() => completed);
             Assert.Equal(File.ReadAllBytes(remote), File.ReadAllBytes(local));
             Assert.Equal((ulong)(3 * MB), job.TransferProgress.BytesTotal);
+            manager.RemoveJobsOfSession(sessionId);
+        }
+
+        [Fact]
+        public void DownloadCreatesALocalFileThatDoesNotExistYet()
+        {
+            WebSessionManager session = m_cloud.SignIn("s3-new-downloader");
+            AmazonS3DownloadManager manager = (AmazonS3DownloadManager)AmazonS3DownloadManager.Instance;
+            Guid sessionId = Guid.NewGuid();
+            manager.OpenSession(sessionId, Guid.NewGuid(), m_cloud.CreateCollection(session, "New downloads"), session.SecurityToken);
+            string remote = m_cloud.MakeFile("remote.mp4", MB);
+            using (var s3 = m_cloud.S3())
+            {
+                s3.PutObject(new Amazon.S3.Model.PutObjectRequest { BucketName = CloudFixture.MediaBucket, Key = manager.GetCredentialsFor(sessionId).ValidatedRootFolder + "/new.mp4", FilePath = remote });
+            }
+            string local = Path.Combine(m_cloud.Storage, Guid.NewGuid().ToString("N") + ".mp4");
+
+            IBackgroundTransferJob job = manager.CreateJobInSession(sessionId);
+            job.Assign(local, "new.mp4");
+            bool completed = false;
+            job.BackgroundWorkCompleted += worker => completed = true;
+            job.Resume();
+
+            CloudFixture.WaitFor(() => completed);
+            Assert.Equal(File.ReadAllBytes(remote), File.ReadAllBytes(local));
             manager.RemoveJobsOfSession(sessionId);
         }
     }

@@ -21,8 +21,10 @@ namespace Renmevik.Tests.Cloud
             m_cloud = cloud;
         }
 
-        [Fact]
-        public void HttpDownloadResumesWhereTheConnectionWasCut()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void HttpDownloadResumesWhereTheConnectionWasCut(bool serverHonoursRange)
         {
             byte[] content = File.ReadAllBytes(m_cloud.MakeFile("served.mp4", 900 * 1024));
             int port = CloudFixture.FreePort();
@@ -39,7 +41,7 @@ namespace Renmevik.Tests.Cloud
                     {
                         HttpListenerContext context = server.GetContext();
                         int from = 0;
-                        if (context.Request.Headers["Range"] != null)
+                        if (serverHonoursRange && context.Request.Headers["Range"] != null)
                         {
                             range = context.Request.Headers["Range"];
                             from = int.Parse(range.Substring("bytes=".Length).TrimEnd('-'));
