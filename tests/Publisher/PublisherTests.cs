@@ -145,6 +145,27 @@ namespace Renmevik.Tests.Publisher
         }
 
         [Fact]
+        public void V7_ShareLinkOfThePreviousItemIsNotApplied()
+        {
+            WebSessionManager owner = m_cloud.SignIn("V7 switch owner");
+            long collection = m_cloud.CreateCollection(owner, "V7 switch");
+            IPresenterItemMatch published = m_library.CreateVideoMatch("V7 switch published");
+            published.WebUrl = m_cloud.Host.Service.AddDocumentToCollection(collection, "<d/>", owner.SecurityToken, false);
+            IPresenterItemMatch unpublished = m_library.CreateVideoMatch("V7 switch unpublished");
+            var retriever = new ShareUrlDataRetriever();
+            var item = new LocalShareItem(owner, retriever) { LinkToShare = LinkToShare.PublishedItem, PresenterItem = published };
+            bool answered = false;
+            retriever.ShareUrlRetrieved += (reference, result) => answered = true;
+
+            // The item moves to a match never published while the lookup for the first one is pending.
+            Assert.Null(item.ShareCode);
+            item.PresenterItem = unpublished;
+            CloudFixture.WaitFor(() => answered);
+            Assert.Equal(State.Content_NeverPublished, item.Status);
+            Assert.Null(item.ShareCode);
+        }
+
+        [Fact]
         public void V6_PasswordAndAccountFormRules()
         {
             var form = new AccountInfoViewModel { Username = "V6 form", Email = "v6@example.org", ConfirmEmail = "v6@example.org", Password = "Kick.off.", ConfirmPassword = "Kick.off.", AgreeToTerms = true };
