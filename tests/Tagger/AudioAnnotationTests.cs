@@ -86,6 +86,21 @@ namespace Renmevik.Tests.Tagger
         }
 
         [Fact]
+        public void ARecordingThatCannotStartReportsItsError()
+        {
+            AudioAnnotationPlayerAndRecorderViewModel audio = new AudioAnnotationPlayerAndRecorderViewModel(Factory, new CaptureComponentFactory(), new CompositionView());
+            audio.AnnotatableItem = m_segment;
+            List<object> finished = new List<object>();
+            audio.AudioRecordingFinished += (sender, item) => finished.Add(item);
+
+            audio.StartRecord();
+
+            Assert.Equal(new object[] { m_segment }, finished);
+            Assert.IsType<NotImplementedException>(audio.LastError);
+            audio.Dispose();
+        }
+
+        [Fact]
         public void AnAnnotationNodeShowsItsRecordingAndThenPlaysTheComment()
         {
             AudioAnnotationNode node = new AudioAnnotationNode();

@@ -134,5 +134,15 @@ namespace Renmevik.Tests.Tagger
             Assert.False(TaggerViewModelBase.StaticAddScene(match, notVideo, Factory));
             Assert.False(TaggerViewModelBase.StaticAddScene(match, MediaFiles.Output("missing.mp4"), Factory));
         }
+
+        [Fact]
+        public void G7_AClipWhoseMediaCannotBeReadAddsNoScene()
+        {
+            string notVideo = MediaFiles.Output("unreadable.mp4");
+            File.WriteAllText(notVideo, "not a video");
+            IPresenterItemMatch match = m_library.Factory.CreateTempMatch(true);
+            Assert.False(TaggerViewModelBase.StaticAddScene(match, notVideo, Factory));
+            Assert.Empty(match.SceneList);
+        }
     }
 }

@@ -143,6 +143,31 @@ namespace Renmevik.Tests.Tagger
         }
 
         [Fact]
+        public void ATimeCodeToolFinishedWhileItsCommitIsPendingDrawsAgain()
+        {
+            TimeCodeDrawingTool timeCodeTool = Attributed(new TimeCodeDrawingTool());
+            timeCodeTool.TextAttribute = new TextAttribute { Size = 3, Stroke = new SolidColorBrush(new Color(1, 1, 1, 1)) };
+            timeCodeTool.TextBoxSize = new Vector2(0, 0);
+            MediaFiles.OnUiThread(() =>
+            {
+                m_board.Use(timeCodeTool);
+                m_board.Down(60, 20);
+                m_board.Up(60, 20);
+                timeCodeTool.Finish();
+                m_board.Use(new LineDrawingTool());
+            });
+            Thread.Sleep(700);
+            MediaFiles.OnUiThread(() =>
+            {
+                m_board.Use(timeCodeTool);
+                m_board.Down(60, 20);
+                m_board.Up(60, 20);
+            });
+            TaggerSupport.WaitFor(() => m_board.SelectedOnPush is ITextNode);
+            Assert.Equal(1, m_board.Document.ChildCount);
+        }
+
+        [Fact]
         public void TheSelectionToolMovesTheShapeOrDragsItsAnchor()
         {
             Line line = m_board.Draw<Line>(Attributed(new LineDrawingTool()), new Vector2(10, 10), new Vector2(30, 10));

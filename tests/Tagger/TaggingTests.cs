@@ -113,5 +113,17 @@ namespace Renmevik.Tests.Tagger
             Assert.True(other.ReleaseLock());
             tagger.Dispose();
         }
+
+        [Fact]
+        public void ATaggerLockerDisposedWhileLockedUnlocksTheMatch()
+        {
+            IPresenterItemMatch match = m_library.Factory.CreateSingleSceneDocument();
+            RefCountedPIMatchLocker tagger = new RefCountedPIMatchLocker(match);
+            Assert.True(tagger.TryAcquireLock());
+
+            tagger.Dispose();
+
+            Assert.True(new PIMatchLocker(match).TryAcquireLock());
+        }
     }
 }
