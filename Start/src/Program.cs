@@ -66,7 +66,6 @@ namespace Renmevik.Start
                 {
                     // The media component, the cloud library's session and the schedulers
                     DFSoftwareVideoComponentFactory media = new DFSoftwareVideoComponentFactory(console);
-                    media.SetVideoConverterAudioVolume(1f);
                     MediaConversionManager.Instance.VideoComponentFactory = media;
                     MediaGenerationManager.Instance.VideoComponentFactory = media;
                     WebSessionManager sessionManager = new WebSessionManager();

@@ -18,8 +18,6 @@ namespace Renmevik.Tests.Media
 
         public ConversionServiceTests()
         {
-            // As the program's start sets it up.
-            s_media.SetVideoConverterAudioVolume(1f);
             MediaConversionManager.Instance.VideoComponentFactory = s_media;
         }
 
