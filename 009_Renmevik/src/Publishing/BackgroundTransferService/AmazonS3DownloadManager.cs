@@ -491,13 +491,16 @@ namespace Renmevik.Publishing.BackgroundTransferService
         {
             get
             {
-                if (m_nonConcurrentTaskFactory == null)
+                lock (m_transferJobLock)
                 {
-                    // The concurrency level is limited because of memory consumption
-                    LimitedConcurrencyLevelTaskScheduler lcts = new LimitedConcurrencyLevelTaskScheduler(3);
-                    m_nonConcurrentTaskFactory = new TaskFactory(lcts);
+                    if (m_nonConcurrentTaskFactory == null)
+                    {
+                        // The concurrency level is limited because of memory consumption
+                        LimitedConcurrencyLevelTaskScheduler lcts = new LimitedConcurrencyLevelTaskScheduler(3);
+                        m_nonConcurrentTaskFactory = new TaskFactory(lcts);
+                    }
+                    return m_nonConcurrentTaskFactory;
                 }
-                return m_nonConcurrentTaskFactory;
             }
         }
 
