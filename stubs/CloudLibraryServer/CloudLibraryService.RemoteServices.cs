@@ -1,5 +1,5 @@
 /*
- * Stand-in for the cloud library service: the SOAP services that 019's proxies call (login, library
+ * Stand-in for the cloud library service: the SOAP services that RemoteLibrary's proxies call (login, library
  * accessor, upload notifier), answered from the stand-in's records. A pool is a channel, a match a
  * document of a collection. Sign-in accepts as CreateSecurityToken does; nothing here says paid.
  */

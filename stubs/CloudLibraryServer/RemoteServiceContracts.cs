@@ -1,5 +1,5 @@
 /*
- * Stand-in for the cloud library service: the contracts of the SOAP services that 019's proxies call
+ * Stand-in for the cloud library service: the contracts of the SOAP services that RemoteLibrary's proxies call
  * (RemoteSecurity.BasicHttpBinding_ILogin and BasicHttpBinding_IUploadNotifier, RemoteLibrary.BasicHttpBinding_ICBSAccessor),
  * written from those proxies: same namespaces, operations, parameter names and data members. The data types
  * are the service's own, as Mono's WCF serializes data contracts and not the proxies' XmlSerializer types.
@@ -107,7 +107,7 @@ namespace Renmevik.Stubs.CloudLibraryServer.RemoteServices
         [DataMember] public string Id;
     }
 
-    /// <summary>Members in the order of 019's UploadParams.</summary>
+    /// <summary>Members in the order of RemoteLibrary's UploadParams.</summary>
     [DataContract(Namespace = Namespaces.DCPSpecific)]
     public class UploadParams
     {

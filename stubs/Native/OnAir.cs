@@ -1,5 +1,5 @@
-// Opaque native types of the OnAir uploader program itself (OnAir, Standard, MVVM), shared by 018_part and
-// 019_RemoteLibrary; declared, not run. Fields only where the code reads one.
+// Opaque native types of the OnAir uploader program itself (OnAir, Standard, MVVM), shared by part and
+// RemoteLibrary; declared, not run. Fields only where the code reads one.
 
 public struct ILibraryItemFactory { }
 public struct NetworkInformationHandler { }

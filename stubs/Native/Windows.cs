@@ -1,6 +1,6 @@
 // Opaque Windows SDK types (handles, structs, COM interfaces of user32, gdi32, comctl32, shell, ole, XmlLite,
 // Direct2D and DirectWrite) named by the decompiled native parts; declared, not run. Public in the shared files,
-// as 002's handle classes hand such pointers out. Fields only where the code reads one.
+// as MiriRia's handle classes hand such pointers out. Fields only where the code reads one.
 
 public struct D2D1_FACTORY_TYPE { }
 public struct D2D_POINT_2F { }

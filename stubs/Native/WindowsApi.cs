@@ -1,5 +1,5 @@
 // Windows, COM and C runtime functions called by the decompiled native parts, declared in the style of
-// 019_RemoteLibrary/src/Module1.cs; not run here.
+// RemoteLibrary/src/Module1.cs; not run here.
 using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1

@@ -44,7 +44,7 @@ namespace Renmevik.Tests.Cloud
             }
 
             string url = Call((c, done) => { c.AddDocumentToCollectionCompleted += (s, e) => done(e); c.AddDocumentToCollectionAsync(collectionId, body.ToString(), session.SecurityToken, false); }).Result;
-            // The share address as 014's LocalShareItem reads it: the content reference in CR, unescaped.
+            // The share address as the publisher's LocalShareItem reads it: the content reference in CR, unescaped.
             var reference = new DCPReference(new Uri(url).Query.Substring("?CR=".Length));
             Assert.Equal(session.UserInfo.PersonalChannelId, reference.PoolId);
             Assert.Equal(collectionId, reference.CollectionId);

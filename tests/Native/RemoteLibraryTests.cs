@@ -14,7 +14,7 @@ using Xunit;
 namespace Renmevik.Tests.Native
 {
     /// <summary>
-    /// N1: 019's SOAP proxies (CBS login, library accessor, upload notifier) against the cloud library
+    /// N1: RemoteLibrary's SOAP proxies (CBS login, library accessor, upload notifier) against the cloud library
     /// stand-in, their Url set to its loopback address.
     /// </summary>
     [Collection("Cloud")]

@@ -232,7 +232,7 @@ namespace Renmevik.Tests.Publishing
             DocumentPublisher publisher = Publisher(owner, m_cloud.CreateCollection(owner, "P3"), CreateMatch("P3 match"));
             Assert.True(Run(publisher), publisher.Error?.ToString());
 
-            // As the publisher's import (014 MultiDocumentImporter) does it.
+            // As the publisher's import (MultiDocumentImporter) does it.
             PIMatch imported = (PIMatch)m_library.Factory.CreateTempMatch(true, DateTime.Now, -1);
             DocumentImporter importer = new DocumentImporter(ReferenceOf(publisher.RemoteDocumentURL), (Document)imported.Match, m_library.Context.MediaManager, owner);
             Assert.True(Run(importer), importer.Error?.ToString());
@@ -263,7 +263,7 @@ namespace Renmevik.Tests.Publishing
             template.SetThumbnail(new Uri(image));
             template.UpdateDB(PresenterItemPropertyEnum.TaggingPanel);
 
-            // As the publisher's template upload (014) does it: a copy of the template.
+            // As the publisher's template upload does it: a copy of the template.
             Library.ITaggingTemplate copy = template.TaggingTemplate.Clone();
             TaggingTemplateUploader uploader = new TaggingTemplateUploader(copy, m_library.Context.MediaManager, channel, owner.SecurityToken);
             Assert.True(Run(uploader), uploader.Error?.ToString());

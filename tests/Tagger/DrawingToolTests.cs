@@ -11,7 +11,7 @@ using Xunit;
 namespace Renmevik.Tests.Tagger
 {
     /// <summary>
-    /// R1: 016's drawing tools driven as DrawingViewModel drives them (mouse down, moves and up in
+    /// R1: the tagger's drawing tools driven as DrawingViewModel drives them (mouse down, moves and up in
     /// model coordinates, a drawing document with its pending shapes and undo copy, the selection
     /// tool pushed with the new shape). DrawingViewModel itself binds WPF commands: the board below
     /// plays its part in the plainest way (its undo, clear, delete and measure reference stay in

@@ -120,7 +120,7 @@ namespace Renmevik.Tests.Tagging
         [Fact]
         public void PanelInsideAnotherElementLeavesTheReaderAfterItsEnd()
         {
-            // 003's TaggingPanelWrapper reads the panel inside <p> and then reads its own end element.
+            // The local presenter's TaggingPanelWrapper reads the panel inside <p> and then reads its own end element.
             string xml = "<t><p>" + Save(FullPanel()).Substring(Save(FullPanel()).IndexOf("<TaggingPanel")) + "</p><next/></t>";
             using (var r = XmlReader.Create(new StringReader(xml)))
             {

@@ -1,4 +1,4 @@
-// The engine's names that only 002's and 008's Module1 (native code, not run) name and the stand-in does not
+// The engine's names that only MiriRia's and dcp's Module1 (native code, not run) name and the stand-in does not
 // implement: declared, opaque.
 namespace df_ChannelIO
 {

@@ -1,4 +1,4 @@
-// 002_Renmevik's own native half (the MiriRia media component): the types and functions its Module1 and
+// Renmevik.Component.MiriRia's own native half (the MiriRia media component): the types and functions its Module1 and
 // std.exception_ptr name that only it uses, most under their obfuscated names; declared, not run. The df_*
 // engine's names are in stubs/DFEngine.
 using System.Runtime.InteropServices;

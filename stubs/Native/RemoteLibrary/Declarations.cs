@@ -1,4 +1,4 @@
-// 019_RemoteLibrary's own native half: the types and functions its Module1 names that only it uses, most under
+// RemoteLibrary's own native half: the types and functions its Module1 names that only it uses, most under
 // their obfuscated names; declared, not run.
 using System.Runtime.InteropServices;
 

@@ -1,7 +1,7 @@
-// dcp's own native half (008_dcp: the shell items, property stores, video player and publish jobs of the mixed-mode
+// dcp's own native half (dcp: the shell items, property stores, video player and publish jobs of the mixed-mode
 // "dcp" DLL): the types its Module1 and managed classes name that only it uses, most under the names the decompiler
 // gave them, and the functions they call that are linked into the DLL (C++ runtime, ATL, ZipLib and its own code);
-// declared, not run. The shared Windows, C++ runtime and ATL types come with 002 (Windows.cs, Cpp.cs, Atl.cs), the
+// declared, not run. The shared Windows, C++ runtime and ATL types come with MiriRia (Windows.cs, Cpp.cs, Atl.cs), the
 // Windows functions are in WindowsApi.cs, the df_* engine's names in stubs/DFEngine.
 using System.Runtime.InteropServices;
 
@@ -361,7 +361,7 @@ namespace WTL
     struct ImageListHolder { }
     struct ShellIconHandle { }
 }
-// The engine's source cache as dcp names it (the stand-in's own is df_CorePlayer.ISourceCache; 002 uses both
+// The engine's source cache as dcp names it (the stand-in's own is df_CorePlayer.ISourceCache; MiriRia uses both
 // namespaces, so this name stays out of stubs/DFEngine).
 namespace df_ChannelIO
 {

@@ -1,4 +1,4 @@
-// 018_part's own native half (the OnAir executable): the types and functions its Module1 names that only it uses,
+// part's own native half (the OnAir executable): the types and functions its Module1 names that only it uses,
 // most under their obfuscated names; declared, not run.
 using System.Runtime.InteropServices;
 

@@ -225,7 +225,7 @@ namespace Renmevik.Library
     }
 
     /// <summary>
-    /// A tagging panel that holds the panel model of 010.
+    /// A tagging panel that holds the panel model of Renmevik.Model.Tagging.
     /// </summary>
     public interface ITaggingPanel2
     {
