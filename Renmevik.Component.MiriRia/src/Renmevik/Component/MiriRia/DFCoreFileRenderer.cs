@@ -120,7 +120,7 @@ namespace Renmevik.Component.MiriRia
 
         /// <summary>
         /// Stores the parent window pointer and the debug flag, then assigns the source cache into
-        /// the interop object. If that assignment throws, flag stays false and the finally block
+        /// the interop object. If that assignment throws, constructed stays false and the finally block
         /// disposes the half-built renderer before the exception propagates.
         /// </summary>
         public unsafe DFCoreFileRenderer(ISourceCache* pSourceCache, WindowHandle* hWndParent, [MarshalAs(UnmanagedType.U1)] bool enableDebugInfo)
@@ -133,15 +133,15 @@ namespace Renmevik.Component.MiriRia
             m_lockObject = (ValueType)(int)16742263;
             this.m_enableDebugInfoMode = enableDebugInfo;
             this.m_videoAccelerationOption = default(df_ChannelIO.VideoAccelerationOption);
-            var flag = false;
+            var constructed = false;
             try
             {
                 this.m_iop.m_sourceCache.op_Assign(pSourceCache);
-                flag = true;
+                constructed = true;
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     this.Dispose();
                 }

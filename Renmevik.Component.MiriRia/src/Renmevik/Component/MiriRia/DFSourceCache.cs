@@ -20,10 +20,10 @@ namespace Renmevik.Component.MiriRia
         protected unsafe override void DisposeDerived()
         {
             this.m_iop.m_sourceCache.op_Assign(null);
-            DFSourceCacheInterop iface = this.m_iop as DFSourceCacheInterop;
-            if (iface != null)
+            DFSourceCacheInterop interop = this.m_iop as DFSourceCacheInterop;
+            if (interop != null)
             {
-                iface.Dispose();
+                interop.Dispose();
             }
             this.m_iop = null;
         }

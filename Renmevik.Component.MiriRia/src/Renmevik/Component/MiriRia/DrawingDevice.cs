@@ -91,13 +91,13 @@ namespace Renmevik.Component.MiriRia
         private unsafe void Destructor()
         {
             // Reads the pointer once, so both release steps act on the same value.
-            DrawingDeviceImpl* init = m_pimpl;
-            if (init != null)
+            DrawingDeviceImpl* impl = m_pimpl;
+            if (impl != null)
             {
                 // Runs Module1.flr on the implementation, then frees its 160-byte block; the
                 // pointer is cleared afterwards, so a second call skips both steps.
-                Module1.flr((init));
-                Module1.delete((init), 160uL);
+                Module1.flr((impl));
+                Module1.delete((impl), 160uL);
             }
             m_pimpl = null;
             // Keeps this object reachable until the native release has finished.

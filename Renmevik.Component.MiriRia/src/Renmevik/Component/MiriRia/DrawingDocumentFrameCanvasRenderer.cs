@@ -36,8 +36,8 @@ namespace Renmevik.Component.MiriRia {
         }
         
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-            if (A_0) {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            if (disposing) {
                 try {
                     this.ReleaseResources();
                 }

@@ -12,30 +12,30 @@ namespace Renmevik.Component.MiriRia {
         private MediaPropertiesRetriever.MediaPropertiesRetrieverInterop m_iop;
         
         public unsafe MediaPropertiesRetriever(DFSourceCache dfSourceCache, Renmevik.Component.ReporterLib.IComponentLogger componentLogger) {
-            bool flag = false;
+            bool constructed = false;
             try {
                 this.m_iop = new MediaPropertiesRetriever.MediaPropertiesRetrieverInterop();
-                df_CorePlayer.ISourceCache* ptr = ((SourceCacheAdapter)(dfSourceCache.m_iop.m_sourceCache)).op_Implicit();
-                this.m_iop.m_sourceCache.op_Assign(ptr);
-                flag = true;
+                df_CorePlayer.ISourceCache* sourceCache = ((SourceCacheAdapter)(dfSourceCache.m_iop.m_sourceCache)).op_Implicit();
+                this.m_iop.m_sourceCache.op_Assign(sourceCache);
+                constructed = true;
             }
             finally {
-                if (!flag) {
+                if (!constructed) {
                     this.Dispose();
                 }
             }
         }
         
         public unsafe MediaPropertiesRetriever(df_CorePlayer.ISourceCache* pSourceCache) {
-            bool flag = false;
+            bool constructed = false;
             try {
-                MediaPropertiesRetriever.MediaPropertiesRetrieverInterop interop2 = new MediaPropertiesRetriever.MediaPropertiesRetrieverInterop();
-                this.m_iop = interop2;
-                interop2.m_sourceCache.op_Assign(pSourceCache);
-                flag = true;
+                MediaPropertiesRetriever.MediaPropertiesRetrieverInterop interop = new MediaPropertiesRetriever.MediaPropertiesRetrieverInterop();
+                this.m_iop = interop;
+                interop.m_sourceCache.op_Assign(pSourceCache);
+                constructed = true;
             }
             finally {
-                if (!flag) {
+                if (!constructed) {
                     this.Dispose();
                 }
             }
@@ -43,9 +43,9 @@ namespace Renmevik.Component.MiriRia {
         
         protected override unsafe void DisposeDerived() {
             this.m_iop.m_sourceCache.op_Assign(((df_CorePlayer.ISourceCache*)(0UL)));
-            MediaPropertiesRetriever.MediaPropertiesRetrieverInterop m_iop = this.m_iop;
-            if ((m_iop != null)) {
-                m_iop.Dispose();
+            MediaPropertiesRetriever.MediaPropertiesRetrieverInterop interop = this.m_iop;
+            if ((interop != null)) {
+                interop.Dispose();
             }
             this.m_iop = null;
         }
@@ -58,8 +58,8 @@ namespace Renmevik.Component.MiriRia {
             }
             
             [HandleProcessCorruptedStateExceptions()]
-            protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-                if (A_0) {
+            protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+                if (disposing) {
                     try {
                     }
                     finally {

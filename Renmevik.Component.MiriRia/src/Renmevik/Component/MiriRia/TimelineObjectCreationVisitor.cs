@@ -73,10 +73,10 @@ namespace Renmevik.Component.MiriRia
         /// </summary>
         public static void GetNativeTimelineObjectRange(ref long start, ref long end)
         {
-            long num3 = TimeConversion.SecondsToReferenceTime(15.0);
-            long num4 = TimeConversion.SecondsToReferenceTime(15.0);
-            start -= num3;
-            end += num4;
+            long startPadding = TimeConversion.SecondsToReferenceTime(15.0);
+            long endPadding = TimeConversion.SecondsToReferenceTime(15.0);
+            start -= startPadding;
+            end += endPadding;
             if (start < 0L)
             {
                 start = 0L;
@@ -91,35 +91,35 @@ namespace Renmevik.Component.MiriRia
         /// </summary>
         public void VisitDocument(IDocument drawingDocument)
         {
-            ITimelineObject obj2;
-            int num2;
-            ITimelineObject obj3;
+            ITimelineObject videoTimelineObject;
+            int oldIndex;
+            ITimelineObject oldVideoTimelineObject;
             this.m_oldVideoTimelineObjects = new List<ITimelineObject>();
             for (int i = 0; i < this.m_videoTimelineObjects.Count; i++)
             {
-                obj2 = this.m_videoTimelineObjects[i];
-                this.m_oldVideoTimelineObjects.Add(obj2);
+                videoTimelineObject = this.m_videoTimelineObjects[i];
+                this.m_oldVideoTimelineObjects.Add(videoTimelineObject);
             }
             this.m_videoTimelineObjects.Clear();
             drawingDocument.Accept(this);
-            num2 = 0;
+            oldIndex = 0;
             while (true)
             {
-                if (num2 >= this.m_oldVideoTimelineObjects.Count)
+                if (oldIndex >= this.m_oldVideoTimelineObjects.Count)
                 {
                     // Emptied rather than nulled, so the guard in the group and section visits
                     // keeps passing on later walks.
                     this.m_oldVideoTimelineObjects.Clear();
                     return;
                 }
-                obj3 = this.m_oldVideoTimelineObjects[num2];
+                oldVideoTimelineObject = this.m_oldVideoTimelineObjects[oldIndex];
                 // Contains uses the list's default equality, so an object that is back in the new
                 // list is not disposed.
-                if (!this.m_videoTimelineObjects.Contains(obj3) && (obj3 != null))
+                if (!this.m_videoTimelineObjects.Contains(oldVideoTimelineObject) && (oldVideoTimelineObject != null))
                 {
-                    obj3.Dispose();
+                    oldVideoTimelineObject.Dispose();
                 }
-                num2 = num2 + 1;
+                oldIndex = oldIndex + 1;
             }
         }
 
@@ -146,7 +146,7 @@ namespace Renmevik.Component.MiriRia
         /// <param name="group">Group to visit</param>
         public virtual void Visit(IGroup group)
         {
-            int num;
+            int childIndex;
             // Rejects a visit made before VisitDocument, when the old-object list needed to decide
             // disposal does not yet exist.
             if (this.m_oldVideoTimelineObjects == null)
@@ -155,9 +155,9 @@ namespace Renmevik.Component.MiriRia
             }
             base.PushTime(group);
             // Children are visited in index order, all inside the group's pushed time.
-            for (num = 0; num < group.ChildCount; num++)
+            for (childIndex = 0; childIndex < group.ChildCount; childIndex++)
             {
-                group.Children[num].Accept(this);
+                group.Children[childIndex].Accept(this);
             }
             base.PopTime();
         }
@@ -183,28 +183,28 @@ namespace Renmevik.Component.MiriRia
         /// <param name="storyboard">Storyboard to visit</param>
         public virtual void Visit(IStoryboard storyboard)
         {
-            long num;
-            long num2;
-            long num3;
-            long num4;
+            long currentStart;
+            long currentEnd;
+            long start;
+            long end;
             // Marks the walk as a composition and widens the stored range to cover this
             // storyboard. With a stored range 0..100 and a storyboard 50..200, the start stays 0
             // and the end becomes 200.
             this.m_isComposition = true;
-            num = this.m_compositionStart;
-            num3 = storyboard.AbsoluteStart;
-            if (storyboard.AbsoluteStart >= num)
+            currentStart = this.m_compositionStart;
+            start = storyboard.AbsoluteStart;
+            if (storyboard.AbsoluteStart >= currentStart)
             {
-                num3 = num;
+                start = currentStart;
             }
-            this.m_compositionStart = num3;
-            num2 = this.m_compositionEnd;
-            num4 = storyboard.AbsoluteEnd;
-            if (storyboard.AbsoluteEnd <= num2)
+            this.m_compositionStart = start;
+            currentEnd = this.m_compositionEnd;
+            end = storyboard.AbsoluteEnd;
+            if (storyboard.AbsoluteEnd <= currentEnd)
             {
-                num4 = num2;
+                end = currentEnd;
             }
-            this.m_compositionEnd = num4;
+            this.m_compositionEnd = end;
             // Children are walked as a group only after the range has been updated.
             this.Visit((IGroup)storyboard);
         }

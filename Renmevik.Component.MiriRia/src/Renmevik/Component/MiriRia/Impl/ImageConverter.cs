@@ -10,15 +10,15 @@ namespace Renmevik.Component.MiriRia.Impl {
         private unsafe ImageConverterImpl* pimpl;
         
         public unsafe ImageConverter() {
-            bool flag = false;
+            bool constructed = false;
             try {
                 ImageConverterImpl* ptr = ((ImageConverterImpl*)(Module1.@new(1UL)));
                 this.pimpl = ptr;
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally {
-                if (!flag) {
+                if (!constructed) {
                     this.Dispose();
                 }
             }
@@ -33,8 +33,8 @@ namespace Renmevik.Component.MiriRia.Impl {
         }
         
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-            if (A_0) {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            if (disposing) {
                 try {
                     this.ReleaseImpl();
                 }

@@ -19,17 +19,17 @@ namespace Renmevik.Component.MiriRia.Impl {
         }
         
         protected override unsafe void DisposeDerived() {
-            ImageExtractorImpl* ptr = this.pimpl;
-            if ((ptr != null)) {
-                Module1.glq(ptr);
-                Module1.delete(((void*)(ptr)), 24UL);
+            ImageExtractorImpl* impl = this.pimpl;
+            if ((impl != null)) {
+                Module1.glq(impl);
+                Module1.delete(((void*)(impl)), 24UL);
             }
             GC.KeepAlive(this);
         }
         
         [HandleProcessCorruptedStateExceptions()]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0) {
-            if (A_0) {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {
+            if (disposing) {
                 try {
                     this.ReleaseResources();
                 }

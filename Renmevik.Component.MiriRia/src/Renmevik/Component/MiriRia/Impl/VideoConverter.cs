@@ -29,13 +29,13 @@ namespace Renmevik.Component.MiriRia.Impl
             m_enableDebugInfo = enableDebugInfo;
             m_videoAccelerationOption = videoAccelerationOption;
 
-            bool flag = false;
+            bool constructed = false;
             try
             {
                 // Allocates an 8-byte native block, and the next lines clear it, so pimpl ends up
                 // holding either a zeroed block or null.
                 VideoConverterImpl* video_converter_impl_ptr = (VideoConverterImpl*)(Module1.AllocateBytes(8uL));
-                bool flag2 = false;
+                bool initialized = false;
                 VideoConverterImpl* result;
                 try
                 {
@@ -43,32 +43,32 @@ namespace Renmevik.Component.MiriRia.Impl
                     {
                         *(long*)video_converter_impl_ptr = 0L;
                         result = video_converter_impl_ptr;
-                        // flag2 is set on both paths, so the finally frees the block only if an
+                        // initialized is set on both paths, so the finally frees the block only if an
                         // exception escapes before either assignment.
-                        flag2 = true;
+                        initialized = true;
                     }
                     else
                     {
                         result = null;
-                        flag2 = true;
+                        initialized = true;
                     }
                 }
                 finally
                 {
-                    if (!flag2)
+                    if (!initialized)
                     {
                         Module1.delete(video_converter_impl_ptr, 8uL);
                     }
                 }
                 pimpl = (result);
                 GC.KeepAlive(this);
-                flag = true;
+                constructed = true;
             }
             finally
             {
                 // If any step above threw, the partly built object is disposed before the
                 // exception leaves the constructor.
-                if (!flag)
+                if (!constructed)
                 {
                     this.Dispose();
                 }
@@ -100,10 +100,10 @@ namespace Renmevik.Component.MiriRia.Impl
                     // -1 waits with no timeout, so Reset blocks until the worker has finished its
                     // completion handling.
                     task.Wait(-1);
-                    Task task2 = m_task;
-                    if (task2 != null)
+                    Task currentTask = m_task;
+                    if (currentTask != null)
                     {
-                        task2.Dispose();
+                        currentTask.Dispose();
                     }
                     m_task = null;
                 }
