@@ -108,22 +108,22 @@ namespace Renmevik.Component.MiriRia
         /// <summary>
         /// Raises the event to the listener(s).
         /// </summary>
-        /// <param name="value0">
+        /// <param name="sender">
         /// The object originating the request.
         /// </param>
-        /// <param name="value1">
+        /// <param name="e">
         /// AudioExceptionEventArgs event info.
         /// </param>
-        protected virtual void raise_MediaFailed(object value0, AudioExceptionEventArgs value1)
+        protected virtual void raise_MediaFailed(object sender, AudioExceptionEventArgs e)
         {
             // Copying the field into a local first means a handler removed on another thread after
             // the null check cannot leave a null delegate to invoke.
-            AudioExceptionEventHandler a = this.pevtMediaFailed;
-            if ((object)a != null)
+            AudioExceptionEventHandler handler = this.pevtMediaFailed;
+            if ((object)handler != null)
             {
                 // Handlers run synchronously on the calling thread in subscription order; an
                 // exception from one stops the rest from running.
-                a(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -166,19 +166,19 @@ namespace Renmevik.Component.MiriRia
         /// <summary>
         /// Raises the event to the listener(s).
         /// </summary>
-        /// <param name="value0">
+        /// <param name="sender">
         /// The object originating the request.
         /// </param>
-        /// <param name="value1">
+        /// <param name="e">
         /// AudioEventArgs event info.
         /// </param>
-        protected virtual void raise_MediaEnded(object value0, AudioEventArgs value1)
+        protected virtual void raise_MediaEnded(object sender, AudioEventArgs e)
         {
-            AudioEventHandler a = this.pevtMediaEnded;
-            if ((object)a != null)
+            AudioEventHandler handler = this.pevtMediaEnded;
+            if ((object)handler != null)
             {
                 // With no subscribers nothing is invoked and no error is raised.
-                a(value0, value1);
+                handler(sender, e);
             }
         }
 
@@ -219,18 +219,18 @@ namespace Renmevik.Component.MiriRia
         /// <summary>
         /// Raises the event to the listener(s).
         /// </summary>
-        /// <param name="value0">
+        /// <param name="sender">
         /// The object originating the request.
         /// </param>
-        /// <param name="value1">
+        /// <param name="e">
         /// AudioEventArgs event info.
         /// </param>
-        protected virtual void raise_AudioPlayerStateChanged(object value0, AudioEventArgs value1)
+        protected virtual void raise_AudioPlayerStateChanged(object sender, AudioEventArgs e)
         {
-            AudioEventHandler a = this.pevtAudioPlayerStateChanged;
-            if ((object)a != null)
+            AudioEventHandler handler = this.pevtAudioPlayerStateChanged;
+            if ((object)handler != null)
             {
-                a(value0, value1);
+                handler(sender, e);
             }
         }
 

@@ -260,14 +260,14 @@ namespace Renmevik.Component.MiriRia
         }
 
         [SpecialName]
-        protected virtual void raise_ProgressChanged(IMediaConverter value0)
+        protected virtual void raise_ProgressChanged(IMediaConverter converter)
         {
             // Reading the field once into a local avoids a null call when the last handler is
             // removed between the check and the call.
-            MediaConverterProgressChangedHandler handler2 = this.m_progressChangedHandler;
-            if (handler2 != null)
+            MediaConverterProgressChangedHandler handler = this.m_progressChangedHandler;
+            if (handler != null)
             {
-                handler2(value0);
+                handler(converter);
             }
         }
 

@@ -187,12 +187,12 @@ namespace Renmevik.Component.MiriRia
 		/// NullReferenceException. Handlers run on the caller's thread.
 		/// </summary>
 		[SpecialName]
-		protected virtual void raise_SectionBoundaryCrossed( object value0, long value1, int value2 )
+		protected virtual void raise_SectionBoundaryCrossed( object sender, long composerPosition, int sectionIndex )
 		{
-			Media.SectionBoundaryCrossedHandler h=this.m_sectionBoundaryCrossed;
-			if( h!=null )
+			Media.SectionBoundaryCrossedHandler handler=this.m_sectionBoundaryCrossed;
+			if( handler!=null )
 			{
-				h( value0, value1, value2 );
+				handler( sender, composerPosition, sectionIndex );
 			}
 		}
 
@@ -210,12 +210,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_TimelineObjectChanged( string value0, long value1 )
+		protected virtual void raise_TimelineObjectChanged( string timelineObjectId, long composerPosition )
 		{
-			Renmevik.Component.Media.TimelineObjectChangedHandler temp =this.m_timelineObjectChanged;
-			if( temp != null )
+			Renmevik.Component.Media.TimelineObjectChangedHandler handler =this.m_timelineObjectChanged;
+			if( handler != null )
 			{
-				temp( value0, value1 );
+				handler( timelineObjectId, composerPosition );
 			}
 		}
 
@@ -638,12 +638,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_VideoElementFullscreenChanged( object value0, [MarshalAs( UnmanagedType.U1 )]bool value1 )
+		protected virtual void raise_VideoElementFullscreenChanged( object sender, [MarshalAs( UnmanagedType.U1 )]bool isFullscreen )
 		{
 			Renmevik.Component.Media.VideoElementFullscreenChangedHandler  handler=this.m_videoElementFullscreenChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, isFullscreen );
 			}
 		}
 
@@ -661,12 +661,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_SectionCountChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_SectionCountChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_sectionCountChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler SectionDurationChanged
@@ -683,12 +683,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_SectionDurationChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_SectionDurationChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_sectionDurationChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 
@@ -706,12 +706,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_CurrentSectionChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_CurrentSectionChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_currentSectionChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler CurrentSectorChanged
@@ -728,12 +728,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_CurrentSectorChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_CurrentSectorChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_currentSectorChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 
@@ -754,12 +754,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_VolumeChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_VolumeChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_volumeChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler PreloadNextDocumentSuggested
@@ -776,12 +776,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_PreloadNextDocumentSuggested( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_PreloadNextDocumentSuggested( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_preloadNextDocumentSuggested;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler TimelineChanged
@@ -798,12 +798,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_TimelineChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_TimelineChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_timelineChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		/// <summary>
@@ -824,12 +824,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_VideoPositionChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_VideoPositionChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_videoPositionChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler VideoDurationChanged
@@ -846,12 +846,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_VideoDurationChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_VideoDurationChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_videoDurationChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler InvalidVideoPositionRequested
@@ -868,12 +868,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_InvalidVideoPositionRequested( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_InvalidVideoPositionRequested( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler handler=this.m_invalidVideoPositionRequested;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler PendingVideoPositionReached
@@ -890,12 +890,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_PendingVideoPositionReached( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_PendingVideoPositionReached( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler handler=this.m_pendingVideoPositionReached;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 
@@ -913,12 +913,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_PlayToVideoPositionReached( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_PlayToVideoPositionReached( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_playToVideoPositionReached;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 
@@ -936,12 +936,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_SectionCueOutReached( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_SectionCueOutReached( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_sectionCueOutReached;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 
@@ -959,12 +959,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_MediaReady( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_MediaReady( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_mediaReady;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler MediaOpened
@@ -981,12 +981,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_MediaOpened( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_MediaOpened( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_mediaOpened;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		/// <summary>
@@ -1006,12 +1006,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_MediaFailed( object value0, Renmevik.Component.Media.VideoExceptionEventArgs value1 )
+		protected virtual void raise_MediaFailed( object sender, Renmevik.Component.Media.VideoExceptionEventArgs e )
 		{
 			Renmevik.Component.Media.VideoExceptionEventHandler handler=this.m_mediaFailed;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		/// <summary>
@@ -1033,12 +1033,12 @@ namespace Renmevik.Component.MiriRia
 		}
 
 		[SpecialName]
-		protected virtual void raise_TransportStateChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_TransportStateChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler handler=this.m_transportStateChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler BufferingProgressChanged
@@ -1055,12 +1055,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_BufferingProgressChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_BufferingProgressChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_bufferingProgressChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 		public virtual event Renmevik.Component.Media.VideoEventHandler DownloadProgressChanged
@@ -1077,12 +1077,12 @@ namespace Renmevik.Component.MiriRia
 			}
 		}
 		[SpecialName]
-		protected virtual void raise_DownloadProgressChanged( object value0, Renmevik.Component.Media.VideoEventArgs value1 )
+		protected virtual void raise_DownloadProgressChanged( object sender, Renmevik.Component.Media.VideoEventArgs e )
 		{
 			Renmevik.Component.Media.VideoEventHandler  handler=this.m_downloadProgressChanged;
 			if( handler!=null )
 			{
-				handler( value0, value1 );
+				handler( sender, e );
 			}
 		}
 

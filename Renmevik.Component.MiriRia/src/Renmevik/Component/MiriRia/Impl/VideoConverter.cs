@@ -142,12 +142,12 @@ namespace Renmevik.Component.MiriRia.Impl
 
         public virtual event MediaConverterProgressChangedHandler ProgressChanged;
 
-        protected virtual void raise_ProgressChanged(IMediaConverter value0)
+        protected virtual void raise_ProgressChanged(IMediaConverter converter)
         {
-            MediaConverterProgressChangedHandler a = this.ProgressChanged;
-            if ((object)a != null)
+            MediaConverterProgressChangedHandler handler = this.ProgressChanged;
+            if ((object)handler != null)
             {
-                a(value0);
+                handler(converter);
             }
         }
 
