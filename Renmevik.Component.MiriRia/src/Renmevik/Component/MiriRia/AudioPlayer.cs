@@ -119,7 +119,7 @@ namespace Renmevik.Component.MiriRia
             // Copying the field into a local first means a handler removed on another thread after
             // the null check cannot leave a null delegate to invoke.
             AudioExceptionEventHandler handler = this.pevtMediaFailed;
-            if ((object)handler != null)
+            if (handler != null)
             {
                 // Handlers run synchronously on the calling thread in subscription order; an
                 // exception from one stops the rest from running.
@@ -175,7 +175,7 @@ namespace Renmevik.Component.MiriRia
         protected virtual void raise_MediaEnded(object sender, AudioEventArgs e)
         {
             AudioEventHandler handler = this.pevtMediaEnded;
-            if ((object)handler != null)
+            if (handler != null)
             {
                 // With no subscribers nothing is invoked and no error is raised.
                 handler(sender, e);
@@ -228,7 +228,7 @@ namespace Renmevik.Component.MiriRia
         protected virtual void raise_AudioPlayerStateChanged(object sender, AudioEventArgs e)
         {
             AudioEventHandler handler = this.pevtAudioPlayerStateChanged;
-            if ((object)handler != null)
+            if (handler != null)
             {
                 handler(sender, e);
             }

@@ -78,7 +78,7 @@ namespace Renmevik.Component.MiriRia
             // The local copy keeps the call valid even if the last handler is removed on another
             // thread after the check.
             CaptureDeviceListChangedHandler handler = this.pevtCaptureDeviceListChanged;
-            if ((object)handler != null)
+            if (handler != null)
             {
                 // The handler takes no arguments, so listeners must read CaptureDevices again to
                 // learn the new list.

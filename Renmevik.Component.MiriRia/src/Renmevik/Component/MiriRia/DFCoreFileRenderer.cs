@@ -357,8 +357,7 @@ namespace Renmevik.Component.MiriRia
         {
             // The visual object is built from the timeline object's Id together with the timeline
             // object itself; the video overload below does the same.
-            Renmevik.Component.MediaCore.IImageVisualObject result = new ImageVisualObject(imageTimelineObject.Id, imageTimelineObject);
-            return result;
+            return new ImageVisualObject(imageTimelineObject.Id, imageTimelineObject);
         }
 
         public virtual Renmevik.Component.MediaCore.IImageVisualObject CreateImageVisualObject(string path)
@@ -369,8 +368,7 @@ namespace Renmevik.Component.MiriRia
 
         public virtual Renmevik.Component.MediaCore.IVideoVisualObject CreateVideoVisualObject(Renmevik.Component.MediaCore.IVideoTimelineObject videoTimelineObject)
         {
-            Renmevik.Component.MediaCore.IVideoVisualObject result = new VideoVisualObject(videoTimelineObject.Id, videoTimelineObject);
-            return result;
+            return new VideoVisualObject(videoTimelineObject.Id, videoTimelineObject);
         }
 
         public virtual Renmevik.Component.MediaCore.IVideoCompositionVisualObject CreateVideoCompositionVisualObject(Renmevik.Component.MediaCore.IVideoCompositionTimelineObject videoCompositionTimelineObject)

@@ -131,7 +131,7 @@ namespace Renmevik.Component.MiriRia
 					// built yet, and a drawing document is waiting. Several reads before the UI
 					// thread runs can each schedule a call, and CreateTimelineObjectsOnUIThread
 					// ignores all but the first.
-					if( ( ( MediaManagerHandle )m_iop.m_mediaManager ).op_Implicit() != null && this.m_timelineObjects == null && this.m_drawingDocumentForTimelineObjectsCreation != null )
+					if( m_iop.m_mediaManager.op_Implicit() != null && this.m_timelineObjects == null && this.m_drawingDocumentForTimelineObjectsCreation != null )
 					{
 						ExtendedDispatcher.Dispatcher.BeginInvoke( new VoidDelegate( this.CreateTimelineObjectsOnUIThread ), null );
 					}

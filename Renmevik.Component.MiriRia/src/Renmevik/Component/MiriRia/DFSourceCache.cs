@@ -20,7 +20,7 @@ namespace Renmevik.Component.MiriRia
         protected unsafe override void DisposeDerived()
         {
             this.m_iop.m_sourceCache.op_Assign(null);
-            DFSourceCacheInterop interop = this.m_iop as DFSourceCacheInterop;
+            DFSourceCacheInterop interop = this.m_iop;
             if (interop != null)
             {
                 interop.Dispose();

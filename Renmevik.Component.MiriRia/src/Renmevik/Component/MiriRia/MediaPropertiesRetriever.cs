@@ -15,7 +15,7 @@ namespace Renmevik.Component.MiriRia {
             bool constructed = false;
             try {
                 this.m_iop = new MediaPropertiesRetriever.MediaPropertiesRetrieverInterop();
-                df_CorePlayer.ISourceCache* sourceCache = ((SourceCacheAdapter)(dfSourceCache.m_iop.m_sourceCache)).op_Implicit();
+                df_CorePlayer.ISourceCache* sourceCache = dfSourceCache.m_iop.m_sourceCache.op_Implicit();
                 this.m_iop.m_sourceCache.op_Assign(sourceCache);
                 constructed = true;
             }
@@ -42,7 +42,7 @@ namespace Renmevik.Component.MiriRia {
         }
         
         protected override unsafe void DisposeDerived() {
-            this.m_iop.m_sourceCache.op_Assign(((df_CorePlayer.ISourceCache*)(0UL)));
+            this.m_iop.m_sourceCache.op_Assign(null);
             MediaPropertiesRetriever.MediaPropertiesRetrieverInterop interop = this.m_iop;
             if ((interop != null)) {
                 interop.Dispose();

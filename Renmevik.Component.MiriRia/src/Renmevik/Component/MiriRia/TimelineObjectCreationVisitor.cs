@@ -55,7 +55,7 @@ namespace Renmevik.Component.MiriRia
         {
             start = node.Start;
             end = node.End;
-            if ((start == -9223372036854775808L) && (end == 0x7fffffffffffffffL))
+            if ((start == long.MinValue) && (end == long.MaxValue))
             {
                 start = 0L;
                 end = 0L;

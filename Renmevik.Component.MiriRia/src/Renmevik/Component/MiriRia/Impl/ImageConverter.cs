@@ -12,8 +12,7 @@ namespace Renmevik.Component.MiriRia.Impl {
         public unsafe ImageConverter() {
             bool constructed = false;
             try {
-                ImageConverterImpl* ptr = ((ImageConverterImpl*)(Module1.@new(1UL)));
-                this.pimpl = ptr;
+                this.pimpl = ((ImageConverterImpl*)(Module1.@new(1UL)));
                 GC.KeepAlive(this);
                 constructed = true;
             }
@@ -25,7 +24,7 @@ namespace Renmevik.Component.MiriRia.Impl {
         }
         
         private unsafe void ReleaseImpl() {
-            Module1.delete(((void*)(this.pimpl)), 1UL);
+            Module1.delete(this.pimpl, 1UL);
             GC.KeepAlive(this);
         }
         

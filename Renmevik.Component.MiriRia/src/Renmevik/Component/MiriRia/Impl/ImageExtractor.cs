@@ -22,7 +22,7 @@ namespace Renmevik.Component.MiriRia.Impl {
             ImageExtractorImpl* impl = this.pimpl;
             if ((impl != null)) {
                 Module1.glq(impl);
-                Module1.delete(((void*)(impl)), 24UL);
+                Module1.delete(impl, 24UL);
             }
             GC.KeepAlive(this);
         }

@@ -145,7 +145,7 @@ namespace Renmevik.Component.MiriRia.Impl
         protected virtual void raise_ProgressChanged(IMediaConverter converter)
         {
             MediaConverterProgressChangedHandler handler = this.ProgressChanged;
-            if ((object)handler != null)
+            if (handler != null)
             {
                 handler(converter);
             }
