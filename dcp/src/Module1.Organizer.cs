@@ -534,19 +534,19 @@ internal partial class Module1
             return 0;
         }
         if (_Destination == null) {
-            *_errno() = 22;
+            *_errno() = ErrnoInvalidArgument;
             _invalid_parameter_noinfo();
-            return 22;
+            return ErrnoInvalidArgument;
         }
         if (_Source == null) {
-            *_errno() = 22;
+            *_errno() = ErrnoInvalidArgument;
             _invalid_parameter_noinfo();
-            return 22;
+            return ErrnoInvalidArgument;
         }
         if (_DestinationSize < _SourceSize) {
-            *_errno() = 34;
+            *_errno() = ErrnoRange;
             _invalid_parameter_noinfo();
-            return 34;
+            return ErrnoRange;
         }
         memmove(_Destination, _Source, _SourceSize);
         return 0;
@@ -616,10 +616,10 @@ internal partial class Module1
         ReleaseSequenceNodes(((NativeLayouts.SequenceContainer*)(self)), ((NativeLayouts.SequenceNodeAllocator*)(self)));
     }
     internal static unsafe int GetShellItemUnsupported(EvnoVel.PICollectionShellItem* self, IShellItem** ppsi) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int BindShellItemUnsupported(EvnoVel.PICollectionShellItem* self, IBindCtx* pbc, _GUID* bhid, _GUID* riid, void** ppv) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe void DestroyShellIconHandle(WTL.ShellIconHandle* self) {
         System.UInt64 value = ((System.UInt64)((*((long*)(self)))));
@@ -636,58 +636,58 @@ internal partial class Module1
         return self;
     }
     internal static unsafe int GetPropertyStoreInt32(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, System.Int32* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreUInt64(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, System.UInt64* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreUInt32(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, System.UInt32* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreString(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, char** value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreBoolean(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, System.Int32* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreFileTime(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, _FILETIME* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreGuid(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, _GUID* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreVariant(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, tagPROPVARIANT* value) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int InitializePropertyStore(EvnoVel.PropertyStoreStub* self, IBindCtx* bindContext) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetPropertyStoreInterface(EvnoVel.PropertyStoreStub* self, _tagpropertykey* key, _GUID* interfaceId, void** result) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int OpenPropertyStore(EvnoVel.PropertyStoreStub* self, _tagpropertykey* keys, System.UInt32 keyCount, GETPROPERTYSTOREFLAGS flags, _GUID* interfaceId, void** result) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int OpenPropertyStoreFromObject(EvnoVel.PropertyStoreStub* self, GETPROPERTYSTOREFLAGS flags, IUnknown* creator, _GUID* interfaceId, void** result) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int OpenPropertyStoreByFlags(EvnoVel.PropertyStoreStub* self, GETPROPERTYSTOREFLAGS flags, _GUID* interfaceId, void** result) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetShellItemAttributesUnsupported(EvnoVel.ShellItemStub* self, IShellItem* other, System.UInt32 hint, System.Int32* order) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetShellItemCountUnsupported(EvnoVel.ShellItemStub* self, System.UInt32 mask, System.UInt32* attributes) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetShellItemDisplayName(EvnoVel.ShellItemStub* self, _SIGDN nameType, char** name) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetShellItemAtIndex(EvnoVel.ShellItemStub* self, IShellItem** item) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int BindShellItemArray(EvnoVel.ShellItemStub* self, IBindCtx* bindContext, _GUID* handlerId, _GUID* interfaceId, void** result) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe void ReleaseFbElement(NativeLayouts.NativeBlock16A* self) {
         ReleaseStorage(((NativeLayouts.ReleasableStorage*)(self)));
@@ -765,14 +765,14 @@ internal partial class Module1
         *((long*)(self)) = 0;
     }
     internal static unsafe int GetMediaShellItemUnsupported(EvnoVel.PIMediaShellItem* self, IShellItem** ppsi) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int GetMediaShellItemFlag(EvnoVel.PIMediaShellItem* self, System.UInt32 mask, System.UInt32* attributes) {
         *attributes = 0;
         return (0 != mask) ? 1 : 0;
     }
     internal static unsafe int BindMediaShellItemUnsupported(EvnoVel.PIMediaShellItem* self, IBindCtx* pbc, _GUID* bhid, _GUID* riid, void** ppv) {
-        return -2147467263;
+        return HResultNotImplemented;
     }
     internal static unsafe int CompareMediaShellItems(EvnoVel.PIMediaShellItem* self, IShellItem* psi, System.UInt32 hint, System.Int32* piOrder) {
         return 1;

@@ -674,7 +674,7 @@ internal partial class Module1
 
 	internal static unsafe int SubscribedChannelGetAttributes(EvnoVel.PISubscribedChannel* channel, uint mask, uint* attributes)
 	{
-		uint granted = mask & 0x40000u;
+		uint granted = mask & SfgaoReadOnly;
 		*attributes = granted;
 		return (granted & mask) != mask ? 1 : 0;
 	}
@@ -862,7 +862,7 @@ internal partial class Module1
 
 	internal static unsafe int SubscribedCollectionGetAttributes(EvnoVel.PISubscribedCollection* collection, uint mask, uint* attributes)
 	{
-		uint granted = mask & 0x40000u;
+		uint granted = mask & SfgaoReadOnly;
 		*attributes = granted;
 		return (granted & mask) != mask ? 1 : 0;
 	}

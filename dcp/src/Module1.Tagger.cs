@@ -49,7 +49,7 @@ internal partial class Module1
 
     internal unsafe static int GetPublishItem(global::TaggingPanelPublishContext* context, global::NativeLayouts.NativeBlock24Part123* documents, global::IShellItem** ppsiItem)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static void FreeAunBuffer(global::NativeLayouts.AunBufferHandle* buffer, [MarshalAs(UnmanagedType.U1)] bool _Dealloc)
@@ -121,77 +121,77 @@ internal partial class Module1
 
     internal unsafe static int GetPropertyInt(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, int* value)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyUInt(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, uint* value)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyBool(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, int* value)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyGuid(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, global::_GUID* value)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyVariant(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, global::tagPROPVARIANT* value)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int CommitPropertyBinding(global::DFShell.ShellPropertyStore* store, global::IBindCtx* bindContext)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyStoreRaw(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, global::_GUID* interfaceId, void** result)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyStoreWithFlags(global::DFShell.ShellPropertyStore* store, global::_tagpropertykey* key, uint keyCount, global::GETPROPERTYSTOREFLAGS flags, global::_GUID* interfaceId, void** result)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyStoreFromContext(global::DFShell.ShellPropertyStore* store, global::GETPROPERTYSTOREFLAGS flags, global::IUnknown* source, global::_GUID* interfaceId, void** result)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetPropertyStoreByFlags(global::DFShell.ShellPropertyStore* store, global::GETPROPERTYSTOREFLAGS flags, global::_GUID* interfaceId, void** result)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int CompareShellItems(global::DFShell.ShellItemHandle* item, global::IShellItem* other, uint hint, int* order)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetShellItemCount(global::DFShell.ShellItemHandle* item, uint mask, uint* attributes)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetShellItemDisplayName(global::DFShell.ShellItemHandle* item, global::_SIGDN nameType, char** name)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetParentShellItem(global::DFShell.ShellItemHandle* item, global::IShellItem** parent)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int BindShellItemToHandler(global::DFShell.ShellItemHandle* item, global::IBindCtx* bindContext, global::_GUID* handlerId, global::_GUID* interfaceId, void** result)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static void ReleaseOi(global::NativeLayouts.OiHandle* block)
@@ -351,12 +351,12 @@ internal partial class Module1
 
     internal unsafe static int GetCommandAccelerator(global::dcp.ManagedVideoPlayer* player, global::_GUID* rguidGroup, uint nID, global::tagACCEL* accel)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int GetCommandAccelerator(global::dcp.ManagedVideoPlayer* player, global::_GUID* rguidGroup, char* szCommandId, global::tagACCEL* accel)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -579,57 +579,57 @@ internal partial class Module1
     internal unsafe static int SetOverlay(global::dcp.ManagedVideoPlayer* player, global::D2D_RECT_F* rcOverlay, global::NativeLayouts.OverlayCallback* callback)
     {
         global::Module1.lmb((global::NativeLayouts.Layout64Block88*)callback);
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int SetOverlayPosition(global::dcp.ManagedVideoPlayer* player, global::D2D_POINT_2F* position)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int ClearOverlay(global::dcp.ManagedVideoPlayer* player)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int AttachWindow(global::dcp.ManagedVideoPlayer* player, global::HWND__* hWnd)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int DetachWindow(global::dcp.ManagedVideoPlayer* player)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int ShowOverlay(global::dcp.ManagedVideoPlayer* player)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int HitTest(global::dcp.ManagedVideoPlayer* player, global::tagPOINT* pt)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int HitTestDpi(global::dcp.ManagedVideoPlayer* player, global::tagPOINT* pt, uint dpi)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int HideOverlay(global::dcp.ManagedVideoPlayer* player)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int SetOverlayTint(global::dcp.ManagedVideoPlayer* player, uint rgb, float alpha)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static int SetOverlayAnimated(global::dcp.ManagedVideoPlayer* player, [MarshalAs(UnmanagedType.U1)] bool animate)
     {
-        return -2147467263;
+        return HResultNotImplemented;
     }
 
     internal unsafe static void SetCallbackHandle(global::dcp.ManagedVideoPlayer* player, global::NativeLayouts.NativeBlock24Part134* callbackHandle)

@@ -472,21 +472,21 @@ internal unsafe partial class Module1
 		}
 		if (_Destination == null)
 		{
-			*_errno() = 22;
+			*_errno() = ErrnoInvalidArgument;
 			_invalid_parameter_noinfo();
-			return 22;
+			return ErrnoInvalidArgument;
 		}
 		if (_Source == null)
 		{
-			*_errno() = 22;
+			*_errno() = ErrnoInvalidArgument;
 			_invalid_parameter_noinfo();
-			return 22;
+			return ErrnoInvalidArgument;
 		}
 		if (_DestinationSize < _SourceSize)
 		{
-			*_errno() = 34;
+			*_errno() = ErrnoRange;
 			_invalid_parameter_noinfo();
-			return 34;
+			return ErrnoRange;
 		}
 		memmove(_Destination, _Source, _SourceSize);
 		return 0;
@@ -504,7 +504,7 @@ internal unsafe partial class Module1
 
 	internal static void ThrowOutOfMemory()
 	{
-		ThrowHResult(-2147024882);
+		ThrowHResult(HResultOutOfMemory);
 	}
 
 	internal static ATL.CAtlException* SetExceptionHResult(ATL.CAtlException* _this, int hr)
@@ -521,7 +521,7 @@ internal unsafe partial class Module1
 			case 80:
 				return nError;
 			case 12:
-				ThrowHResult(-2147024882);
+				ThrowHResult(HResultOutOfMemory);
 				return nError;
 			case 22:
 			case 34:
@@ -530,8 +530,8 @@ internal unsafe partial class Module1
 				ThrowHResult(-2147467259);
 				break;
 		}
-		ThrowHResult(-2147024809);
-		ThrowHResult(-2147024882);
+		ThrowHResult(HResultInvalidArgument);
+		ThrowHResult(HResultOutOfMemory);
 		return nError;
 	}
 
