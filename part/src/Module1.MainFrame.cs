@@ -43,10 +43,10 @@ internal partial class Module1
         return 0;
     }
 
-    internal unsafe static byte* ReadBytePointer(ATL.ProcessPointerHolder* A_0)
+    internal unsafe static byte* ReadBytePointer(ATL.ProcessPointerHolder* self)
     {
         // Returns the stored pointer as it is, with no ownership transfer and no null check.
-        return A_0->field_0;
+        return self->field_0;
     }
 
     internal unsafe static int CopyWideChars2(char* _Dest, ulong _SizeInChars, char* _Source, ulong _Count)
@@ -56,9 +56,9 @@ internal partial class Module1
         return ThrowOnErrorCode(wcsncpy_s(_Dest, _SizeInChars, _Source, _Count));
     }
 
-    internal unsafe static HKEY__* GetRegistryKeyHandle(ATL.CRegKey* A_0)
+    internal unsafe static HKEY__* GetRegistryKeyHandle(ATL.CRegKey* self)
     {
-        return A_0->field_0;
+        return self->field_0;
     }
 
     internal static int ToHResult(uint nError)
@@ -71,30 +71,30 @@ internal partial class Module1
         return (int)num;
     }
 
-    internal unsafe static int ParseFailure(ATL.CRegParser* A_0, uint A_1)
+    internal unsafe static int ParseFailure(ATL.CRegParser* self, uint A_1)
     {
         // Ignores both the parser and the error value and always returns the same negative code,
         // so every parse failure reported through here looks identical to the caller.
         return -2147352567;
     }
 
-    internal unsafe static int IsWhitespace(ATL.CRegParser* A_0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
+    internal unsafe static int IsWhitespace(ATL.CRegParser* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char ch)
     {
         // Only tab (9), line feed (10), carriage return (13) and space (32) count; other Unicode
         // spaces return 0. The parser argument is not read.
         return (ch == 9 || ch == 10 || ch == 13 || ch == 32) ? 1 : 0;
     }
 
-    internal unsafe static char* GetCharPointer(ATL.CharPointerHolder* A_0)
+    internal unsafe static char* GetCharPointer(ATL.CharPointerHolder* self)
     {
-        return A_0->field_0;
+        return self->field_0;
     }
 
-    internal unsafe static int RegisterComModule(ATL.CComModule* A_0, char* lpszRes, int bRegister, ATL._ATL_REGMAP_ENTRY* pMapEntries)
+    internal unsafe static int RegisterComModule(ATL.CComModule* self, char* lpszRes, int bRegister, ATL._ATL_REGMAP_ENTRY* pMapEntries)
     {
         // Reinterprets the COM module as its ATL module base and forwards all arguments unchanged,
         // so the result is exactly RegisterAtlModule's status.
-        return RegisterAtlModule((ATL.CAtlModule*)A_0, lpszRes, bRegister, pMapEntries);
+        return RegisterAtlModule((ATL.CAtlModule*)self, lpszRes, bRegister, pMapEntries);
     }
 
     internal unsafe static void* PlacementAllocate(ulong __unnamed000, void* _Where, aa.__clr_placement_new_t __unnamed002)
@@ -116,20 +116,20 @@ internal partial class Module1
         return (byte)((_wcsicmp(GetStringKeyChars(str1), ptr) < 0) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static bk.__l11.IntHolder* AssignIntValue(bk.__l11.IntHolder* A_0, int* b)
+    internal unsafe static bk.__l11.IntHolder* AssignIntValue(bk.__l11.IntHolder* self, int* b)
     {
         // Copies the pointed-to integer, not the pointer, so later changes to *b do not reach the
         // holder.
-        A_0->field_0 = *b;
-        return A_0;
+        self->field_0 = *b;
+        return self;
     }
 
-    internal unsafe static std.NodeValuePointer* GetIteratorDataOffset(std.ContainerIterator* A_0)
+    internal unsafe static std.NodeValuePointer* GetIteratorDataOffset(std.ContainerIterator* self)
     {
         // Reads the first 8 bytes of the iterator as a node address and adds 32, so the element
         // value sits 32 bytes after the start of the node. If the iterator holds 0x1000, the
         // result is 0x1020. A null node gives the bogus address 0x20.
-        return (std.NodeValuePointer*)(*(long*)A_0 + 32L);
+        return (std.NodeValuePointer*)(*(long*)self + 32L);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -140,82 +140,82 @@ internal partial class Module1
         return (byte)((_Left->field_0 != _Right->field_0) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static void PushVectorValue(std.VectorBase* A_0, int* _Val)
+    internal unsafe static void PushVectorValue(std.VectorBase* self, int* _Val)
     {
         // Passes the vector's first field as the insert position along with the value, and the
         // vector's own routine does the actual work.
-        PushBackVectorValue(A_0, A_0->field_0, _Val);
+        PushBackVectorValue(self, self->field_0, _Val);
     }
 
-    internal unsafe static void AddAccessorValue(std.TreeNode* A_0, int* _Val)
+    internal unsafe static void AddAccessorValue(std.TreeNode* self, int* _Val)
     {
-        InsertTreeNodeValue(A_0, _Val);
+        InsertTreeNodeValue(self, _Val);
     }
 
-    internal unsafe static std.ContainerIterator* MakeKeyedIterator(std.ListBase* A_0, std.ContainerIterator* A_1, Standard.StringKey* _Keyval)
+    internal unsafe static std.ContainerIterator* MakeKeyedIterator(std.ListBase* self, std.ContainerIterator* result, Standard.StringKey* _Keyval)
     {
         // Looks up the key and stores the found node in the caller's iterator, then returns that
         // same iterator so calls can be chained.
-        A_1->field_0 = FindListNode(A_0, _Keyval);
-        return A_1;
+        result->field_0 = FindListNode(self, _Keyval);
+        return result;
     }
 
-    internal unsafe static std.ContainerIterator* CopyListIterator(std.ListBase* A_0, std.ContainerIterator* A_1)
+    internal unsafe static std.ContainerIterator* CopyListIterator(std.ListBase* self, std.ContainerIterator* result)
     {
         // Starts the iterator at the list's first stored node pointer.
-        A_1->field_0 = A_0->field_0;
-        return A_1;
+        result->field_0 = self->field_0;
+        return result;
     }
 
-    internal unsafe static int ReplaceImageInList(WTL.ImageListHolder* A_0, int nImage, HBITMAP__* hBitmap, HBITMAP__* hBitmapMask)
+    internal unsafe static int ReplaceImageInList(WTL.ImageListHolder* self, int nImage, HBITMAP__* hBitmap, HBITMAP__* hBitmapMask)
     {
         // Replaces the image at index nImage in place with the new bitmap and mask. The return
         // value is ImageList_Replace's success flag.
-        return ImageList_Replace(A_0->field_0, nImage, hBitmap, hBitmapMask);
+        return ImageList_Replace(self->field_0, nImage, hBitmap, hBitmapMask);
     }
 
-    internal unsafe static int RemoveLastImage(WTL.ImageListHolder* A_0)
+    internal unsafe static int RemoveLastImage(WTL.ImageListHolder* self)
     {
         // Passing -1 to ImageList_Remove removes every image in the list, not a single one.
-        return ImageList_Remove(A_0->field_0, -1);
+        return ImageList_Remove(self->field_0, -1);
     }
 
-    internal unsafe static int AddImageToList(WTL.ImageListHolder* A_0, HBITMAP__* hBitmap, HBITMAP__* hBitmapMask)
+    internal unsafe static int AddImageToList(WTL.ImageListHolder* self, HBITMAP__* hBitmap, HBITMAP__* hBitmapMask)
     {
         // ImageList_Add returns the index of the first added image, or -1 if the add failed.
-        return ImageList_Add(A_0->field_0, hBitmap, hBitmapMask);
+        return ImageList_Add(self->field_0, hBitmap, hBitmapMask);
     }
 
-    internal unsafe static int GetImageListCount(WTL.ImageListHolder* A_0)
+    internal unsafe static int GetImageListCount(WTL.ImageListHolder* self)
     {
         // Returns the current image count straight from the list handle. Nothing is cached, so it
         // always reflects earlier adds and removes.
-        return ImageList_GetImageCount(A_0->field_0);
+        return ImageList_GetImageCount(self->field_0);
     }
 
-    internal unsafe static std.ContainerIterator* SetIteratorNode(std.ContainerIterator* A_0, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
+    internal unsafe static std.ContainerIterator* SetIteratorNode(std.ContainerIterator* self, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
     {
         // The list argument is not stored or checked; the iterator holds only the node.
-        A_0->field_0 = _Pnode;
-        return A_0;
+        self->field_0 = _Pnode;
+        return self;
     }
 
-    internal unsafe static std.IteratorPointer* SetIteratorPointer(std.IteratorPointer* A_0, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
+    internal unsafe static std.IteratorPointer* SetIteratorPointer(std.IteratorPointer* self, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
     {
-        A_0->field_0 = _Pnode;
-        return A_0;
+        self->field_0 = _Pnode;
+        return self;
     }
 
-    internal unsafe static std.NodeValuePointer* IdentityNodeValue(std.NodeValuePointer* A_0)
+    internal unsafe static std.NodeValuePointer* IdentityNodeValue(std.NodeValuePointer* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.NodeValuePointer* GetIteratorValuePointer(std.ContainerIterator* A_0)
+    internal unsafe static std.NodeValuePointer* GetIteratorValuePointer(std.ContainerIterator* self)
     {
         // Same node-plus-32 computation as the other value accessors, so every iterator type here
         // expects the value at offset 32 of its node.
-        return (std.NodeValuePointer*)(*(long*)A_0 + 32L);
+        return (std.NodeValuePointer*)(*(long*)self + 32L);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -226,52 +226,52 @@ internal partial class Module1
         return (byte)((_Left->field_0 == _Right->field_0) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static std.TreeIterator* InitTreeIterator(std.TreeIterator* A_0, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
+    internal unsafe static std.TreeIterator* InitTreeIterator(std.TreeIterator* self, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
     {
-        A_0->field_0 = _Pnode;
-        return A_0;
+        self->field_0 = _Pnode;
+        return self;
     }
 
     /// <summary>
     /// Has an empty body, so calling it frees and changes nothing.
     /// </summary>
-    internal unsafe static void DestroyListHead(std.ListHeadBase* A_0)
+    internal unsafe static void DestroyListHead(std.ListHeadBase* self)
     {
     }
 
-    internal unsafe static void ReleaseNodeMemory(std.NodeAllocator* A_0, std.NodeHandle* _Ptr)
+    internal unsafe static void ReleaseNodeMemory(std.NodeAllocator* self, std.NodeHandle* _Ptr)
     {
     }
 
-    internal unsafe static std.NodeValuePointer* GetIteratorNodeData(std.IteratorPointer* A_0)
+    internal unsafe static std.NodeValuePointer* GetIteratorNodeData(std.IteratorPointer* self)
     {
-        return (std.NodeValuePointer*)(*(long*)A_0 + 32L);
+        return (std.NodeValuePointer*)(*(long*)self + 32L);
     }
 
-    internal unsafe static void DestroyListNode(std.ListHeadBase* A_0, std.SharedPointer* _Ptr)
+    internal unsafe static void DestroyListNode(std.ListHeadBase* self, std.SharedPointer* _Ptr)
     {
     }
 
-    internal unsafe static std.ContainerIterator* AssignContainerIterator(std.ContainerIterator* A_0, std.ContainerRef* _Cont)
+    internal unsafe static std.ContainerIterator* AssignContainerIterator(std.ContainerIterator* self, std.ContainerRef* _Cont)
     {
         // Copies the container's first field, so the iterator starts at whatever node that field
         // points to.
-        A_0->field_0 = _Cont->field_0;
-        return A_0;
+        self->field_0 = _Cont->field_0;
+        return self;
     }
 
-    internal unsafe static std.NodeIterator* CopyNodeIterator(std.NodeIterator* A_0, std.ContainerIterator* _It)
+    internal unsafe static std.NodeIterator* CopyNodeIterator(std.NodeIterator* self, std.ContainerIterator* _It)
     {
         // Copies the node pointer across iterator kinds. Both copy functions here do the same
         // single assignment.
-        A_0->field_0 = _It->field_0;
-        return A_0;
+        self->field_0 = _It->field_0;
+        return self;
     }
 
-    internal unsafe static std.NodeIterator* CopyNodePosition(std.NodeIterator* A_0, std.ContainerIterator* _It)
+    internal unsafe static std.NodeIterator* CopyNodePosition(std.NodeIterator* self, std.ContainerIterator* _It)
     {
-        A_0->field_0 = _It->field_0;
-        return A_0;
+        self->field_0 = _It->field_0;
+        return self;
     }
 
     internal unsafe static void AssignSizedInt(std.SizeTracker* __unnamed000, int* _Ptr, int* _Val)
@@ -279,23 +279,23 @@ internal partial class Module1
         *_Ptr = *_Val;
     }
 
-    internal unsafe static void FreeSetTree(std.SetBase* A_0)
+    internal unsafe static void FreeSetTree(std.SetBase* self)
     {
         // Treats the set as its node base and erases its tree through EraseSetTree.
-        EraseSetTree((std.SetNodeBase*)A_0);
+        EraseSetTree((std.SetNodeBase*)self);
     }
 
-    internal unsafe static std.NodeIterator* ResetNodeIterator(std.NodeIterator* A_0)
+    internal unsafe static std.NodeIterator* ResetNodeIterator(std.NodeIterator* self)
     {
         // Despite its name this advances the iterator one step through AdvanceTreeIterator and
         // returns it, so calling it twice moves two positions.
-        AdvanceTreeIterator((std.TreeIterator*)A_0);
-        return A_0;
+        AdvanceTreeIterator((std.TreeIterator*)self);
+        return self;
     }
 
-    internal unsafe static std.NodeValuePointer* GetNodeHeadOffset(std.NodeIterator* A_0)
+    internal unsafe static std.NodeValuePointer* GetNodeHeadOffset(std.NodeIterator* self)
     {
-        return (std.NodeValuePointer*)(*(long*)A_0 + 32L);
+        return (std.NodeValuePointer*)(*(long*)self + 32L);
     }
 
     internal unsafe static std.NodeIterator* CopyToNodeIterator(std.ContainerIterator* _Right, std.NodeIterator* A_1)
@@ -313,24 +313,24 @@ internal partial class Module1
         return (byte)((_Left->field_0 != _Right->field_0) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static ulong GetVectorMaxSize(std.VectorBase* A_0)
+    internal unsafe static ulong GetVectorMaxSize(std.VectorBase* self)
     {
         // Returns a fixed constant whatever the vector holds, so the limit never depends on the
         // current size or capacity.
         return 768614336404564650uL;
     }
 
-    internal unsafe static std.NodeAllocator* CastToListBase(std.ListBase* A_0)
+    internal unsafe static std.NodeAllocator* CastToListBase(std.ListBase* self)
     {
         // A pointer reinterpretation only. It assumes the list starts with its allocator, and no
         // conversion or check is made.
-        return (std.NodeAllocator*)A_0;
+        return (std.NodeAllocator*)self;
     }
 
-    internal unsafe static std.NodeIterator* SetNodeHead(std.NodeIterator* A_0, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
+    internal unsafe static std.NodeIterator* SetNodeHead(std.NodeIterator* self, std.NodeHandle* _Pnode, std.NodeAllocator* _Plist)
     {
-        A_0->field_0 = _Pnode;
-        return A_0;
+        self->field_0 = _Pnode;
+        return self;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -339,44 +339,44 @@ internal partial class Module1
         return (byte)((_Left->field_0 == _Right->field_0) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static std.NodeValuePointer* GetTreeNodeValue(std.TreeIterator* A_0)
+    internal unsafe static std.NodeValuePointer* GetTreeNodeValue(std.TreeIterator* self)
     {
-        return (std.NodeValuePointer*)(*(long*)A_0 + 32L);
+        return (std.NodeValuePointer*)(*(long*)self + 32L);
     }
 
-    internal unsafe static std.VectorImpl* CastToVectorImpl(std.VectorBase* A_0)
+    internal unsafe static std.VectorImpl* CastToVectorImpl(std.VectorBase* self)
     {
-        return (std.VectorImpl*)A_0;
+        return (std.VectorImpl*)self;
     }
 
-    internal unsafe static ulong GetVectorImplMaxSize(std.VectorImpl* A_0)
+    internal unsafe static ulong GetVectorImplMaxSize(std.VectorImpl* self)
     {
         // The same fixed limit as GetVectorMaxSize, so the vector and its implementation always
         // report the same bound.
         return 768614336404564650uL;
     }
 
-    internal unsafe static std.VectorImpl* CastToVectorHandle(std.VectorHandle* A_0)
+    internal unsafe static std.VectorImpl* CastToVectorHandle(std.VectorHandle* self)
     {
-        return (std.VectorImpl*)A_0;
+        return (std.VectorImpl*)self;
     }
 
-    internal unsafe static Standard.StringKey* IdentityStringKey(Standard.StringKey* A_0)
+    internal unsafe static Standard.StringKey* IdentityStringKey(Standard.StringKey* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.KeyPointer* IdentityKeyPointer(std.KeyPointer* A_0)
+    internal unsafe static std.KeyPointer* IdentityKeyPointer(std.KeyPointer* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.DdSupport.RangeBlock* SetPointerFromInt(std.DdSupport.RangeBlock* A_0, int* b)
+    internal unsafe static std.DdSupport.RangeBlock* SetPointerFromInt(std.DdSupport.RangeBlock* self, int* b)
     {
         // Stores the address b itself as a number, not the integer it points to, unlike
         // AssignIntValue.
-        A_0->field_0 = (long)b;
-        return A_0;
+        self->field_0 = (long)b;
+        return self;
     }
 
     internal unsafe static void DestroyIteratorRange(std.ContainerIterator* _First, std.ContainerIterator* _Last)
@@ -388,9 +388,9 @@ internal partial class Module1
         *_Obj = *a;
     }
 
-    internal unsafe static std.NodeAllocator* ReturnAllocator(std.NodeAllocator* A_0)
+    internal unsafe static std.NodeAllocator* ReturnAllocator(std.NodeAllocator* self)
     {
-        return A_0;
+        return self;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -401,19 +401,19 @@ internal partial class Module1
         return IsKeyLessIgnoreCase(_Left, _Right);
     }
 
-    internal unsafe static std.QueueBase* CastToQueueBase(std.ListBase* A_0)
+    internal unsafe static std.QueueBase* CastToQueueBase(std.ListBase* self)
     {
-        return (std.QueueBase*)A_0;
+        return (std.QueueBase*)self;
     }
 
-    internal unsafe static std.QueueBase* CastToQueueHandle(std.QueueHandle* A_0)
+    internal unsafe static std.QueueBase* CastToQueueHandle(std.QueueHandle* self)
     {
-        return (std.QueueBase*)A_0;
+        return (std.QueueBase*)self;
     }
 
-    internal unsafe static std.NodeIterator* ForwardNodeIterator(std.NodeIterator* A_0)
+    internal unsafe static std.NodeIterator* ForwardNodeIterator(std.NodeIterator* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void AssignVectorInt(std.VectorImpl* __unnamed000, int* _Ptr, int* _Val)
@@ -426,9 +426,9 @@ internal partial class Module1
         return (Standard.StringKey*)_Val;
     }
 
-    internal unsafe static std.SharedPointer** ReturnSharedPointerRef(std.SharedPointer** A_0)
+    internal unsafe static std.SharedPointer** ReturnSharedPointerRef(std.SharedPointer** self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void DestroyVectorSlot(std.VectorImpl* __unnamed000, std.SharedPointer** _Ptr)
@@ -449,36 +449,36 @@ internal partial class Module1
         return (Standard.StringKey*)_Val;
     }
 
-    internal unsafe static void ClearSetEntry(std.SetEntry* A_0)
+    internal unsafe static void ClearSetEntry(std.SetEntry* self)
     {
-        ClearSetEntryBase((std.SetEntryBase*)A_0);
+        ClearSetEntryBase((std.SetEntryBase*)self);
     }
 
-    internal unsafe static ulong GetListMaxNodeCount(std.ListBase* A_0)
+    internal unsafe static ulong GetListMaxNodeCount(std.ListBase* self)
     {
         // A fixed node limit, the same one GetMapMaxSize reports, independent of the list's
         // contents.
         return 230584300921369395uL;
     }
 
-    internal unsafe static std.TreeMapBase* CastToMapBase(std.ListBase* A_0)
+    internal unsafe static std.TreeMapBase* CastToMapBase(std.ListBase* self)
     {
-        return (std.TreeMapBase*)A_0;
+        return (std.TreeMapBase*)self;
     }
 
-    internal unsafe static ulong GetMapMaxSize(std.TreeMapBase* A_0)
+    internal unsafe static ulong GetMapMaxSize(std.TreeMapBase* self)
     {
         return 230584300921369395uL;
     }
 
-    internal unsafe static std.TreeMapBase* CastToTreeBase(std.TreeMapHandle* A_0)
+    internal unsafe static std.TreeMapBase* CastToTreeBase(std.TreeMapHandle* self)
     {
-        return (std.TreeMapBase*)A_0;
+        return (std.TreeMapBase*)self;
     }
 
-    internal unsafe static std.ContainerIterator* ReturnContainerIterator(std.ContainerIterator* A_0)
+    internal unsafe static std.ContainerIterator* ReturnContainerIterator(std.ContainerIterator* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static std.NodeHandle* ExchangeNodeHandle(std.NodeHandle** _Val, void** _New_val)
@@ -490,9 +490,9 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static std.NodeHandle** ReturnNodeHandleRef(std.NodeHandle** A_0)
+    internal unsafe static std.NodeHandle** ReturnNodeHandleRef(std.NodeHandle** self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void InsertMapNodeValue(std.TreeMapBase* __unnamed000, std.NodeValuePointer* _Ptr, std.KeyPointer* A_2)
@@ -507,9 +507,9 @@ internal partial class Module1
         *_Obj = *a;
     }
 
-    internal unsafe static std.NodeHandle** ReturnNodeHandleRef2(std.NodeHandle** A_0)
+    internal unsafe static std.NodeHandle** ReturnNodeHandleRef2(std.NodeHandle** self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void* IteratorToVoidPointer(std.NodeValuePointer* _It)
@@ -544,121 +544,121 @@ internal partial class Module1
         return 0;
     }
 
-    internal unsafe static WTL.TitleBarHolder* SetTitleText(WTL.TitleBarHolder* A_0, ATL._U_STRINGorID title)
+    internal unsafe static WTL.TitleBarHolder* SetTitleText(WTL.TitleBarHolder* self, ATL._U_STRINGorID title)
     {
         // Sets the title through the window base and returns the same holder so calls can be
         // chained.
-        SetWindowTitle((WTL.WindowBase*)A_0, title);
-        return A_0;
+        SetWindowTitle((WTL.WindowBase*)self, title);
+        return self;
     }
 
-    internal unsafe static int SetEditKeepWithFocus(WTL.EditControlBase* A_0, char* lpstrText, int bKeepWithFocus)
+    internal unsafe static int SetEditKeepWithFocus(WTL.EditControlBase* self, char* lpstrText, int bKeepWithFocus)
     {
         // Sends message 5377 with the keep-with-focus flag as wParam and the text pointer as
         // lParam, then narrows the result to int.
-        return (int)SendMessageW(A_0->field_0, 5377u, (ulong)bKeepWithFocus, lpstrText);
+        return (int)SendMessageW(self->field_0, 5377u, (ulong)bKeepWithFocus, lpstrText);
     }
 
-    internal unsafe static HWND__* ReturnNullWindow(WTL.WindowBase* A_0, HWND__* A_1)
+    internal unsafe static HWND__* ReturnNullWindow(WTL.WindowBase* self, HWND__* A_1)
     {
         // Always returns null; neither argument is looked at.
         return null;
     }
 
-    internal unsafe static int PreTranslateMessage(WTL.WindowBase* A_0, tagMSG* A_1)
+    internal unsafe static int PreTranslateMessage(WTL.WindowBase* self, tagMSG* A_1)
     {
         // Returning 0 here means no message is ever translated or consumed by this window.
         return 0;
     }
 
-    internal unsafe static int HandleNotify(WTL.WindowBase* A_0, tagNMOBJECTNOTIFY* A_1)
+    internal unsafe static int HandleNotify(WTL.WindowBase* self, tagNMOBJECTNOTIFY* A_1)
     {
         return 0;
     }
 
-    internal unsafe static void OnIdleUpdate(WTL.WindowBase* A_0)
+    internal unsafe static void OnIdleUpdate(WTL.WindowBase* self)
     {
     }
 
-    internal unsafe static long GetNullResult(WTL.WindowBase* A_0)
+    internal unsafe static long GetNullResult(WTL.WindowBase* self)
     {
         return 0L;
     }
 
-    internal unsafe static int ReturnZeroStatus(WTL.WindowBase* A_0)
+    internal unsafe static int ReturnZeroStatus(WTL.WindowBase* self)
     {
         return 0;
     }
 
-    internal unsafe static int ReturnZeroCode(WTL.WindowBase* A_0)
+    internal unsafe static int ReturnZeroCode(WTL.WindowBase* self)
     {
         return 0;
     }
 
-    internal unsafe static void OnWindowNoop(WTL.WindowBase* A_0)
+    internal unsafe static void OnWindowNoop(WTL.WindowBase* self)
     {
     }
 
-    internal unsafe static int ReturnZeroFlag(WTL.WindowBase* A_0)
+    internal unsafe static int ReturnZeroFlag(WTL.WindowBase* self)
     {
         return 0;
     }
 
-    internal unsafe static void OnWindowReset(WTL.WindowBase* A_0)
+    internal unsafe static void OnWindowReset(WTL.WindowBase* self)
     {
     }
 
-    internal unsafe static void OnWindowRelease(WTL.WindowBase* A_0)
+    internal unsafe static void OnWindowRelease(WTL.WindowBase* self)
     {
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool IsWindowReady(WTL.WindowBase* A_0)
+    internal unsafe static bool IsWindowReady(WTL.WindowBase* self)
     {
         // Reports ready unconditionally; no window state is checked.
         return true;
     }
 
-    internal unsafe static Dispatch.DelegateBase* IdentityDelegate(Dispatch.DelegateBase* A_0)
+    internal unsafe static Dispatch.DelegateBase* IdentityDelegate(Dispatch.DelegateBase* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.LoginPage** ReturnLoginPageRef(OnAir.LoginPage** A_0)
+    internal unsafe static OnAir.LoginPage** ReturnLoginPageRef(OnAir.LoginPage** self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.ObjectFunction* IdentityObjectFunction(std.ObjectFunction* A_0)
+    internal unsafe static std.ObjectFunction* IdentityObjectFunction(std.ObjectFunction* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static void DeleteFunctorBlock(std.FunctorBlock* A_0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc)
+    internal unsafe static void DeleteFunctorBlock(std.FunctorBlock* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc)
     {
         // Memory is freed only when _Dealloc is true, and then as a 40-byte block. When it is
         // false nothing happens, so the caller still owns the storage.
         if (_Dealloc)
         {
-            delete((void*)A_0, 40uL);
+            delete((void*)self, 40uL);
         }
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool IsObjectFunctionValid(std.ObjectFunction* A_0)
+    internal unsafe static bool IsObjectFunctionValid(std.ObjectFunction* self)
     {
         // Always true regardless of the function object's contents.
         return true;
     }
 
-    internal unsafe static std.ObjectFunction* ReturnObjectFunction(std.ObjectFunction* A_0)
+    internal unsafe static std.ObjectFunction* ReturnObjectFunction(std.ObjectFunction* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.ObjectFunction* ReturnObjectFunctionValue(std.ObjectFunction* A_0)
+    internal unsafe static std.ObjectFunction* ReturnObjectFunctionValue(std.ObjectFunction* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void InvokeObjectFunction(std.ObjectFunction* _Func, Object** a, bool* b)
@@ -673,22 +673,22 @@ internal partial class Module1
         InvokeObjectFunctionCore(_Obj, _Arg1, a);
     }
 
-    internal unsafe static std.ObjectFunction* ReturnObjectFunctionRef(std.ObjectFunction* A_0)
+    internal unsafe static std.ObjectFunction* ReturnObjectFunctionRef(std.ObjectFunction* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.LoginPageRefHolder* AssignLoginPage(std.LoginPageRefHolder* A_0, OnAir.LoginPage** A_1)
+    internal unsafe static std.LoginPageRefHolder* AssignLoginPage(std.LoginPageRefHolder* self, OnAir.LoginPage** A_1)
     {
         // Stores the page pointer read through A_1, not A_1 itself, so the holder is not tied to
         // where the caller kept the pointer.
-        A_0->field_0 = *A_1;
-        return A_0;
+        self->field_0 = *A_1;
+        return self;
     }
 
-    internal unsafe static Dispatch.DelegateBase* CastToDelegateBase(std.ValueHolder* A_0)
+    internal unsafe static Dispatch.DelegateBase* CastToDelegateBase(std.ValueHolder* self)
     {
-        return (Dispatch.DelegateBase*)A_0;
+        return (Dispatch.DelegateBase*)self;
     }
 
     internal unsafe static OnAir.LoginPage** ReturnLoginPageTag(OnAir.LoginPage** _Tid, std.BoolCell* _Ut)
@@ -757,16 +757,16 @@ internal partial class Module1
         return _Where;
     }
 
-    internal unsafe static int GetWindowPlacementInfo(WTL.CWindowPlacement* A_0, HWND__* hWnd)
+    internal unsafe static int GetWindowPlacementInfo(WTL.CWindowPlacement* self, HWND__* hWnd)
     {
         // Reinterprets the placement wrapper as the Win32 placement struct. That struct's length
         // field must already be set for GetWindowPlacement to succeed.
-        return GetWindowPlacement(hWnd, (tagWINDOWPLACEMENT*)A_0);
+        return GetWindowPlacement(hWnd, (tagWINDOWPLACEMENT*)self);
     }
 
-    internal unsafe static WTL.CIdleHandler* ReturnIdleHandler(WTL.CIdleHandler* A_0)
+    internal unsafe static WTL.CIdleHandler* ReturnIdleHandler(WTL.CIdleHandler* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void OnMainFrameSourceChanged(OnAir.CMainFrame* pThis, Object* pSource)
@@ -775,11 +775,11 @@ internal partial class Module1
         UpdateMainFrame(pThis);
     }
 
-    internal unsafe static long OnMainFrameSize(OnAir.CMainFrame* pThis, uint A_1, ulong A_2, long A_3, int* A_4)
+    internal unsafe static long OnMainFrameSize(OnAir.CMainFrame* pThis, uint A_1, ulong wParam, long A_3, int* A_4)
     {
         // Only a size notification whose wParam equals 5 runs the size handler. All other values
         // return 0 with no action.
-        if (A_2 == 5)
+        if (wParam == 5)
         {
             HandleMainFrameSizeEvent(pThis);
         }
@@ -797,10 +797,10 @@ internal partial class Module1
         return 0L;
     }
 
-    internal unsafe static void DestroyPointerWrapper(std.PointerWrapper* A_0)
+    internal unsafe static void DestroyPointerWrapper(std.PointerWrapper* self)
     {
         // Treats the wrapper as the head of a node chain and destroys that chain.
-        DestroyListNodeChain((std.ListNodePointer*)A_0);
+        DestroyListNodeChain((std.ListNodePointer*)self);
     }
 
     internal unsafe static ATL.SmartPointerBase* ResetSmartPointer(ATL.SmartPointerBase* result)
@@ -811,29 +811,29 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static ATL.SmartPointerTarget* GetAddInInstallerTarget(ATL.AddInInstallerHolder* A_0)
+    internal unsafe static ATL.SmartPointerTarget* GetAddInInstallerTarget(ATL.AddInInstallerHolder* self)
     {
-        return (ATL.SmartPointerTarget*)A_0->field_0;
+        return (ATL.SmartPointerTarget*)self->field_0;
     }
 
-    internal unsafe static OnAir.PlugIn.IAddInInstaller** CastToAddInInstaller(ATL.AddInInstallerHolder* A_0)
+    internal unsafe static OnAir.PlugIn.IAddInInstaller** CastToAddInInstaller(ATL.AddInInstallerHolder* self)
     {
         // A cast in place: the holder's only field is the interface pointer, so its address serves
         // as an out-parameter for it.
-        return (OnAir.PlugIn.IAddInInstaller**)A_0;
+        return (OnAir.PlugIn.IAddInInstaller**)self;
     }
 
-    internal unsafe static std.MapBase* ClearMapBase(std.MapBase* A_0)
+    internal unsafe static std.MapBase* ClearMapBase(std.MapBase* self)
     {
         // Clears the map's nodes through its node base and returns the same map.
-        ClearMapNodes((std.MapNodeBase*)A_0);
-        return A_0;
+        ClearMapNodes((std.MapNodeBase*)self);
+        return self;
     }
 
-    internal unsafe static std.HandleBase* GetMapBaseOffset(std.MapBase* A_0)
+    internal unsafe static std.HandleBase* GetMapBaseOffset(std.MapBase* self)
     {
         // Same first-field-plus-32 addressing as the iterator value accessors.
-        return (std.HandleBase*)(*(long*)A_0 + 32L);
+        return (std.HandleBase*)(*(long*)self + 32L);
     }
 
     internal unsafe static ATL.ClassFactoryHolder* ResetClassFactoryHolder(ATL.ClassFactoryHolder* result)
@@ -842,14 +842,14 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static ATL.LabelExtractorTarget* GetLabelExtractorTarget(ATL.LabelExtractorHolder* A_0)
+    internal unsafe static ATL.LabelExtractorTarget* GetLabelExtractorTarget(ATL.LabelExtractorHolder* self)
     {
-        return (ATL.LabelExtractorTarget*)A_0->field_0;
+        return (ATL.LabelExtractorTarget*)self->field_0;
     }
 
-    internal unsafe static OnAir.PlugIn.ILabelExtractor** CastToLabelExtractor(ATL.LabelExtractorHolder* A_0)
+    internal unsafe static OnAir.PlugIn.ILabelExtractor** CastToLabelExtractor(ATL.LabelExtractorHolder* self)
     {
-        return (OnAir.PlugIn.ILabelExtractor**)A_0;
+        return (OnAir.PlugIn.ILabelExtractor**)self;
     }
 
     internal unsafe static ATL.ResetHolder* ResetHolderValue(ATL.ResetHolder* result)
@@ -858,30 +858,30 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static ATL.ClassFactoryTarget* GetClassFactoryTarget(ATL.ClassFactoryOwner* A_0)
+    internal unsafe static ATL.ClassFactoryTarget* GetClassFactoryTarget(ATL.ClassFactoryOwner* self)
     {
-        return A_0->field_0;
+        return self->field_0;
     }
 
-    internal unsafe static IClassFactory** CastToClassFactory(ATL.ClassFactoryOwner* A_0)
+    internal unsafe static IClassFactory** CastToClassFactory(ATL.ClassFactoryOwner* self)
     {
         // The holder's address is handed out as an interface slot that a creation call can fill.
-        return (IClassFactory**)A_0;
+        return (IClassFactory**)self;
     }
 
-    internal unsafe static void DestroyListNodePointer(std.ListNodePointer* A_0)
+    internal unsafe static void DestroyListNodePointer(std.ListNodePointer* self)
     {
-        DestroyListNodeChain(A_0);
+        DestroyListNodeChain(self);
     }
 
-    internal unsafe static int LoadCommandBarImage(WTL.CommandBarBase* A_0, ATL._U_STRINGorID image)
+    internal unsafe static int LoadCommandBarImage(WTL.CommandBarBase* self, ATL._U_STRINGorID image)
     {
         // Loads the images using fixed defaults: false, zero and null values for the remaining
         // parameters.
-        return LoadCommandBarImages(A_0, image, false, 0u, 0L, 0);
+        return LoadCommandBarImages(self, image, false, 0u, 0L, 0);
     }
 
-    internal unsafe static int CompareWithString(ATL.StringBase* A_0, char* psz)
+    internal unsafe static int CompareWithString(ATL.StringBase* self, char* psz)
     {
         // A null string is not allowed. ThrowComError is called with a fixed code before _wcsicmp
         // can read the string.
@@ -891,7 +891,7 @@ internal partial class Module1
         }
         // Case-insensitive: the result is negative, zero or positive, and "Abc" against "abc"
         // gives zero.
-        return _wcsicmp(A_0->field_0, psz);
+        return _wcsicmp(self->field_0, psz);
     }
 
     internal unsafe static ATL.CacheHolderA* ResetCacheHolderA(ATL.CacheHolderA* result)
@@ -907,12 +907,12 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static void SwapAddInInstallers(ATL.AddInInstallerHolder* A_0, ATL.AddInInstallerHolder* other)
+    internal unsafe static void SwapAddInInstallers(ATL.AddInInstallerHolder* self, ATL.AddInInstallerHolder* other)
     {
         // Swaps the raw interface pointers through a temporary. No reference-count calls are made,
         // so each object keeps its count.
-        OnAir.PlugIn.IAddInInstaller* field_ = A_0->field_0;
-        A_0->field_0 = other->field_0;
+        OnAir.PlugIn.IAddInInstaller* field_ = self->field_0;
+        self->field_0 = other->field_0;
         other->field_0 = field_;
     }
 
@@ -935,13 +935,13 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static std.HandleBase* GetMapNodeOffset(std.MapNodeBase* A_0)
+    internal unsafe static std.HandleBase* GetMapNodeOffset(std.MapNodeBase* self)
     {
         // Node value at offset 32, as for the map base.
-        return (std.HandleBase*)(*(long*)A_0 + 32L);
+        return (std.HandleBase*)(*(long*)self + 32L);
     }
 
-    internal unsafe static long ReturnCommandOne(WTL.CommandTargetA* A_0, uint A_1, ulong A_2, long A_3, int* A_4)
+    internal unsafe static long ReturnCommandOne(WTL.CommandTargetA* self, uint A_1, ulong A_2, long A_3, int* A_4)
     {
         // Both command handlers ignore all their inputs and return 1.
         return 1L;
@@ -982,11 +982,11 @@ internal partial class Module1
         return null;
     }
 
-    internal unsafe static void EndDeferredWindowPosOne(WTL.DeferredWindowPosOne.CDeferWindowPos* A_0)
+    internal unsafe static void EndDeferredWindowPosOne(WTL.DeferredWindowPosOne.CDeferWindowPos* self)
     {
         // Applies all positions queued since the matching Begin call; the handle must come from
         // BeginDeferredWindowPosOne.
-        EndDeferWindowPos(A_0->field_0);
+        EndDeferWindowPos(self->field_0);
     }
 
     internal unsafe static WTL.DeferredWindowPosOne.CDeferWindowPos* BeginDeferredWindowPosOne(WTL.DeferredWindowPosOne.CDeferWindowPos* result, int nWindows)
@@ -997,9 +997,9 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static void EndDeferredWindowPosTwo(WTL.DeferredWindowPosTwo.CDeferWindowPos* A_0)
+    internal unsafe static void EndDeferredWindowPosTwo(WTL.DeferredWindowPosTwo.CDeferWindowPos* self)
     {
-        EndDeferWindowPos(A_0->field_0);
+        EndDeferWindowPos(self->field_0);
     }
 
     internal unsafe static WTL.DeferredWindowPosTwo.CDeferWindowPos* BeginDeferredWindowPosTwo(WTL.DeferredWindowPosTwo.CDeferWindowPos* result, int nWindows)
@@ -1059,10 +1059,10 @@ internal partial class Module1
         return 1L;
     }
 
-    internal unsafe static void OnDeferredPosRectOne(WTL.DeferredWindowPosOne* A_0, tagRECT* pRect)
+    internal unsafe static void OnDeferredPosRectOne(WTL.DeferredWindowPosOne* self, tagRECT* pRect)
     {
         // Mirrors the other variant: each rectangle update is passed on with true.
-        UpdateDeferredPosRectOne(A_0, pRect, true);
+        UpdateDeferredPosRectOne(self, pRect, true);
     }
 
     internal unsafe static char* ReturnNullCharsSeven()
@@ -1092,18 +1092,18 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static int RemoveMenuItem(WTL.MenuWrapper* A_0, uint nPosition, uint nFlags)
+    internal unsafe static int RemoveMenuItem(WTL.MenuWrapper* self, uint nPosition, uint nFlags)
     {
         // Acts on the wrapped menu handle; nFlags tells RemoveMenu whether nPosition is a position
         // or a command ID.
-        return RemoveMenu(A_0->field_0, nPosition, nFlags);
+        return RemoveMenu(self->field_0, nPosition, nFlags);
     }
 
-    internal unsafe static void SetWrapperItemAt(ATL.WrapperArray* A_0, int nIndex, HBITMAP__** t)
+    internal unsafe static void SetWrapperItemAt(ATL.WrapperArray* self, int nIndex, HBITMAP__** t)
     {
         // The slot address is the array base plus 8 bytes per index, so index 3 lands 24 bytes in.
         // No bounds check is made.
-        ATL.WrapperArray.Wrapper* wrapper = (ATL.WrapperArray.Wrapper*)(*(long*)A_0 + nIndex * 8L);
+        ATL.WrapperArray.Wrapper* wrapper = (ATL.WrapperArray.Wrapper*)(*(long*)self + nIndex * 8L);
         bool constructed = false;
         try
         {
@@ -1121,7 +1121,7 @@ internal partial class Module1
             if (!constructed)
             {
                 // FreePointerSlot has an empty body, so this path releases nothing.
-                FreePointerSlot((void*)wrapper, (HBITMAP__**)(*(long*)A_0 + nIndex * 8L));
+                FreePointerSlot((void*)wrapper, (HBITMAP__**)(*(long*)self + nIndex * 8L));
             }
         }
     }
@@ -1137,49 +1137,49 @@ internal partial class Module1
         return (void**)pp;
     }
 
-    internal unsafe static std.PointerWrapper* ReturnPointerWrapper(std.PointerWrapper* A_0)
+    internal unsafe static std.PointerWrapper* ReturnPointerWrapper(std.PointerWrapper* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static void* AllocatePointerSlot(ulong A_0, HBITMAP__** p)
+    internal unsafe static void* AllocatePointerSlot(ulong self, HBITMAP__** p)
     {
         // Returns the given slot and ignores the size; nothing is allocated.
         return p;
     }
 
-    internal unsafe static void FreePointerSlot(void* A_0, HBITMAP__** p)
+    internal unsafe static void FreePointerSlot(void* self, HBITMAP__** p)
     {
     }
 
-    internal unsafe static Dispatch.DelegateHolder* ReturnDelegateHolder(Dispatch.DelegateHolder* A_0)
+    internal unsafe static Dispatch.DelegateHolder* ReturnDelegateHolder(Dispatch.DelegateHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.CMainFrame** ReturnMainFrameRef(OnAir.CMainFrame** A_0)
+    internal unsafe static OnAir.CMainFrame** ReturnMainFrameRef(OnAir.CMainFrame** self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.HandlerFunction* ReturnHandlerFunction(std.HandlerFunction* A_0)
+    internal unsafe static std.HandlerFunction* ReturnHandlerFunction(std.HandlerFunction* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static ATL.UploaderHolder* ReturnUploaderHolder(ATL.UploaderHolder* A_0)
+    internal unsafe static ATL.UploaderHolder* ReturnUploaderHolder(ATL.UploaderHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static ATL.UploaderTarget* ReturnUploaderTarget(ATL.UploaderTarget* A_0)
+    internal unsafe static ATL.UploaderTarget* ReturnUploaderTarget(ATL.UploaderTarget* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.UploaderViewModel* ReturnUploaderViewModel(OnAir.UploaderViewModel* A_0)
+    internal unsafe static OnAir.UploaderViewModel* ReturnUploaderViewModel(OnAir.UploaderViewModel* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void** CastToVoidPointerInstaller(OnAir.PlugIn.IAddInInstaller** pp)
@@ -1187,78 +1187,78 @@ internal partial class Module1
         return (void**)pp;
     }
 
-    internal unsafe static ATL.ClassFactoryHolder* ReturnClassFactoryHolder(ATL.ClassFactoryHolder* A_0)
+    internal unsafe static ATL.ClassFactoryHolder* ReturnClassFactoryHolder(ATL.ClassFactoryHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.AddInLabelExtractor* ReturnAddInLabelExtractor(OnAir.AddInLabelExtractor* A_0)
+    internal unsafe static OnAir.AddInLabelExtractor* ReturnAddInLabelExtractor(OnAir.AddInLabelExtractor* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolder(OnAir.bs.__l14.ViewModelHolder* A_0)
+    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolder(OnAir.bs.__l14.ViewModelHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.ConstPointer* ReturnConstPointer(std.ConstPointer* A_0)
+    internal unsafe static std.ConstPointer* ReturnConstPointer(std.ConstPointer* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static void DeleteDeleterBlock(std.DeleterBlock* A_0, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc)
+    internal unsafe static void DeleteDeleterBlock(std.DeleterBlock* self, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc)
     {
         if (_Dealloc)
         {
             // Same rule as DeleteFunctorBlock: a 40-byte block is freed only when _Dealloc is
             // true.
-            delete((void*)A_0, 40uL);
+            delete((void*)self, 40uL);
         }
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool IsHandlerFunctionValid(std.HandlerFunction* A_0)
+    internal unsafe static bool IsHandlerFunctionValid(std.HandlerFunction* self)
     {
         return true;
     }
 
-    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionRef(std.HandlerFunction* A_0)
+    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionRef(std.HandlerFunction* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static void InvokeUploaderUpdate(OnAir.UploaderViewModel* A_0, ATL.UploaderHolder* A_1, ATL.UploaderTarget* A_2)
+    internal unsafe static void InvokeUploaderUpdate(OnAir.UploaderViewModel* self, ATL.UploaderHolder* A_1, ATL.UploaderTarget* A_2)
     {
         // Both holders are dereferenced and passed by value, so UpdateUploader receives copies of
         // their contents.
-        UpdateUploader(A_0, *A_1, *A_2);
+        UpdateUploader(self, *A_1, *A_2);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool IsViewModelHolderValid(OnAir.bs.__l14.ViewModelHolder* A_0)
+    internal unsafe static bool IsViewModelHolderValid(OnAir.bs.__l14.ViewModelHolder* self)
     {
         return true;
     }
 
-    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderRef(OnAir.bs.__l14.ViewModelHolder* A_0)
+    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderRef(OnAir.bs.__l14.ViewModelHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderValue(OnAir.bs.__l14.ViewModelHolder* A_0)
+    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderValue(OnAir.bs.__l14.ViewModelHolder* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.PlugIn.LabelExtractorFactory.Options* ReturnLabelExtractorOptions(OnAir.PlugIn.LabelExtractorFactory.Options* A_0)
+    internal unsafe static OnAir.PlugIn.LabelExtractorFactory.Options* ReturnLabelExtractorOptions(OnAir.PlugIn.LabelExtractorFactory.Options* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionValue(std.HandlerFunction* A_0)
+    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionValue(std.HandlerFunction* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void InvokeHandlerFunction(std.HandlerFunction* _Func, Object** a)
@@ -1268,15 +1268,15 @@ internal partial class Module1
         InvokeHandlerFunctionCore(_Func, a);
     }
 
-    internal unsafe static std.AllocatorFacade* ReturnAllocatorFacade(std.AllocatorFacade* A_0)
+    internal unsafe static std.AllocatorFacade* ReturnAllocatorFacade(std.AllocatorFacade* self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static OnAir.PlugIn.ILabelExtractor* GetLabelExtractorInterface(ATL.LabelExtractorHolder* A_0)
+    internal unsafe static OnAir.PlugIn.ILabelExtractor* GetLabelExtractorInterface(ATL.LabelExtractorHolder* self)
     {
         // Returns the stored extractor interface without adding a reference.
-        return A_0->field_0;
+        return self->field_0;
     }
 
     internal unsafe static void* CastToVoidUploaderViewModel(OnAir.UploaderViewModel* _Ptr)
@@ -1289,9 +1289,9 @@ internal partial class Module1
         return _Ptr;
     }
 
-    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderPointer(OnAir.bs.__l14.ViewModelHolder* A_0)
+    internal unsafe static OnAir.bs.__l14.ViewModelHolder* ReturnViewModelHolderPointer(OnAir.bs.__l14.ViewModelHolder* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void InvokeHandlerFunctionAlt(std.HandlerFunction* _Obj, Object** _Arg1)
@@ -1299,9 +1299,9 @@ internal partial class Module1
         InvokeHandlerFunctionCore(_Obj, _Arg1);
     }
 
-    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionPointer(std.HandlerFunction* A_0)
+    internal unsafe static std.HandlerFunction* ReturnHandlerFunctionPointer(std.HandlerFunction* self)
     {
-        return A_0;
+        return self;
     }
 
     internal unsafe static void SwapObjectPointers(Object** zLeft, Object** zRight)
@@ -1319,14 +1319,14 @@ internal partial class Module1
         return result;
     }
 
-    internal unsafe static Object** ReturnObjectPointerRef(Object** A_0)
+    internal unsafe static Object** ReturnObjectPointerRef(Object** self)
     {
-        return A_0;
+        return self;
     }
 
-    internal unsafe static Dispatch.DelegateHolder* CastToDelegateHolder(std.ArrayIterator* A_0)
+    internal unsafe static Dispatch.DelegateHolder* CastToDelegateHolder(std.ArrayIterator* self)
     {
-        return (Dispatch.DelegateHolder*)A_0;
+        return (Dispatch.DelegateHolder*)self;
     }
 
     internal unsafe static OnAir.CMainFrame** ReturnMainFrameTag(OnAir.CMainFrame** _Tid, std.ObjectCell* A_1)
@@ -1350,7 +1350,7 @@ internal partial class Module1
         return p;
     }
 
-    internal unsafe static void FreeUintSlot(void* A_0, uint* p)
+    internal unsafe static void FreeUintSlot(void* self, uint* p)
     {
     }
 
@@ -1365,7 +1365,7 @@ internal partial class Module1
         return p;
     }
 
-    internal unsafe static void FreeHookDataSlot(void* A_0, WTL.CCommandBarCtrlBase._MsgHookData** p)
+    internal unsafe static void FreeHookDataSlot(void* self, WTL.CCommandBarCtrlBase._MsgHookData** p)
     {
     }
 
@@ -1382,30 +1382,30 @@ internal partial class Module1
         return (byte)((*k1 == *k2) ? 1u : 0u) != 0;
     }
 
-    internal unsafe static void DestroyMessageHook(ATL.MessageHookBase* A_0)
+    internal unsafe static void DestroyMessageHook(ATL.MessageHookBase* self)
     {
-        ReleaseMessageHook(A_0);
+        ReleaseMessageHook(self);
     }
 
-    internal unsafe static void* DestroyMessageHookFree(ATL.MessageHookBase* A_0, uint A_1)
+    internal unsafe static void* DestroyMessageHookFree(ATL.MessageHookBase* self, uint flags)
     {
-        // The hook is always released first. The 24-byte block is freed only when bit 0 of A_1 is
+        // The hook is always released first. The 24-byte block is freed only when bit 0 of flags is
         // set, so 1 frees it while 0 or 2 do not.
-        ReleaseMessageHook(A_0);
-        if ((A_1 & 1u) != 0)
+        ReleaseMessageHook(self);
+        if ((flags & 1u) != 0)
         {
-            delete((void*)A_0, 24uL);
+            delete((void*)self, 24uL);
         }
-        // A_0 is returned whether or not it was freed, so after a freeing call the pointer must
+        // self is returned whether or not it was freed, so after a freeing call the pointer must
         // not be dereferenced.
-        return A_0;
+        return self;
     }
 
-    internal unsafe static long OnCommandBarCommand(WTL.CommandBarBase* pThis, uint __unnamed000, ulong A_2, long __unnamed002, int* __unnamed003)
+    internal unsafe static long OnCommandBarCommand(WTL.CommandBarBase* pThis, uint __unnamed000, ulong wParam, long __unnamed002, int* __unnamed003)
     {
         // wParam is narrowed to int, keeping only its low 32 bits, and passed as the command with
         // false as the last argument.
-        HandleCommandBarCommand(pThis, (int)A_2, false);
+        HandleCommandBarCommand(pThis, (int)wParam, false);
         return 0L;
     }
 }
