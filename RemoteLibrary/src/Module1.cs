@@ -986,19 +986,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)2;
+        ulong byteCount = _Count * (ulong)2;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (char*)manPtr;
     }
@@ -1024,19 +1024,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)40;
+        ulong byteCount = _Count * (ulong)40;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.bq*)manPtr;
     }
@@ -1047,19 +1047,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)40;
+        ulong byteCount = _Count * (ulong)40;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.cv*)manPtr;
     }
@@ -1070,19 +1070,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)40;
+        ulong byteCount = _Count * (ulong)40;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.cp*)manPtr;
     }
@@ -1217,19 +1217,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)16;
+        ulong byteCount = _Count * (ulong)16;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.fs*)manPtr;
     }
@@ -1240,19 +1240,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)88;
+        ulong byteCount = _Count * (ulong)88;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (OnAir.PlugIn.LabelExtractorFactory.FactoryEntry*)manPtr;
     }
@@ -1314,19 +1314,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)192;
+        ulong byteCount = _Count * (ulong)192;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (OnAir.Model.Media*)manPtr;
     }
@@ -1342,19 +1342,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)64;
+        ulong byteCount = _Count * (ulong)64;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (OnAir.Model.Media.Keyword*)manPtr;
     }
@@ -1365,19 +1365,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)32;
+        ulong byteCount = _Count * (ulong)32;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.am*)manPtr;
     }
@@ -1582,19 +1582,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)128;
+        ulong byteCount = _Count * (ulong)128;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.jb*)manPtr;
     }
@@ -1816,19 +1816,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)104;
+        ulong byteCount = _Count * (ulong)104;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (OnAir.Model.MediaGroup*)manPtr;
     }
@@ -1839,19 +1839,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)8;
+        ulong byteCount = _Count * (ulong)8;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (ATL.im*)manPtr;
     }
@@ -1862,19 +1862,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)16;
+        ulong byteCount = _Count * (ulong)16;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.jt*)manPtr;
     }
@@ -1885,19 +1885,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)16;
+        ulong byteCount = _Count * (ulong)16;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.ks*)manPtr;
     }
@@ -1908,19 +1908,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)64;
+        ulong byteCount = _Count * (ulong)64;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.lw*)manPtr;
     }
@@ -1931,19 +1931,19 @@ internal partial class Module1
         {
             aso();
         }
-        ulong num = _Count * (ulong)256;
+        ulong byteCount = _Count * (ulong)256;
         void* manPtr;
-        if (num >= 4096)
+        if (byteCount >= 4096)
         {
-            manPtr = ayh(num);
+            manPtr = ayh(byteCount);
         }
-        else if (num == 0)
+        else if (byteCount == 0)
         {
             manPtr = null;
         }
         else
         {
-            manPtr = @new(num);
+            manPtr = @new(byteCount);
         }
         return (std.lu*)manPtr;
     }

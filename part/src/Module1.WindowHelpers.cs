@@ -198,15 +198,15 @@ internal partial class Module1
 		{
 			rmw();
 		}
-		ulong num = _Count * 16uL;
+		ulong byteCount = _Count * 16uL;
 		void* ptr;
-		if (num >= 4096uL)
+		if (byteCount >= 4096uL)
 		{
-			ptr = rmj(num);
+			ptr = rmj(byteCount);
 		}
-		else if (num != 0)
+		else if (byteCount != 0)
 		{
-			ptr = @new(num);
+			ptr = @new(byteCount);
 		}
 		else
 		{
@@ -418,15 +418,15 @@ internal partial class Module1
 		{
 			rmw();
 		}
-		ulong num = _Count * 40uL;
+		ulong byteCount = _Count * 40uL;
 		void* ptr;
-		if (num >= 4096uL)
+		if (byteCount >= 4096uL)
 		{
-			ptr = rmj(num);
+			ptr = rmj(byteCount);
 		}
-		else if (num != 0)
+		else if (byteCount != 0)
 		{
-			ptr = @new(num);
+			ptr = @new(byteCount);
 		}
 		else
 		{

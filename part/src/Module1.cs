@@ -359,26 +359,26 @@ internal static partial class Module1
         // The stream object takes 64 bytes; the flag tells the finally block whether the try body
         // finished.
         MemoryStream* ptr2 = (MemoryStream*)@new(64uL);
-        bool flag = false;
+        bool constructed = false;
         MemoryStream* b;
         try
         {
             if (ptr2 != null)
             {
                 b = qux(ptr2, ptr, size);
-                flag = true;
+                constructed = true;
             }
             else
             {
                 b = null;
-                flag = true;
+                constructed = true;
             }
         }
         finally
         {
             // Reached only when qux threw, so the 64-byte block is released before the exception
             // leaves.
-            if (!flag)
+            if (!constructed)
             {
                 delete((void*)ptr2, 64uL);
             }
@@ -1122,17 +1122,17 @@ internal static partial class Module1
             rmw();
         }
 
-        ulong num = _Count * 16uL;
+        ulong byteCount = _Count * 16uL;
         void* ptr;
         // Blocks of 4096 bytes or more go to rmj, smaller ones to @new, and a zero count returns
         // null without allocating; 300 proxies need 4800 bytes and take the rmj path.
-        if (num >= 4096uL)
+        if (byteCount >= 4096uL)
         {
-            ptr = rmj(num);
+            ptr = rmj(byteCount);
         }
-        else if (num != 0uL)
+        else if (byteCount != 0uL)
         {
-            ptr = @new(num);
+            ptr = @new(byteCount);
         }
         else
         {
@@ -1153,15 +1153,15 @@ internal static partial class Module1
             rmw();
         }
 
-        ulong num = _Count * 4uL;
+        ulong byteCount = _Count * 4uL;
         void* ptr;
-        if (num >= 4096uL)
+        if (byteCount >= 4096uL)
         {
-            ptr = rmj(num);
+            ptr = rmj(byteCount);
         }
-        else if (num != 0uL)
+        else if (byteCount != 0uL)
         {
-            ptr = @new(num);
+            ptr = @new(byteCount);
         }
         else
         {
@@ -1199,15 +1199,15 @@ internal static partial class Module1
             rmw();
         }
 
-        ulong num = _Count * 56uL;
+        ulong byteCount = _Count * 56uL;
         void* ptr;
-        if (num >= 4096uL)
+        if (byteCount >= 4096uL)
         {
-            ptr = rmj(num);
+            ptr = rmj(byteCount);
         }
-        else if (num != 0uL)
+        else if (byteCount != 0uL)
         {
-            ptr = @new(num);
+            ptr = @new(byteCount);
         }
         else
         {
@@ -1263,15 +1263,15 @@ internal static partial class Module1
             rmw();
         }
 
-        ulong num = _Count * 8uL;
+        ulong byteCount = _Count * 8uL;
         void* ptr;
-        if (num >= 4096uL)
+        if (byteCount >= 4096uL)
         {
-            ptr = rmj(num);
+            ptr = rmj(byteCount);
         }
-        else if (num != 0uL)
+        else if (byteCount != 0uL)
         {
-            ptr = @new(num);
+            ptr = @new(byteCount);
         }
         else
         {
@@ -1568,13 +1568,13 @@ internal static partial class Module1
     }
 
     /// <summary>
-    /// Always runs rgt, then frees the 152-byte object only when bit 0 of A_0 is set; the pointer
+    /// Always runs rgt, then frees the 152-byte object only when bit 0 of flags is set; the pointer
     /// is returned either way, so with the bit set it no longer refers to live memory.
     /// </summary>
-    internal static unsafe void* DeleteAddIn(OnAir.PlugIn.AddIn* a, uint A_0)
+    internal static unsafe void* DeleteAddIn(OnAir.PlugIn.AddIn* a, uint flags)
     {
         rgt(a);
-        if ((A_0 & 1U) != 0U)
+        if ((flags & 1U) != 0U)
         {
             delete((void*)a, 152uL);
         }
