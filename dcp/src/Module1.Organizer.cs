@@ -523,10 +523,7 @@ internal partial class Module1
     }
     internal static unsafe void FreeAlzStorage(NativeLayouts.NodeAllocator40* self, [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc) {
         if (_Dealloc) {
-            void* _Args_1;
-            System.UInt64 _Args_0 = 40;
-            _Args_1 = ((void*)(self));
-            delete(_Args_1, _Args_0);
+            delete(self, 40UL);
         }
     }
     internal static unsafe int SafeMemoryCopy(void* _Destination, System.UInt64 _DestinationSize, void* _Source, System.UInt64 _SourceSize) {
@@ -726,10 +723,7 @@ internal partial class Module1
     }
     internal static unsafe void FreeAniStorage(NativeLayouts.Layout16Block50* self, [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)] bool _Dealloc) {
         if (_Dealloc) {
-            void* _Args_1;
-            System.UInt64 _Args_0 = 16;
-            _Args_1 = ((void*)(self));
-            delete(_Args_1, _Args_0);
+            delete(self, 16UL);
         }
     }
     internal static unsafe int GetMatchPropertyCount(EvnoVel.PIMatchPropertyStore* self, System.UInt32* cProps) {
