@@ -153,13 +153,13 @@ namespace Renmevik.Library
 
 		#region Public accessor properties
 		public ErrorCodes ErrorCode { get { return m_errorCode;} }
-		public ErrorClassKind ErrorClass { get { return (ErrorClassKind)((int)m_errorCode & (int)0x000FF000); } }
+		public ErrorClassKind ErrorClass { get { return (ErrorClassKind)((int)m_errorCode & 0x000FF000); } }
 		public Data.LibraryServerError.ErrorCodes RemoteErrorCode 
 		{ 
 			get 
 			{
 				if (this.ErrorClass == ErrorClassKind.LIBSERVER_REMOTE_ERRORS)
-					return (Data.LibraryServerError.ErrorCodes)((int)m_errorCode & (int)0x00000FFF);
+					return (Data.LibraryServerError.ErrorCodes)((int)m_errorCode & 0x00000FFF);
 				else
 					return (Data.LibraryServerError.ErrorCodes)(0);
 			} 

@@ -1270,7 +1270,7 @@ namespace Renmevik.Model.LocalPresenter
 			{
 				if (m_match != null)
 				{
-					return m_match.Scenes.Aggregate(TimeSpan.Zero, (sum, scene) => sum + ((TimeSpan)scene.CueOut - (TimeSpan)scene.CueIn)).Ticks;
+					return m_match.Scenes.Aggregate(TimeSpan.Zero, (sum, scene) => sum + (scene.CueOut - scene.CueIn)).Ticks;
 				}
 				else if (m_matchBasicPlus != null)
 				{
@@ -2609,7 +2609,7 @@ namespace Renmevik.Model.LocalPresenter
 				m_matchBasicPlus.ModifiedDate = m_match.ModifiedDate;
 				m_matchBasicPlus.Name = m_match.Name;
 				m_matchBasicPlus.OverallMediaSizeInBytes = m_match.OveralMediaSizeInBytes;
-				TimeSpan overallVideoDuration = m_match.Scenes.Aggregate(TimeSpan.Zero, (sum, scene) => sum + ((TimeSpan)scene.CueOut - (TimeSpan)scene.CueIn));
+				TimeSpan overallVideoDuration = m_match.Scenes.Aggregate(TimeSpan.Zero, (sum, scene) => sum + (scene.CueOut - scene.CueIn));
 
 				m_matchBasicPlus.OverallVideoDuration = overallVideoDuration.Ticks;
 				m_matchBasicPlus.SceneCount = m_match.Scenes.Count;
