@@ -1136,8 +1136,8 @@ namespace Renmevik.Model.Tagging
 
 		public bool ReadBoolean()
 		{
-			string intString = m_reader.ReadElementContentAsString();
-			if (intString == "1" || intString.ToLower() == "true")
+			string boolString = m_reader.ReadElementContentAsString();
+			if (boolString == "1" || boolString.ToLower() == "true")
 				return true;
 
 			return false;
