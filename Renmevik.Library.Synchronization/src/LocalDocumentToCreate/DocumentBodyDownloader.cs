@@ -103,7 +103,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToCreate
 				//Deserialize
 				LogHelper.LogInfo(Logger, "DocumentBodyDownloader: deserializing document");
 
-                IDocument downloadedDocument = m_librarySession.CreateFreeDocumentFromCoreBaseString(serializedDocument) as IDocument;
+                IDocument downloadedDocument = m_librarySession.CreateFreeDocumentFromCoreBaseString(serializedDocument);
 
                 // We cannot just replace the instances in the cache, we need to update the instance in memory with the content of the downloaded one
                 (downloadedDocument as Library.Base.Document).DeepCopyTo(m_document as Library.Base.Document);

@@ -170,12 +170,12 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 				if (m_documentRetrievedWaitHandle == null)
 					m_documentRetrievedWaitHandle = new EventWaitHandle(m_match.IsRetrieved, EventResetMode.ManualReset);
 
-				m_document = m_match.Match as IDocument;
+				m_document = m_match.Match;
 				if (m_document == null)
 					m_documentRetrievedWaitHandle.WaitOne();
 
 				// Refresh in case it's been retrieved
-				m_document = m_match.Match as IDocument;
+				m_document = m_match.Match;
 
 				LogHelper.LogInfo(Logger, string.Format("LocalDocumentToUpdateSyncJob - Local reference is {0}, remote counterpart reference is {1}", m_document.Id, m_document.RemoteDBId));
 
@@ -230,7 +230,7 @@ namespace Renmevik.Library.Synchronization.LocalDocumentToUpdate
 				//Force the CommittedDocument and its associated local media to be re-retrieved. No risk of loosing info, because 
 				//if anything local was changed since retrieval, the committed document wouldn't have applied the changes
 				m_match.ResetMatch(false);
-				IDocument newDocument = m_match.Match as IDocument;
+				IDocument newDocument = m_match.Match;
 
 				ReleaseMatch(false);
 			}

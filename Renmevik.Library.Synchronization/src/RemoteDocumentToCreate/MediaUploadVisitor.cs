@@ -39,7 +39,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
                 if (!IsJobScheduledFor(audioUri))
                 {
-                    CreateJobFor(audioUri).Description = (string)audioUri.OriginalString;
+                    CreateJobFor(audioUri).Description = audioUri.OriginalString;
                 }
 			}
 		}
@@ -54,7 +54,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(document.Thumbnail))
 				{
-					CreateJobFor(document.Thumbnail).Description = (string)document.Thumbnail;
+					CreateJobFor(document.Thumbnail).Description = document.Thumbnail;
 				}
 			}
 		}
@@ -71,7 +71,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 				{
 					if (!IsJobScheduledFor(drawing.ImageUri))
 					{
-						CreateJobFor(drawing.ImageUri).Description = (string)drawing.ImageUri.OriginalString;
+						CreateJobFor(drawing.ImageUri).Description = drawing.ImageUri.OriginalString;
 					}
 				}
 				catch (Exception err)
@@ -91,7 +91,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(fileDescItem.DownloadURL))
 				{
-					CreateJobFor(fileDescItem.DownloadURL).Description = (string)fileDescItem.DownloadURL;
+					CreateJobFor(fileDescItem.DownloadURL).Description = fileDescItem.DownloadURL;
 				}
 			}
 		}
@@ -107,7 +107,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(media.Thumbnail))
 				{
-					CreateJobFor(media.Thumbnail).Description = (string)media.Thumbnail;
+					CreateJobFor(media.Thumbnail).Description = media.Thumbnail;
 				}
 			}
 
@@ -116,7 +116,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(media.LocalURL))
 				{
-					CreateJobFor(media.LocalURL).Description = (string)media.LocalURL;
+					CreateJobFor(media.LocalURL).Description = media.LocalURL;
 				}
 			}
 
@@ -125,7 +125,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(media.PreviewPDURL))
 				{
-					CreateJobFor(media.PreviewPDURL).Description = (string)media.PreviewPDURL;
+					CreateJobFor(media.PreviewPDURL).Description = media.PreviewPDURL;
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 			{
 				if (!IsJobScheduledFor(scene.Thumbnail))
 				{
-					CreateJobFor(scene.Thumbnail).Description = (string)scene.Thumbnail;
+					CreateJobFor(scene.Thumbnail).Description = scene.Thumbnail;
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToCreate
 				{
 					if (!IsJobScheduledFor(segment.Thumbnail))
 					{
-						CreateJobFor(segment.Thumbnail).Description = (string)segment.Thumbnail;
+						CreateJobFor(segment.Thumbnail).Description = segment.Thumbnail;
 					}
 				}
 			}

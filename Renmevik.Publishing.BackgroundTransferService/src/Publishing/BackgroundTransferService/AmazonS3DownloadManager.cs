@@ -388,7 +388,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 {
                     if (deleteCloudFilesTask.IsCompleted)
                     {
-                        DeleteObjectsResponse operationResult = deleteCloudFilesTask.Result as DeleteObjectsResponse;
+                        DeleteObjectsResponse operationResult = deleteCloudFilesTask.Result;
                         if (operationResult.DeleteErrors.Count == 0)
                         {
                             LogHelper.LogInfo(m_logger, string.Format("AmazonS3UploadManager: erasing cloud files has completed successfully"));
