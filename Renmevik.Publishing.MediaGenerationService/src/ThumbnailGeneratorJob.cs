@@ -269,27 +269,27 @@ namespace Renmevik.Publishing.MediaGenerationService
         #region logging
         protected override void LogError(Exception ex)
         {
-            LogHelper.LogException(Logger, ex, 2);
+            LogHelper.LogException(Logger, ex, skipFramesCount);
         }
         protected override void LogError(string msg, Exception ex)
         {
-            LogHelper.LogException(Logger, msg, ex, 2);
+            LogHelper.LogException(Logger, msg, ex, skipFramesCount);
         }
         protected override void LogError(string msg)
         {
-            LogHelper.LogError(Logger, msg, 2);
+            LogHelper.LogError(Logger, msg, skipFramesCount);
         }        
         protected override void LogWarning(string msg)
         {
-            LogHelper.LogWarning(Logger, msg, 2);
+            LogHelper.LogWarning(Logger, msg, skipFramesCount);
         }
         protected override void LogInfo(string msg)
         {
-            LogHelper.LogInfo(Logger, msg, 2);
+            LogHelper.LogInfo(Logger, msg, skipFramesCount);
         }
         protected override void LogVerbose(string msg)
         {
-            LogHelper.LogVerbose(Logger, msg, 2);
+            LogHelper.LogVerbose(Logger, msg, skipFramesCount);
         }
         #endregion
     }
