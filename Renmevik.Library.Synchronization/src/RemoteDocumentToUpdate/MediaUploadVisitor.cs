@@ -23,8 +23,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 audioComment.AudioURLRemote == null &&
                 !IsJobScheduledFor(audioComment.AudioURL))
             {
-                var other = CreateJobFor(audioComment.AudioURL);
-                other.Description = audioComment.AudioURL.OriginalString;
+                var job = CreateJobFor(audioComment.AudioURL);
+                job.Description = audioComment.AudioURL.OriginalString;
             }
         }
 
@@ -35,8 +35,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 String.IsNullOrEmpty(d.ThumbnailRemote) &&
                 !IsJobScheduledFor(d.Thumbnail))
             {
-                var other = CreateJobFor(d.Thumbnail);
-                other.Description = d.Thumbnail;
+                var job = CreateJobFor(d.Thumbnail);
+                job.Description = d.Thumbnail;
             }
         }
 
@@ -68,8 +68,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 String.IsNullOrEmpty(fileDescItem2.DownloadURLRemote) &&
                 !IsJobScheduledFor(fileDescItem2.DownloadURL))
             {
-                var other = CreateJobFor(fileDescItem2.DownloadURL);
-                other.Description = fileDescItem2.DownloadURL;
+                var job = CreateJobFor(fileDescItem2.DownloadURL);
+                job.Description = fileDescItem2.DownloadURL;
             }
         }
 
@@ -81,24 +81,24 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 String.IsNullOrEmpty(m.ThumbnailRemote) &&
                 !IsJobScheduledFor(m.Thumbnail))
             {
-                var other = CreateJobFor(m.Thumbnail);
-                other.Description = m.Thumbnail;
+                var job = CreateJobFor(m.Thumbnail);
+                job.Description = m.Thumbnail;
             }
 
             if (!String.IsNullOrEmpty(m.LocalURL) &&
                 String.IsNullOrEmpty(m.LocalURLRemote) &&
                 !IsJobScheduledFor(m.LocalURL))
             {
-                var other = CreateJobFor(m.LocalURL);
-                other.Description = m.LocalURL;
+                var job = CreateJobFor(m.LocalURL);
+                job.Description = m.LocalURL;
             }
 
             if (!String.IsNullOrEmpty(m.PreviewPDURL) &&
                 String.IsNullOrEmpty(m.PreviewPDURLRemote) &&
                 !IsJobScheduledFor(m.PreviewPDURL))
             {
-                var other = CreateJobFor(media.PreviewPDURL);
-                other.Description = m.PreviewPDURL;
+                var job = CreateJobFor(media.PreviewPDURL);
+                job.Description = m.PreviewPDURL;
             }
 
         }
@@ -111,8 +111,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                 String.IsNullOrEmpty(s.ThumbnailRemote) &&
                 !IsJobScheduledFor(s.Thumbnail))
             {
-                var other = CreateJobFor(s.Thumbnail);
-                other.Description = s.Thumbnail;
+                var job = CreateJobFor(s.Thumbnail);
+                job.Description = s.Thumbnail;
             }
         }
 
@@ -126,8 +126,8 @@ namespace Renmevik.Library.Synchronization.RemoteDocumentToUpdate
                     String.IsNullOrEmpty(s.ThumbnailRemote) &&
                     !IsJobScheduledFor(s.Thumbnail))
                 {
-                    var other = CreateJobFor(s.Thumbnail);
-                    other.Description = s.Thumbnail;
+                    var job = CreateJobFor(s.Thumbnail);
+                    job.Description = s.Thumbnail;
                 }
             }
             catch (Exception ex)
