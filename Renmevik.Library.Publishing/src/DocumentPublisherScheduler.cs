@@ -340,7 +340,7 @@ namespace Renmevik.Library.Publishing
 		#region Instance methods : Utility methods
 		protected PublishingJobItem JobItemOfJob(IDocumentPublisher job)
 		{
-			return m_publishingJobs.Find((obj) => { return obj.Id == job.Id; });
+			return m_publishingJobs.Find((jobItem) => { return jobItem.Id == job.Id; });
 		}
 		#endregion
 

@@ -38,9 +38,9 @@ namespace Renmevik.Publishing.BackgroundTransferService
         public static bool IsInvalidTokenError(Exception exception)
         {
             int fault;
-            bool flag = TryGetFaultExceptionErrorCode(exception, out fault);
+            bool hasFaultCode = TryGetFaultExceptionErrorCode(exception, out fault);
 
-            return flag && fault == (int)RenmevikErrorCode.TokenInvalid;
+            return hasFaultCode && fault == (int)RenmevikErrorCode.TokenInvalid;
         }
 
         public static bool IsNetworkException(Exception exception)
