@@ -354,57 +354,57 @@ namespace Renmevik.ViewModel.Tagger
             bool control = (modifierKeys & ModifierKeys.Control) != 0;
 
             int caretIndex = textNode.SelectionStart + textNode.SelectionLength;
-            int nodeinationIndex = -1;
+            int destinationIndex = -1;
 
             if (key == Key.Left && !control)
             {
                 if (!shift && textNode.SelectionLength != 0)
-                    nodeinationIndex = System.Math.Min(textNode.SelectionStart, caretIndex);
+                    destinationIndex = System.Math.Min(textNode.SelectionStart, caretIndex);
                 else if (caretIndex > 0)
-                    nodeinationIndex = caretIndex - 1;
+                    destinationIndex = caretIndex - 1;
             }
             else if (key == Key.Right && !control)
             {
                 if (!shift && textNode.SelectionLength != 0)
-                    nodeinationIndex = System.Math.Max(textNode.SelectionStart, caretIndex);
+                    destinationIndex = System.Math.Max(textNode.SelectionStart, caretIndex);
                 else if (caretIndex < text.Length)
-                    nodeinationIndex = caretIndex + 1;
+                    destinationIndex = caretIndex + 1;
             }
             else if (key == Key.Left && control)
             {
-                nodeinationIndex = GetPreviousWord(text, caretIndex);
+                destinationIndex = GetPreviousWord(text, caretIndex);
             }
             else if (key == Key.Right && control)
             {
-                nodeinationIndex = GetNextWord(text, caretIndex);
+                destinationIndex = GetNextWord(text, caretIndex);
             }
             else if (key == Key.Home && !control)
             {
-                nodeinationIndex = GetBeginOfLine(text, caretIndex);
+                destinationIndex = GetBeginOfLine(text, caretIndex);
             }
             else if (key == Key.End && !control)
             {
-                nodeinationIndex = GetEndOfLine(text, caretIndex);
+                destinationIndex = GetEndOfLine(text, caretIndex);
             }
             else if (key == Key.Home && control)
             {
-                nodeinationIndex = 0;
+                destinationIndex = 0;
             }
             else if (key == Key.End && control)
             {
-                nodeinationIndex = text.Length;
+                destinationIndex = text.Length;
             }
             else if (key == Key.Up)
             {
-                nodeinationIndex = GetCharAbove(textNode.CharBoundingBoxes, text, caretIndex);
+                destinationIndex = GetCharAbove(textNode.CharBoundingBoxes, text, caretIndex);
             }
             else if (key == Key.Down)
             {
-                nodeinationIndex = GetCharBelow(textNode.CharBoundingBoxes, text, caretIndex);
+                destinationIndex = GetCharBelow(textNode.CharBoundingBoxes, text, caretIndex);
             }
             else if (key == Key.Escape)
             {
-                nodeinationIndex = caretIndex;
+                destinationIndex = caretIndex;
             }
             else if (key == Key.Delete)
             {
@@ -431,16 +431,16 @@ namespace Renmevik.ViewModel.Tagger
                 }
             }
 
-            if (nodeinationIndex >= 0)
+            if (destinationIndex >= 0)
             {
                 if (!shift)
                 {
-                    textNode.SelectionStart  = nodeinationIndex;
+                    textNode.SelectionStart  = destinationIndex;
                     textNode.SelectionLength = 0;
                 }
                 else
                 {
-                    textNode.SelectionLength += nodeinationIndex - caretIndex;
+                    textNode.SelectionLength += destinationIndex - caretIndex;
                 }
             }
         }
@@ -476,19 +476,19 @@ namespace Renmevik.ViewModel.Tagger
             bool shift   = (modifierKeys & ModifierKeys.Shift)   != 0;
 
             int caretIndex = textNode.SelectionStart + textNode.SelectionLength;
-            int nodeinationIndex = GetCharIndex(textNode.CharBoundingBoxes, position);
+            int destinationIndex = GetCharIndex(textNode.CharBoundingBoxes, position);
 
-            if (nodeinationIndex < 0)
+            if (destinationIndex < 0)
                 return false;
 
             if (!shift)
             {
-                textNode.SelectionStart  = nodeinationIndex;
+                textNode.SelectionStart  = destinationIndex;
                 textNode.SelectionLength = 0;
             }
             else
             {
-                textNode.SelectionLength += nodeinationIndex - caretIndex;
+                textNode.SelectionLength += destinationIndex - caretIndex;
             }
 
             if (!textNode.IsEditing)
