@@ -394,11 +394,11 @@ namespace Renmevik.ViewModel.Tagger
                     // Get the 1st media
                     if (track != null && track.MediaList != null && track.MediaList.Count > 0)
                     {
-                        TrimmedMedia UI_media = track.MediaList[0];
+                        TrimmedMedia trimmedMedia = track.MediaList[0];
 
-                        if (UI_media != null && UI_media.Media != null)
+                        if (trimmedMedia != null && trimmedMedia.Media != null)
                         {
-                            MediaProperties videoProperties = UI_media.Media.VideoProperties;
+                            MediaProperties videoProperties = trimmedMedia.Media.VideoProperties;
 
                             if (videoProperties != null)
                             {
