@@ -737,9 +737,9 @@ namespace Renmevik.ViewModel.Tagger
 
                 //Search for the least recently used name that matches any one in stable names
                 int minIndex = -1;
-                foreach (var obj in stableNames)
+                foreach (var stableName in stableNames)
                 {
-                    minIndex = System.Math.Max(minIndex, fromOldestButNot.IndexOf(obj));
+                    minIndex = System.Math.Max(minIndex, fromOldestButNot.IndexOf(stableName));
                 }
                 if (minIndex == -1)
                 {

@@ -167,41 +167,41 @@ namespace Renmevik.ViewModel.Tagger
 				return;
 			}
 			List<Vector2> points = this.m_points;
-			List<Vector2> list = this.m_vector2ListPool.RequestObject();
-			List<Vector2> list2 = this.m_vector2ListPool.RequestObject();
-			List<Vector2> list3 = this.m_vector2ListPool.RequestObject();
+			List<Vector2> minLengthPoints = this.m_vector2ListPool.RequestObject();
+			List<Vector2> maxLengthPoints = this.m_vector2ListPool.RequestObject();
+			List<Vector2> smoothedPoints = this.m_vector2ListPool.RequestObject();
 			PolylineSmoother polylineSmoother = new PolylineSmoother();
-			polylineSmoother.ApplyMinSegmentLengthConstraint(points, list, this.MinSegmentLength);
-			polylineSmoother.ApplyMaxSegmentLengthConstraint(list, list2, this.MaxSegmentLength);
-			polylineSmoother.Smooth(list2, list3, true);
+			polylineSmoother.ApplyMinSegmentLengthConstraint(points, minLengthPoints, this.MinSegmentLength);
+			polylineSmoother.ApplyMaxSegmentLengthConstraint(minLengthPoints, maxLengthPoints, this.MaxSegmentLength);
+			polylineSmoother.Smooth(maxLengthPoints, smoothedPoints, true);
 			lock (this.m_shape)
 			{
 				int count = this.m_shape.Points.Count;
-				int count2 = list3.Count;
-				int num = System.Math.Min(count, count2);
-				for (int i = 0; i < num; i++)
+				int smoothedCount = smoothedPoints.Count;
+				int commonCount = System.Math.Min(count, smoothedCount);
+				for (int i = 0; i < commonCount; i++)
 				{
-					Vector2 value = list3[i];
+					Vector2 value = smoothedPoints[i];
 					DataHelper.SetValue(this.m_shape.Points[i], DataTime.Zero, value);
 				}
-				if (count < count2)
+				if (count < smoothedCount)
 				{
-					for (int j = count; j < count2; j++)
+					for (int j = count; j < smoothedCount; j++)
 					{
-						Vector2 value2 = list3[j];
-						this.m_shape.Points.Add(new Vector2ConstData(value2));
+						Vector2 value = smoothedPoints[j];
+						this.m_shape.Points.Add(new Vector2ConstData(value));
 					}
 				}
-				else if (count > count2)
+				else if (count > smoothedCount)
 				{
-					this.m_shape.Points.RemoveRange(count2, count - count2);
+					this.m_shape.Points.RemoveRange(smoothedCount, count - smoothedCount);
 				}
-				list3.Clear();
-				list.Clear();
-				list2.Clear();
-				this.m_vector2ListPool.ReleaseObject(list3);
-				this.m_vector2ListPool.ReleaseObject(list);
-				this.m_vector2ListPool.ReleaseObject(list2);
+				smoothedPoints.Clear();
+				minLengthPoints.Clear();
+				maxLengthPoints.Clear();
+				this.m_vector2ListPool.ReleaseObject(smoothedPoints);
+				this.m_vector2ListPool.ReleaseObject(minLengthPoints);
+				this.m_vector2ListPool.ReleaseObject(maxLengthPoints);
 				this.m_shape.Commit();
 			}
 		}
