@@ -103,7 +103,7 @@ namespace Renmevik.ViewModel.Tagger
 			base.DoMouseUp();
 			DataTime time = base.GetTime();
 			DataHelper.SetValue(this.m_shape.P1, time, e.Position);
-			if (base.MustRollback(e) || System.Math.Abs((this.m_shape.P1.GetValue(time) - this.m_shape.P0.GetValue(time)).Length()) < 0.5)
+			if (base.MustRollback(e) || System.Math.Abs((this.m_shape.P1.GetValue(time) - this.m_shape.P0.GetValue(time)).Length()) < LENGTH_THRESHOLD)
 			{
 				base.m_drawingEventSource.Rollback();
 			}

@@ -92,11 +92,11 @@ namespace Renmevik.ViewModel.Tagger
 
 		private void AddPoint(Vector2 position)
 		{
-			if (System.Math.Abs((this.m_lastPoint - position).Length()) > 0.0)
+			if (System.Math.Abs((this.m_lastPoint - position).Length()) > LENGTH_THRESHOLD)
 			{
 				this.m_points.Add(position);
 				this.m_lastPoint = position;
-				if (this.m_points.Count > 512)
+				if (this.m_points.Count > MAX_LIMIT_NUMBER_OF_POINTS)
 				{
 					this.m_points.RemoveAt(0);
 					return;
