@@ -449,9 +449,10 @@ namespace Renmevik.Library.Publishing
         protected void DeleteMedia(Uri source)
         {
             source = ToAbsolutePath(source);
+            string rootDir = ToAbsolutePath(new Uri(MediaRootDir, UriKind.RelativeOrAbsolute)).LocalPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
             // Check if the source path is valid and inside the publish root
-            if (!string.IsNullOrEmpty(source.LocalPath) && source.LocalPath.Contains(MediaRootDir))
+            if (!string.IsNullOrEmpty(source.LocalPath) && source.LocalPath.StartsWith(rootDir, StringComparison.Ordinal))
             {
                 try
                 {

@@ -416,18 +416,21 @@ namespace Renmevik.Library.Synchronization
         /// </summary>
         public void RemoveJobsFrom(SynchronizationJobInitiator initiator)
         {
-            if (m_scheduledJobs.RemoveAll(x => (x.Initiator == initiator) && (x != CurrentJobItem)) > 0)
+            lock (m_scheduledJobs)
             {
-                RaisePropertyChanged("SynchronizationJobs");
-                RaisePropertyChanged("PendingJobsCount");
-                RaisePropertyChanged("Progress");
-                if (initiator == SynchronizationJobInitiator.Reconciliation)
+                if (m_scheduledJobs.RemoveAll(x => (x.Initiator == initiator) && (x != CurrentJobItem)) > 0)
                 {
-                    RaisePropertyChanged("HasReconciliationJobs");
-                }
-                else
-                {
-                    RaisePropertyChanged("HasLocalActionJobs");
+                    RaisePropertyChanged("SynchronizationJobs");
+                    RaisePropertyChanged("PendingJobsCount");
+                    RaisePropertyChanged("Progress");
+                    if (initiator == SynchronizationJobInitiator.Reconciliation)
+                    {
+                        RaisePropertyChanged("HasReconciliationJobs");
+                    }
+                    else
+                    {
+                        RaisePropertyChanged("HasLocalActionJobs");
+                    }
                 }
             }
         }
@@ -628,22 +631,25 @@ namespace Renmevik.Library.Synchronization
 
         private void StartNextJobOnCondition()
         {
-            if ((State == SchedulerState.Pausing) || (State == SchedulerState.Paused))
+            lock (m_scheduledJobs)
             {
-                CurrentJobItem = null;
-                State = SchedulerState.Paused;
-                return;
-            }
+                if ((State == SchedulerState.Pausing) || (State == SchedulerState.Paused))
+                {
+                    CurrentJobItem = null;
+                    State = SchedulerState.Paused;
+                    return;
+                }
 
-            if (m_reconciliationSessionId != Guid.Empty)
-            {
-                // do not start next job while there are reconcilation jobs to submit
-                CurrentJobItem = null;
-                State = SchedulerState.Idle;
-                return;
-            }
+                if (m_reconciliationSessionId != Guid.Empty)
+                {
+                    // do not start next job while there are reconcilation jobs to submit
+                    CurrentJobItem = null;
+                    State = SchedulerState.Idle;
+                    return;
+                }
 
-            StartNextJob();
+                StartNextJob();
+            }
         }
 
         private void DequeueCurrentJob(bool willResubmit = false)
@@ -653,41 +659,44 @@ namespace Renmevik.Library.Synchronization
 
         private void DequeueJob(JobItem jobItem, bool willResubmit = false)
         {
-            if (jobItem == null)
-                return;
-
-            if (!m_scheduledJobs.Contains(jobItem))
+            lock (m_scheduledJobs)
             {
-                // item is not in queue
-                // nothing to do
-                return;
-            }
+                if (jobItem == null)
+                    return;
 
-            // remove job from list
-            m_scheduledJobs.Remove(jobItem);
-
-            if (!willResubmit)
-            {
-                // inform UI
-                RaisePropertyChanged("SynchronizationJobs");
-                RaisePropertyChanged("PendingJobsCount");
-                RaisePropertyChanged("Progress");
-                if (jobItem.Initiator == SynchronizationJobInitiator.LocalAction)
+                if (!m_scheduledJobs.Contains(jobItem))
                 {
-                    RaisePropertyChanged("HasLocalActionJobs");
-                }
-                else
-                {
-                    RaisePropertyChanged("HasReconciliationJobs");
+                    // item is not in queue
+                    // nothing to do
+                    return;
                 }
 
-                if ((jobItem.SessionId != Guid.Empty) && (m_scheduledJobs.Find(x => x.SessionId == jobItem.SessionId) == null))
-                {
-                    // last job of session has been dequeued
-                    m_nbrOfJobsInReconciliationSession = 0;
-                    NotifySessionCompleted(jobItem.SessionId);
-                }
+                // remove job from list
+                m_scheduledJobs.Remove(jobItem);
 
+                if (!willResubmit)
+                {
+                    // inform UI
+                    RaisePropertyChanged("SynchronizationJobs");
+                    RaisePropertyChanged("PendingJobsCount");
+                    RaisePropertyChanged("Progress");
+                    if (jobItem.Initiator == SynchronizationJobInitiator.LocalAction)
+                    {
+                        RaisePropertyChanged("HasLocalActionJobs");
+                    }
+                    else
+                    {
+                        RaisePropertyChanged("HasReconciliationJobs");
+                    }
+
+                    if ((jobItem.SessionId != Guid.Empty) && (m_scheduledJobs.Find(x => x.SessionId == jobItem.SessionId) == null))
+                    {
+                        // last job of session has been dequeued
+                        m_nbrOfJobsInReconciliationSession = 0;
+                        NotifySessionCompleted(jobItem.SessionId);
+                    }
+
+                }
             }
         }
 
@@ -712,18 +721,18 @@ namespace Renmevik.Library.Synchronization
             lock (m_scheduledJobs)
             {
                 m_scheduledJobs.Add(jobItem);
-            }
-            // sorts queue according to sort policy
-            m_scheduledJobs.Sort(m_prioritizer);
+                // sorts queue according to sort policy
+                m_scheduledJobs.Sort(m_prioritizer);
 
-            // inform UI
-            RaisePropertyChanged("SynchronizationJobs");
-            RaisePropertyChanged("PendingJobsCount");
+                // inform UI
+                RaisePropertyChanged("SynchronizationJobs");
+                RaisePropertyChanged("PendingJobsCount");
 
-            if ((CurrentJobItem == null) && (State == SchedulerState.Idle))
-            {
-                // NOTE: idle state with an empty queue inevitably implies an empty CurrentJob
-                StartNextJobOnCondition();
+                if ((CurrentJobItem == null) && (State == SchedulerState.Idle))
+                {
+                    // NOTE: idle state with an empty queue inevitably implies an empty CurrentJob
+                    StartNextJobOnCondition();
+                }
             }
 
             // else new job will be taken in pool after current one finishes
@@ -745,7 +754,10 @@ namespace Renmevik.Library.Synchronization
 
         private JobItem JobItemWithId(Guid id)
         {
-            return m_scheduledJobs.Find(x => x.Id == id);
+            lock (m_scheduledJobs)
+            {
+                return m_scheduledJobs.Find(x => x.Id == id);
+            }
         }
 
         private void NotifySessionCompleted(Guid sessionId)
@@ -765,45 +777,48 @@ namespace Renmevik.Library.Synchronization
 
         private bool Consolidate(JobItem jobItem)
         {
-            JobItem existingJobItem = m_scheduledJobs.Find(x => (x.JobType == jobItem.JobType) &&
-                                                         (x.SynchronizationJob.LocalId == jobItem.SynchronizationJob.LocalId) &&
-                                                         (x.SynchronizationJob.RemoteId == jobItem.SynchronizationJob.RemoteId));
-            if (existingJobItem != null)
+            lock (m_scheduledJobs)
             {
-                // job already requested
-                return false;
-            }
-
-            existingJobItem = null;
-
-            switch (jobItem.JobType)
-            {
-                case SynchronizationJobType.MediaToDelete:
-                case SynchronizationJobType.LocalDocumentToDelete:
-                    // search for corresponding media download job
-                    // remove item from queue and stop it if already running
-                    existingJobItem = m_scheduledJobs.Find(x => (x.JobType == SynchronizationJobType.MediaToDownload) &&
-                                                         (x.SynchronizationJob.LocalId == jobItem.SynchronizationJob.LocalId));
-                    break;
-            }
-
-            if (existingJobItem != null)
-            {
-                if (existingJobItem == CurrentJobItem)
+                JobItem existingJobItem = m_scheduledJobs.Find(x => (x.JobType == jobItem.JobType) &&
+                                                             (x.SynchronizationJob.LocalId == jobItem.SynchronizationJob.LocalId) &&
+                                                             (x.SynchronizationJob.RemoteId == jobItem.SynchronizationJob.RemoteId));
+                if (existingJobItem != null)
                 {
-                    // this job is currently running
-                    // stop it and resume next jobs when current one suspends
-                    existingJobItem.SynchronizationJob.Cancel();
+                    // job already requested
+                    return false;
                 }
-                else
-                {
-                    // we remove the job from queue
-                    DequeueJob(existingJobItem);
-                }
-            }
 
-            // reject none of the jobs
-            return true;
+                existingJobItem = null;
+
+                switch (jobItem.JobType)
+                {
+                    case SynchronizationJobType.MediaToDelete:
+                    case SynchronizationJobType.LocalDocumentToDelete:
+                        // search for corresponding media download job
+                        // remove item from queue and stop it if already running
+                        existingJobItem = m_scheduledJobs.Find(x => (x.JobType == SynchronizationJobType.MediaToDownload) &&
+                                                             (x.SynchronizationJob.LocalId == jobItem.SynchronizationJob.LocalId));
+                        break;
+                }
+
+                if (existingJobItem != null)
+                {
+                    if (existingJobItem == CurrentJobItem)
+                    {
+                        // this job is currently running
+                        // stop it and resume next jobs when current one suspends
+                        existingJobItem.SynchronizationJob.Cancel();
+                    }
+                    else
+                    {
+                        // we remove the job from queue
+                        DequeueJob(existingJobItem);
+                    }
+                }
+
+                // reject none of the jobs
+                return true;
+            }
         }
 
         /// <summary>

@@ -54,6 +54,7 @@ namespace Renmevik.Model.LocalPresenter
 			TxManager.Instance.StartSession();
 
 			MatchBasic[] matches = null;
+			long totalCount = 0;
 			long? collectionId = null;
 
 			bool includeLocal = true;
@@ -69,6 +70,7 @@ namespace Renmevik.Model.LocalPresenter
 			{
 			    matches = TxManager.Instance.SearchMatches(sessionManager, searchContext, startIndex, endIndex, includeLocal,
 			                                        collectionId);
+			    totalCount = TxManager.Instance.SearchMatches(sessionManager, searchContext, 0, -1, includeLocal, collectionId).Length;
 			};
 
 			backgroundWorker.RunWorkerCompleted += (sender, e) =>
@@ -99,7 +101,7 @@ namespace Renmevik.Model.LocalPresenter
                     // Acknowledge end of list with total match count
                     if (this.PresenterItemMatchTotalCountRetrieved != null)
                     {
-                        PresenterItemMatchTotalCountRetrieved(result.Count, queryToken);
+                        PresenterItemMatchTotalCountRetrieved(totalCount, queryToken);
                     }
                 }
                 else

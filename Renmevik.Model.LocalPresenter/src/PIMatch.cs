@@ -497,7 +497,7 @@ namespace Renmevik.Model.LocalPresenter
 			PIScene scene = item as PIScene;
 			if (m_match != null && m_match.Scenes != null && null != scene && !scene.IsSceneNull && m_match.Scenes.IndexOf(scene.Scene) < 0)
 			{
-				m_match.Scenes.Add(scene.Scene);
+				m_match.Scenes.Insert(index, scene.Scene);
 			}
 
 			if (piScene.ContentReference.SceneId == long.MinValue)
@@ -576,6 +576,12 @@ namespace Renmevik.Model.LocalPresenter
 
 			m_scenes.Insert(newIndex, piScene);
 			m_sections.Insert(newIndex, piScene);
+
+			PIScene scene = item as PIScene;
+			if (m_match != null && m_match.Scenes != null && null != scene && !scene.IsSceneNull && m_match.Scenes.Remove(scene.Scene))
+			{
+				m_match.Scenes.Insert(newIndex, scene.Scene);
+			}
 
 			this.NotifyPresenterItemMoved(item, currentIndex, newIndex);
 

@@ -29,6 +29,7 @@ namespace Renmevik.Model.LocalPresenter
 		    TxManager.Instance.StartSession();
 
 		    TaggingTemplateBasic[] templates = null;
+		    long totalCount = 0;
 
             // operate the query
             var backgroundWorker = new BackgroundWorker();
@@ -37,6 +38,7 @@ namespace Renmevik.Model.LocalPresenter
 			{
 			    templates = TxManager.Instance.SearchTaggingTemplates(searchContext, startIndex, endIndex,
 			                                                   taggingTemplateKind);
+			    totalCount = TxManager.Instance.SearchTaggingTemplates(searchContext, 0, -1, taggingTemplateKind).Length;
 			};
 
 			backgroundWorker.RunWorkerCompleted += (sender, e) =>
@@ -68,7 +70,7 @@ namespace Renmevik.Model.LocalPresenter
                     // Acknowledge end of list with total template count
                     if (this.PresenterItemTaggingTemplateTotalCountRetrieved != null)
                     {
-                        PresenterItemTaggingTemplateTotalCountRetrieved(result.Count, queryToken);
+                        PresenterItemTaggingTemplateTotalCountRetrieved(totalCount, queryToken);
                     }
 
                 }

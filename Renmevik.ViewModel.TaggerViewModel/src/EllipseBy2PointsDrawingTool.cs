@@ -85,6 +85,9 @@ namespace Renmevik.ViewModel.Tagger
 
 			Math.Vector2 center = m_mouseDownPosition + d;
 
+			d.X = System.Math.Abs(d.X);
+			d.Y = System.Math.Abs(d.Y);
+
 			DataTime time = this.GetTime();
 
 			m_shape.Center.SetValue(time, center);

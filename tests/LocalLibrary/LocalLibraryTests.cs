@@ -54,6 +54,23 @@ namespace Renmevik.Tests.LocalLibrary
         }
 
         [Fact]
+        public void L2_ScenesMovedOrInsertedInAMatchAreStoredInTheirPlace()
+        {
+            IPresenterItemMatch match = m_library.CreateVideoMatch("L2 moved scene");
+            IPresenterItemScene first = match.SceneList[0];
+            IPresenterItemScene second = m_library.Factory.CreateTempScene(true);
+            match.AddScene(second);
+
+            match.MoveChild(second, 0);
+            IPresenterItemScene inserted = m_library.Factory.CreateTempScene(true);
+            match.InsertChild(0, inserted);
+            match.UpdateDB(PresenterItemPropertyEnum.All);
+
+            Library.IDocument stored = TxManager.Instance.GetMatch(match.Id);
+            Assert.Equal(new[] { inserted.Id, second.Id, first.Id }, stored.Scenes.Select(scene => scene.Id != 0 ? scene.Id : scene.ReferenceId));
+        }
+
+        [Fact]
         public void L3_ListSearchAndLoadMatches()
         {
             IPresenterItemMatch first = m_library.CreateVideoMatch("L3 first");
@@ -68,6 +85,15 @@ namespace Renmevik.Tests.LocalLibrary
             });
             Assert.Contains(first, listed);
             Assert.Contains(last, listed);
+
+            object total = LocalLibraryFixture.Wait<object>(answer =>
+            {
+                IPresenterItemMatchListDataRetriever pages = m_library.Context.PresenterItemRetrieverFactory.CreatePresenterItemMatchListDataRetriever();
+                pages.PresenterItemMatchTotalCountRetrieved += (count, token) => answer(count);
+                pages.RetrievePresenterItemMatchTotalCountAndList(m_library.Context.SessionManager, m_library.Context.LocationManager,
+                    new SearchContext(new SortingContextFactory().CreateSortingContext(SortingContext.SortOrderEnum.ByName)), 0, 0, null, null);
+            });
+            Assert.Equal((long)listed.Count(), total);
 
             IPresenterItemMatch mostRecent = LocalLibraryFixture.Wait<IPresenterItemMatch>(answer =>
             {
@@ -124,6 +150,9 @@ namespace Renmevik.Tests.LocalLibrary
             m_library.Context.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(template, false);
             template.UpdateDB(PresenterItemPropertyEnum.TaggingPanel);
             Assert.True(template.Id > 0);
+            IPresenterItemTaggingTemplate other = m_library.Factory.CreateTempTaggingTemplate(true);
+            m_library.Context.GlobalCacheManager.PresenterDataGlobalCache.AddPresenterItem(other, false);
+            other.UpdateDB(PresenterItemPropertyEnum.TaggingPanel);
 
             IPresenterItemTaggingTemplateListDataRetriever retriever = m_library.Context.PresenterItemRetrieverFactory.CreatePresenterItemTaggingTemplateListDataRetriever();
             IEnumerable<IPresenterItemTaggingTemplate> listed = LocalLibraryFixture.Wait<IEnumerable<IPresenterItemTaggingTemplate>>(answer =>
@@ -133,6 +162,14 @@ namespace Renmevik.Tests.LocalLibrary
                     new SearchContext(new SortingContextFactory().DefaultMatchSorting), 0, -1, TaggingTemplateKindEnum.XMLKind, null);
             });
             Assert.Contains(template, listed);
+            object total = LocalLibraryFixture.Wait<object>(answer =>
+            {
+                IPresenterItemTaggingTemplateListDataRetriever pages = m_library.Context.PresenterItemRetrieverFactory.CreatePresenterItemTaggingTemplateListDataRetriever();
+                pages.PresenterItemTaggingTemplateTotalCountRetrieved += (count, token) => answer(count);
+                pages.RetrievePresenterItemTaggingTemplateTotalCountAndList(m_library.Context.SessionManager, -1,
+                    new SearchContext(new SortingContextFactory().DefaultMatchSorting), 0, 0, TaggingTemplateKindEnum.XMLKind, null);
+            });
+            Assert.Equal((long)listed.Count(), total);
 
             Library.ITaggingTemplate stored = TxManager.Instance.LibrarySession.GetTaggingTemplate(template.ContentReference, null);
             Assert.Equal("L5 panel", stored.Name);

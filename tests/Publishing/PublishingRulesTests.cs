@@ -111,16 +111,24 @@ namespace Renmevik.Tests.Publishing
             video.VideoProperties = new Base.MediaProperties { Width = 320, Height = 240 };
             IMedia picture = Factory.Document.CreateMedia();
             picture.LocalURL = Path.Combine(folder, "board.png");
+            // A video of a neighbouring folder whose name starts with this folder's name.
+            Directory.CreateDirectory(folder + "2");
+            IMedia neighbour = Factory.Document.CreateMedia();
+            neighbour.LocalURL = Path.Combine(folder + "2", "other video.mp4");
+            neighbour.VideoProperties = new Base.MediaProperties { Width = 320, Height = 240 };
             document.Medias.Add(video);
             document.Medias.Add(picture);
+            document.Medias.Add(neighbour);
             File.WriteAllText(video.LocalURL, "video");
             File.WriteAllText(picture.LocalURL, "picture");
+            File.WriteAllText(neighbour.LocalURL, "other video");
 
             Assert.True(PublishingTests.Run(new LocalMediaRemover(document, m_library.Context.MediaManager)));
 
             Assert.Null(video.LocalURL);
             Assert.False(File.Exists(Path.Combine(folder, "match video.mp4")));
             Assert.True(File.Exists(picture.LocalURL));
+            Assert.True(File.Exists(Path.Combine(folder + "2", "other video.mp4")));
         }
 
         [Fact]

@@ -40,6 +40,9 @@ namespace Renmevik.Tests.Tagger
 
             Ellipse ellipse = m_board.Draw<Ellipse>(Attributed(new EllipseDrawingTool()), new Vector2(50, 50), new Vector2(60, 55));
             Assert.Equal(new[] { new Vector2(50, 50), new Vector2(10, 5) }, new[] { ellipse.Center.GetValue(Now), ellipse.Radius.GetValue(Now) });
+            // Dragged up and to the left of the press point.
+            ellipse = m_board.Draw<Ellipse>(Attributed(new EllipseBy2PointsDrawingTool()), new Vector2(60, 55), new Vector2(50, 50));
+            Assert.Equal(new[] { new Vector2(55, 52.5), new Vector2(5, 2.5) }, new[] { ellipse.Center.GetValue(Now), ellipse.Radius.GetValue(Now) });
 
             Rectangle rectangle = m_board.Draw<Rectangle>(Attributed(new RectangleDrawingTool()), new Vector2(0, 0), new Vector2(8, 6));
             Assert.Equal(new Vector2(8, 6), rectangle.P1.GetValue(Now));
@@ -52,7 +55,7 @@ namespace Renmevik.Tests.Tagger
             Angle angle = m_board.Draw<Angle>(angleTool, new Vector2(20, 50), new Vector2(30, 30));
             Assert.Equal(new Vector2(30, 30), angle.P1.GetValue(Now));
 
-            Assert.Equal(5, m_board.Document.ChildCount);
+            Assert.Equal(6, m_board.Document.ChildCount);
         }
 
         [Fact]
