@@ -70,7 +70,9 @@ namespace Renmevik.Model.LocalPresenter
 			{
 			    matches = TxManager.Instance.SearchMatches(sessionManager, searchContext, startIndex, endIndex, includeLocal,
 			                                        collectionId);
-			    totalCount = TxManager.Instance.SearchMatches(sessionManager, searchContext, 0, -1, includeLocal, collectionId).Length;
+			    // A request for the whole list (0, -1) is its own total; a page asks for it again without paging.
+			    totalCount = startIndex <= 0 && endIndex < 0 ? matches.Length
+			        : TxManager.Instance.SearchMatches(sessionManager, searchContext, 0, -1, includeLocal, collectionId).Length;
 			};
 
 			backgroundWorker.RunWorkerCompleted += (sender, e) =>

@@ -38,7 +38,9 @@ namespace Renmevik.Model.LocalPresenter
 			{
 			    templates = TxManager.Instance.SearchTaggingTemplates(searchContext, startIndex, endIndex,
 			                                                   taggingTemplateKind);
-			    totalCount = TxManager.Instance.SearchTaggingTemplates(searchContext, 0, -1, taggingTemplateKind).Length;
+			    // A request for the whole list (0, -1) is its own total; a page asks for it again without paging.
+			    totalCount = startIndex <= 0 && endIndex < 0 ? templates.Length
+			        : TxManager.Instance.SearchTaggingTemplates(searchContext, 0, -1, taggingTemplateKind).Length;
 			};
 
 			backgroundWorker.RunWorkerCompleted += (sender, e) =>
