@@ -336,8 +336,6 @@ namespace Renmevik.Publishing.BackgroundTransferService
             try
             {
                 LogHelper.LogInfo(m_logger, string.Format("AmazonS3DownloadJob: Starting upload of {0} at time {1}", m_downloadRequest.FilePath, m_startTime));
-                // Running before the download starts: a download that fails at once ends Failed, not Running.
-                State = BackgroundWorkerState.Running;
                 Task tk = m_transferUtility.DownloadAsync(m_downloadRequest, m_cancellationTokenSource.Token);
                 tk.ContinueWith(t =>
                 {
@@ -364,6 +362,8 @@ namespace Renmevik.Publishing.BackgroundTransferService
 
                     CleanUpResource();
                 });
+
+                State = BackgroundWorkerState.Running;
             }
             catch(Exception ex)
             {

@@ -374,8 +374,6 @@ namespace Renmevik.Publishing.BackgroundTransferService
                 LogHelper.LogInfo(m_logger, $"AmazonS3UploadJob: Starting upload of {m_uploadRequest.FilePath} at time {m_startTime}");
                 m_suspendTokenSource = new CancellationTokenSource();
                 var uploadTokenSource = CancellationTokenSource.CreateLinkedTokenSource(m_cancellationTokenSource.Token, m_suspendTokenSource.Token);
-                // In progress before the upload starts: an upload that fails at once ends Failed, not in progress.
-                State = BackgroundWorkerState.InProgress;
                 Task task = m_transferUtility.UploadAsync(m_uploadRequest, uploadTokenSource.Token);
                 m_uploadTask = task.ContinueWith(e =>
                 {
@@ -411,6 +409,7 @@ namespace Renmevik.Publishing.BackgroundTransferService
                     CleanUpResource();
                     uploadTokenSource.Dispose();
                 });
+                State = BackgroundWorkerState.InProgress;
             }
             catch (Exception e)
             {
